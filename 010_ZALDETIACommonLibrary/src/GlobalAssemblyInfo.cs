@@ -1,0 +1,1 @@
+[assembly: System.Reflection.AssemblyVersion("3043.0.0.0")]

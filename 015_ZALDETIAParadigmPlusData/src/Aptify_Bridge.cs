@@ -1,0 +1,144 @@
+using System;
+
+namespace ZALDETIA.ParadigmPlus.Data
+{
+    /// <summary>
+    /// SQLConnectionType
+    /// </summary>
+    public enum SQLConnectionType
+    {
+        /// <summary>/// AccessMDB
+        /// </summary>
+        AccessMDB,
+        /// <summary>/// SQLite
+        /// </summary>
+        SQLite,
+        /// <summary>/// SQLServer
+        /// </summary>
+        SQLServer
+    }
+    
+    /// <summary>
+    /// Rounding direction
+    /// </summary>
+    public enum RoundFirst
+    {
+        /// <summary>/// Height
+        /// </summary>
+        Height,
+        /// <summary>/// Width
+        /// </summary>
+        Width,
+        /// <summary>/// HeightRoundAll
+        /// </summary>
+        HeightRoundAll,
+        /// <summary>/// WidthRoundAll
+        /// </summary>
+        WidthRoundAll,
+        /// <summary>/// InterpolateAll
+        /// </summary>
+        InterpolateAll
+    }
+    
+    /// <summary>
+    /// Node Types displayed in the product tree
+    /// </summary>
+    public enum TreeNodeType{
+        /// <summary>/// Windowset
+        /// </summary>
+        Windowset,
+        /// <summary>/// NonConfiguredPart
+        /// </summary>
+        NonConfiguredPart,
+        /// <summary>/// Normal
+        /// </summary>
+        Normal,
+        /// <summary>
+        /// DEPRECATED.
+        /// </summary>
+        [Obsolete] FavoriteProduct,
+        /// <summary>/// PartTreeNode
+        /// </summary>
+        PartTreeNode,
+        /// <summary>/// Brand
+        /// </summary>
+        Brand,
+        /// <summary>
+        /// SelectBrands
+        /// </summary>
+        SelectBrands,
+        /// <summary>
+        /// ProductCategory
+        /// </summary>
+        ProductCategory,
+        /// <summary>
+        /// My Favorites
+        /// </summary>
+        MyFavorites,
+        /// <summary>
+        /// Guided Product Selection
+        /// </summary>
+        GuidedProductSelection,
+        /// <summary>/// SeriesFamily
+        /// </summary>
+        SeriesFamily,
+    }
+    
+    /// <summary>
+    /// ImageTypes that can be loaded to the product tree
+    /// </summary>
+    public enum ProductTreeImageType
+    {
+        /// <summary>
+        /// WindowSet image
+        /// </summary>
+        WindowSet,
+        /// <summary>
+        /// DEPRECATED.
+        /// </summary>
+        [Obsolete] FavoriteProduct,
+        /// <summary>
+        /// TreeNode
+        /// </summary>
+        TreeNode,
+        /// <summary>
+        /// PartTreeNode
+        /// </summary>
+        PartTreeNode,
+        /// <summary>
+        /// Brand
+        /// </summary>
+        Brand,
+        /// <summary>
+        /// QuickCode takes its number from its position, so it is 5 and SeriesFamily is 6. The
+        /// obsolete FavoriteProduct still holds slot 1 so that TreeNode stays at 2. Inserting,
+        /// removing or reordering members here shifts the number of every later member. Any saved
+        /// or cast value would then map to a different image type, so new members belong at the
+        /// end.
+        /// </summary>
+        QuickCode,
+        /// <summary>/// SeriesFamily
+        /// </summary>
+        SeriesFamily,
+    }
+    
+    /// <summary>
+    /// Object that corresponds to a data item stored in a node in the product tree.
+    /// </summary>
+    public enum TreeNodeDataTypes
+    {
+        /// <summary>/// Tree
+        /// </summary>
+        Tree,
+        /// <summary>/// WindowSet
+        /// </summary>
+        WindowSet,
+        /// <summary>
+        /// DEPRECATED.
+        /// </summary>
+        [Obsolete] FavoriteProduct,
+        /// <summary>/// Brand
+        /// </summary>
+        Brand
+    }
+}

@@ -1,0 +1,13 @@
+namespace nsoftware.core {
+    /// <summary>
+    /// Reference type with writable fields, so every holder sees changes.
+    /// </summary>
+    class IntPair {
+        public int First;
+        public int Second;
+        public IntPair(int first, int second) {
+            First = first;
+            Second = second;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using ApplicationConfiguration;
+using ApplicationObject;
+using CommonLibrary;
+using IDataAccess;
+using User;
+
+namespace AlviLin
+{
+    /// <summary>
+    /// Observable collection of line items, so bound views see additions and removals.
+    /// </summary>
+    public class LineItemReleaseInformationCollection : ObservableCollection<LineItemReleaseInformation>
+    {
+        public LineItemReleaseInformationCollection() { }
+
+        /// <summary>
+        /// Adds items in order, duplicates included. A null list throws on enumeration.
+        /// </summary>
+        public LineItemReleaseInformationCollection(IEnumerable<LineItemReleaseInformation> inList) : this()
+        {
+            foreach (LineItemReleaseInformation item in inList) { this.Add(item); }
+        }
+    }
+}
