@@ -21,7 +21,7 @@ namespace ApplicationQuery.Broker
         private readonly IApplicationQueryCache<QueryFieldValue> _singleValueCache;
         private bool _disposed;
 
-        public abstract IEnumerable<string> GetDataDomains();
+        public abstract override IEnumerable<string> GetDataDomains();
 
         protected abstract ApplicationQueryCacheItemWithPolicy<QueryFieldValue> GetData(SingleValueQuery request,
                                                                                         ContextQueryResultTree

@@ -64,7 +64,7 @@ namespace ApplicationQuery.Caching
                 }
                 return true;
             }
-            return true;
+            return false;
         }
 
         /// <summary>

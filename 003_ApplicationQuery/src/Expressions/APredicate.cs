@@ -52,7 +52,7 @@ namespace ApplicationQuery.Expressions
 
             // A result of type None makes the condition false, even for NotEquals and NotLike.
             QueryFieldValue result = requester.RequestData(new SingleValueQuery(Domain, Property), contextTree);
-            if (result.ResultType == QueryResultType.None)
+            if (result.ResultType == QueryFieldValueType.None)
                 return false;
 
             return Evaluate(result);

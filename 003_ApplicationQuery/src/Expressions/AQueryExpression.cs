@@ -105,10 +105,8 @@ namespace ApplicationQuery.Expressions
                 case "none":
                     return new NoneExpression(serial);
 
-                // "any" loads as a plain ContextExpression, so it is read back as a context
-                // element of the same shape.
                 case "any":
-                    return new ContextExpression(serial);
+                    return new AnyExpression(serial);
 
                 case "count":
                     return new CountExpression(serial);

@@ -1,5 +1,6 @@
 namespace QuaneniaSoftware.Library.Drawing {
 	using System.Drawing;
+	using System.Windows.Forms;
 	
 	/// <summary>
 	/// Provides an easier manner in which to double-buffer drawing operations.
@@ -11,6 +12,23 @@ namespace QuaneniaSoftware.Library.Drawing {
 		private Graphics        target;
 		private Rectangle       clipRectangle;
 		private Bitmap          canvas;
+		
+		/// <summary>
+		/// Starts drawing for a paint request: Graphics draws onto an off-screen bitmap the size of
+		/// the clip rectangle (in the control's coordinates), or straight onto the target when
+		/// buffering is disabled.
+		/// </summary>
+		public DoubleBufferCanvas(PaintEventArgs pe) {
+			this.clipRectangle = pe.ClipRectangle;
+			if (Enable) {
+				this.target = pe.Graphics;
+				this.canvas = new Bitmap(this.clipRectangle.Width, this.clipRectangle.Height);
+				this.Graphics = Graphics.FromImage(this.canvas);
+				this.Graphics.TranslateTransform(-this.clipRectangle.X, -this.clipRectangle.Y);
+			}
+			else
+				this.Graphics = pe.Graphics;
+		}
 		
 		/// <summary>
 		/// Draws the double-buffered canvas onto the target surface.

@@ -1,0 +1,8 @@
+// Stand-in for the Qblists component's design-time About editor (absent from the bought-in component's
+// files); only its type is named, by the About property.
+namespace nsoftware.IBizQB
+{
+  public class AboutQblistsTypeEditor : System.Drawing.Design.UITypeEditor
+  {
+  }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Qbmsauthorize component's design-time About editor (absent from the bought-in component's
+// files); only its type is named, by the About property.
+namespace nsoftware.IBizQB
+{
+  public class AboutQbmsauthorizeTypeEditor : System.Drawing.Design.UITypeEditor
+  {
+  }
+}

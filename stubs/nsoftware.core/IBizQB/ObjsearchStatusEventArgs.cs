@@ -1,0 +1,9 @@
+// Stand-in for the Objsearch component's Status event data (absent from the bought-in component's files).
+namespace nsoftware.IBizQB
+{
+  public class ObjsearchStatusEventArgs : System.EventArgs
+  {
+    internal string _Message;
+    public string Message { get { return _Message; } }
+  }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the Qblists component's licence provider (absent from the bought-in component's files).
+// It hands any saved key to the licence check, which always refuses.
+using System;
+using System.ComponentModel;
+using nsoftware.core;
+
+namespace nsoftware.IBizQB
+{
+  internal class QblistsExtraValues : LicenseProvider
+  {
+    public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
+    {
+      return LicenseChecker.GetLicense(93, context, type, allowExceptions);
+    }
+  }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the Qbmsauthorize component's SSLServerAuthentication event data (absent from the
+// bought-in component's files). A handler reads the server certificate and sets Accept.
+namespace nsoftware.IBizQB
+{
+  public class QbmsauthorizeSSLServerAuthenticationEventArgs : System.EventArgs
+  {
+    internal byte[] _CertEncodedB;
+    internal string _CertSubject;
+    internal string _CertIssuer;
+    internal string _Status;
+    internal bool _Accept;
+    public byte[] CertEncodedB { get { return _CertEncodedB; } }
+    public string CertSubject { get { return _CertSubject; } }
+    public string CertIssuer { get { return _CertIssuer; } }
+    public string Status { get { return _Status; } }
+    public bool Accept { get { return _Accept; } set { _Accept = value; } }
+  }
+}
