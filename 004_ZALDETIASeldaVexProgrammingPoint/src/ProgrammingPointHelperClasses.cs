@@ -5,11 +5,12 @@ using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.IDataAccess;
-using ZALDETIA.SeldaVex.WebCommon;
+using ZALDETIA.ParadigmPlus.WebCommon;
+using ZALDETIA.Authenticate;
 using ZALDETIA.User;
 using AProgrammingPointsResources;
 
-namespace ZALDETIA.SeldaVex.ProgrammingPoints
+namespace ZALDETIA.ParadigmPlus.ProgrammingPoints
 {
     //this file is for classes/enums that are use in other programming points
     //this may seem disorganized but this will allow us to break up large classes
@@ -97,7 +98,7 @@ namespace ZALDETIA.SeldaVex.ProgrammingPoints
                 List<clsLineItemMaster> refreshLines;
                 List<clsLineItemMaster> errLims;
                 var success = quoteUncancelParams.CancelQuoteInfo.ProcessLinesFunction(quote.QuotationID,
-                                  CanceledStatus.Uncancelled, quoteUncancelParams.UncancellableLines, out refreshLines,
+                                  CanceledStatus.False, quoteUncancelParams.UncancellableLines, out refreshLines,
                                   out errLims);
                 if (!success)
                 {
@@ -132,7 +133,7 @@ namespace ZALDETIA.SeldaVex.ProgrammingPoints
                 if (refreshLines != null && refreshLines.Count > 0)
                 {
                     //The quote needs to be Un-Cancelled if some lines were uncancelled
-                    quote.Cancled = CanceledStatus.Uncancelled;
+                    quote.Cancled = CanceledStatus.False;
                 }
             }
 
@@ -210,7 +211,7 @@ namespace ZALDETIA.SeldaVex.ProgrammingPoints
                 List<clsLineItemMaster> refreshLines;
                 List<clsLineItemMaster> errLims;
                 var success = quoteCancelParams.CancelQuoteInfo.ProcessLinesFunction(quote.QuotationID,
-                                  CanceledStatus.Cancelled, quoteCancelParams.CancellableLines, out refreshLines,
+                                  CanceledStatus.True, quoteCancelParams.CancellableLines, out refreshLines,
                                   out errLims);
                 if (!success)
                 {
@@ -249,7 +250,7 @@ namespace ZALDETIA.SeldaVex.ProgrammingPoints
             //The quote needs to be cancelled if the entire quote or the remaining lines were cancelled
             if (quoteCancelParams.CancelEntireQuote)
             {
-                quote.Cancled = CanceledStatus.Cancelled;
+                quote.Cancled = CanceledStatus.True;
             }
 
             return quoteCancelParams.CancelEntireQuote;

@@ -17,6 +17,20 @@ namespace ZALDETIA.Authenticate
 		NetworkProblems,
 		NeverLoggedIn,
 		ForcedLocalLogin,
-		LocalDatabaseCorrupt
+		LocalDatabaseCorrupt,
+		// Members of the newer sign-in (used by the SeldaVex login and the testing wrapper).
+		SuccessOnline,
+		SuccessAboutToExpire,
+		LocalModeSuccess,
+		UserBlocked,
+		UserInactive,
+		UserPasswordExpired,
+		UserPartiallyBlocked,
+		UnsuccessfulLogin,
+		UnsuccessfulNetworkLogin,
+		UserNotAuthorizedForApplication,
+		IncompatibleApplicationVersions,
+		InitialLoginFailedDueToComputerNameLimit,
+		SynchingReferenceData
 	}
 }

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZALDETIA.CommonLibrary.XML;
-using ZALDETIA.CommonLibrary.ExceptionHandling;
-using ZALDETIA.CommonLibrary.Logging;
 
 namespace ZALDETIA.CommonLibrary
 {

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.Dealer.Base;
 using TraceTool;
 
 #endregion

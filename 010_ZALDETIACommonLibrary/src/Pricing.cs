@@ -1,4 +1,3 @@
-using ZALDETIA.CommonLibrary.Helpers;
 using ZALDETIA.CommonLibrary.Quotation;
 using System;
 using System.Collections.Generic;
@@ -100,13 +99,13 @@ namespace ZALDETIA.CommonLibrary
                 {
                     double insuranceLineTotal = 0;
 
-                    // Break, not continue: the first canceled or deleted line item ends the walk
-                    // over the remaining items of this master, and their totals are not counted.
+                    // Canceled and deleted line items are skipped, as in CalculateQuoteDiscounts,
+                    // so the rest of the master is still priced.
                     if (li.Canceled == CanceledStatus.True)
-                    { break; }
+                    { continue; }
 
                     if (li.Deleted)
-                    { break; }
+                    { continue; }
 
                     #region IPriceField Pricing
 

@@ -23,9 +23,9 @@ namespace ZALDETIA.CommonLibrary
 		public const string MultipleCharacterWildcard = "*";
 
 		/// <summary>
-		/// Order matters: existing [, ], % and _ are bracketed before ? and * become _ and %, so
-		/// only the user's wildcards act as wildcards. "[" must go before "]" so the brackets added
-		/// for "[" are not escaped again.
+		/// Order matters: existing [, % and _ are bracketed before ? and * become _ and %, so
+		/// only the user's wildcards act as wildcards. A "]" needs no escape, since every "[" is
+		/// bracketed and so no range is ever open.
 		/// </summary>
 		public static string MakeSQLSafeWithWildcards(string SqlString)
 		{
@@ -42,7 +42,6 @@ namespace ZALDETIA.CommonLibrary
 				.Replace(Environment.NewLine, @"")
 				// There are database wildcard characters that need to be escaped just in case.
 				.Replace(@"[", @"[[]")
-				.Replace(@"]", @"[]]")
 				.Replace(@"%", @"[%]")
 				.Replace(@"_", @"[_]")
 				// This is the ZALDETIA supplied query wildcard replacement for SQL wildcard.
@@ -425,6 +424,7 @@ namespace ZALDETIA.CommonLibrary
                     // Uses the ODBC GUID escape form for SQL Server; unlisted providers get null.
                     return "{guid {" + Guid.ToString() + "}}";
                 case DataProviderType.Sqlite:
+                case DataProviderType.SqlServerCe:
                 case DataProviderType.MsftAccess:
                 case DataProviderType.ODBC:
                     return "'" + Guid.ToString() + "'";

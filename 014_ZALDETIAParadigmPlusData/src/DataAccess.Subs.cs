@@ -10,22 +10,11 @@ using System.Collections;
 
 using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.Data.Cache;
-using ZALDETIA.PaymentPlan;
-using PlanLib = ZALDETIA.PaymentPlan;
-using ZALDETIA.GalleryPreview;
-using ZALDETIA.Pricing;
-using ZALDETIA.Rules;
-using ZALDETIA.Recommendations;
-using ZALDETIA.Recommendations.Filtering;
-using ZALDETIA.Localize;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.ProductGroups;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
-using ZALDETIA.CommonLibrary.CurrencyManagement;
-using SyncCommon = ZALDETIA.ParadigmPlus.Sync.Common;
 using System.Configuration;
 using System.Globalization;
-using TranslationFunctions;
 
 namespace ZALDETIA.ParadigmPlus.Data {
     internal partial class DataAccessStatic {

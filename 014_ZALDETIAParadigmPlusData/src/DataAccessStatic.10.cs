@@ -2,14 +2,9 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     using ZALDETIA.CommonLibrary;
     using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
-    using ZALDETIA.CommonLibrary.ConfiguratorAndEditor;
     using ZALDETIA.CommonLibrary.ProductGroups;
     using ZALDETIA.ParadigmPlus;
     using ZALDETIA.ParadigmPlus.Data.Cache;
-    using ZALDETIA.ParadigmPlus.DataAccessInterface;
-    using ZALDETIA.ParadigmPlus.LocalDataAccess;
-    using CommonException;
-    using LocalDataAccess;
     using System;
     using System.Collections;
     using System.Collections.Generic;

@@ -6,11 +6,7 @@ using System.Text;
 
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.ProductGroups;
-using ZALDETIA.CommonLibrary.ModuleLicensing;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
-using ZALDETIA.CommonLibrary.Descriptions;
-using ZALDETIA.PaneTool;
-using ZALDETIA.ParadigmPlus.NavigationLinks;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

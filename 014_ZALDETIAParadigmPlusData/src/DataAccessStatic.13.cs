@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Xml;
 
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.CommonLibrary.ConfiguratorAndEditor;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Preferences;
 

@@ -1,6 +1,5 @@
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.ParadigmPlus.DataAccessInterface;
 using System;
 using System.Collections.Generic;
 using System.Data;

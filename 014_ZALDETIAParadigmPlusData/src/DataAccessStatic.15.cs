@@ -4,9 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.Text;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.DataAccessInterface;
 using ZALDETIA.LocalDataAccess;
-using ZALDETIA.WebServicesCommon;
 using System.Data.OleDb;
 
 namespace ZALDETIA.ParadigmPlus.Data

@@ -6,24 +6,14 @@ using System.IO;
 using System.Data;
 using System.Data.SQLite;
 using System.Data.SqlClient;
-using System.Data.SqlServerCe;
 using System.Data.Common;
 using System.Collections.Generic;
 using System.Reflection;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
-using ZALDETIA.CommonLibrary.Company;
-using ZALDETIA.CommonLibrary.ExtensionMethods;
-using ZALDETIA.CommonLibrary.LocalDataAccess;
 using ZALDETIA.CommonLibrary.ProductGroups;
-using ZALDETIA.CommonLibrary.STARS;
 using ZALDETIA.ParadigmPlus.Data.Cache;
-using ZALDETIA.ParadigmPlus.EXMods;
-using ZALDETIA.ParadigmPlusXMLLibrary;
-using ZALDETIA.PhotorealisticVisualizationXMLLibrary;
-using ZALDETIA.ProviderPattern.Connections;
 using Microsoft.CSharp;
-using ValraDor.ModelResources;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

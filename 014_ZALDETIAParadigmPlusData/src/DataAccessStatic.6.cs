@@ -7,7 +7,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
-using ZALDETIA.ParadigmPlus.DataObjectInterfaceClasses;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.ProductGroups;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;

@@ -8,11 +8,9 @@ using System.Runtime.ExceptionServices;
 using System.Text;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.ProductGroups;
-using ZALDETIA.ParadigmPlus.Data.User;
 using System.Data.Common;
 using System.Xml.XPath;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
-using ZALDETIA.CommonLibrary.PKPerformanceLogging;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

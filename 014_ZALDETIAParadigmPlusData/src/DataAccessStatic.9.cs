@@ -4,9 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonProcedures;
-using ZALDETIA.ParadigmPlus.WebServicesCommon;
-using ZALDETIA.ParadigmPlus.WebServicesCommon.ParadigmPlusWebWS30;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

@@ -5,7 +5,6 @@ using System.Data.Common;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.ParadigmPlus;
 using ZALDETIA.CommonLibrary.ProductGroups;
-using ZALDETIA.CommonLibrary.UserDefinedScriptVars;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
 namespace ZALDETIA.ParadigmPlus.Data
 {

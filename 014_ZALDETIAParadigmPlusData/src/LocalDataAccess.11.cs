@@ -3,11 +3,9 @@ using System.Collections;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
-using System.Data.SqlServerCe;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.ParadigmPlus.Wall;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

@@ -5,28 +5,20 @@ using System.Text;
 using System.Data.OleDb;
 using System.Data;
 using System.Data.SqlClient;
-using System.Data.SqlServerCe;
 using System.Data.SQLite;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.AppConfigs;
 using ZALDETIA.CommonLibrary.Brands;
-using ZALDETIA.CommonLibrary.LayoutGrouping;
 using ZALDETIA.CommonLibrary.NameValue;
-using ZALDETIA.CommonLibrary.Requirements;
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.Services;
-using ZALDETIA.ParadigmPlus.AWindowActions;
 using RaptorDB;
 using System.Data.Common;
 using System.Data.ProviderBase;
-using ZALDETIA.CommonLibrary.Customer;
-using ZALDETIA.ParadigmPlus.DoorModels;
 using System.Runtime.Caching;
 using ZALDETIA.StockUnitDataAccess;
-using Interface.network;
 using TraceTool;
 using ZALDETIA.CommonLibrary.ProductGroups;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
+using ZALDETIA.ParadigmPlus.DoorModels;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

@@ -2,24 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using System.Data.SqlServerCe;
 using System.Runtime.Caching;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
 using ZALDETIA.CommonLibrary.ProductGroups;
-using ZALDETIA.CommonLibrary.Windows;
-using ZALDETIA.DataServiceInterface;
-using DDLayer = ZALDETIA.ParadigmPlus.DefinitionDefinition.DataInterface;
-using DLayer = ZALDETIA.ParadigmPlus.DefinitionDefinition.Data;
-using ZALDETIA.ParadigmPlus.DefinitionDefinition.DataInterface;
-using ZALDETIA.ParadigmPlus.DefinitionDefinition.Data;
-using PKError;
-using IClassFactory;
-using WClassLib = WindowClassLibrary;
-using ZALDETIA.PKError;
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.ParadigmPlus.ParadigmPlusDesign.SavWinWindowSet.Windows;
-using ZALDETIA.ParadigmPlus.ParadigmPlusDesign.Providers;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

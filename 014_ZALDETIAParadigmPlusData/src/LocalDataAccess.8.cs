@@ -6,32 +6,15 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Runtime.Caching;
-using AAMA_APMA_NFRC;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.Analytics;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
-using ZALDETIA.CommonLibrary.FactoryClaims;
-using ZALDETIA.CommonLibrary.Labels;
-using ZALDETIA.CommonLibrary.Local;
-using ZALDETIA.CommonLibrary.Packing;
-using ZALDETIA.CommonLibrary.PKProvider;
-using ZALDETIA.CommonLibrary.Pricing;
 using ZALDETIA.CommonLibrary.ProductGroups;
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.CommonLibrary.Reflection;
-using ZALDETIA.CommonLibrary.RemoteExecution;
-using ZALDETIA.CommonLibrary.Workflows;
-using ZALDETIA.CommonLibrary.Workflows.Events;
-using ZALDETIA.DataAccessInterface.Associative;
-using ZALDETIA.DataAccessInterface.Parametrics;
 using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlus.Data.SqlServerCe;
-using ZALDETIA.StockUnitData;
 using ZALDETIA.User;
 using Microsoft.Win32;
 using RaptorDB;
-using Interface = AAMA_APMA_NFRC.Interface;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

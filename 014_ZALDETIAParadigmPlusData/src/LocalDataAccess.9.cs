@@ -2,12 +2,10 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Collections;
-using ZALDETIA.Units;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.User;
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.DebugLog;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

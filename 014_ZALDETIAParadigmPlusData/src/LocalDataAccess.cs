@@ -1,40 +1,18 @@
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.ClientConfigurations;
-using ZALDETIA.CommonLibrary.ClientSetup;
-using ZALDETIA.CommonLibrary.DataDefinitions;
-using ZALDETIA.CommonLibrary.Diagnostics;
-using ZALDETIA.CommonLibrary.DTOs;
-using ZALDETIA.CommonLibrary.DTOs.Domain.PKConfiguratorDomain;
-using ZALDETIA.CommonLibrary.DTOs.LocalData;
-using ZALDETIA.CommonLibrary.DTOs.LocalDataAccess;
-using ZALDETIA.CommonLibrary.Extensions.FxAdapting;
-using ZALDETIA.CommonLibrary.Logging;
-using ZALDETIA.CommonLibrary.Logging.Customer;
-using ZALDETIA.CommonLibrary.MachineData;
 using ZALDETIA.CommonLibrary.Preferences;
-using ZALDETIA.CommonLibrary.Pricing;
-using ZALDETIA.CommonLibrary.PriorityPrompt;
-using ZALDETIA.CommonLibrary.Quotes;
 using ZALDETIA.CommonLibrary.Security;
-using ZALDETIA.CommonLibrary.Users;
-using ZALDETIA.CommonLibrary.Warranties;
-using ZALDETIA.CommonLibrary.Windows;
 using ZALDETIA.LocalDataAccess;
-using ZALDETIA.LocalDataAccess.Authorization;
-using ZALDETIA.LocalDataAccess.Windows;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using System.Data.SqlServerCe;
 using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
-using static ZALDETIA.CommonLibrary.Constants;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

@@ -8,12 +8,9 @@ using System.Drawing.Imaging;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
-using ZALDETIA.Services;
-using ZALDETIA.DataServices;
 using System.Runtime;
 using System.Runtime.Caching;
 using System.Runtime.ConstrainedExecution;
-using ZALDETIA.ZaldetiaMonitor;
 using ZALDETIA.CommonLibrary;
 
 namespace ZALDETIA.ParadigmPlus.Data

@@ -7,12 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Runtime.Caching;
 using System.Windows.Forms;
-using StockUnitDataAccess;
-using ZALDETIA.ParadigmPlus.DataComponents;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.Controller.Interface;
-using ZALDETIA.DataTraceTool;
-using ZALDETIA.WindowClassLibrary.Window;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

@@ -1,21 +1,13 @@
 using RaptorDB;
 using ZALDETIA;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.Common;
 using ZALDETIA.ParadigmPlus.Data.Cache;
-using ZALDETIA.Services.Common;
-using ZALDETIAClassLibrary;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Data.SqlServerCe;
 using System.Text;
 using System.Linq;
-using ZALDETIA.Services.WebCacheParameters;
-using ZALDETIANetworkServicesClient.Common;
-using ZALDETIANetworkServicesClient.Auth.Interfaces;
-using CertificateManagerForVT;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

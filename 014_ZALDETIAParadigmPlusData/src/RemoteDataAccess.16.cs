@@ -8,11 +8,9 @@ using ZALDETIA.CommonLibrary;
 using ZALDETIA.ParadigmPlus;
 using ZALDETIA.CommonLibrary.Brands;
 using ZALDETIA.CommonLibrary.NameValue;
-using ZALDETIA.Custom.Catalog;
 using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
 using ZALDETIA.ParadigmPlus.Data.Cache;
-using ZALDETIA.ParadigmPlus.ClientSettings;
 using System.Linq;
 
 namespace ZALDETIA.ParadigmPlus.Data

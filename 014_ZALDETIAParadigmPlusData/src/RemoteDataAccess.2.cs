@@ -1,17 +1,10 @@
 namespace ZALDETIA.ParadigmPlus.Data
 {
     using ZALDETIA.CommonLibrary;
-    using ZALDETIA.CommonLibrary.AsynchronousEvents;
-    using ZALDETIA.CommonLibrary.File;
     using ZALDETIA.CommonLibrary.NameValue;
-    using ZALDETIA.CommonLibrary.Organization;
     using ZALDETIA.CommonLibrary.Preferences;
     using ZALDETIA.ParadigmPlus;
-    using ZALDETIA.ParadigmPlus.Models;
-    using ZALDETIA.ParadigmPlus.Shared;
     using ZALDETIA.User;
-    using ZALDETIA.ParadigmPlus.Translations;
-    using ZALDETIA.ParadigmPlus.TranslationsResource;
     using System;
     using System.Collections;
     using System.Collections.Generic;

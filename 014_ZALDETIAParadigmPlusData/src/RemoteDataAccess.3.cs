@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.RaptorDB;
-using ZALDETIA.FENMERO.Security;
 using System.Collections;
-using ZALDETIA.Diagnostics;
-using ZALDETIA.Enums;
 using ZALDETIA.CommonLibrary;
 using System.Data;
 using System.Data.SqlClient;

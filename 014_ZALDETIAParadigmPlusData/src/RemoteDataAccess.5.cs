@@ -1,6 +1,4 @@
-using ZALDETIA.ParadigmPlus.Data.FinancialHandlers;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.FENMERO2._2.BO;
 using RaptorDB;
 using System;
 using System.Collections;
@@ -12,12 +10,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Transactions;
 using System.Xml.Serialization;
-using Concurrency.Diagnostics.V2.BlockMonitor;
-using Concurrency.Diagnostics.V2;
-using ZALDETIA.ParadigmPlus.Utils;
-using ZALDETIA.ParadigmPlus.LocalDataAccess;
 using System.Runtime.CompilerServices;
-using ZALDETIA.ParadigmPlus.FENMERO2._2.Codeless;
 
 [assembly: InternalsVisibleTo("DataAccessUnitTests")]
 namespace ZALDETIA.ParadigmPlus.Data

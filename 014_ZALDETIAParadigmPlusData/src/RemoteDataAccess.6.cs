@@ -4,12 +4,9 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Linq;
-using ZALDETIA.ParadigmPlus.Utility;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.ProductGroups;
-using ZALDETIA.CommonLibrary.FiltrationSupport;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
-using ZALDETIA.CommonLibrary.Localization;
 
 namespace ZALDETIA.ParadigmPlus.Data {
 	public partial class RemoteDataAccess : IAppDataAccess, IDataAccess, ICloneable, IDisposable {

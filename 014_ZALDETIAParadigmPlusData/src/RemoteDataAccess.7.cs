@@ -8,9 +8,7 @@ using System.Xml.Serialization;
 
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.ParadigmPlus.PKError;
 using ZALDETIA.CommonLibrary.ProductGroups;
-using ZALDETIA.ParadigmPlus.WindowClassLibrary;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

@@ -6,8 +6,6 @@ using System.Data.Common;
 
 using ZALDETIA.User;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.Attactments;
-using ZALDETIA.ParadigmPlus.Notifications;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

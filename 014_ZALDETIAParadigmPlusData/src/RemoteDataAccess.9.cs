@@ -2,9 +2,6 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     using ZALDETIA.CommonLibrary;
     using ZALDETIA.ParadigmPlus;
-    using ZALDETIA.ParadigmPlus.Data.LocalDataHelper;
-    using ZALDETIA.ParadigmPlus.Data.LocalPKError;
-    using ZALDETIA.ParadigmPlus.Data.SQLite;
     using RaptorDB;
     using System;
     using System.Data;
@@ -367,7 +364,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// the inline query. The answers are appended, not replaced, so calling this twice
         /// duplicates them.
         /// </summary>
-        private void LoadWrapAnswers(ZALDETIA.ParadigmPlus.Question question, int WrapID)
+        private void LoadWrapAnswers(ZALDETIA.CommonLibrary.Question question, int WrapID)
         {
             ZALDETIA.ParadigmPlus.Answer a;
             double tFloatVal;

@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Linq;
 
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.Data.Remote;
 
 #endregion
 

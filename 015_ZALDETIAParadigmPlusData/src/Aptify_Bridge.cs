@@ -15,7 +15,9 @@ namespace ZALDETIA.ParadigmPlus.Data
         SQLite,
         /// <summary>/// SQLServer
         /// </summary>
-        SQLServer
+        SQLServer,
+        /// <summary>The spelling part 014 uses for AccessMDB.</summary>
+        MSAccess = AccessMDB
     }
     
     /// <summary>
@@ -37,7 +39,9 @@ namespace ZALDETIA.ParadigmPlus.Data
         WidthRoundAll,
         /// <summary>/// InterpolateAll
         /// </summary>
-        InterpolateAll
+        InterpolateAll,
+        /// <summary>Round by the table's size increment.</summary>
+        Increment
     }
     
     /// <summary>
@@ -82,6 +86,12 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// <summary>/// SeriesFamily
         /// </summary>
         SeriesFamily,
+        /// <summary>A product category node.</summary>
+        Category,
+        /// <summary>A window node.</summary>
+        Window,
+        /// <summary>A tree (by its TreeID) node.</summary>
+        TreeID,
     }
     
     /// <summary>

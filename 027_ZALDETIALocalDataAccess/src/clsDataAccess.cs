@@ -8,7 +8,6 @@ using System.Globalization;
 
 using ZALDETIA.ApplicationConfiguration;
 using ZALDETIA.CommonLibrary;
-using LogUtility;
 
 using ZALDETIA.CommonLibrary.Preferences;
 using ZALDETIA.CommonLibrary.Quotation;

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
-using ApplicationConfiguration;
-using ApplicationObject;
-using CommonLibrary;
-using IDataAccess;
-using User;
+using ZALDETIA.ApplicationConfiguration;
+using ZALDETIA.ApplicationObject;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.IDataAccess;
+using ZALDETIA.User;
 
 namespace AlviLin
 {

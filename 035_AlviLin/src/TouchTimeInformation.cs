@@ -1,11 +1,11 @@
 using System;
 using System.Windows;
-using ApplicationConfiguration;
-using ApplicationObject;
-using CommonLibrary;
-using IDataAccess;
-using User;
-using WebServiceCommon.Types;
+using ZALDETIA.ApplicationConfiguration;
+using ZALDETIA.ApplicationObject;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.IDataAccess;
+using ZALDETIA.User;
+using ZALDETIA.ParadigmPlus.WebCommon;
 
 namespace AlviLin
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZALDETIA;
 using ZALDETIA.LocalDataAccess;
 using System.Data;
 using ZALDETIA.CommonLibrary;

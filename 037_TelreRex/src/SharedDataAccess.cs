@@ -1,11 +1,9 @@
 using ZALDETIA.CommonLibrary;
-using LocalDataAccess;
-using LocalDataAccess.SqlCe;
+using ZALDETIA.LocalDataAccess;
 using AlviLin;
 using System;
 using System.Data.Common;
 using System.Data.SqlClient;
-using System.Data.SqlServerCe;
 
 namespace TelreRex
 {

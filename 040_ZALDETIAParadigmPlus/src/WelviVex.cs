@@ -60,7 +60,7 @@ namespace ZALDETIA.ParadigmPlus
                 // SQL Server connection; otherwise the local data access is used.
                 if (oUser.Manufacturer || m_oAppObject == null)
                 {
-                    salesRepUserID = RemoteDataAccess.GetUserIDBySalesRepID(m_oAppConfig.SQLServerConnectionString, salesRepId);
+                    salesRepUserID = TelreRex.RemoteDataAccess.GetUserIDBySalesRepID(m_oAppConfig.SQLServerConnectionString, salesRepId);
                 }
                 else
                 {
@@ -83,7 +83,7 @@ namespace ZALDETIA.ParadigmPlus
             {
                 if (m_oAppObject == null)
                 {
-                    bSalesPersonInfo = RemoteDataAccess.GetBasicUserInfo(m_oAppConfig.SQLServerConnectionString, salesRepUserID);
+                    bSalesPersonInfo = TelreRex.RemoteDataAccess.GetBasicUserInfo(m_oAppConfig.SQLServerConnectionString, salesRepUserID);
                 }
                 else
                 {
@@ -96,7 +96,7 @@ namespace ZALDETIA.ParadigmPlus
             // The quote creator is always looked up from QuoteData.PIT.gUserID, whether or not a
             // sales rep was found.
             if (m_oAppObject == null)
-                oQuoteCreatorInfo = RemoteDataAccess.GetBasicUserInfo(m_oAppConfig.SQLServerConnectionString, QuoteData.PIT.gUserID);
+                oQuoteCreatorInfo = TelreRex.RemoteDataAccess.GetBasicUserInfo(m_oAppConfig.SQLServerConnectionString, QuoteData.PIT.gUserID);
             else
                 oQuoteCreatorInfo = um.GetUserInfo( QuoteData.PIT.gUserID).FirstOrDefault();
 

@@ -2,6 +2,7 @@
 
 using System.Runtime.Serialization;
 using ZALDETIA.ParadigmPlus.WebCommon;
+using ZALDETIA.CommonLibrary;
 
 #endregion
 
@@ -9,7 +10,7 @@ namespace PelriTix
 {
     /// <summary>
     /// Base for every response; each operation sets ServiceReturnCode to NONE first, then to
-    /// SUCCESSFUL or EXCEPTION.
+    /// Success or EXCEPTION.
     /// </summary>
     [DataContract]
     public class ServiceReturnCodeWrapper

@@ -1,4 +1,5 @@
 using ZALDETIA.ParadigmPlus.WebCommon;
+using ZALDETIA.CommonLibrary;
 using System;
 using System.ServiceModel;
 using TelreRex;
@@ -30,9 +31,9 @@ namespace PelriTix
                 var data = RemoteDataAccess.GetLatestDiscountReasonAfterPrice(param.QuoteID, param.LineItemIDs, Configuration.BraberenConnectionString);
                 
                 response.DiscountReason = data;
-                // Status is set only after data is assigned, so SUCCESSFUL always comes with the
+                // Status is set only after data is assigned, so Success always comes with the
                 // result in place.
-                response.ServiceReturnCode = ReturnCodes.SUCCESSFUL;
+                response.ServiceReturnCode = ReturnCodes.Success;
             }
             catch (Exception exception)
             {
@@ -54,7 +55,7 @@ namespace PelriTix
                 var data = RemoteDataAccess.GetLatestDiscountReasonCategoryAndReason(param.QuoteID, Configuration.BraberenConnectionString);
 
                 response.CategoryAndReason = data;
-                response.ServiceReturnCode = ReturnCodes.SUCCESSFUL;
+                response.ServiceReturnCode = ReturnCodes.Success;
             }
             catch (Exception exception)
             {
@@ -75,7 +76,7 @@ namespace PelriTix
                 // Every request field maps one to one onto this call; argument order must match
                 // the data-layer signature.
                 RemoteDataAccess.SaveDiscountReason(param.QuoteID, param.LineItemID, param.DiscountReasonCategory, param.DiscountReason, param.DiscountUser, param.PreEditPrice, param.PostEditPrice, param.BeforeQuoteDiscount, param.AfterQuoteDiscount, Configuration.BraberenConnectionString);
-                response.ServiceReturnCode = ReturnCodes.SUCCESSFUL;
+                response.ServiceReturnCode = ReturnCodes.Success;
             }
             catch (Exception exception)
             {
@@ -98,7 +99,7 @@ namespace PelriTix
                 var strSalesTerritory = new TelreRex.RemoteDataAccess().GetClientSalesTerritory(Configuration.BraberenConnectionString, param.ClientID);
 
                 response.SalesTerritory = strSalesTerritory;
-                response.ServiceReturnCode = ReturnCodes.SUCCESSFUL;
+                response.ServiceReturnCode = ReturnCodes.Success;
             }
             catch (Exception exception)
             {
@@ -120,7 +121,7 @@ namespace PelriTix
                 // discount-reason calls.
                 var discounts = RemoteDataAccess.GetDiscounts(Configuration.BraberenConnectionString, param.IntegrationID);
                 response.Discounts = discounts;
-                response.ServiceReturnCode = ReturnCodes.SUCCESSFUL;
+                response.ServiceReturnCode = ReturnCodes.Success;
             }
             catch (Exception exception)
             {
@@ -140,7 +141,7 @@ namespace PelriTix
             {
                 var isExisting = RemoteDataAccess.IsExistingDiscount(Configuration.BraberenConnectionString, param.IntegrationID, param.DiscountName);
                 response.IsExisting = isExisting;
-                response.ServiceReturnCode = ReturnCodes.SUCCESSFUL;
+                response.ServiceReturnCode = ReturnCodes.Success;
             }
             catch (Exception exception)
             {

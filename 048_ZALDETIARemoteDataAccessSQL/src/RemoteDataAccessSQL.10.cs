@@ -10,23 +10,11 @@ using System.Transactions;
 
 using ZALDETIA.IDataAccess;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.Pricing;
-using ZALDETIA.CommonLibrary.Lots;
-using ZALDETIA.CommonLibrary.Sales;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.CommonLibrary.Preferences;
-using ZALDETIA.CommonLibrary.Estimates;
-using ZALDETIA.CommonLibrary.Restorations;
 using ZALDETIA.CommonLibrary.Brands;
-using ZALDETIA.CommonLibrary.ModuleContentItem;
-using ZALDETIA.CommonLibrary.Scripting;
-using ZALDETIA.CommonLibrary.Specifications;
-using ZALDETIA.CommonLibrary.Claims;
-using ZALDETIA.CommonLibrary.CrownRoyals;
-using ZALDETIA.CommonLibrary.Extractions;
-using ZALDETIA.CommonLibrary.Combinations;
-using ZALDETIA.CommonLibrary.Gems;
 using ZALDETIA.StockUnitDataAccess;
+using ZALDETIA.ParadigmPlus;
 
 
 namespace ZALDETIA.RemoteDataAccessSQL

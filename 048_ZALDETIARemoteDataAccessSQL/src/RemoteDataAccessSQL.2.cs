@@ -7,22 +7,13 @@ using System.Data.SqlClient;
 
 using ZALDETIA.ApplicationConfiguration;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.Classes;
-using ZALDETIA.CommonLibrary.CalendarCommon;
-using ZALDETIA.CommonLibrary.Fixtures.StockUnits;
-using ZALDETIA.CommonLibrary.PartDesignators;
-using ZALDETIA.CommonLibrary.Parts;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.CommonLibrary.SeparationMode;
 using ZALDETIA.IDataAccess;
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.PromoData;
-using ZALDETIA.RSNetworkNodeManagement;
 using ZALDETIA.ParadigmPlus.WebCommon;
-using ZALDETIA.ResourceScheduling;
 using ZALDETIA.WebServicesCommon;
 using ZALDETIA.UpdatePKBusinessLogic;
-using ZALDETIA.LogUtility;
 
 
 namespace ZALDETIA.RemoteDataAccessSQL

@@ -3,13 +3,11 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 
-using APIConstants = ZALDETIA.BaseCampIntegrationLibrary.Constants;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.CommonLibrary.Scheduling;
 using ZALDETIA.ResourceSchedulingDataAccess;
 using ZALDETIA.IDataAccess;
-using ZALDETIA.BaseCampIntegrationLibrary;
 using ZALDETIA.ResourceSchedulingClassLibrary;
 using ZALDETIA.StockUnitDataAccess;
 using ZALDETIA.ApplicationConfiguration;

@@ -5,15 +5,10 @@ using System.Collections.Generic;
 
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.NameValue;
-using ZALDETIA.CommonLibrary.Configuration;
 using ZALDETIA.IDataAccess;
-using ZALDETIA.RemoteDataAccessSQL.DAO;
-using ZALDETIA.CommonLibrary.ResourceScheduling;
 using ZALDETIA.ResourceSchedulingClassLibrary;
 using ZALDETIA.UpdatePKBusinessLogic;
-using ZALDETIA.BaseCampIntegrationLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.Calendar;
 
 namespace ZALDETIA.RemoteDataAccessSQL
 {

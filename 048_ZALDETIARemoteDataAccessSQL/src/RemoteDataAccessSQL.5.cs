@@ -1,9 +1,5 @@
-using ZALDETIA.Cache;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.DirectOrders;
-using ZALDETIA.CommonLibrary.DirectOrders.PaperManagement;
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.CommonLibrary.RemotingGateway;
 using ZALDETIA.IDataAccess;
 using ZALDETIA.ParadigmPlus;
 using ZALDETIA.User;

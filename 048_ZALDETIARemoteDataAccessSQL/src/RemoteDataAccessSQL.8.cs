@@ -13,23 +13,12 @@ using ZALDETIA.ResourceSchedulingDataAccess;
 using System.Data;
 using ZALDETIA.ResourceSchedulingClassLibrary;
 using ZALDETIA.StockUnitDataAccess;
-using ZALDETIA.Calendar;
-using UpdatePKBusinessLogic;
-using BaseCampIntegrationLibrary;
-using User;
-using BaseCampIntegrationLibrary.ResourceSchedulingDataModels;
-using ZALDETIA.LogUtility;
-using ZALDETIA.CustomerPrompt;
+using ZALDETIA.UpdatePKBusinessLogic;
+using ZALDETIA.User;
 using System.Net.Http;
 using Newtonsoft.Json;
-using ZALDETIA.ProductPricing;
 using System.Transactions;
-using ZALDETIA.ProductPricing.ProductPriceRuleExcelImport;
-using ZALDETIA.FENMEROBraberenScheduling;
-using ZALDETIA.ApplicationConfiguration.LookupTables;
-using ZALDETIA.ApplicationConfiguration.ApplicationPages.FENMERO.Emulation;
-using ZALDETIA.CommonLibrary.DemolitionChecklist;
-using ZALDETIA.ResourceSchedulerIntegration;
+using SeparationMode = ZALDETIA.CommonLibrary.SeparationMode;
 
 namespace ZALDETIA.RemoteDataAccessSQL
 {

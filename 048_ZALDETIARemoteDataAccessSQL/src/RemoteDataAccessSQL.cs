@@ -642,7 +642,7 @@ namespace ZALDETIA.RemoteDataAccessSQL
                 extraField11 = client.ExtraFields[10],
                 extraField12 = client.ExtraFields[11],
                 extraField13 = client.ExtraFields[12],
-                extraField14 = client.ExtraFields[STD_LIM_FIELDS],
+                extraField14 = client.ExtraFields[13],
 
                 extraField15 = client.ExtraFields[14],
                 clientType = client.DealerClientType,

@@ -7,7 +7,7 @@ using ZALDETIA.CommonLibrary.Preferences;
 using ZALDETIA.CommonLibrary.MessageOfTheDay;
 using ZALDETIA.ApplicationConfiguration;
 using ZALDETIA.IDataAccess;
-using ResourceSchedulingClassLibrary;
+using ZALDETIA.ResourceSchedulingClassLibrary;
 using ZALDETIA.StockUnitDataAccess;
 
 namespace ZALDETIA.RemoteDataAccessSQL

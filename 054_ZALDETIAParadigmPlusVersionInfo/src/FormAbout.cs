@@ -114,7 +114,7 @@ namespace ZALDETIA.ParadigmPlus.VersionInfo
 
 						// Catalog rows show the latest catalog version from the list rather than
 						// the struct's own PKVersion. If that is missing, they show 1.
-						if (cs.ConfiguratorType == ConfiguratorTypes.Catalog)
+						if (cs.ConfiguratorType == (int)ConfiguratorTypes.Catalog)
 						{
 							lviItem.SubItems.Add(GetCatalogPKVersion().ToString());
 						}

@@ -1,13 +1,14 @@
 using System;
 using System.Text;
 using System.Xml;
+using ZALDETIA.CommonLibrary;
 
 namespace ZALDETIA.ParadigmPlus.WebCommon
 {
 	/// <summary>
 	/// A collection of objects grouped together into one list
 	/// </summary>
-	public class UserDataMgtList : AWTSWebServicesCommonBinarySerializationList<UserDataMgt>
+	public class UserDataMgtList : AWTSBinarySerializationList<UserDataMgt>
 	{
 		#region Constants
 		/// <summary>

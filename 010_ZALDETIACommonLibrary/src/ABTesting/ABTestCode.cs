@@ -1,3 +1,4 @@
+using ABTestLib;
 using ZALDETIA.ParadigmPlus.WebCommon;
 using System;
 using System.Diagnostics.Contracts;

@@ -9,6 +9,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 
+using ABTestLib;
 using ZALDETIA.ParadigmPlus.WebCommon;
 
 namespace ZALDETIA.CommonLibrary.ABTesting

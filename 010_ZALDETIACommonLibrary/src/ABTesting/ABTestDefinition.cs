@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Xml.Linq;
 
+using ABTestLib;
 using ZALDETIA.Versioning;
 
 
@@ -33,7 +34,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 		}
 		public DateTime? LastSync { get; private set; }
 		public DateTime StartDate { get; private set; }
-		public ABTestCodeStatus Status { get; private set; }
+		public ABTestStatus Status { get; private set; }
 		public string TestDefinition { get; private set; }
 
 		#endregion
@@ -103,7 +104,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 		internal ABTestDefinition()
 		{ }
 
-		internal ABTestDefinition(string code, ABTestCodeStatus status, string actionCode,
+		internal ABTestDefinition(string code, ABTestStatus status, string actionCode,
 			DateTime startDate, DateTime? endDate, string testDefinition, DateTime? lastSync)
 		{
 			Code = code;
@@ -181,7 +182,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 			{
 				Code = element.Attribute("code").Value;
 				ActionCode = element.Attribute("actioncode").Value;
-				Status = (ABTestCodeStatus) int.Parse(element.Attribute("status").Value);
+				Status = (ABTestStatus) int.Parse(element.Attribute("status").Value);
 				StartDate = element.Attribute("startdate").Value.ParseUniversalSortableString();
 
 				XAttribute endDate = element.Attribute("enddate");
@@ -259,7 +260,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 			if (version >= VERSION_NUMBER)
 			{
 				Code = reader.ReadString();
-				Status = (ABTestCodeStatus) reader.ReadInt32();
+				Status = (ABTestStatus) reader.ReadInt32();
 				ActionCode = reader.ReadString();
 				StartDate = reader.ReadDateTime();
 				EndDate = reader.ReadNullableDateTime();
@@ -289,7 +290,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 			if (version >= VERSION_NUMBER)
 			{
 				Code = info.GetString("code");
-				Status = (ABTestCodeStatus) info.GetInt32("status");
+				Status = (ABTestStatus) info.GetInt32("status");
 				ActionCode = info.GetString("actioncode");
 				StartDate = info.GetDateTime("startdate");
 				EndDate = (DateTime?) info.GetValue("enddate", typeof(DateTime?));
@@ -330,7 +331,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 			while (oReader.Read())
 			{
 				oBuilder.SetCode(oReader.GetString(0))
-						.SetStatus((ABTestCodeStatus) oReader.GetInt16(1))
+						.SetStatus((ABTestStatus) oReader.GetInt16(1))
 						.SetActionCode(oReader.GetString(2))
 						.SetStartDate(oReader.GetDateTime(3))
 						.SetEndDate(oReader.IsDBNull(4) ? new DateTime?() : oReader.GetDateTime(4))

@@ -1,4 +1,5 @@
 using System;
+using ABTestLib;
 
 namespace ZALDETIA.CommonLibrary.ABTesting
 {
@@ -15,7 +16,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 		public DateTime? EndDate { get; set; }
 		public DateTime? LastSync { get; set; }
 		public DateTime StartDate { get; set; }
-		public ABTestCodeStatus Status { get; set; }
+		public ABTestStatus Status { get; set; }
 		public string TestDefinition { get; set; }
 
 		#endregion
@@ -87,7 +88,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 			this.StartDate = startDate;
 			return this;
 		}
-		public ABTestDefinitionBuilder SetStatus(ABTestCodeStatus status)
+		public ABTestDefinitionBuilder SetStatus(ABTestStatus status)
 		{
 			this.Status = status;
 			return this;

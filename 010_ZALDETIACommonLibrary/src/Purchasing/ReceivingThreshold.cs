@@ -58,23 +58,19 @@ namespace ZALDETIA.CommonLibrary.Purchasing
                 {
                     if (OverReceiving)
                     {
-                        if (!OtherThreshold.OverReceivingPercentage.HasValue &&
-                            OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
+                        if (OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
                             OverReceivingPercentage < OtherThreshold.OverReceivingPercentage)
                             return 1;
-                        if (!OtherThreshold.OverReceivingPercentage.HasValue &&
-                            OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
+                        if (OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
                             OverReceivingPercentage > OtherThreshold.OverReceivingPercentage)
                             return -1;
                     }
                     else
                     {
-                        if (!OtherThreshold.UnderReceivingPercentage.HasValue &&
-                            UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
+                        if (UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
                             UnderReceivingPercentage < OtherThreshold.UnderReceivingPercentage)
                             return 1;
-                        if (!OtherThreshold.UnderReceivingPercentage.HasValue &&
-                            UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
+                        if (UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
                             UnderReceivingPercentage > OtherThreshold.UnderReceivingPercentage)
                             return -1;
                     }
@@ -97,23 +93,19 @@ namespace ZALDETIA.CommonLibrary.Purchasing
                     {
                         if (OverReceiving)
                         {
-                            if (!OtherThreshold.OverReceivingPercentage.HasValue &&
-                                OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
+                            if (OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
                                 OverReceivingPercentage < OtherThreshold.OverReceivingPercentage)
                                 return 1;
-                            if (!OtherThreshold.OverReceivingPercentage.HasValue &&
-                                OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
+                            if (OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
                                 OverReceivingPercentage > OtherThreshold.OverReceivingPercentage)
                                 return -1;
                         }
                         else
                         {
-                            if (!OtherThreshold.UnderReceivingPercentage.HasValue &&
-                                UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
+                            if (UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
                                 UnderReceivingPercentage < OtherThreshold.UnderReceivingPercentage)
                                 return 1;
-                            if (!OtherThreshold.UnderReceivingPercentage.HasValue &&
-                                UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
+                            if (UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
                                 UnderReceivingPercentage > OtherThreshold.UnderReceivingPercentage)
                                 return -1;
                         }
@@ -137,23 +129,19 @@ namespace ZALDETIA.CommonLibrary.Purchasing
                     {
                         if (OverReceiving)
                         {
-                            if (!OtherThreshold.OverReceivingPercentage.HasValue &&
-                                OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
+                            if (OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
                                 OverReceivingPercentage < OtherThreshold.OverReceivingPercentage)
                                 return 1;
-                            if (!OtherThreshold.OverReceivingPercentage.HasValue &&
-                                OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
+                            if (OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
                                 OverReceivingPercentage > OtherThreshold.OverReceivingPercentage)
                                 return -1;
                         }
                         else
                         {
-                            if (!OtherThreshold.UnderReceivingPercentage.HasValue &&
-                                UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
+                            if (UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
                                 UnderReceivingPercentage < OtherThreshold.UnderReceivingPercentage)
                                 return 1;
-                            if (!OtherThreshold.UnderReceivingPercentage.HasValue &&
-                                UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
+                            if (UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
                                 UnderReceivingPercentage > OtherThreshold.UnderReceivingPercentage)
                                 return -1;
                         }
@@ -173,23 +161,19 @@ namespace ZALDETIA.CommonLibrary.Purchasing
             {
                 if(OverReceiving)
                 {
-                    if (!OtherThreshold.OverReceivingPercentage.HasValue &&
-                        OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
+                    if (OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
                         OverReceivingPercentage < OtherThreshold.OverReceivingPercentage)
                         return 1;
-                    if (!OtherThreshold.OverReceivingPercentage.HasValue &&
-                        OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
+                    if (OverReceivingPercentage.HasValue && OtherThreshold.OverReceivingPercentage.HasValue &&
                         OverReceivingPercentage > OtherThreshold.OverReceivingPercentage)
                         return -1;
                 }
                 else
                 {
-                    if (!OtherThreshold.UnderReceivingPercentage.HasValue &&
-                        UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
+                    if (UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
                         UnderReceivingPercentage < OtherThreshold.UnderReceivingPercentage)
                         return 1;
-                    if (!OtherThreshold.UnderReceivingPercentage.HasValue &&
-                        UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
+                    if (UnderReceivingPercentage.HasValue && OtherThreshold.UnderReceivingPercentage.HasValue &&
                         UnderReceivingPercentage > OtherThreshold.UnderReceivingPercentage)
                         return -1;
                 }

@@ -11,7 +11,7 @@ namespace ZALDETIA.CommonLibrary.StockUnits
     /// The XML and binary forms write the same eight fields. The binary order is fixed, and
     /// LoadBinarySerialization must read the fields back in exactly that order.
     /// </summary>
-    public class StockUnitDescription : WELLERIABinarySerialization
+    public class StockUnitDescription : AWTSBinarySerialization
     {
         /// <summary>
         /// Written first in the binary stream. Any change to the field layout needs this bumped,
@@ -119,8 +119,8 @@ namespace ZALDETIA.CommonLibrary.StockUnits
             SKUID = ((BinaryReader)reader).ReadInt32();
             Version = ((BinaryReader)reader).ReadInt32();
             SKUNumber = ((BinaryReader)reader).ReadString();
-            // Plain BinaryWriter.Write(string) cannot take null, so a null OverrideDescription
-            // cannot round-trip through this path the way it does through XML.
+            // The casts still reach SerializationWriter/Reader's string overrides, which carry a
+            // null flag, so a null OverrideDescription round-trips here as it does through XML.
             OverrideDescription = ((BinaryReader)reader).ReadString();
             BrandID = ((BinaryReader)reader).ReadInt32();
             LineNumber = ((BinaryReader)reader).ReadInt32();

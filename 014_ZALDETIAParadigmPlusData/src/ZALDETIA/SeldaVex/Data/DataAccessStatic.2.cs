@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.SeldaVex.Data.Cache;
-using ZALDETIA.SeldaVex.DataAccessInterface;
-using ZALDETIA.SeldaVex.DoorModels;
+using ZALDETIA.ParadigmPlus.Data.Cache;
+using ZALDETIA.ParadigmPlus.DoorModels;
 
-namespace ZALDETIA.SeldaVex.Data
+namespace ZALDETIA.ParadigmPlus.Data
 {
     internal partial class DataAccessStatic
     {

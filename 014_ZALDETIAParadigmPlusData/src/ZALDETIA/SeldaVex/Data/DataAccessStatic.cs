@@ -13,12 +13,10 @@ using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
 using ZALDETIA.CommonLibrary.ProductGroups;
 using ZALDETIA.CommonLibrary.TerminalServer;
-using ZALDETIA.SeldaVex.Printing.Common;
 using System.Security.Cryptography.X509Certificates;
-using ZALDETIA.SeldaVex.Data;
-using ZALDETIA.SeldaVex.Language;
+using ZALDETIA.ParadigmPlus.Data;
 
-namespace ZALDETIA.SeldaVex.Data
+namespace ZALDETIA.ParadigmPlus.Data
 {
 	internal partial class DataAccessStatic
 	{
@@ -38,7 +36,7 @@ namespace ZALDETIA.SeldaVex.Data
 			CentralizedProductFilterRuleSet crpfRules,
 			Boolean EnableTranslator,
 			Translator Translator,
-			ZALDETIA.SeldaVex.Data.Cache.FENMEROObjectCache cache,
+			ZALDETIA.ParadigmPlus.Data.Cache.FENMEROObjectCache cache,
 			DataAccessCacheTimeToLiveSettings cacheSettings)
 		{
 			// The filtered set is built once and handed back through ref, so callers can reuse it
@@ -286,7 +284,7 @@ namespace ZALDETIA.SeldaVex.Data
 						version.EffectiveFrom = Convert.ToDateTime(dataReader[6]);
 						if (HasNomenclatureRole(schemaVersion) && !dataReader.IsDBNull(7))
 						{
-							version.Role = (ZALDETIA.SeldaVex.NomenclatureRoles)Convert.ToInt32(dataReader[7]);
+							version.Role = (ZALDETIA.ParadigmPlus.NomenclatureRoles)Convert.ToInt32(dataReader[7]);
 						}
 						if (schemaVersion >= DBSchemaVersions.Version89 && !dataReader.IsDBNull(8))
 						{
@@ -713,7 +711,7 @@ namespace ZALDETIA.SeldaVex.Data
 		/// Only '.db3' SQLToAccess DBs are supported for the Terminal Services Job.
 		/// </remarks>
 		internal 
-			static string GetLocalSqlToAccessDBFullPath(string sqlToAccessDbRelativePath, SeldaVexAppConfig appConfig, string rootlocalDbPath)
+			static string GetLocalSqlToAccessDBFullPath(string sqlToAccessDbRelativePath, ParadigmPlusAppConfig appConfig, string rootlocalDbPath)
 		{
 			string localSqlToAccessDbPath; //Path for sqlToAccessDbPath
 			string pathRoot = rootlocalDbPath;
@@ -755,7 +753,7 @@ namespace ZALDETIA.SeldaVex.Data
 		/// <param name="appConfig">The PP configuration manager</param>
 		/// <param name="rootlocalDbPath">The full path of the PP LocalDatabasePath.</param>
 		internal 
-			static IDbConnection GetLocalSQLToAccessDBConnection(string sqlToAccessDbRelativePath, string sqlToAccessPasswordAccessKey, SeldaVexAppConfig appConfig, string rootlocalDbPath)
+			static IDbConnection GetLocalSQLToAccessDBConnection(string sqlToAccessDbRelativePath, string sqlToAccessPasswordAccessKey, ParadigmPlusAppConfig appConfig, string rootlocalDbPath)
 		{
 			var dbFullPath = GetLocalSqlToAccessDBFullPath(sqlToAccessDbRelativePath, appConfig, rootlocalDbPath);
 			// sqlToAccessDbRelativePath is the caller's value; the path built by

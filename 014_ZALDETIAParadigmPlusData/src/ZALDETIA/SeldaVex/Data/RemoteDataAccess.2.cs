@@ -6,11 +6,10 @@ using System.Data.SqlClient;
 using System.Linq;
 using ZALDETIA.CommonLibrary;
 using RaptorDB;
-using ZALDETIA.PKError;
 
-namespace ZALDETIA.SeldaVex.Data
+namespace ZALDETIA.ParadigmPlus.Data
 {
-    public partial class RemoteDataAccess : ZALDETIA.SeldaVex.IAppDataAccess, IDataAccess, System.ICloneable, IDisposable
+    public partial class RemoteDataAccess : ZALDETIA.ParadigmPlus.Data.IAppDataAccess, IDataAccess, System.ICloneable, IDisposable
     {
         #region Windowsets window set related
         /// <summary>
@@ -31,7 +30,7 @@ namespace ZALDETIA.SeldaVex.Data
                     throw new ZALDETIA.CommonLibrary.FilteredWindowsetException(string.Format(Strings.WindowSetHidden, name, WSID));
                 }
 
-                ZALDETIA.SeldaVex.PKCachedData oPKCache = GetPKDataCache();
+                ZALDETIA.ParadigmPlus.PKCachedData oPKCache = GetPKDataCache();
                 AWindowset myWindowSet = null;
                 // The PK data cache is skipped while CreatingPKCache is true, so building the
                 // cache never reads its own partly built entries.
@@ -402,7 +401,7 @@ namespace ZALDETIA.SeldaVex.Data
             windowset.clientInfo = oClientInfo;
             windowset.paradigmPerformanceList = ppl;
             windowset.PropertyBag = m_ahPropertyBag;
-            windowset.SeldaVexAppConfig = m_oAppConfig;
+            windowset.ParadigmPlusAppConfig = m_oAppConfig;
         }
         #endregion // Variations whatever
         #endregion // Windowsets window set related

@@ -11,53 +11,22 @@ using System.Data.SqlTypes;
 
 using RaptorDB;
 
-using ZALDETIA.SeldaVex;
+using ZALDETIA.ParadigmPlus;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.Barcode;
-using ZALDETIA.CommonLibrary.AppToAppMessages.BadDataReportMessages;
-using ZALDETIA.CommonLibrary.AppToAppMessages.JobLog;
-using ZALDETIA.CommonLibrary.AppToAppMessages.ProductTraceMessages;
-using ZALDETIA.CommonLibrary.AppToAppMessages.UsageLogMessages;
-using ZALDETIA.CommonLibrary.AppToAppMessages.ViewMailMessages;
-using ZALDETIA.CommonLibrary.AttributesWithMultipleValues;
-using ZALDETIA.CommonLibrary.ServiceCommon;
 using ZALDETIA.CommonLibrary.Brands;
-using ZALDETIA.CommonLibrary.Debugging;
-using ZALDETIA.CommonLibrary.GuidStoring;
 using ZALDETIA.CommonLibrary.NameValue;
-using ZALDETIA.CommonLibrary.Networking;
 using ZALDETIA.CommonLibrary.Preferences;
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.CommonLibrary.Types;
-using ZALDETIA.CommonLibrary.Barrels;
 using ZALDETIA.CommonLibrary.ProductGroups;
-using ZALDETIA.CommonLibrary.BrabeRenQuestionImports;
 using ZALDETIA.CommonLibrary.CentralizedProductFiltering;
 using ZALDETIA.StockUnitDataAccess;
 
-using ZALDETIA.TraceTool;
 
-using ZALDETIA.SeldaVex.Data;
-using ZALDETIA.SeldaVex.Data.Extensions;
-using ZALDETIA.SeldaVex.Data.Cache;
-using ZALDETIA.SeldaVex.Data.QueryBuilding.WindowInformation;
-using ZALDETIA.SeldaVex.Data.QueryBuilding.Interoperability;
-using ZALDETIA.SeldaVex.Data.QueryBuilding.ProductPricingInformation;
-using ZALDETIA.SeldaVex.Data.QueryBuilding.Wrapping;
-using ZALDETIA.SeldaVex.Data.QueryBuilding.AttributeFormulaMapping;
-using ZALDETIA.SeldaVex.Data.Database.MasterpointDBFormat;
-using ZALDETIA.SeldaVex.Data.Database.RaptorDBFormat;
-using ZALDETIA.SeldaVex.Data.Database.RaptorDBFormat.GlobalDB;
-using ZALDETIA.SeldaVex.Data.Database.RaptorDBFormat.PerBrandDB;
-using ZALDETIA.SeldaVex.Data.Database.RaptorDBFormat.AggregateData;
-using ZALDETIA.SeldaVex.Data.Database.SpecialInformation;
-using ZALDETIA.SeldaVex.Data.Database.BrabeRenDB;
-using ZALDETIA.SeldaVex.Data.Database.SubSystems;
-using ZALDETIA.SeldaVex.Data.Database.SubSystems.DimensionPricing;
+using ZALDETIA.ParadigmPlus.Data;
+using ZALDETIA.ParadigmPlus.Data.Cache;
 using ZALDETIA.UserManagement;
-using ZALDETIA.SeldaVex.Data.Database.UserObjectManagement;
 
-namespace ZALDETIA.SeldaVex.Data
+namespace ZALDETIA.ParadigmPlus.Data
 {
 	/// <summary>
 	/// This class contains all methods defined in the DataAccessInterface that
@@ -93,16 +62,16 @@ namespace ZALDETIA.SeldaVex.Data
         /// This cache handles information about window sets and zero-height
         /// windows.
         /// </summary>
-        private ZALDETIA.SeldaVex.ZALDETIACache oCache;
+        private ZALDETIA.ParadigmPlus.ZALDETIACache oCache;
 
         /// <summary>
         /// The parametric cache keeps track of information that deals with
         /// parametric windows.
         /// </summary>
-        private ZALDETIA.SeldaVex.ZALDETIACache oParametricCache;
+        private ZALDETIA.ParadigmPlus.ZALDETIACache oParametricCache;
 
         //NFRC Cache
-        private ZALDETIA.SeldaVex.ZALDETIACacheGeneric<NFRCQuestionSet, Tuple<NFRCCacheResults, List<NFRCAnswerValues>>> NFRC_Cache;
+        private ZALDETIA.ParadigmPlus.ZALDETIACacheGeneric<NFRCQuestionSet, Tuple<NFRCCacheResults, List<NFRCAnswerValues>>> NFRC_Cache;
 
         /// <summary>
         /// An instance of AVSALibrary in the Masterpoint database.  This pointer
@@ -360,8 +329,8 @@ namespace ZALDETIA.SeldaVex.Data
         public RemoteDataAccess ()
 			: base()
 		{
-			oCache = new ZALDETIA.SeldaVex.ZALDETIACache();
-			oParametricCache = new ZALDETIA.SeldaVex.ZALDETIACache();
+			oCache = new ZALDETIA.ParadigmPlus.ZALDETIACache();
+			oParametricCache = new ZALDETIA.ParadigmPlus.ZALDETIACache();
 			// The NFRC cache is built with a capacity argument of 20 when the field is null.
 			if(this.NFRC_Cache == null) this.NFRC_Cache = new ZALDETIACacheGeneric<NFRCQuestionSet, Tuple<NFRCCacheResults, List<NFRCAnswerValues>>>(20);
 			// Reports default to the invariant culture, so formatting does not depend on the
@@ -493,9 +462,9 @@ namespace ZALDETIA.SeldaVex.Data
         /// This file holds version-independant information about many files
         /// that are going to be connected to using the software.
         /// </summary>
-        private SeldaVexAppConfig m_oAppConfig = null;
+        private ParadigmPlusAppConfig m_oAppConfig = null;
 		
-        public SeldaVexAppConfig SeldaVexAppConfig
+        public ParadigmPlusAppConfig ParadigmPlusAppConfig
         {
             get { return m_oAppConfig; }
         }
@@ -563,7 +532,7 @@ namespace ZALDETIA.SeldaVex.Data
         /// <summary>
         /// Always returns "Unknown", whatever the brand ID.
         /// </summary>
-        [System.Obsolete("Avoid using brand display names from PK scripts since the brand display name and ID values can differ between environments. If needed, access the brand's display name through the Brands property on the SeldaVexAppConfig object instead.")]
+        [System.Obsolete("Avoid using brand display names from PK scripts since the brand display name and ID values can differ between environments. If needed, access the brand's display name through the Brands property on the ParadigmPlusAppConfig object instead.")]
         public string GetBrandDisplayName(int BrandID)
         {
             return "Unknown";
@@ -572,7 +541,7 @@ namespace ZALDETIA.SeldaVex.Data
         /// <summary>
         /// Always returns null, whatever the brand ID.
         /// </summary>
-        [System.Obsolete("Avoid using brand details from PK scripts, since the brand ID and other property values can differ between environments. If needed, access the brand's display name through the Brands property on the SeldaVexAppConfig object instead.")]
+        [System.Obsolete("Avoid using brand details from PK scripts, since the brand ID and other property values can differ between environments. If needed, access the brand's display name through the Brands property on the ParadigmPlusAppConfig object instead.")]
         public Brand GetBrand(int BrandID)
         {
             return null;
@@ -767,7 +736,7 @@ namespace ZALDETIA.SeldaVex.Data
         /// <summary>
         /// Sets up the data access object for the given database, user, client and quote.
         /// </summary>
-        public void Initialize(string DataBaseLocation, clsPreferencesList preferences, string BrabeRenDB, string SecurityXML, IASIClassFactory oClassFactory, ZALDETIA.User.clsUser UserObject, ClientInfo clientinfo, ZALDETIA.CommonLibrary.ParadigmPerformanceList paradigmPerformanceList, PKDataMethods PKDataMethod, SeldaVexAppConfig AppConfig, int PKVersion, Hashtable PropertyBag, DateTime EffectiveDate, DateTime MarkupDate, bool EnableTranslator, clsQuotation Quote, BrandList AvailableBrands, int CurrentBrandID, ManufacturerMeasurementTypes UserType, ManufacturerMeasurementTypes BackendType, string PKCustomSetupChargeName, ZALDETIA.StockUnitDataAccess.IStockUnitDataAccess StockUnitDA, DBSchemaVersions? SchemaVersion, DiscountInfoList discounts, PromotionList promotions, AppliedPromotionList appliedPromotions, WarrantyList warranties, DateTime productGroupDate, List<BrandDataAccessInitialization> referenceBrandSetupList, CentralizedProductFilterRuleSet centralizedProdFilterRules, WebConfiguratorContext webContext)
+        public void Initialize(string DataBaseLocation, clsPreferencesList preferences, string BrabeRenDB, string SecurityXML, IASIClassFactory oClassFactory, ZALDETIA.User.clsUser UserObject, ClientInfo clientinfo, ZALDETIA.CommonLibrary.ParadigmPerformanceList paradigmPerformanceList, PKDataMethods PKDataMethod, ParadigmPlusAppConfig AppConfig, int PKVersion, Hashtable PropertyBag, DateTime EffectiveDate, DateTime MarkupDate, bool EnableTranslator, clsQuotation Quote, BrandList AvailableBrands, int CurrentBrandID, ManufacturerMeasurementTypes UserType, ManufacturerMeasurementTypes BackendType, string PKCustomSetupChargeName, ZALDETIA.StockUnitDataAccess.IStockUnitDataAccess StockUnitDA, DBSchemaVersions? SchemaVersion, DiscountInfoList discounts, PromotionList promotions, AppliedPromotionList appliedPromotions, WarrantyList warranties, DateTime productGroupDate, List<BrandDataAccessInitialization> referenceBrandSetupList, CentralizedProductFilterRuleSet centralizedProdFilterRules, WebConfiguratorContext webContext)
         {
             // Initialize and Dispose take the same lock, so a dispose cannot interleave with
             // setup.
@@ -1043,7 +1012,7 @@ namespace ZALDETIA.SeldaVex.Data
             {
                 if (!m_bIsNomenclatureBrand.HasValue)
                 {
-                    m_bIsNomenclatureBrand = DataAccessStatic.IsNomenclatureBrand(this.SeldaVexAppConfig, CurrentBrandID);
+                    m_bIsNomenclatureBrand = DataAccessStatic.IsNomenclatureBrand(this.ParadigmPlusAppConfig, CurrentBrandID);
                 }
                 return m_bIsNomenclatureBrand.Value;
             }

@@ -1,0 +1,89 @@
+-- Schema of the program's local database (SQLite). clsDataAccess runs this file when the database
+-- file is absent. One demonstration user is created: user name "demo", password "demo"; its last
+-- online login is the moment the database is made, so the offline grace period counts from then.
+CREATE TABLE Users (
+    UserID TEXT PRIMARY KEY,
+    UserName TEXT NOT NULL UNIQUE COLLATE NOCASE,
+    Salt BLOB NOT NULL,
+    HashedPassword BLOB NOT NULL,
+    Manufacturer INTEGER NOT NULL DEFAULT 0,
+    Active INTEGER NOT NULL DEFAULT 1,
+    PasswordExpirationDate TEXT,
+    LastOnlineLogin TEXT,
+    MaxComputerNames INTEGER NOT NULL DEFAULT 0,
+    SecurityXML TEXT
+);
+CREATE TABLE UserComputers (
+    UserID TEXT NOT NULL,
+    ComputerName TEXT NOT NULL COLLATE NOCASE,
+    PRIMARY KEY (UserID, ComputerName)
+);
+CREATE TABLE MachineInfo (
+    MID TEXT NOT NULL,
+    ServerTimeStamp TEXT,
+    ReportsVersion INTEGER NOT NULL DEFAULT 0
+);
+CREATE TABLE Configurators (
+    ConfiguratorID TEXT PRIMARY KEY,
+    ConfiguratorName TEXT NOT NULL,
+    ConfiguratorType INTEGER NOT NULL,
+    AssemblyName TEXT,
+    ClassName TEXT
+);
+CREATE TABLE PKVersions (
+    ConfiguratorID TEXT NOT NULL,
+    PKVersion INTEGER NOT NULL,
+    Valid INTEGER NOT NULL DEFAULT 1,
+    PKVersionXML TEXT,
+    Preferences TEXT,
+    PRIMARY KEY (ConfiguratorID, PKVersion)
+);
+CREATE TABLE PKDependencies (
+    ConfiguratorID TEXT NOT NULL,
+    PKVersion INTEGER NOT NULL,
+    DependsOnPKVersion INTEGER NOT NULL,
+    PRIMARY KEY (ConfiguratorID, PKVersion, DependsOnPKVersion)
+);
+CREATE TABLE PKBrands (
+    ConfiguratorType INTEGER NOT NULL,
+    PKVersion INTEGER NOT NULL,
+    BrandID INTEGER NOT NULL,
+    BrandName TEXT,
+    PRIMARY KEY (ConfiguratorType, PKVersion, BrandID)
+);
+CREATE TABLE Clients (
+    ClientID TEXT PRIMARY KEY,
+    UserID TEXT,
+    IntegrationID TEXT,
+    Name TEXT,
+    Addr1 TEXT,
+    Addr2 TEXT,
+    City TEXT,
+    State TEXT,
+    Zip TEXT,
+    County TEXT,
+    Country TEXT,
+    Phone TEXT,
+    MobilePhone TEXT,
+    Fax TEXT,
+    Email TEXT,
+    CustomerInfo TEXT,
+    UseCustomerListPriceCodes INTEGER NOT NULL DEFAULT 0,
+    Synced INTEGER NOT NULL DEFAULT 0,
+    LastServerUpdate TEXT
+);
+CREATE TABLE Quotes (
+    QuoteID TEXT PRIMARY KEY,
+    UserID TEXT,
+    ClientID TEXT,
+    ProjectName TEXT,
+    QuoteName TEXT,
+    QuoteNumber INTEGER,
+    CreateDate TEXT,
+    LastModified TEXT,
+    QuoteXML TEXT
+);
+INSERT INTO MachineInfo (MID, ReportsVersion) VALUES (lower(hex(randomblob(4)) || '-' || hex(randomblob(2)) || '-4' || substr(hex(randomblob(2)),2) || '-8' || substr(hex(randomblob(2)),2) || '-' || hex(randomblob(6))), 1);
+-- demo / demo : Salt 16 bytes, HashedPassword = PBKDF2-SHA1(password, salt, 1000 iterations, 32 bytes)
+INSERT INTO Users (UserID, UserName, Salt, HashedPassword, PasswordExpirationDate, LastOnlineLogin, SecurityXML)
+VALUES ('6f1d2a3e-0b7c-4c55-9a10-1d2e3f405162', 'demo', X'000102030405060708090A0B0C0D0E0F', X'4B5A585844765C56C7367E970AB501037554B891D053EBC1841CA1F95B9B5FAF', date('now', '+180 days'), datetime('now'), '<Security></Security>');

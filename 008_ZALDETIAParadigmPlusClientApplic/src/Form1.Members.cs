@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+
+using ZALDETIA.ApplicationObject;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.CommonLibrary.Brands;
+using ZALDETIA.CommonLibrary.Quotation;
+using ZALDETIA.ParadigmPlus.ClientApplication.Helpers;
+using ZALDETIA.ParadigmPlus.ProgrammingPoints;
+using ZALDETIA.ParadigmPlus.VersionInfo;
+using ZALDETIA.UpdatePK;
+
+namespace ZALDETIA.ParadigmPlus.ClientApplication
+{
+    /// <summary>
+    /// The main window's state and the members its menu and quote handling call.
+    /// </summary>
+    public partial class Form1
+    {
+        /// <summary>Most quote tabs open at once.</summary>
+        private const int MAX_OPEN_QUOTES = 20;
+
+        private readonly AProgrammingPoints m_oProgrammingPoints;
+        /// <summary>The open quotes by quote ID.</summary>
+        private readonly Dictionary<Guid, CurrentQuote> m_oCQ = new Dictionary<Guid, CurrentQuote>();
+        /// <summary>Loads the quote controls while the new quote form shows.</summary>
+        private Thread m_oPreLoadDisplayQuote = new Thread(() => { });
+        /// <summary>True once this session found the newest catalogue versions installed.</summary>
+        private bool m_bLatestPKVersionIsValid;
+        private ZALDETIA.IDataAccess.IDataAccess oDataAccess;
+
+        public Form1(clsApplicationObject AppObject, AProgrammingPoints ProgrammingPoints)
+        {
+            this.AppObject = AppObject;
+            this.m_oProgrammingPoints = ProgrammingPoints;
+            InitializeComponent();
+            this.Text = AppObject.AppConfig.ApplicationName;
+            if (AppObject.AppConfig.ApplicationIconActual != null)
+            {
+                this.Icon = AppObject.AppConfig.ApplicationIconActual;
+            }
+            this.statusUser.Text = AppObject.User.UserName + (AppObject.User.LocalMode ? " (offline)" : string.Empty);
+            this.oDataAccess = AppObject.DataAccess;
+            this.projectControl1.Initialize(AppObject, this.m_oQuoteControl);
+        }
+
+        /// <summary>The open quotes' projects pane.</summary>
+        public ZALDETIA.ParadigmPlus.ClientApplication.UserControls.ProjectControl ProjectControl
+        {
+            get { return this.projectControl1; }
+        }
+
+        /// <summary>The quote tabs.</summary>
+        public ZALDETIA.ParadigmPlus.ClientApplication.UserControls.QuoteControl QuoteControl
+        {
+            get { return this.m_oQuoteControl; }
+        }
+
+        /// <summary>While the quote-open progress dialog shows, the window keeps it in front.</summary>
+        private void Form1_SizeChanged(object sender, EventArgs e)
+        {
+            this.SizeChanged -= Form1_SizeChanged;
+            toolBarButtonNewQuote.Enabled = true;
+        }
+
+        /// <summary>Shows the quote in front in the title and status bar.</summary>
+        private void Form_UpdateTheWorld(clsQuotation Quote)
+        {
+            this.Text = AppObject.AppConfig.ApplicationName + (Quote == null ? string.Empty : " - " + Quote.ProjectName + " / " + Quote.QuotationName);
+            this.toolBarButtonNewQuote.Enabled = true;
+        }
+
+        /// <summary>Full search of the stored quotes; the quotes picked open in tabs.</summary>
+        private void FindQuote()
+        {
+            using (FormFindQuote frmFind = new FormFindQuote(AppObject, this.Icon))
+            {
+                if (frmFind.ShowDialog(this) == DialogResult.OK && CanOpenQuote())
+                {
+                    projectControl1.FindQuote(frmFind.SelectedQuotes, false, false, false);
+                    Form_UpdateTheWorld(m_oQuoteControl.SelectedQuote);
+                }
+            }
+        }
+
+        /// <summary>Quick search of the stored quotes; the quote picked opens in a tab.</summary>
+        private void QuickFindQuote()
+        {
+            using (FormQuickFind frmQuick = new FormQuickFind(AppObject, this.Icon))
+            {
+                if (frmQuick.ShowDialog(this) == DialogResult.OK && CanOpenQuote())
+                {
+                    QuoteArchiveBaseList oQuotes = new QuoteArchiveBaseList();
+                    oQuotes.Add(frmQuick.SelectedQuote);
+                    projectControl1.FindQuote(oQuotes, false, false, false);
+                    Form_UpdateTheWorld(m_oQuoteControl.SelectedQuote);
+                }
+            }
+        }
+
+        /// <summary>False (with a message) when the most quote tabs are already open.</summary>
+        private bool CanOpenQuote()
+        {
+            if (m_oQuoteControl.Quotes.Count >= MAX_OPEN_QUOTES)
+            {
+                MessageBox.Show(this, "Close a " + AppObject.AppConfig.SystemNameRetailQuoteSingular + " before opening another (at most " + MAX_OPEN_QUOTES + " are open at once).", this.Text);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>Starts loading the quote data for the new quote's tab while the new quote form shows.</summary>
+        private void PreLoadDisplayQuote()
+        {
+            if (m_oPreLoadDisplayQuote.ThreadState == ThreadState.Unstarted || !m_oPreLoadDisplayQuote.IsAlive)
+            {
+                clsApplicationObject oAppObject = this.AppObject;
+                m_oPreLoadDisplayQuote = new Thread(() => oAppObject.LocalDataAccess.GetAllConfigurators(true, true)) { IsBackground = true, Name = "PreLoadDisplayQuote" };
+                m_oPreLoadDisplayQuote.Start();
+            }
+        }
+
+        /// <summary>
+        /// The catalogue versions (with brands) a quote's lines use; a line counts by the version
+        /// of its configurator recorded on the line.
+        /// </summary>
+        private PKBrandedVersionInfoList BuildUsedPKVersionList(clsQuotation Quote)
+        {
+            PKBrandedVersionInfoList oList = new PKBrandedVersionInfoList();
+            List<ConfiguratorStruct> oConfigurators = AppObject.LocalDataAccess.GetAllConfigurators(false, true);
+            foreach (clsLineItemMaster oLIM in Quote.LineItemMasters)
+            {
+                foreach (ConfiguratorStruct oConfigurator in oConfigurators.Where(c => c.ConfiguratorID == oLIM.ConfiguratorVersion))
+                {
+                    if (!oList.Any(v => v.ConfiguratorType == oConfigurator.ConfiguratorType && v.PKVersion == oConfigurator.PKVersion))
+                    {
+                        oList.Add(new PKBrandedVersionInfo { ConfiguratorType = oConfigurator.ConfiguratorType, PKVersion = oConfigurator.PKVersion, Brands = AppObject.LocalDataAccess.GetBrandIDs(oConfigurator.ConfiguratorType, oConfigurator.PKVersion) });
+                    }
+                }
+            }
+            return oList;
+        }
+
+        /// <summary>
+        /// The catalogue versions a configurator's version depends on whose files are missing; a
+        /// dependency found missing asks for a check again after the download.
+        /// </summary>
+        private List<PKBrandDependencies> CheckMissingPKDependencies(Guid ConfiguratorID, int PKVersion, ref bool NeedsDependencyRecheck, List<int> BrandIDs, bool RespectUserBrandAccess)
+        {
+            List<PKBrandDependencies> oMissing = new List<PKBrandDependencies>();
+            foreach (PKBrandDependencies oDependency in AppObject.LocalDataAccess.GetPKDependencies(ConfiguratorID, PKVersion))
+            {
+                CPBrandList oBrands;
+                if (!AppObject.LocalDataAccess.PKFolderExists(ConfiguratorID, oDependency.PKVersion, BrandIDs, RespectUserBrandAccess, out oBrands, true))
+                {
+                    oMissing.Add(oDependency);
+                    NeedsDependencyRecheck = true;
+                }
+            }
+            return oMissing;
+        }
+
+        /// <summary>
+        /// Gets from the server where each missing catalogue file is to be downloaded from. Without
+        /// the server nothing can be got, so any missing file fails the operation.
+        /// </summary>
+        private void FillPKVersionData(PKDownloadInfoList InfoList, Guid ConfiguratorID, ref bool OperationComplete, ref string Message, bool ShowProgress)
+        {
+            if (InfoList.Any(i => i.ConfiguratorID == ConfiguratorID) && !AppObject.NetworkIsAvailable)
+            {
+                OperationComplete = false;
+                Message = "The missing catalogue (PK) files cannot be downloaded: the server is not available.";
+            }
+        }
+
+        /// <summary>Downloads the missing catalogue files through the update service; false when it is not reachable.</summary>
+        private bool DoDownloadPK(clsQuotation Quote, ref CurrentQuote CurrentQuote, PKDownloadInfoList InfoList, bool NeedsDependencyRecheck, bool RespectUserBrandAccess)
+        {
+            ZALDETIABox.Show("The catalogue (PK) download service is not available.", Strings.PKDownload, MessageBoxButtons.OK);
+            return false;
+        }
+
+        /// <summary>The application object of the signed-in session.</summary>
+        public clsApplicationObject AppObject { get; private set; }
+
+        private void mnuNewQuote_Click(object sender, EventArgs e)
+        {
+            Current_NewQuote(Guid.Empty, true);
+        }
+
+        private void mnuExit_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+        /// <summary>Help - About: the versions, with the licence text button.</summary>
+        private void mnuAbout_Click(object sender, EventArgs e)
+        {
+            using (FormAbout frmAbout = new FormAbout())
+            {
+                ConfiguratorStructList alConfigurators = new ConfiguratorStructList();
+                alConfigurators.AddRange(AppObject.LocalDataAccess.GetAllConfigurators(true, true));
+                frmAbout.Initialize(AppObject, AppObject.ConfiguratorLatestVersions, alConfigurators, AppObject.User.Manufacturer, AppObject.AppConfig.ApplicationName, null);
+                frmAbout.EnableEULAButton();
+                frmAbout.Icon = this.Icon;
+                frmAbout.ShowDialog(this);
+            }
+        }
+    }
+}

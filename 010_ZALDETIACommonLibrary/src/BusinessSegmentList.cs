@@ -1,0 +1,10 @@
+// Missing type written from its callers (customer add-on TelreRex, part 037).
+using System.Collections.Generic;
+
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>Business segments.</summary>
+    public class BusinessSegmentList : List<BusinessSegment>
+    {
+    }
+}

@@ -1,0 +1,32 @@
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>
+    /// The kind of configurator (or part) behind a line item. Pricing treats configured units,
+    /// non-configured parts and value-add lines differently; LockPricingHelpers lists the kinds
+    /// whose price is refreshed when pricing is unlocked.
+    /// </summary>
+    public enum ConfiguratorTypes
+    {
+        Unit,
+        Standard,
+        MultiStandard,
+        ChildStandard,
+        Bom,
+        ChildBom,
+        ChildNull,
+        Accessory,
+        ValueAdd,
+        NonConfigPart,
+        // Used by the program's start, About box, error report and performance records.
+        Configurator,
+        Catalog,
+        ManufacturersFENMERO,
+        NotConfigurator,
+        LogIn,
+        GetAll,
+        None,
+        Hybrid,
+        TraditionalPK,
+        MenuConfigurator
+    }
+}

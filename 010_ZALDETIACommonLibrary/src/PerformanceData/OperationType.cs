@@ -1,0 +1,16 @@
+namespace ZALDETIA.CommonLibrary.PerformanceData
+{
+    /// <summary>
+    /// The operation an operation-totals performance record counts
+    /// (IAddPerformanceData.InsertPerformanceRecordOperationTotals).
+    /// </summary>
+    public enum OperationType
+    {
+        NewQuote,
+        GlobalChange,
+        GlobalFriendly,
+        DECApplyLineDefaults,
+        DECDontApplyLineDefaults,
+        OverlayImageInfoLinkButtonClick
+    }
+}

@@ -1,0 +1,16 @@
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>
+    /// How a preference question is answered; stored by number in the preferences XML.
+    /// </summary>
+    public enum QuestionTypes
+    {
+        Simple,
+        Numeric,
+        OpeningSize,
+        GlazingList,
+        RibList,
+        ASCustomQuestion,
+        eNumerical = Numeric
+    }
+}

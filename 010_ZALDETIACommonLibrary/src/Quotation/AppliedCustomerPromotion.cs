@@ -1,0 +1,17 @@
+using System;
+
+namespace ZALDETIA.CommonLibrary.Quotation
+{
+    /// <summary>
+    /// A customer promotion applied to a line: its text, when it runs and what it saves.
+    /// </summary>
+    public class AppliedCustomerPromotion
+    {
+        public string Description { get; set; }
+        /// <summary>The promotion's text before translation (identifies the promotion).</summary>
+        public string DefaultDescription { get; set; }
+        public DateTime StartDate { get; set; }
+        public DateTime EndDate { get; set; }
+        public double Savings { get; set; }
+    }
+}

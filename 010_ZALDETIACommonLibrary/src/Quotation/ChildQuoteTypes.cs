@@ -1,0 +1,15 @@
+namespace ZALDETIA.CommonLibrary.Quotation
+{
+    /// <summary>
+    /// How a quote relates to the quote it was made from (StandardQuote: made on its own).
+    /// </summary>
+    public enum ChildQuoteTypes
+    {
+        StandardQuote,
+        Alternative,
+        OrderAlternative,
+        Revision,
+        InventoryOrder,
+        ServiceOrder
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace ZALDETIA.CommonLibrary.Quotation
+{
+    /// <summary>
+    /// Stored quotes found by a search.
+    /// </summary>
+    public class QuoteArchiveBaseList : List<QuoteArchiveBase>
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace ZALDETIA.CommonLibrary.Quotation
+{
+    /// <summary>
+    /// The assessment (site survey) data of a line item master: the configurator the assessment
+    /// was taken with and the unit configuration it holds.
+    /// </summary>
+    public class TouchQuote
+    {
+        public Guid AssessmentConfiguratorID { get; set; }
+        public string AssessmentUnitConfiguration { get; set; }
+
+        public bool HasAssessmentUnitConfiguration()
+        {
+            return !string.IsNullOrEmpty(AssessmentUnitConfiguration);
+        }
+    }
+}

@@ -1,0 +1,296 @@
+using System;
+
+namespace ZALDETIA.CommonLibrary.Quotation
+{
+    /// <summary>
+    /// One priced line of a quote. Prices are per unit; the extended prices multiply by
+    /// Quantity. Value-add sub line items carry a quantity per unit of their parent, and the
+    /// "IncludingValueAdds" prices add them in.
+    /// </summary>
+    public class clsLineItem : IPriceFields
+    {
+        public clsLineItem()
+        {
+            LineItemID = Guid.NewGuid();
+            Quantity = 1;
+            Canceled = CanceledStatus.False;
+            LineItems = new LineItemList();
+            InstallationCharges = new ChargeList();
+            Retentions = new LineItemRetentionList();
+        }
+
+        #region Identity and state
+        public Guid LineItemID { get; set; }
+        public int Number { get; set; }
+        public float Quantity { get; set; }
+        public CanceledStatus Canceled { get; set; }
+        public bool Deleted { get; set; }
+        public ConfiguratorTypes ConfiguratorType { get; set; }
+        public bool SpecialOrderUnit { get; set; }
+        public bool SpecialUnitPricingSet { get; set; }
+        public string LINotes { get; set; }
+        public string Description { get; set; }
+        /// <summary>The room the line's unit goes to; empty when none was answered.</summary>
+        public string Room { get; set; } = string.Empty;
+        public float LineItemQuantity { get; set; }
+        public string ProductCode { get; set; }
+        public DateTime ShipDate { get; set; }
+        #endregion
+
+        #region Children
+        public LineItemList LineItems { get; set; }
+        public ChargeList InstallationCharges { get; set; }
+        public LineItemRetentionList Retentions { get; set; }
+        #endregion
+
+        #region Unit prices
+        public double CustomerPrice { get; set; }
+        public double DealerPrice { get; set; }
+        public double TwoStepPrice { get; set; }
+        public double ListPrice { get; set; }
+        public double CustomerListPrice { get; set; }
+        public double ManufacturerPrice { get; set; }
+        #endregion
+
+        #region Taxes and charges
+        public bool CustomerIsTaxable { get; set; }
+        public double Tax1 { get; set; }
+        public double Tax2 { get; set; }
+        public double DealerTax1 { get; set; }
+        public double DealerTax2 { get; set; }
+        public double FreightPct { get; set; }
+        public double FreightCharge { get; set; }
+        public bool FreightTaxable { get; set; }
+        public double LaborBucketPct { get; set; }
+        public double LaborBucketAmt { get; set; }
+        public bool LaborTaxable { get; set; }
+        public double DealerFreight { get; set; }
+        public double DealerHandling { get; set; }
+        public double DealerMisc { get; set; }
+        public double PackingCharge { get; set; }
+        public decimal TotalSurtaxAmt { get; set; }
+        #endregion
+
+        #region Extended prices
+        public double CustomerExtendedPrice
+        {
+            get { return Pricing.ComputeExtendedPrice(Quantity, CustomerPrice); }
+        }
+
+        public double DealerExtendedPrice
+        {
+            get { return Pricing.ComputeExtendedPrice(Quantity, DealerPrice); }
+        }
+
+        public double ManufacturerExtendedPrice
+        {
+            get { return Pricing.ComputeExtendedPrice(Quantity, ManufacturerPrice); }
+        }
+
+        public double CustomerPriceIncludingValueAdds()
+        {
+            return CustomerPrice + ValueAddTotal(li => li.CustomerPrice);
+        }
+
+        public double DealerPriceIncludingValueAdds()
+        {
+            return DealerPrice + ValueAddTotal(li => li.DealerPrice);
+        }
+
+        public double TwoStepPriceIncludingValueAdds()
+        {
+            return TwoStepPrice + ValueAddTotal(li => li.TwoStepPrice);
+        }
+
+        public double ListPriceIncludingValueAdds()
+        {
+            return ListPrice + ValueAddTotal(li => li.ListPrice);
+        }
+
+        public double CustomerExtendedPriceIncludingValueAdds()
+        {
+            return Pricing.ComputeExtendedPrice(Quantity, CustomerPriceIncludingValueAdds());
+        }
+
+        public double DealerExtendedPriceIncludingValueAdds()
+        {
+            return Pricing.ComputeExtendedPrice(Quantity, DealerPriceIncludingValueAdds());
+        }
+
+        public double TwoStepExtendedPriceIncludingValueAdds()
+        {
+            return Pricing.ComputeExtendedPrice(Quantity, TwoStepPriceIncludingValueAdds());
+        }
+
+        /// <summary>
+        /// Per-unit amount of the value-add sub line items: each one's price times its quantity
+        /// per parent unit.
+        /// </summary>
+        private double ValueAddTotal(Func<clsLineItem, double> price)
+        {
+            double total = 0;
+            foreach (clsLineItem sub in LineItems)
+            {
+                if (sub.ConfiguratorType == ConfiguratorTypes.ValueAdd)
+                    total += sub.Quantity * price(sub);
+            }
+            return total;
+        }
+        #endregion
+
+        #region Used by the server data layer (part 048)
+        public bool DealerFreightTaxable { get; set; }
+        public bool DealerHandlingTaxable { get; set; }
+        public bool DealerMiscTaxable { get; set; }
+
+        /// <summary>Whether the line has dealer tax flags to store.</summary>
+        public bool HasLineItemsTaxesData()
+        {
+            return DealerFreightTaxable || DealerHandlingTaxable || DealerMiscTaxable;
+        }
+
+        /// <summary>The line's picture (null when it has none).</summary>
+        public System.Drawing.Image Image { get; set; }
+
+        public System.Drawing.Image GetImage()
+        {
+            return Image;
+        }
+
+        // Special order (engineered) unit data
+        public string SpecialOrderChangesDocument { get; set; }
+        public string SpecialOrderChangesInternalNotes { get; set; }
+        public string SpecialOrderChangesNotApproved { get; set; }
+        public string SpecialOrderIntegrationData { get; set; }
+        public string SpecialOrderBOM { get; set; }
+        public string SpecialOrderRouting { get; set; }
+        public string SpecialOrderExtraFieldsXml { get; set; }
+        public string SpecialOrderAttachementFileName { get; set; }
+        public byte[] SpecialOrderAttachmentData { get; set; }
+        public byte[] SpecialUnitDrawingNative { get; set; }
+        public string SpecialOrderCustomField1 { get; set; }
+        public string SpecialOrderCustomField2 { get; set; }
+        public bool SpecialOrderApproval { get; set; }
+        public bool OnceSpecialOrderApproved { get; set; }
+        public bool SpecialOrderCanCopy { get; set; }
+        public bool SpecialOrderOpened { get; set; }
+        public bool SpecialOrderProcessComplete { get; set; }
+        public bool SpecialOrderQuantityReapproval { get; set; }
+        public bool SpecialUnitDrawingSet { get; set; }
+        public DateTime SpecialOrderDate { get; set; }
+        public DateTime SpecialOrderApprovalDate { get; set; }
+        public DateTime SpecialOrderExpireDate { get; set; }
+        public DateTime SpecialOrderEmailSent { get; set; }
+        public int SpecialOrderStatusID { get; set; }
+        public int SpecialOrderStatusIDOriginal { get; set; }
+        public int SpecialOrderSchedulingType { get; set; }
+        public SpecialOrderWorkStatuses SpecialOrderWorkStatus { get; set; }
+        public int? SpecialOrderLeadTime { get; set; }
+        public bool SpecialOrderGlass { get; set; }
+        public bool SpecialOrderGrilles { get; set; }
+        public bool SpecialOrderAccessory { get; set; }
+        public bool SpecialOrderOther { get; set; }
+        public bool SpecialOrderSize { get; set; }
+        public bool SpecialOrderWoodType { get; set; }
+        #endregion
+    
+
+        #region Used by the quote helpers (part 022)
+        public int PartNumber { get; set; }
+
+        /// <summary>The line this one was copied from (ID of the line on the source quote).</summary>
+        public Guid SourceLineItem { get; set; }
+
+        /// <summary>The ID the line had before it was cloned.</summary>
+        public Guid OriginalLineItemID { get; set; }
+
+        public SpecialOrderStatus specialOrderStatus { get; set; }
+
+        public ProductionStatus productionStatus { get; set; }
+
+        public AppliedCustomerPromotionList AppliedCustomerPromotions { get; set; } = new AppliedCustomerPromotionList();
+
+        /// <summary>The line's drawing (serialized drawing primes); null when it has none.</summary>
+        public System.IO.Stream SerializedDrawingPrimes { get; set; }
+
+        public LineItemDrawingList AdditionalDrawings { get; set; } = new LineItemDrawingList();
+
+        public float DealerMarkupAmt { get; set; }
+
+        public float DealerMarkupPct { get; set; }
+
+        public bool OverrideDealerDiscount { get; set; }
+
+        public bool IsLocked { get; set; }
+
+        public bool CustomerPriceLocked { get; set; }
+
+        public bool DealerPriceLocked { get; set; }
+
+        public bool ManufacturerPricingLocked { get; set; }
+
+        public bool MarginPreferencesSet { get; set; }
+
+        public bool IsManagedAccessory { get; set; }
+
+        public bool IsScreen { get; set; }
+
+        public int ManufacturingBranchID { get; set; }
+
+        public UserContexts UserContext { get; set; }
+
+        /// <summary>The purchase order side of the line (quantities ordered from the vendor).</summary>
+        public POLineItem POLineItem { get; set; }
+
+        public double TwoStepExtendedPrice { get; set; }
+
+        /// <summary>Whether the line (or, when asked, one of its child lines) is a special order unit.</summary>
+        public bool IsSpecialOrderUnit(bool CheckChildLines)
+        {
+            if (SpecialOrderUnit)
+                return true;
+            if (CheckChildLines)
+            {
+                foreach (clsLineItem child in LineItems)
+                {
+                    if (child.IsSpecialOrderUnit(true))
+                        return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>Whether every special order unit of the line (and, when asked, of its child lines) is approved.</summary>
+        public bool IsSpecialOrderApproved(bool CheckChildLines)
+        {
+            if (SpecialOrderUnit && !SpecialOrderApproval)
+                return false;
+            if (CheckChildLines)
+            {
+                foreach (clsLineItem child in LineItems)
+                {
+                    if (!child.IsSpecialOrderApproved(true))
+                        return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>Whether the special order process of the line (and, when asked, of its child lines) is complete.</summary>
+        public bool IsSpecialOrderProcessComplete(bool CheckChildLines)
+        {
+            if (SpecialOrderUnit && !SpecialOrderProcessComplete)
+                return false;
+            if (CheckChildLines)
+            {
+                foreach (clsLineItem child in LineItems)
+                {
+                    if (!child.IsSpecialOrderProcessComplete(true))
+                        return false;
+                }
+            }
+            return true;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>
+    /// How quote tasks are sorted.
+    /// </summary>
+    public enum QuoteTaskSortOptions
+    {
+        ByUrgency
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>
+    /// A task's new status and the message for the user.
+    /// </summary>
+    public class QuoteTaskStatusResult
+    {
+    }
+}

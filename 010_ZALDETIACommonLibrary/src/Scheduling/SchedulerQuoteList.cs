@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace ZALDETIA.CommonLibrary.Scheduling
+{
+    public class SchedulerQuoteList : List<SchedulerQuote>
+    {
+    }
+}

@@ -1,0 +1,19 @@
+namespace ZALDETIA.CommonLibrary.TerminalServer
+{
+    /// <summary>
+    /// A session's connection state in FENMERO_SESSION_INFO (the wtsapi32 numbering).
+    /// </summary>
+    public enum FENMEROConnectState
+    {
+        Active,
+        Connected,
+        ConnectQuery,
+        Shadow,
+        Disconnected,
+        Idle,
+        Listen,
+        Reset,
+        Down,
+        Init
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+
+namespace ZALDETIA.CommonLibrary.TerminalServer
+{
+    /// <summary>
+    /// The client's network address as FENMEROQuerySessionInformation(FENMEROClientAddress)
+    /// returns it: the address family, then the address bytes.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct FENMERO_CLIENT_ADDRESS
+    {
+        public uint AddressFamily;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 20)]
+        public byte[] Address;
+    }
+}

@@ -1,0 +1,22 @@
+using System.Runtime.InteropServices;
+
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>
+    /// Windows user-interface calls; TerminalServer reads the remote-session metric from here.
+    /// </summary>
+    public static class UIHelper
+    {
+        [DllImport("user32.dll")]
+        public static extern int GetSystemMetrics(int nIndex);
+
+        /// <summary>Scales the widths of list view columns with the form (the About box's list).</summary>
+        public static void ScaleListViewColumns(System.Windows.Forms.ListView.ColumnHeaderCollection Columns, System.Drawing.SizeF Factor)
+        {
+            foreach (System.Windows.Forms.ColumnHeader oColumn in Columns)
+            {
+                oColumn.Width = (int)System.Math.Round(oColumn.Width * Factor.Width);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>
+    /// A configuration change suggested to the user.
+    /// </summary>
+    public class UserConfigurationChange
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>
+    /// Configuration changes suggested to the user.
+    /// </summary>
+    public class UserConfigurationChangeList : System.Collections.Generic.List<UserConfigurationChange>
+    {
+    }
+}

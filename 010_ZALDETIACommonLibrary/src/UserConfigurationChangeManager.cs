@@ -1,0 +1,9 @@
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>
+    /// Collects the configuration changes suggested for a quote.
+    /// </summary>
+    public class UserConfigurationChangeManager
+    {
+    }
+}

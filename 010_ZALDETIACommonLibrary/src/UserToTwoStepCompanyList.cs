@@ -1,0 +1,11 @@
+// Missing type of the server data layer (part 048), written from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>Users linked to two-step companies.</summary>
+    public class UserToTwoStepCompanyList
+    {
+    }
+}

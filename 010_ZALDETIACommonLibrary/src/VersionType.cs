@@ -1,0 +1,12 @@
+// Missing type of the server data layer (part 048), written from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>The kind of brand version rule; stored as numbers.</summary>
+    public enum VersionType
+    {
+
+    }
+}

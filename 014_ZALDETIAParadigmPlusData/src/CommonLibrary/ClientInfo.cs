@@ -1,0 +1,20 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.ParadigmPlus.Data;
+using ZALDETIA.ParadigmPlus;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>The client (dealer) the software runs for.</summary>
+    [Serializable]
+    public class ClientInfo
+    {
+        public System.Guid ClientID { get; set; }
+        public string IntegrationID { get; set; }
+        public string IntegrationID2 { get; set; }
+        public object Groupings { get; set; }
+    }
+}

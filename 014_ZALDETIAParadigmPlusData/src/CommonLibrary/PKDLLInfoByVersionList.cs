@@ -1,0 +1,16 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.ParadigmPlus.Data;
+using ZALDETIA.ParadigmPlus;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>PK DLLs by version.</summary>
+    [Serializable]
+    public class PKDLLInfoByVersionList : List<PKDLLInfoByVersion>
+    {
+    }
+}

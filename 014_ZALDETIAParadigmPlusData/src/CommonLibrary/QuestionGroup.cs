@@ -1,0 +1,25 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.ParadigmPlus.Data;
+using ZALDETIA.ParadigmPlus;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>A group of configurator questions.</summary>
+    [Serializable]
+    public class QuestionGroup
+    {
+        public System.Guid ID { get; set; }
+        public QuestionList Questions { get; set; }
+        public int GroupOrder { get; set; }
+        public string Name { get; set; }
+        public string BackendName { get; set; }
+        public ExpandedState CurrentState { get; set; }
+        public string InfoLinkURL { get; set; }
+        public string InfoLinkIconURL { get; set; }
+        public string InfoLinkToolTipMessage { get; set; }
+    }
+}

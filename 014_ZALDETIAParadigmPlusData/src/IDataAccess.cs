@@ -1,0 +1,20 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus.Data
+{
+    /// <summary>The catalogue data access as the PK libraries see it; LocalDataAccess and RemoteDataAccess implement it.</summary>
+    public interface IDataAccess
+    {
+        int CurrentBrandID { get; }
+        bool CreatingPKCache { get; set; }
+        Hashtable ProductGroups { get; }
+        object GetGrilleAppClass(int GAI, string monikeranddll);
+        object GetGrillePatternClass(int GPI, string monikeranddll);
+    }
+}

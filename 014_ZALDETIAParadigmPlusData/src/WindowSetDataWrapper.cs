@@ -1,0 +1,19 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus.Data
+{
+    /// <summary>Window set data.</summary>
+    [Serializable]
+    public class WindowSetDataWrapper
+    {
+        public DimensionList Dimensions { get; set; }
+        public QuestionList Questions { get; set; }
+        public SystemSettingList SystemSettings { get; set; }
+    }
+}

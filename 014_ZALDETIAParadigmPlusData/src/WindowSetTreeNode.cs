@@ -1,0 +1,22 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus.Data
+{
+    /// <summary>A window-set product-tree node.</summary>
+    [Serializable]
+    public class WindowSetTreeNode
+    {
+        public int WindowSetID { get; set; }
+        public string DisplayName { get; set; }
+        public System.Guid ID { get; set; }
+        public int BrandID { get; set; }
+        public bool ActiveProductGroup { get; set; }
+        public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
+    }
+}

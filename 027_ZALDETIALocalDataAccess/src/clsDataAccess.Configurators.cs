@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.IO;
+
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.CommonLibrary.Brands;
+
+namespace ZALDETIA.LocalDataAccess
+{
+    /// <summary>
+    /// The installed configurators and their catalogue (PK) versions in the local database.
+    /// </summary>
+    public partial class clsDataAccess
+    {
+        private const string SELECT_CONFIGURATOR = "SELECT c.ConfiguratorID, c.ConfiguratorName, c.ConfiguratorType, c.AssemblyName, c.ClassName, v.PKVersion, v.Preferences FROM Configurators c LEFT JOIN PKVersions v ON v.ConfiguratorID = c.ConfiguratorID AND v.PKVersion = (SELECT MAX(PKVersion) FROM PKVersions WHERE ConfiguratorID = c.ConfiguratorID AND (Valid = 1 OR @p0 = 0))";
+
+        private List<ConfiguratorStruct> ReadConfigurators(string sql, params object[] values)
+        {
+            List<ConfiguratorStruct> oList = new List<ConfiguratorStruct>();
+            lock (m_oLockObject)
+            {
+                using (DbConnection conn = GetDBConnection())
+                using (DbCommand cmd = CreateCommand(conn, sql, values))
+                using (DbDataReader r = cmd.ExecuteReader())
+                {
+                    while (r.Read())
+                    {
+                        oList.Add(new ConfiguratorStruct
+                        {
+                            ConfiguratorID = new Guid(r.GetString(0)),
+                            ConfiguratorName = r.GetString(1),
+                            ConfiguratorType = (int)r.GetInt64(2),
+                            AssemblyName = r.IsDBNull(3) ? string.Empty : r.GetString(3),
+                            ClassName = r.IsDBNull(4) ? string.Empty : r.GetString(4),
+                            PKVersion = r.IsDBNull(5) ? 0 : (int)r.GetInt64(5),
+                            Preferences = r.IsDBNull(6) ? string.Empty : r.GetString(6)
+                        });
+                    }
+                }
+            }
+            return oList;
+        }
+
+        /// <summary>Every configurator with its newest (valid only, when asked) catalogue version.</summary>
+        public List<ConfiguratorStruct> GetAllConfigurators(bool ValidOnly, bool IncludeAll)
+        {
+            return ReadConfigurators(SELECT_CONFIGURATOR + " ORDER BY c.ConfiguratorName", ValidOnly ? 1 : 0);
+        }
+
+        /// <summary>The configurator with its newest catalogue version.</summary>
+        public ConfiguratorStruct GetNewestVersion(Guid ConfiguratorID)
+        {
+            List<ConfiguratorStruct> oList = ReadConfigurators(SELECT_CONFIGURATOR + " WHERE c.ConfiguratorID = @p1", 0, ConfiguratorID);
+            return oList.Count > 0 ? oList[0] : new ConfiguratorStruct();
+        }
+
+        /// <summary>The ID of the configurator of a type; empty when none is installed.</summary>
+        public Guid GetConfiguratorID(ConfiguratorTypes ConfiguratorType)
+        {
+            object o = ExecuteScalar("SELECT ConfiguratorID FROM Configurators WHERE ConfiguratorType = @p0 LIMIT 1", (int)ConfiguratorType);
+            return o == null ? Guid.Empty : new Guid((string)o);
+        }
+
+        /// <summary>The newest catalogue version of a configurator (valid ones only unless IncludeInvalid); 0 when none.</summary>
+        public int GetLatestValidPKVersion(Guid ConfiguratorID, bool IncludeInvalid, bool RespectUserBrandAccess)
+        {
+            object o = ExecuteScalar("SELECT MAX(PKVersion) FROM PKVersions WHERE ConfiguratorID = @p0 AND (Valid = 1 OR @p1 = 1)", ConfiguratorID, IncludeInvalid ? 1 : 0);
+            return o == null ? 0 : Convert.ToInt32(o);
+        }
+
+        public string GetPKVersionXML(int ConfiguratorType, int PKVersion)
+        {
+            return (string)ExecuteScalar("SELECT v.PKVersionXML FROM PKVersions v JOIN Configurators c ON c.ConfiguratorID = v.ConfiguratorID WHERE c.ConfiguratorType = @p0 AND v.PKVersion = @p1", ConfiguratorType, PKVersion);
+        }
+
+        public List<int> GetBrandIDs(int ConfiguratorType, int PKVersion)
+        {
+            List<int> oList = new List<int>();
+            lock (m_oLockObject)
+            {
+                using (DbConnection conn = GetDBConnection())
+                using (DbCommand cmd = CreateCommand(conn, "SELECT BrandID FROM PKBrands WHERE ConfiguratorType = @p0 AND PKVersion = @p1 ORDER BY BrandID", ConfiguratorType, PKVersion))
+                using (DbDataReader r = cmd.ExecuteReader())
+                {
+                    while (r.Read())
+                    {
+                        oList.Add((int)r.GetInt64(0));
+                    }
+                }
+            }
+            return oList;
+        }
+
+        public string GetBrandName(int ConfiguratorType, int PKVersion, int BrandID)
+        {
+            return (string)ExecuteScalar("SELECT BrandName FROM PKBrands WHERE ConfiguratorType = @p0 AND PKVersion = @p1 AND BrandID = @p2", ConfiguratorType, PKVersion, BrandID);
+        }
+    
+        /// <summary>
+        /// True when the files of the configurator's catalogue version are installed (the folder
+        /// PK/&lt;configurator&gt;/&lt;version&gt; beside the program). The brands installed are not
+        /// listed separately: every brand of the version comes with its folder.
+        /// </summary>
+        public bool PKFolderExists(Guid ConfiguratorID, int PKVersion, List<int> BrandIDs, bool RespectUserBrandAccess, out CPBrandList Brands, bool Dependency)
+        {
+            Brands = new CPBrandList();
+            return Directory.Exists(Path.Combine(m_sRootDirectory ?? AppDomain.CurrentDomain.BaseDirectory, "PK", ConfiguratorID.ToString(), PKVersion.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+        }
+
+        /// <summary>The catalogue versions a configurator's version depends on.</summary>
+        public List<PKBrandDependencies> GetPKDependencies(Guid ConfiguratorID, int PKVersion)
+        {
+            List<PKBrandDependencies> oList = new List<PKBrandDependencies>();
+            lock (m_oLockObject)
+            {
+                using (DbConnection conn = GetDBConnection())
+                using (DbCommand cmd = CreateCommand(conn, "SELECT DependsOnPKVersion FROM PKDependencies WHERE ConfiguratorID = @p0 AND PKVersion = @p1", ConfiguratorID, PKVersion))
+                using (DbDataReader r = cmd.ExecuteReader())
+                {
+                    while (r.Read())
+                    {
+                        oList.Add(new PKBrandDependencies((int)r.GetInt64(0)));
+                    }
+                }
+            }
+            return oList;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// Plain stand-in for the program's server (sign-in, update and contact web services), which cannot
+// be had here: every call answers that the server is unreachable, so the program's own offline
+// paths run (local login, local contacts).
+using System;
+using ZALDETIA.Authenticate;
+using ZALDETIA.CommonLibrary;
+
+namespace ZALDETIA.RemoteDataAccess
+{
+    public class RemoteDataAccess : IRemoteDataAccess
+    {
+        public RemoteDataAccess(ILoginConfiguration Config, ZALDETIA.User.clsUser User)
+        {
+        }
+
+        public bool HaveServerConnection(bool SecureService)
+        {
+            return false;
+        }
+
+        public ReturnCodes ResetPassword(string UserName, string Email)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetContactLastUpdated(Guid ClientID, out DateTime LastUpdated)
+        {
+            LastUpdated = DateTime.MinValue;
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes AddContact(ClientsStruct Contact, Guid UserID)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetContact(Guid ClientID, out ClientsStruct Contact)
+        {
+            Contact = new ClientsStruct();
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes DeleteContact(Guid ClientID)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+    }
+}

@@ -1,0 +1,153 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Xml;
+
+using ZALDETIA.Authenticate;
+
+namespace ZALDETIA.ApplicationConfiguration
+{
+    /// <summary>
+    /// The program's settings, read from the appSettings of a settings file beside the program
+    /// (ParadigmPlus.exe.config). Each setting has the name of its property; a missing setting keeps
+    /// the default below.
+    /// </summary>
+    public class clsApplicationConfiguration : ILoginConfiguration
+    {
+        /// <summary>Reads the settings file; relative paths in it are taken from the file's folder.</summary>
+        public clsApplicationConfiguration(string SettingsFile)
+        {
+            this.AppPath = Path.GetDirectoryName(Path.GetFullPath(SettingsFile));
+            LoadSettings(this, SettingsFile);
+            CustomXML = File.Exists(SettingsFile) ? LoadCustomXML(SettingsFile) : null;
+            if (!string.IsNullOrEmpty(LocalBrabeRenDatabase) && !Path.IsPathRooted(LocalBrabeRenDatabase))
+            {
+                LocalBrabeRenDatabase = Path.Combine(AppPath, LocalBrabeRenDatabase);
+            }
+            if (!string.IsNullOrEmpty(CustomizationPath) && !Path.IsPathRooted(CustomizationPath))
+            {
+                CustomizationPath = Path.Combine(AppPath, CustomizationPath);
+            }
+        }
+
+        /// <summary>
+        /// Sets each writable property of Target named by a key of the file's appSettings.
+        /// </summary>
+        internal static void LoadSettings(object Target, string SettingsFile)
+        {
+            if (!File.Exists(SettingsFile))
+            {
+                return;
+            }
+            XmlDocument oDoc = new XmlDocument();
+            oDoc.Load(SettingsFile);
+            foreach (XmlElement oAdd in oDoc.SelectNodes("/configuration/appSettings/add"))
+            {
+                PropertyInfo oProp = Target.GetType().GetProperty(oAdd.GetAttribute("key"));
+                if (oProp != null && oProp.CanWrite)
+                {
+                    oProp.SetValue(Target, TypeDescriptor.GetConverter(oProp.PropertyType).ConvertFromInvariantString(oAdd.GetAttribute("value")));
+                }
+            }
+        }
+
+        private static XmlElement LoadCustomXML(string SettingsFile)
+        {
+            XmlDocument oDoc = new XmlDocument();
+            oDoc.Load(SettingsFile);
+            return oDoc.SelectSingleNode("/configuration/CustomConfiguration") as XmlElement;
+        }
+
+        /// <summary>The folder of the settings file (the program's folder).</summary>
+        public string AppPath { get; private set; }
+
+        public string ApplicationName { get; set; } = "Paradigm Plus";
+        /// <summary>The program's icon; null shows the standard icon.</summary>
+        public Icon ApplicationIconActual { get; set; }
+        public string LocalBrabeRenDatabase { get; set; } = "ParadigmPlus.db3";
+        public string DebugAppPath { get; set; }
+        public string SplashImage { get; set; }
+        public bool ShowLocalLogin { get; set; } = true;
+        public bool HideFENMEROLogo { get; set; }
+        public bool HideChangePasswordOption { get; set; }
+        public bool AllowChangeExpiredPassword { get; set; } = true;
+        public string ForgotPasswordURL { get; set; }
+        public bool SecureService { get; set; }
+        public int LastLoginDayLimit { get; set; } = 30;
+        public int PasswordExpirationWarningDays { get; set; } = 7;
+        public string PasswordExpirationApproachingMessage { get; set; } = "Your password will expire in {0}.";
+        public string PasswordExpiredMessage { get; set; } = "Your password has expired.";
+        public string RemoteServer1 { get; set; }
+        public bool RunInRetailMode { get; set; }
+        /// <summary>The name of a quote as users see it (singular, lower case).</summary>
+        public string SystemNameRetailQuoteSingular { get; set; } = "quote";
+        public string SDFCorruptionHandlingMessage { get; set; }
+        public bool ShowNGENDiagnostic { get; set; }
+        public string DefaultProjectName { get; set; } = "New Project";
+        public string DefaultQuoteName { get; set; } = "New Quote";
+        /// <summary>The name of a quote as users see it (singular, capitalised).</summary>
+        public string SystemNameRetailQuoteSingularCaps { get; set; } = "Quote";
+        /// <summary>Where files a terminal server session writes go when the program folder is shared.</summary>
+        public string TerminalServerDatabaseDirectory { get; set; }
+        public string SystemNameStockUnit { get; set; } = "stock unit";
+        public string SystemNameSKU { get; set; } = "SKU";
+        /// <summary>The name of a contact as users see it (singular).</summary>
+        public string SystemNameContactSingular { get; set; } = "Contact";
+        /// <summary>Dealer systems create quotes without the contact workflow.</summary>
+        public bool DealerSystem { get; set; }
+        /// <summary>The new quote form is skipped when the contact workflow is not allowed.</summary>
+        public bool NewQuoteContactDriven { get; set; }
+        public bool SkipCopyQuoteScreen { get; set; }
+        public bool PreloadQuoteControls { get; set; }
+        public bool BypassVerifyLatestPKVersion { get; set; }
+        public bool AllowReverseContactCreation { get; set; }
+        public bool DiscountCodesVisible { get; set; }
+        public bool ShowPromotionalCustomerPricing { get; set; }
+        public bool UsePreferenceGroups { get; set; }
+        public bool OnlyFilterPreferenceGroupsByUserSecurity { get; set; }
+        public bool EnableGCCustomerTaxes { get; set; }
+        public bool UseProductGroupDates { get; set; }
+        public bool ShowPricingTabOnPreferencesForm { get; set; }
+        /// <summary>Contacts are kept on the server (users with the UseServerContacts right).</summary>
+        public bool UseServerContacts { get; set; }
+        /// <summary>Contacts are also kept in a shared contacts database.</summary>
+        public bool EnableSharedContacts { get; set; }
+        /// <summary>The folder of the customisation assembly.</summary>
+        public string CustomizationPath { get; set; }
+        /// <summary>The customisation assembly whose programming points the program runs (none when empty).</summary>
+        public string ProgrammingPointsAssembly { get; set; }
+        /// <summary>The server database, read directly by manufacturer users and the customer add-ons.</summary>
+        public string SQLServerConnectionString { get; set; }
+        /// <summary>The customer add-ons' settings: the CustomConfiguration element of the settings file (null when absent).</summary>
+        public XmlElement CustomXML { get; set; }
+        public bool DiscountUserEnteredParts { get; set; }
+        public bool UseCustomerListPrice { get; set; }
+        public bool CopyDealerPriceToCustomerPriceForManualLines { get; set; }
+
+        /// <summary>
+        /// A connection (not opened) to a customer database file (.db3, SQLite) kept beside the local
+        /// database, e.g. "\\Braberen2.db3". The access key names the file's password; such files
+        /// are kept without one here.
+        /// </summary>
+        public System.Data.IDbConnection GetSQLToAccessDBConnection(string DatabaseRelativePath, string PasswordAccessKey)
+        {
+            string folder = Path.GetDirectoryName(Path.GetFullPath(LocalBrabeRenDatabase));
+            string file = Path.Combine(folder, DatabaseRelativePath.Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar));
+            return new System.Data.SQLite.SQLiteConnection(new System.Data.SQLite.SQLiteConnectionStringBuilder { DataSource = file }.ConnectionString);
+        }
+
+        #region Used by the server data layer (part 048)
+        public DataSyncConfiguration DataSyncConfiguration { get; set; } = new DataSyncConfiguration();
+        public ArchiveConfiguraton ArchiveConfiguraton { get; set; }
+        public ZALDETIA.ResourceSchedulingClassLibrary.ResourceSchedulingConfiguration ResourceSchedulingConfiguration { get; set; }
+        public string CustomStoredProcedureToExecuteOnProjectSQLSave { get; set; }
+        public bool ProjectLevelDataForOpportunities { get; set; }
+        public bool ShowAllLinesForSpecialOrderLIMsInCustomProcess { get; set; }
+        public bool SwitchToLatestDBSchemaVersion { get; set; }
+        public bool CheckForTranslatedPrefsGlobalChanges { get; set; }
+        #endregion
+    }
+}

@@ -1,0 +1,17 @@
+namespace ZALDETIA.ApplicationConfiguration
+{
+    /// <summary>
+    /// Texts a customer may replace, read from the same settings file; empty keeps the program's
+    /// own text.
+    /// </summary>
+    public class clsTranslationConfiguration
+    {
+        public clsTranslationConfiguration(string SettingsFile)
+        {
+            clsApplicationConfiguration.LoadSettings(this, SettingsFile);
+        }
+
+        public string CreatingNewQuote { get; set; }
+        public string InitializingQuoteDetails { get; set; }
+    }
+}

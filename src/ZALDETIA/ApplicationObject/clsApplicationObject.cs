@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+
+using ZALDETIA.ApplicationConfiguration;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.CommonLibrary.Brands;
+using ZALDETIA.CommonLibrary.PerformanceData;
+using ZALDETIA.LocalDataAccess;
+using ZALDETIA.RemoteDataAccess;
+using ZALDETIA.User;
+
+namespace ZALDETIA.ApplicationObject
+{
+    /// <summary>
+    /// The program's shared state: its settings, the signed-in user and the data access objects.
+    /// </summary>
+    public class clsApplicationObject
+    {
+        /// <summary>The settings file that ships beside the program.</summary>
+        public const string SETTINGS_FILE_NAME = "ParadigmPlus.settings.xml";
+
+        /// <summary>
+        /// Reads the settings beside the program in AppPath and opens the local database (created
+        /// from the shipped schema when absent).
+        /// </summary>
+        public clsApplicationObject(string AppPath)
+        {
+            this.AppPath = AppPath.TrimEnd('\\', '/');
+            this.AppConfig = new clsApplicationConfiguration(Path.Combine(this.AppPath, SETTINGS_FILE_NAME));
+            this.TranslationConfig = new clsTranslationConfiguration(Path.Combine(this.AppPath, SETTINGS_FILE_NAME));
+            this.User = new clsUser();
+            this.LocalDataAccess = new clsDataAccess(ClientTaxCodeLocations.None, this.AppPath, BrandFilterType.None, null);
+            this.LocalDataAccess.Initialize(this.AppConfig.LocalBrabeRenDatabase, null);
+            this.RemoteDataAccess = new ZALDETIA.RemoteDataAccess.RemoteDataAccess(this.AppConfig, this.User);
+        }
+
+        private clsApplicationObject()
+        {
+        }
+
+        public string AppPath { get; private set; }
+
+        public clsApplicationConfiguration AppConfig { get; private set; }
+
+        public clsTranslationConfiguration TranslationConfig { get; private set; }
+
+        public clsUser User { get; set; }
+
+        public clsDataAccess LocalDataAccess { get; private set; }
+
+        public IRemoteDataAccess RemoteDataAccess { get; private set; }
+
+        /// <summary>The quote data the program works with: the local database.</summary>
+        public ZALDETIA.IDataAccess.IDataAccess DataAccess
+        {
+            get { return this.LocalDataAccess; }
+        }
+
+        /// <summary>
+        /// The server's database, used directly by manufacturer users only; none in a program
+        /// signed in against the local database.
+        /// </summary>
+        public ZALDETIA.IDataAccess.ARemoteDataAccessSQL RemoteDataAccessSQL { get; set; }
+
+        /// <summary>
+        /// Opens RemoteDataAccessSQL on the server database of the settings for the signed-in user;
+        /// with Logging each of its calls goes through the logging wrapper.
+        /// </summary>
+        public void CreateRemoteDataAccessSQL(bool Logging = false)
+        {
+            ZALDETIA.IDataAccess.ARemoteDataAccessSQL oRDA = new ZALDETIA.RemoteDataAccessSQL.RemoteDataAccessSQL();
+            oRDA.AppConfig = this.AppConfig;
+            oRDA.Initialize(this.AppConfig.SQLServerConnectionString);
+            oRDA.UserID = this.User.UserID;
+            oRDA.MachineID = this.User.MachineID;
+            this.RemoteDataAccessSQL = Logging ? new ZALDETIA.RemoteDataAccessSQL.RemoteDataAccessSQLLogging(oRDA) : oRDA;
+        }
+
+        /// <summary>The key local contact data is encrypted with; none (plain) by default.</summary>
+        public string LocalDataEncryptionKey { get; set; }
+
+        /// <summary>True when the server answers.</summary>
+        public bool NetworkIsAvailable
+        {
+            get { return !this.User.LocalMode && this.RemoteDataAccess.HaveServerConnection(this.AppConfig.SecureService); }
+        }
+
+        /// <summary>Set when the local database must be backed up before any new quote (until restart).</summary>
+        public bool IsBackupModeRequired { get; set; }
+
+        /// <summary>The newest catalogue version of each configurator type; null until worked out.</summary>
+        public ConfiguratorLatestVersionList ConfiguratorLatestVersions { get; set; }
+
+        /// <summary>True when the client (any client of the user for an empty ID) uses customer list price codes.</summary>
+        public bool UseCustomerListPriceCodes(Guid ClientID)
+        {
+            return !this.User.Manufacturer && this.LocalDataAccess.UseCustomerListPriceCodes(ClientID);
+        }
+
+        /// <summary>Records an operation's use with the performance recorder, when one is set.</summary>
+        public void InsertPerformanceRecordOperationTotals(OperationType Operation, bool LocalOperation, ConfiguratorTypes ConfiguratorType, PreferenceTotalsInfoList PrefsList, bool IsConfiguratorData, string SubOperationData)
+        {
+            if (AddPerformanceDataStatic.AddPerformanceDataObject != null)
+            {
+                AddPerformanceDataStatic.AddPerformanceDataObject.InsertPerformanceRecordOperationTotals(Operation, LocalOperation, ConfiguratorType, PrefsList, IsConfiguratorData, SubOperationData);
+            }
+        }
+
+        /// <summary>
+        /// Creates the server clients ahead of their first use (the thread start of the login
+        /// screen); the server stand-in needs no warm-up.
+        /// </summary>
+        public void InstantiateRDAWebServices(object State)
+        {
+            this.RemoteDataAccess.HaveServerConnection(this.AppConfig.SecureService);
+        }
+
+        /// <summary>A copy sharing the settings, user and data access (each quote tab gets one).</summary>
+        public clsApplicationObject Clone()
+        {
+            return (clsApplicationObject)this.MemberwiseClone();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using ZALDETIA.CommonLibrary.Quotation;
+
+namespace ZALDETIA.IDataAccess
+{
+    /// <summary>
+    /// The program's quote data (the local database, or the server's for manufacturer users).
+    /// </summary>
+    public interface IDataAccess
+    {
+        /// <summary>Fills the quote whose QuotationID is set; false when it is not stored.</summary>
+        bool LoadQuote(ref clsQuotation Quote);
+
+        /// <summary>Stores the quote (new or changed).</summary>
+        void SaveQuote(clsQuotation Quote);
+
+        /// <summary>The rights XML of a client (with its parent's).</summary>
+        string GetClientSecurityXML(Guid ParentClientID, Guid ClientID);
+
+        /// <summary>The signed-in user's rights XML for a client.</summary>
+        string GetUserClientSecurity(Guid ClientID);
+
+        CustomerPriceItemDictionary GetQuoteCustomerPriceItems(Guid ClientID, Guid QuoteID);
+    }
+}

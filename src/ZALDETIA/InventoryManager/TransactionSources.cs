@@ -1,0 +1,10 @@
+namespace ZALDETIA.InventoryManager
+{
+    /// <summary>
+    /// Where an inventory transaction came from, stored by number.
+    /// </summary>
+    public enum TransactionSources
+    {
+        Quote,
+    }
+}

@@ -1,0 +1,24 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A mulled window group of a PK library.</summary>
+    public abstract class AMullWindowGroup
+    {
+        public object WrappingDLL { get; set; }
+        public AVSACommon CommonDLL { get; set; }
+        public int WrapID { get; set; }
+        public object DataAccess { get; set; }
+        public object ConfigNameValues { get; set; }
+        public ZALDETIA.User.clsUser UserObject { get; set; }
+        public string UserSecurityXML { get; set; }
+        public System.Guid ID { get; set; }
+        public object LibraryObject { get; set; }
+        public object paradigmPerformanceList { get; set; }
+    }
+}

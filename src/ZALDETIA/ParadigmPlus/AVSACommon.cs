@@ -1,0 +1,30 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Common objects of a PK library.</summary>
+    public abstract class AVSACommon
+    {
+        public bool GroupName { get; set; }
+        public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
+        public bool RemoteMode { get; set; }
+        public object DebugMode { get; set; }
+        public object DataAccess { get; set; }
+        public object ConfigNameValues { get; set; }
+        public string UserSecurityXML { get; set; }
+        public ZALDETIA.User.clsUser UserObject { get; set; }
+        public object clientInfo { get; set; }
+        public object paradigmPerformanceList { get; set; }
+        public object PropertyBag { get; set; }
+        public object LibraryObject { get; set; }
+        public object MarkupDate { get; set; }
+        public object CommentRoomField { get; set; }
+        public bool CommentRoomFieldEdited { get; set; }
+        public object WrappingQuestionGroups { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A wrapping library of a PK.</summary>
+    public abstract class AVSAWrapping
+    {
+        public QuestionGroupList QuestionGroups { get; set; }
+        public ParadigmPlusAppConfig ParadigmPlusAppConfigTyped { get; set; }
+        public int WrapID { get; set; }
+        public abstract void InitDatabaseObjects();
+        public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
+        public bool RemoteMode { get; set; }
+        public object DebugMode { get; set; }
+        public object DataAccess { get; set; }
+        public object ConfigNameValues { get; set; }
+        public string UserSecurityXML { get; set; }
+        public ZALDETIA.User.clsUser UserObject { get; set; }
+        public object clientInfo { get; set; }
+        public object paradigmPerformanceList { get; set; }
+        public object PropertyBag { get; set; }
+        public object LibraryObject { get; set; }
+        public abstract void TrackQuestionChange(object p0, object p1, object p2);
+        public abstract object Clone(object p0);
+    }
+}

@@ -1,0 +1,65 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A window of a PK library (product DLL).</summary>
+    public abstract class AWindow
+    {
+        public System.Guid? WID { get; set; }
+        public QuestionGroupList QuestionGroups { get; set; }
+        public DetachedAnswerList DetachedAnswers { get; set; }
+        public AWindowset ParentWindowset { get; set; }
+        public List<object> SubUnits { get; set; }
+        public AGrilleApp Grilleapp { get; set; }
+        public object GrilleEngine { get; set; }
+        public List<AGrilleApp> AllGrilleApps { get; set; }
+        public List<AGrillePattern> AllGrillePatterns { get; set; }
+        public object GrillePatternAnsweredBy { get; set; }
+        public AGrillePattern Grillepattern { get; set; }
+        public DimensionList Dimensions { get; set; }
+        public WindowObjectTypes ObjectType { get; set; }
+        public int WrapID { get; set; }
+        public SystemSettingList SystemSettings { get; set; }
+        public WrappingQAGroup WrappingQAGroup { get; set; }
+        public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
+        public int SeriesID { get; set; }
+        public int ProductTypeID { get; set; }
+        public int ShapeID { get; set; }
+        public int BaseProductTypeID { get; set; }
+        public int ProductConfigurationID { get; set; }
+        public ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess { get; set; }
+        public AVSALibrary LibraryObject { get; set; }
+        public object ConfigNameValues { get; set; }
+        public string UserSecurityXML { get; set; }
+        public ZALDETIA.User.clsUser UserObject { get; set; }
+        public object clientInfo { get; set; }
+        public object paradigmPerformanceList { get; set; }
+        public object PropertyBag { get; set; }
+        public object DebugMode { get; set; }
+        public object RemoteMode { get; set; }
+        public int EntryDoorGroupID { get; set; }
+        public System.Guid ID { get; set; }
+        public object Moniker { get; set; }
+        public DimensionGroup DimensionGroup { get; set; }
+        public bool IsSubUnit { get; set; }
+        public object StandardsCouldBeNull { get; set; }
+        public StandardList Standards { get; set; }
+        public GrilleQuestionGroup GrilleQuestionGroup { get; set; }
+        public abstract void DrawMe();
+        public abstract void TrackQuestionChange(object p0, object p1, object p2);
+        public abstract void SetGrilleQuestionToAnswer(object p0, object p1, bool p2, bool p3, object p4);
+        public abstract void InitDatabaseObjects();
+        public abstract Answer GetCallSizeAnswer(MeasurementTypes p0, object p1);
+        public abstract void InitializeWindow();
+        public abstract void TrackQuestionChange();
+        public abstract object Clone();
+        public abstract object Clone(bool p0, object p1);
+        public abstract void InitializeWindowAfterLoad();
+        public abstract void LoadFromTemplates(object p0);
+    }
+}

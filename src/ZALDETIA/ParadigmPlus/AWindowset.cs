@@ -1,0 +1,64 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A window set of a PK library.</summary>
+    public abstract class AWindowset
+    {
+        public DimensionList Dimensions { get; set; }
+        public List<AWindow> Windows { get; set; }
+        public List<Question> LayoutQuestions { get; set; }
+        public SystemSettingList SystemSettings { get; set; }
+        public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
+        public WindowObjectTypes ObjectType { get; set; }
+        public ProductTypes BaseProductType { get; set; }
+        public int SeriesID { get; set; }
+        public ProductTypes ProductType { get; set; }
+        public WindowTypes Shape { get; set; }
+        public ProductConfigurations ProductConfiguration { get; set; }
+        public FlankerCallSizeAvailability FlankerCallSizeAvailability { get; set; }
+        public int WSID { get; set; }
+        public bool ActiveProductGroup { get; set; }
+        public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
+        public object Moniker { get; set; }
+        public System.Guid ID { get; set; }
+        public string DisplayName { get; set; }
+        public string Name { get; set; }
+        public System.Guid TreeID { get; set; }
+        public string SeriesName { get; set; }
+        public FacingTypes Facing { get; set; }
+        public bool FacingAnsweredBy { get; set; }
+        public bool Stackable { get; set; }
+        public bool KeepGrowVisible { get; set; }
+        public bool AllowCenterStack { get; set; }
+        public int[] TreeParentIDs { get; set; }
+        public int TokenID { get; set; }
+        public StandardList Standards { get; set; }
+        public int AssociatedWID { get; set; }
+        public bool MullsDefineStandard { get; set; }
+        public GrilleQuestionGroup GrilleQuestionGroup { get; set; }
+        public object DataAccess { get; set; }
+        public object LibraryObject { get; set; }
+        public bool RemoteMode { get; set; }
+        public object DebugMode { get; set; }
+        public object ConfigNameValues { get; set; }
+        public string UserSecurityXML { get; set; }
+        public ZALDETIA.User.clsUser UserObject { get; set; }
+        public object clientInfo { get; set; }
+        public object paradigmPerformanceList { get; set; }
+        public object PropertyBag { get; set; }
+        public abstract void TrackDimensionChange(object p0, double p1, object p2);
+        public abstract void InitDatabaseObjects();
+        public abstract object Clone(object p0);
+        public abstract object Clone();
+        public abstract void InitializeWrap();
+        public ZALDETIA.CommonLibrary.Quotation.clsQuotation ParentWindowGroup { get; set; }
+        public bool GroupName { get; set; }
+        public abstract bool ContainsKey(object p0);
+    }
+}

@@ -1,0 +1,34 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>An answer to a configurator question.</summary>
+    [Serializable]
+    public class Answer
+    {
+        public System.Guid ID { get; set; }
+        public float FloatValue { get; set; }
+        public string DisplayName { get; set; }
+        public int Order { get; set; }
+        public bool Visible { get; set; }
+        public bool DefaultVisible { get; set; }
+        public string BackendName { get; set; }
+        public string HelpImage { get; set; }
+        public string HelpDescription { get; set; }
+        public string InfoLinkURL { get; set; }
+        public string InfoLinkIconURL { get; set; }
+        public string InfoLinkToolTipMessage { get; set; }
+        public string HoverText { get; set; }
+        public bool ActiveProductGroup { get; set; }
+        public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
+        public string StringValue { get; set; }
+        public string CustomReportValue { get; set; }
+        public int LeadTime { get; set; }
+        public bool HasHelp { get; set; }
+    }
+}

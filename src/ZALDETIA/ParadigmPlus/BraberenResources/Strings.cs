@@ -1,0 +1,37 @@
+namespace ZALDETIA.ParadigmPlus.BraberenResources
+{
+    /// <summary>
+    /// The texts of this part, read from Strings.resx.
+    /// </summary>
+    public static class Strings
+    {
+        private static System.Resources.ResourceManager s_oResourceManager;
+
+        public static System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (s_oResourceManager == null)
+                    s_oResourceManager = new System.Resources.ResourceManager("ZALDETIA.ParadigmPlus.BraberenResources.Strings", typeof(Strings).Assembly);
+                return s_oResourceManager;
+            }
+        }
+
+        public static System.Globalization.CultureInfo Culture { get; set; }
+
+        public static string ImpersonateSessionOpenMessage
+        {
+            get { return ResourceManager.GetString("ImpersonateSessionOpenMessage", Culture); }
+        }
+
+        public static string ImpersonateSessionWarningTitle
+        {
+            get { return ResourceManager.GetString("ImpersonateSessionWarningTitle", Culture); }
+        }
+
+        public static string NewQuote
+        {
+            get { return ResourceManager.GetString("NewQuote", Culture); }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Common logic values.</summary>
+    public enum CommonLogicValues
+    {
+        None,
+        eNone,
+        Unknown
+    }
+}

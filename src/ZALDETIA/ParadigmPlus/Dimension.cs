@@ -1,0 +1,74 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A dimension question.</summary>
+    [Serializable]
+    public class Dimension
+    {
+        public int? DimensionID { get; set; }
+        public List<Answer> Answers { get; set; }
+        public string Value { get; set; }
+        public bool Visible { get; set; }
+        public string DisplayName { get; set; }
+        public string PreferredAnswerValue { get; set; }
+        public QuestionTypes QuestionType { get; set; }
+        public bool ActiveProductGroup { get; set; }
+        public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
+        public MeasurementTypes MeasurementKind { get; set; }
+        public string CurrentAnswerBackendName { get; set; }
+        public bool DefinesStandard { get; set; }
+        public bool ConvertUOM { get; set; }
+        public bool Locked { get; set; }
+        public CommonLogicValues CommonLogicValue { get; set; }
+        public bool IncludeInAttributeDisplay { get; set; }
+        public bool CheckConsistency { get; set; }
+        public bool InconsistencyCheckLocked { get; set; }
+        public bool RequireAllUnitsInWindowSetSelected { get; set; }
+        public string BackendName { get; set; }
+        public StopTypeEnum UnansweredStopType { get; set; }
+        public bool ShowAlternateUOM { get; set; }
+        public int Order { get; set; }
+        public int BoneyardMatchingLevelID { get; set; }
+        public int BoneyardMatchingLevel { get; set; }
+
+        public void SetCurrentAnswerAndAnsweredBy(Answer Answer, AnsweredBy AnsweredBy)
+        {
+            this.CurrentAnswer = Answer;
+            this.AnsweredBy = AnsweredBy;
+        }
+
+        public void SetValueAndAnsweredBy(float Value, AnsweredBy AnsweredBy)
+        {
+            this.CurrentFloatValue = Value;
+            this.AnsweredBy = AnsweredBy;
+        }
+
+        /// <summary>The preferred answer (or value) of the dimension; false when it has none.</summary>
+        public bool GetPreferredAnswer(ref Answer PreferredAnswer, ref string PreferredAnswerValue, ref float PreferredFloatValue)
+        {
+            if (this.PreferredAnswer == null && string.IsNullOrEmpty(this.PreferredAnswerValue))
+            {
+                return false;
+            }
+            PreferredAnswer = this.PreferredAnswer;
+            PreferredAnswerValue = this.PreferredAnswerValue;
+            float f;
+            if (float.TryParse(this.PreferredAnswerValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f))
+            {
+                PreferredFloatValue = f;
+            }
+            return true;
+        }
+
+        public Answer CurrentAnswer { get; set; }
+        public Answer PreferredAnswer { get; set; }
+        public AnsweredBy AnsweredBy { get; set; }
+        public float CurrentFloatValue { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Target values of dimension answers.</summary>
+    [Serializable]
+    public class DimensionAnswerTargetValueList : List<DimensionAnswerTargetValue>
+    {
+        public int Count { get; set; }
+    }
+}

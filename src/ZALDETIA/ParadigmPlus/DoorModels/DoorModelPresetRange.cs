@@ -1,0 +1,24 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus.DoorModels
+{
+    /// <summary>A door model preset range.</summary>
+    [Serializable]
+    public class DoorModelPresetRange
+    {
+        public bool Dimension { get; set; }
+        public string LowerBound { get; set; }
+        public string UpperBound { get; set; }
+        public string IncludeLowerBound { get; set; }
+        public string IncludeUpperBound { get; set; }
+        public string AnswerCalculation { get; set; }
+        public string AnswerFixedValue { get; set; }
+        public float AnswerOffset { get; set; }
+    }
+}

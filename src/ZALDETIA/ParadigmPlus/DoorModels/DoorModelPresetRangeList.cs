@@ -1,0 +1,12 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.ParadigmPlus.DoorModels
+{
+    /// <summary>Door model preset ranges.</summary>
+    [Serializable]
+    public class DoorModelPresetRangeList : List<DoorModelPresetRange>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Facing of a product.</summary>
+    public enum FacingTypes
+    {
+        Automatic,
+        Either
+    }
+}

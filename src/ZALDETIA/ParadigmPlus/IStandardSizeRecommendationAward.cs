@@ -1,0 +1,11 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>An award of a standard size recommendation.</summary>
+    public interface IStandardSizeRecommendationAward
+    {
+    }
+}

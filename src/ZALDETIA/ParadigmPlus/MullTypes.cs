@@ -1,0 +1,16 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Kind of mull.</summary>
+    public enum MullTypes
+    {
+        None,
+        Physical,
+        Virtual,
+        StaticValue,
+        StaticFloat
+    }
+}

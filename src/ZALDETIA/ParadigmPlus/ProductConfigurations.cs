@@ -1,0 +1,14 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Product configuration.</summary>
+    public enum ProductConfigurations
+    {
+        None,
+        SingleProduct,
+        NULL
+    }
+}

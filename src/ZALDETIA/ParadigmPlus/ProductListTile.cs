@@ -1,0 +1,27 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A product list tile.</summary>
+    [Serializable]
+    public class ProductListTile
+    {
+        public Dictionary<Guid, HashSet<Guid>> ProductListAnswers { get; set; }
+        public int BrandId { get; set; }
+        public int Id { get; set; }
+        public string BackendName { get; set; }
+        public string DisplayName { get; set; }
+        public string ImageLocation { get; set; }
+        public object Header { get; set; }
+        public string Description { get; set; }
+        public string InfoLinkURL { get; set; }
+        public int DisplayOrder { get; set; }
+        public string ConfiguratorImagesRelativePath { get; set; }
+        public List<int> WindowSetIds { get; set; }
+    }
+}

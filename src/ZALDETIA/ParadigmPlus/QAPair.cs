@@ -1,0 +1,31 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A question with its answer.</summary>
+    [Serializable]
+    public class QAPair
+    {
+        public QAPair()
+        {
+        }
+
+        public QAPair(Guid QuestionID, Guid AnswerID)
+        {
+            this.QuestionID = QuestionID;
+            this.AnswerID = AnswerID;
+        }
+
+        public System.Guid GroupID { get; set; }
+        public int GroupOrder { get; set; }
+        public int QuestionOrder { get; set; }
+        public int QuestionLevel { get; set; }
+        public int? QuestionID { get; set; }
+        public Guid AnswerID { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Level of a question/answer pair.</summary>
+    public enum QAPairQuestionLevel
+    {
+        Window,
+        Layout,
+        Wrapping
+    }
+}

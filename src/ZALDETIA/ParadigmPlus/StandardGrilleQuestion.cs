@@ -1,0 +1,17 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A standard grille question.</summary>
+    [Serializable]
+    public class StandardGrilleQuestion
+    {
+        public System.Guid ID { get; set; }
+        public QuestionList Questions { get; set; }
+    }
+}

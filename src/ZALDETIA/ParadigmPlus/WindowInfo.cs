@@ -1,0 +1,17 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A window.</summary>
+    [Serializable]
+    public class WindowInfo
+    {
+        public int WindowID { get; set; }
+        public string WindowName { get; set; }
+    }
+}

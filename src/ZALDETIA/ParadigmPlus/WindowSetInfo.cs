@@ -1,0 +1,17 @@
+// Missing type of the catalogue data layer (part 014), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>A window set.</summary>
+    [Serializable]
+    public class WindowSetInfo
+    {
+        public int WindowSetID { get; set; }
+        public string WindowSetName { get; set; }
+    }
+}

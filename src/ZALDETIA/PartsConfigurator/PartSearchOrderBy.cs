@@ -1,0 +1,9 @@
+namespace ZALDETIA.PartsConfigurator
+{
+    public enum PartSearchOrderBy
+    {
+        PartID,
+        PartNumber,
+        Description,
+    }
+}

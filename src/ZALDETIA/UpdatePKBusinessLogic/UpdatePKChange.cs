@@ -1,0 +1,24 @@
+namespace ZALDETIA.UpdatePKBusinessLogic
+{
+    /// <summary>
+    /// One price total that changes when a line is updated to the latest PK: old, new and the
+    /// difference, as shown to the user.
+    /// </summary>
+    public class UpdatePKChange
+    {
+        public UpdatePKChange(string ChangeName, string OldValue, string NewValue, string Difference, PriceType PriceType)
+        {
+            this.ChangeName = ChangeName;
+            this.OldValue = OldValue;
+            this.NewValue = NewValue;
+            this.Difference = Difference;
+            this.PriceType = PriceType;
+        }
+
+        public string ChangeName { get; private set; }
+        public string OldValue { get; private set; }
+        public string NewValue { get; private set; }
+        public string Difference { get; private set; }
+        public PriceType PriceType { get; private set; }
+    }
+}

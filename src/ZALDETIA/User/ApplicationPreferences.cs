@@ -1,0 +1,14 @@
+namespace ZALDETIA.User
+{
+    /// <summary>
+    /// The user's own choices about the program's workflow.
+    /// </summary>
+    public class ApplicationPreferences
+    {
+        /// <summary>The new quote workflow does not offer the contact's preferences.</summary>
+        public bool NoContactPrefsInWorkflow { get; set; }
+
+        /// <summary>The new quote workflow does not show the quote preferences form.</summary>
+        public bool NoQuotePrefsInWorkflow { get; set; }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+
+namespace ZALDETIA.User
+{
+    /// <summary>
+    /// The signed-in user: credentials as typed, who the user is once checked, and the user's rights.
+    /// </summary>
+    public class clsUser
+    {
+        public clsUser()
+        {
+            Reset(false);
+        }
+
+        public Guid UserID { get; set; }
+        public string UserName { get; set; }
+        public string Password { get; set; }
+        public byte[] Salt { get; set; }
+        public byte[] HashedPassword { get; set; }
+        public bool LocalMode { get; set; }
+        public bool Manufacturer { get; set; }
+        public bool ImpersonatedSession { get; set; }
+        public string SupportUserName { get; set; }
+        public string SupportUserPassword { get; set; }
+        public byte[] SupportUserSalt { get; set; }
+        public byte[] SupportUserHashedPassword { get; set; }
+        public DateTime PasswordExpirationDate { get; set; }
+        public ZALDETIA.CommonLibrary.clsProxySettings ProxySettings { get; set; }
+        /// <summary>The user's rights (see ValidateSecurity).</summary>
+        public string SecurityXML { get; set; }
+        /// <summary>The rights of the quote's client, set while a quote opens.</summary>
+        public string ConfiguratorSecurityXML { get; set; }
+        public Guid MachineID { get; set; }
+        public List<int> BrandIDs { get; set; }
+        public ApplicationPreferences ApplicationPreferences { get; set; } = new ApplicationPreferences();
+
+        /// <summary>
+        /// Clears what a previous login attempt found out about the user; the credentials are kept
+        /// unless ClearCredentials is set.
+        /// </summary>
+        public void Reset(bool ClearCredentials)
+        {
+            UserID = Guid.Empty;
+            Manufacturer = false;
+            PasswordExpirationDate = DateTime.MaxValue;
+            SecurityXML = string.Empty;
+            ConfiguratorSecurityXML = string.Empty;
+            BrandIDs = new List<int>();
+            if (ClearCredentials)
+            {
+                UserName = null;
+                Password = null;
+                Salt = null;
+                HashedPassword = null;
+            }
+        }
+
+        /// <summary>True when the user's rights grant the setting.</summary>
+        public bool ValidateSecurity(string Setting)
+        {
+            return UserSecurityParser.ValidateSecurity(this.SecurityXML, Setting);
+        }
+    }
+}
