@@ -1,52 +1,36 @@
-// Missing type of the server data layer (part 048), written from its callers: the attribute
-// history stored beside a unit configuration hash. Only what the server layer calls is here.
+// Missing type of the catalogue data layer (part 014), written from its callers.
 using System;
-using System.Text;
-using System.Xml;
-using ZALDETIA.CommonLibrary.Quotation;
+using System.Collections.Generic;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
+using ZALDETIA.CommonLibrary.Preferences;
 
 namespace ZALDETIA.CommonLibrary
 {
-    /// <summary>
-    /// The attributes of a line item master as one configurator answered them. They are read from
-    /// the master's unit configuration.
-    /// </summary>
-    public class AttributeDisplayData
+    /// <summary>How preferences are looked up when attributes are shown.</summary>
+    public static class AttributeDisplayData
     {
-        private readonly clsLineItemMaster m_oLineItemMaster;
-        private readonly Guid m_gConfiguratorID;
-        private readonly bool m_bGetAllAttributes;
-        private readonly bool m_bIncludeAllConfigurators;
-
-        public AttributeDisplayData(clsLineItemMaster LineItemMaster, Guid ConfiguratorID, bool GetAllAttributes, bool IncludeAllConfigurators)
-        {
-            m_oLineItemMaster = LineItemMaster;
-            m_gConfiguratorID = ConfiguratorID;
-            m_bGetAllAttributes = GetAllAttributes;
-            m_bIncludeAllConfigurators = IncludeAllConfigurators;
-        }
-
         /// <summary>
-        /// The attribute history as XML: the master, the configurator and (with IncludeConfiguration)
-        /// the unit configuration the attributes come from.
+        /// The preferences by name, split into the dimension preferences (header names that
+        /// contain "Dimension") and the others; with Groups, only those of the groups given.
         /// </summary>
-        public string GetSerialization(bool IncludeConfiguration)
+        public static void GetPreferenceLookupDictionary(clsPreferencesList Preferences, out IDictionary<string, clsPreferences> DimensionPreferences,
+            out IDictionary<string, clsPreferences> NonDimensionPreferences, IEnumerable<string> Groups)
         {
-            StringBuilder sb = new StringBuilder();
-            using (XmlWriter xml = XmlWriter.Create(sb, XmlSettingHelper.GetSettings()))
+            DimensionPreferences = new Dictionary<string, clsPreferences>(StringComparer.OrdinalIgnoreCase);
+            NonDimensionPreferences = new Dictionary<string, clsPreferences>(StringComparer.OrdinalIgnoreCase);
+            HashSet<string> hsGroups = Groups == null ? null : new HashSet<string>(Groups, StringComparer.OrdinalIgnoreCase);
+            foreach (clsPreferences oPreference in Preferences ?? new clsPreferencesList())
             {
-                xml.WriteStartElement("AttributeDisplayData");
-                xml.WriteAttributeString("LineItemMasterID", m_oLineItemMaster.LineItemMasterID.ToString());
-                xml.WriteAttributeString("ConfiguratorID", m_gConfiguratorID.ToString());
-                xml.WriteAttributeString("GetAllAttributes", m_bGetAllAttributes.ToString());
-                xml.WriteAttributeString("IncludeAllConfigurators", m_bIncludeAllConfigurators.ToString());
-                if (IncludeConfiguration && !string.IsNullOrEmpty(m_oLineItemMaster.UnitConfiguration))
+                if (oPreference.Name == null || (hsGroups != null && !hsGroups.Contains(oPreference.GroupName ?? string.Empty)))
                 {
-                    xml.WriteElementString("UnitConfiguration", m_oLineItemMaster.UnitConfiguration);
+                    continue;
                 }
-                xml.WriteEndElement();
+                bool bDimension = (oPreference.HeaderName ?? string.Empty).IndexOf("Dimension", StringComparison.OrdinalIgnoreCase) >= 0;
+                (bDimension ? DimensionPreferences : NonDimensionPreferences)[oPreference.Name] = oPreference;
             }
-            return sb.ToString();
         }
     }
 }

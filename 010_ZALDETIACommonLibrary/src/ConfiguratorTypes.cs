@@ -27,6 +27,15 @@ namespace ZALDETIA.CommonLibrary
         None,
         Hybrid,
         TraditionalPK,
-        MenuConfigurator
+        MenuConfigurator,
+        BlindSpecsData,
+        CONFIGURATOR_TYPE_DISCOUNT,
+        CONFIGURATOR_TYPE_LABOR,
+        CONFIGURATOR_TYPE_MARKUP_ADDED,
+        CONFIGURATOR_TYPE_NORMAL,
+        OtherCharge,
+        Parametric,
+        Template,
+        VP
     }
 }

@@ -11,6 +11,7 @@ namespace ZALDETIA.CommonLibrary
         MsftAccess,
         ODBC,
         SQLite = Sqlite,
+        Sqlite_netFramework = Sqlite,
         /// <summary>MySQL (no provider for it is built in; DBFactory refuses it).</summary>
         MySql = 4,
         /// <summary>

@@ -14,7 +14,7 @@ namespace ZALDETIA.CommonLibrary
         public clsLineItemMaster LineItemMaster { get; set; }
         public int FavoriteID { get; set; }
         public int BrandID { get; set; }
-        public bool UserAction { get; set; }
+        public FavoriteActions UserAction { get; set; }
         public Guid UserID { get; set; }
         public System.Guid ClientID { get; set; }
         public string Name { get; set; }

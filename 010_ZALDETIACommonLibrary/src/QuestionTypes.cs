@@ -5,12 +5,5 @@ namespace ZALDETIA.CommonLibrary
     /// </summary>
     public enum QuestionTypes
     {
-        Simple,
-        Numeric,
-        OpeningSize,
-        GlazingList,
-        RibList,
-        ASCustomQuestion,
-        eNumerical = Numeric
     }
 }

@@ -18,6 +18,11 @@ namespace ZALDETIA.CommonLibrary
             return Ionic.Zlib.GZipStream.CompressBuffer(data);
         }
 
+        public static byte[] UnZipDataByte(byte[] data)
+        {
+            return Ionic.Zlib.GZipStream.UncompressBuffer(data);
+        }
+
         public static string UnZipData(byte[] data)
         {
             return Encoding.UTF8.GetString(Ionic.Zlib.GZipStream.UncompressBuffer(data));

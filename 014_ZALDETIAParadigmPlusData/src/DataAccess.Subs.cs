@@ -742,22 +742,22 @@ namespace ZALDETIA.ParadigmPlus.Data {
             PricingReturnCodes SecondChoice;
             PricingReturnCodes ThirdChoice;
 
-            if (RoundingLogic == ZALDETIA.ParadigmPlus.RoundFirst.HeightWidthNone ) {
+            if (RoundingLogic == ZALDETIA.ParadigmPlus.Data.RoundFirst.HeightWidthNone ) {
                 ByHeight = true;
                 FirstChoice  = PricingReturnCodes.RoundHeight; 
                 SecondChoice = PricingReturnCodes.RoundWidth;
                 ThirdChoice  = PricingReturnCodes.RoundNone;
-            } else if (RoundingLogic == ZALDETIA.ParadigmPlus.RoundFirst.WidthHeightNone ) {
+            } else if (RoundingLogic == ZALDETIA.ParadigmPlus.Data.RoundFirst.WidthHeightNone ) {
                 ByHeight     = false;
                 FirstChoice  = PricingReturnCodes.RoundWidth;
                 SecondChoice = PricingReturnCodes.RoundHeight;
                 ThirdChoice  = PricingReturnCodes.RoundNone;
-            } else if (RoundingLogic == ZALDETIA.ParadigmPlus.RoundFirst.HeightNoneWidth ) {
+            } else if (RoundingLogic == ZALDETIA.ParadigmPlus.Data.RoundFirst.HeightNoneWidth ) {
                 ByHeight     = true;
                 FirstChoice  = PricingReturnCodes.RoundWidth;
                 SecondChoice = PricingReturnCodes.RoundNone;
                 ThirdChoice  = PricingReturnCodes.RoundHeight;    
-            }  else if (RoundingLogic == ZALDETIA.ParadigmPlus.RoundFirst.WidthNoneHeight ) {
+            }  else if (RoundingLogic == ZALDETIA.ParadigmPlus.Data.RoundFirst.WidthNoneHeight ) {
                 ByHeight     = false;
                 FirstChoice  = PricingReturnCodes.RoundHeight; 
                 SecondChoice = PricingReturnCodes.RoundNone;

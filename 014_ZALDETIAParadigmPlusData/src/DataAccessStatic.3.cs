@@ -73,7 +73,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             }            
         }
 
-				internal static void LogPKCacheClassAdd(PKDLLTypes dllType, string dllID, object cachedObj, ParadigmPlusAppConfig config, int brandID, int mruNumber)
+				internal static void LogPKCacheClassAdd(PKDLLTypes dllType, string dllID, object cachedObj, ParadigmPlusAppConfig config, int brandID, int mruNumber = -1)
 				{
 					if((config.LogPKCacheUsage & PKCacheUsageOptions.ClassesAdded) == PKCacheUsageOptions.ClassesAdded)
 					{

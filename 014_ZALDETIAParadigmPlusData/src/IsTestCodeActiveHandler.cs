@@ -5,5 +5,5 @@ using System.Collections.Generic;
 namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Asks the A/B testing framework whether a test code is active.</summary>
-    public delegate bool IsTestCodeActiveHandler(string testCode);
+    public delegate bool IsTestCodeActiveHandler(object EvaluatorState, object Windowset, object Window, string TestCode);
 }

@@ -41,6 +41,12 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// <summary>The open connection to the local catalogue, shared by the calls under m_oLocker.</summary>
         private DbConnection pplusConn;
 
+        /// <summary>The connection string the local catalogue was opened with.</summary>
+        private string m_sPPConnectionString;
+
+        /// <summary>The SQLite page cache size (pages) of the local catalogue connection; 0 keeps SQLite's default.</summary>
+        public int SQLiteBufferSize { get; set; }
+
         /// <summary>The password of the local catalogue file.</summary>
         private string m_sDBPassword;
 
@@ -87,8 +93,13 @@ namespace ZALDETIA.ParadigmPlus.Data
                 {
                     oBuilder.Password = m_sDBPassword;
                 }
+                if (SQLiteBufferSize > 0)
+                {
+                    oBuilder.CacheSize = SQLiteBufferSize;
+                }
                 sConnection = oBuilder.ConnectionString;
             }
+            m_sPPConnectionString = sConnection;
             pplusConn = DBFactory.GetConnection(m_ProviderType, sConnection);
             pplusConn.Open();
             if (m_ahPropertyBag != null && m_ahPropertyBag.ContainsKey("DesignPointConnectionString"))
@@ -327,7 +338,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// Data access objects per brand, keyed by brand ID. They are disposed along with this
         /// object.
         /// </summary>
-        private Dictionary<int, LocalDataAccess> m_dicBrandToDA;
+        private Dictionary<int, IAppDataAccess> m_dicBrandToDA;
         /// <summary>
         /// Brand setup entries taken as given from Initialize. A null list is stored as null.
         /// </summary>

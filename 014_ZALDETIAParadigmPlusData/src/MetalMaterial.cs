@@ -12,7 +12,7 @@ namespace ZALDETIA.ParadigmPlus.Data
     [Serializable]
     public class MetalMaterial
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
     }

@@ -17,7 +17,7 @@ namespace ZALDETIA.ParadigmPlus.Data
     {
         public PKDataCache()
         {
-            BrandCache = new Dictionary<int, PKCachedData>();
+            BrandCache = new PKBrandCache();
             PKCacheUsedExclusions = new List<PKDLLTypes>();
             AllCachedGrilleApps = new List<GrilleAppCacheInfo>();
             AllCachedGrillePatterns = new List<GrillePatternCacheInfo>();
@@ -25,7 +25,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             AllCachedPKLibraries = new List<PKLibraryCacheInfo>();
         }
 
-        public Dictionary<int, PKCachedData> BrandCache { get; set; }
+        public PKBrandCache BrandCache { get; set; }
         public List<PKDLLTypes> PKCacheUsedExclusions { get; set; }
 
         public List<GrilleAppCacheInfo> AllCachedGrilleApps { get; set; }

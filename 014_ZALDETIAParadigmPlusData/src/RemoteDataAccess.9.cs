@@ -219,7 +219,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 					oQ = new Question();
 					oQ.CausesRedraw = Convert.ToBoolean(((int)(dr["CausesRedraw"])));
 					oQ.QuestionID = (Guid)dr["QuestionID"];
-					oQ.QuestionType = (QuestionTypes)dr["QuestionType"];
+					oQ.QuestionType = (ZALDETIA.ParadigmPlus.QuestionTypes)dr["QuestionType"];
 					oQ.UOMConversion = Convert.ToBoolean(((int)(dr["uomConversion"])));
 					oQ.DisplayName = DataAccessStatic.Translate(Convert.ToString(dr["DisplayName"]), TranslationTables.WrappingQuestions, oQ.QuestionID.ToString(), "DisplayName", m_bEnableTranslator, m_oTranslator);
 

@@ -22,7 +22,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             this.Value = Value;
         }
 
-        public object Entries { get; set; }
+        public List<SGDataNode> Entries { get; set; }
         public string Name { get; set; }
         public bool DataExist { get; set; }
         public Bitmap Picture { get; set; }

@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Filters on which window sets a product-tree node shows.</summary>
     [Serializable]
-    public class StackingInclusionFilterList
+    public class StackingInclusionFilterList : List<ZALDETIA.ParadigmPlus.StackingInclusionFilter>
     {
         public int Count { get; set; }
     }

@@ -12,6 +12,13 @@ namespace ZALDETIA.ParadigmPlus.Data
     [Serializable]
     public class TreeNode
     {
+        public int ID { get; set; }
         public TreeNodeType NodeType { get; set; }
+        public string DisplayName { get; set; }
+        public int BrandID { get; set; }
+        public int Order { get; set; }
+        public TreeNode Parent { get; set; }
+        /// <summary>The child nodes (TreeNode items).</summary>
+        public System.Collections.ArrayList Children { get; set; }
     }
 }

@@ -13,5 +13,10 @@ namespace ZALDETIA.ParadigmPlus.Data
     public class TreeNodeList : List<TreeNode>
     {
         public int Count { get; set; }
+
+        public System.Collections.ArrayList ToArrayList()
+        {
+            return new System.Collections.ArrayList(this);
+        }
     }
 }

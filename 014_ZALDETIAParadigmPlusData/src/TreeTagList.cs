@@ -13,5 +13,16 @@ namespace ZALDETIA.ParadigmPlus.Data
     public class TreeTagList : List<TreeTag>
     {
         public int Count { get; set; }
+
+        /// <summary>Reads the tags of a tree node: "name=value" pairs separated by ';'.</summary>
+        public void LoadSerialization(string Tags)
+        {
+            Clear();
+            foreach (string sPair in (Tags ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int i = sPair.IndexOf('=');
+                Add(new TreeTag { Name = i < 0 ? sPair : sPair.Substring(0, i), Value = i < 0 ? string.Empty : sPair.Substring(i + 1) });
+            }
+        }
     }
 }

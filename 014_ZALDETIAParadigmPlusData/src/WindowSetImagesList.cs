@@ -12,5 +12,10 @@ namespace ZALDETIA.ParadigmPlus.Data
     [Serializable]
     public class WindowSetImagesList : List<WindowSetImages>
     {
+
+        public System.Collections.ArrayList ToArrayList()
+        {
+            return new System.Collections.ArrayList(this);
+        }
     }
 }

@@ -10,13 +10,10 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>A window-set product-tree node.</summary>
     [Serializable]
-    public class WindowSetTreeNode
+    public class WindowSetTreeNode : TreeNode
     {
         public int WindowSetID { get; set; }
-        public string DisplayName { get; set; }
-        public System.Guid ID { get; set; }
-        public int BrandID { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
     }
 }

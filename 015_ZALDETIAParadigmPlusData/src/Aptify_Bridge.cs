@@ -41,7 +41,12 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// </summary>
         InterpolateAll,
         /// <summary>Round by the table's size increment.</summary>
-        Increment
+        Increment,
+        /// <summary>The orders in which height and width are rounded (None: that one is not rounded).</summary>
+        HeightWidthNone,
+        WidthHeightNone,
+        HeightNoneWidth,
+        WidthNoneHeight
     }
     
     /// <summary>

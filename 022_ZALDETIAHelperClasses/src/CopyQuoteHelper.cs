@@ -25,7 +25,7 @@ namespace ZALDETIA.HelperClasses
                 // A contract adjustment line blocks copying unless the quote is a Contract or
                 // Standard child.
                 if (lineItemMaster.ContractAdjustment && quote.ChildType != ChildQuoteTypes.Contract
-                    && quote.ChildType != ChildQuoteTypes.Standard)
+                    && quote.ChildType != ChildQuoteTypes.StandardQuote)
                 {
                     return Strings.YouCanNotCopyAContractAdjustment;
                 }
@@ -261,7 +261,7 @@ namespace ZALDETIA.HelperClasses
                 // zero; on quotes that started as a PO, any countable line with a zero PO order
                 // quantity also counts, while labour, markup, discount and number -1 lines are
                 // exempt from that second test.
-                if (lineItem.Deleted || lineItem.Canceled == CanceledStatus.YES ||
+                if (lineItem.Deleted || lineItem.Canceled == CanceledStatus.True ||
                     ((lineItem.Quantity == 0) && (lineItem.POLineItem.OrderQty == 0)
                      || (quote.StartedAsPO && !PurchaseQuantityAlwaysZero(lineItem) && (lineItem.POLineItem != null) && (lineItem.POLineItem.OrderQty == 0))))
                 {

@@ -104,7 +104,7 @@ namespace ZALDETIA.HelperClasses
                     // ||.
                     if (!hasSpecialOrderUnit && !isQuoteManufacturerSpecialOrder || hasSpecialOrderUnit && !isSpecialOrderApproved && (!isQuoteManufacturerSpecialOrder || appObject.User.Manufacturer))
                     {
-                        if (!lineItemMaster.ContractAdjustment && lineItemMaster.ReturnLIM == ReturnLIMTypes.NotReturn)
+                        if (!lineItemMaster.ContractAdjustment && lineItemMaster.ReturnLIM == ReturnLIMTypes.NotReturnLIM)
                         {
                             List<clsLineItem> lineItems = new List<clsLineItem>();
 

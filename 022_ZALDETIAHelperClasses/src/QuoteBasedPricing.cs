@@ -184,7 +184,7 @@ namespace ZALDETIA.HelperClasses
                     clsLineItem lineItem = (clsLineItem)lineItemMaster.LineItems[i];
                     // Only enabled parametric items count; every other item contributes nothing to
                     // any charge.
-                    if ((lineItem.ConfiguratorType == ConfiguratorTypes.Parametric) && (lineItem.Canceled == CanceledStatus.Enabled))
+                    if ((lineItem.ConfiguratorType == ConfiguratorTypes.Parametric) && (lineItem.Canceled == CanceledStatus.False))
                     {
                         foreach (SetupChargeRule chargeRule in rules)
                         {

@@ -246,7 +246,7 @@ namespace ZALDETIA.HelperClasses
         /// </summary>
         public static void UpdateNewServiceOrderAfterLineSelection(clsQuotation childQuote, Dictionary<Guid, clsLineItem> serviceLIs, List<clsLineItemMaster> serviceLIMs)
         {
-            childQuote.ChildType = ChildQuoteTypes.cqtServiceOrder;
+            childQuote.ChildType = ChildQuoteTypes.ServiceOrder;
             childQuote.IsAlternateQuote = false;
 
             // Masters with zero quantity are cleared first, so only remaining masters have their

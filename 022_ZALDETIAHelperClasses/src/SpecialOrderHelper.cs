@@ -83,7 +83,7 @@ namespace ZALDETIA.HelperClasses
                             if (li.specialOrderStatus != SpecialOrderStatus.Error
                                 && li.specialOrderStatus != SpecialOrderStatus.Finished
                                 && lineItemMaster.LastEngineeringTime != DateTime.MinValue
-                                && li.Canceled != CanceledStatus.Canceled)
+                                && li.Canceled != CanceledStatus.True)
                             {
                                 return false;
                             }

@@ -1783,13 +1783,13 @@ namespace ZALDETIA.HelperClasses
         {
             if (currentQuote != null)
             {
-                currentQuote.Status = QuoteStatus.OPEN;
+                currentQuote.Status = QuoteStatus.Quote;
             }
             else
             {
                 if (UseRDASQL(appObject))
                 {
-                    appObject.RemoteDataAccessSQL.UpdateQuoteStatus(oQuoteInfo.QuoteID, QuoteStatus.OPEN);
+                    appObject.RemoteDataAccessSQL.UpdateQuoteStatus(oQuoteInfo.QuoteID, QuoteStatus.Quote);
                     appObject.RemoteDataAccessSQL.SetLastUpdateTime(oQuoteInfo.QuoteID, appObject.RemoteDataAccessSQL.GetServerTime(), "CompleteStartEngineeringTask"); 
                     appObject.RemoteDataAccessSQL.PostDownloadQuoteMessage(oQuoteInfo.QuoteID);
                 }

@@ -554,7 +554,7 @@ namespace ZALDETIA.GlobalChanges
             {
                 switch (lim.UseablePermission)
                 {
-                    case UseablePermissions.ProductGroup:
+                    case UseablePermissions.PricingAndShip:
                         bWarningExist = true;
                         string messageString = "This line must be removed due to product group filtering.";
                         OverrideProductGroupFailMessageParamInfo failParamInfo = new OverrideProductGroupFailMessageParamInfo(messageString, lim);
@@ -565,12 +565,12 @@ namespace ZALDETIA.GlobalChanges
                         strToolTipText += "\n\t" + messageString;
                         break;
 
-                    case UseablePermissions.StartStopDate:
+                    case UseablePermissions.DateRangeFailed:
                         bWarningExist = true;
                         strToolTipText += "\n\tThis line must be removed due to Start/Stop date filtering.";
                         break;
 
-                    case UseablePermissions.PriceStatus:
+                    case UseablePermissions.PricingOnlyInvalid:
                         bWarningExist = true;
                         strToolTipText += "\n\tThis line must be removed due to invalid pricing info.";
                         break;

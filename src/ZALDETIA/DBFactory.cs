@@ -70,6 +70,18 @@ namespace ZALDETIA
             return string.Empty;
         }
 
+        /// <summary>As GetGUID; no provider (the server) reads the same way.</summary>
+        public static Guid GetGUID(DataProviderType? ProviderType, object Value)
+        {
+            return GetGUID(ProviderType ?? DataProviderType.SqlServer, Value);
+        }
+
+        /// <summary>As AddParameterGuid; no provider means the server.</summary>
+        public static DbParameter AddParameterGuid(IDbCommand Command, string Name, Guid Value, DataProviderType? ProviderType)
+        {
+            return AddParameterGuid(Command, Name, Value, ProviderType ?? DataProviderType.SqlServer);
+        }
+
         /// <summary>Whether the provider's files are SQLite databases.</summary>
         public static bool IsSQLite(DataProviderType ProviderType)
         {

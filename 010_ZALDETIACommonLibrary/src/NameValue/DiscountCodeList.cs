@@ -6,7 +6,7 @@ namespace ZALDETIA.CommonLibrary.NameValue
 {
     /// <summary>Discount codes.</summary>
     [Serializable]
-    public class DiscountCodeList
+    public class DiscountCodeList : List<DiscountCode>
     {
     }
 }

@@ -10,7 +10,7 @@ namespace ZALDETIA.CommonLibrary.NameValue
     [Serializable]
     public class NameID
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public string Name { get; set; }
     }
 }

@@ -1,9 +1,11 @@
+using System.Collections.Generic;
+
 namespace ZALDETIA.CommonLibrary.NameValue
 {
     /// <summary>
-    /// Named float values (e.g. a client's discounts by code).
+    /// Named numbers (e.g. a client's discounts by code).
     /// </summary>
-    public class clsNamefValueList
+    public class clsNamefValueList : List<clsNamefValue>
     {
     }
 }

@@ -35,5 +35,13 @@ namespace ZALDETIA.CommonLibrary.Preferences
 
         /// <summary>The name before translation (null when the name was never translated).</summary>
         public string UntranslatedName { get; set; }
+
+        /// <summary>The translated name, while the preference carries its untranslated one.</summary>
+        public string TranslatedName { get; set; }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

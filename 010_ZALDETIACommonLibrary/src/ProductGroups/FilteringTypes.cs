@@ -27,6 +27,7 @@ namespace ZALDETIA.CommonLibrary.ProductGroups
         ShowActive,
         ActiveForProductGroupLevel,
         MC_PK,
-        RuleFiltered
+        RuleFiltered,
+        Filtered
     }
 }

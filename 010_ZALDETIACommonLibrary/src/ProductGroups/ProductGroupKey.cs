@@ -29,6 +29,18 @@ namespace ZALDETIA.CommonLibrary.ProductGroups
         /// <summary>A third int ID (for keys made of three numbers, e.g. window set, window and grille).</summary>
         public int? ObjectIDInt3 { get; private set; }
 
+        /// <summary>Sets the key of a grille application.</summary>
+        public void SetData(LinkedObjectsForProductGroups linkType, int GrilleAppID)
+        {
+            SetData(linkType, null, null, GrilleAppID, null);
+        }
+
+        /// <summary>Sets the key of a grille pattern (KeepOtherIDs is not used: the key holds only the pattern).</summary>
+        public void SetData(LinkedObjectsForProductGroups linkType, int KOWGrillePatternID, bool KeepOtherIDs = false)
+        {
+            SetData(linkType, null, null, KOWGrillePatternID, null);
+        }
+
         /// <summary>Sets the key of a question and (optionally) an answer.</summary>
         public void SetData(LinkedObjectsForProductGroups linkType, Guid questionID, Guid? answerID = null)
         {

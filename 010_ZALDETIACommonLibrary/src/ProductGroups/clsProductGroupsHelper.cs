@@ -102,7 +102,7 @@ namespace ZALDETIA.CommonLibrary.ProductGroups
         /// Include when a linked group is for the client and effective on CompareDate, Exclude when
         /// none is.
         /// </summary>
-        public FilteringTypes GetObjectFilterType(System.Collections.Hashtable productGroups, ProductGroupKey key, Guid clientID, string businessSegmentCode, object productObject)
+        public FilteringTypes GetObjectFilterType(System.Collections.Hashtable productGroups, ProductGroupKey key, Guid clientID, string businessSegmentCode, object productObject = null)
         {
             if (productGroups == null || key == null || !productGroups.ContainsKey(key))
                 return FilteringTypes.NONE;

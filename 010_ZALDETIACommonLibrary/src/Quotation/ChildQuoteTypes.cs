@@ -10,6 +10,10 @@ namespace ZALDETIA.CommonLibrary.Quotation
         OrderAlternative,
         Revision,
         InventoryOrder,
-        ServiceOrder
+        ServiceOrder,
+        Return,
+        ContractAdjustment,
+        CreditMemo,
+        Contract
     }
 }

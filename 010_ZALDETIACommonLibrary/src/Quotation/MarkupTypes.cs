@@ -5,6 +5,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
     /// </summary>
     public enum MarkupTypes
     {
-        Both
+        Both,
+        Percentage,
+        Division
     }
 }

@@ -12,5 +12,20 @@ namespace ZALDETIA.CommonLibrary.Quotation
         RevisionOrder = 3,
         Processed = 4,
         Ordered = Order,
+        Acknowledged = 5,
+        Booked = 6,
+        Certified = 7,
+        ConfirmationSent = 8,
+        ContractAdjustment = 9,
+        ContractPending = 10,
+        Entered = 11,
+        Held = 12,
+        InProcess = 13,
+        ManufacturerSpecialOrder = 14,
+        OrderInvoiced = 15,
+        OrderReceived = 16,
+        SkeletonQuote = 17,
+        Stock = 18,
+        WORKFLOW_QUEUE = 19
     }
 }

@@ -5,5 +5,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
     /// </summary>
     public enum QuoteTypes
     {
+        Standard = 0,
+        TwoStep = 1
     }
 }

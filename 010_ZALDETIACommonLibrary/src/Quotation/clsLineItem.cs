@@ -292,5 +292,41 @@ namespace ZALDETIA.CommonLibrary.Quotation
             return true;
         }
         #endregion
+    
+
+        #region Used by the quote helpers (part 022), copies
+        /// <summary>
+        /// A copy of the line and its sub line items. With KeepIDs false the copies get new IDs
+        /// and remember the old ones.
+        /// </summary>
+        public clsLineItem SmartClone(bool KeepIDs)
+        {
+            clsLineItem copy = (clsLineItem)MemberwiseClone();
+            copy.LineItems = new LineItemList();
+            copy.InstallationCharges = new ChargeList();
+            copy.InstallationCharges.AddRange(InstallationCharges);
+            copy.Retentions = new LineItemRetentionList();
+            copy.Retentions.AddRange(Retentions);
+            copy.AppliedCustomerPromotions = new AppliedCustomerPromotionList();
+            copy.AppliedCustomerPromotions.AddRange(AppliedCustomerPromotions);
+            copy.AdditionalDrawings = new LineItemDrawingList();
+            copy.AdditionalDrawings.AddRange(AdditionalDrawings);
+            if (!KeepIDs)
+            {
+                copy.OriginalLineItemID = LineItemID;
+                copy.LineItemID = Guid.NewGuid();
+            }
+            foreach (clsLineItem sub in LineItems)
+            {
+                copy.LineItems.Add(sub.SmartClone(KeepIDs));
+            }
+            return copy;
+        }
+        #endregion
+    
+
+        #region Used by the quote helpers (part 022), extra fields
+        public LineItemExtraData ExtraDataClass { get; set; } = new LineItemExtraData();
+        #endregion
     }
 }

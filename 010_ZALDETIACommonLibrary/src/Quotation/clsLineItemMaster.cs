@@ -66,6 +66,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public byte[] UnitConfigurationNative
         {
             get { return UnitConfiguration == null ? null : Zip.ZipData(UnitConfiguration); }
+            set { UnitConfiguration = value == null ? null : Zip.UnZipData(value); }
         }
 
         /// <summary>How many of the master's lines come from the given kind of configurator.</summary>
@@ -84,6 +85,189 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public Guid GetConfiguratorID(ConfiguratorTypes ConfiguratorType)
         {
             return ConfiguratorTypeCount(ConfiguratorType) > 0 ? ConfiguratorID : Guid.Empty;
+        }
+        #endregion
+    
+
+        #region Used by the quote helpers (part 022)
+        public int BrandID { get; set; }
+
+        public int ItemID { get; set; }
+
+        public bool Deleted { get; set; }
+
+        public bool ContractAdjustment { get; set; }
+
+        public bool DMSServicePlaceholder { get; set; }
+
+        public bool isFromQuoteTemplate { get; set; }
+
+        public bool VendorIndependentPricing { get; set; }
+
+        public DateTime LastEngineeringTime { get; set; }
+
+        /// <summary>The master this one was copied from (ID of the master on the source quote).</summary>
+        public Guid SourceLineItemMaster { get; set; }
+
+        /// <summary>The ID the master had before it was cloned.</summary>
+        public Guid OriginalLineItemMasterID { get; set; }
+
+        public ReturnLIMTypes ReturnLIM { get; set; }
+
+        public UseablePermissions UseablePermission { get; set; }
+
+        public ZALDETIA.CommonLibrary.DealerVendor.DealerVendorInfo DealerVendor { get; set; } = new ZALDETIA.CommonLibrary.DealerVendor.DealerVendorInfo();
+
+        /// <summary>Whether the master is bought from one of the dealer's own vendors.</summary>
+        public bool IsDealerVendorLine
+        {
+            get { return DealerVendor != null && DealerVendor.VendorID > 0; }
+        }
+
+        /// <summary>The assessment data of the master; null when it has none.</summary>
+        public TouchQuote TouchQuote { get; set; }
+
+        /// <summary>The limitations the configurator reported for the master.</summary>
+        public System.Collections.Generic.List<string> Limitations { get; set; } = new System.Collections.Generic.List<string>();
+
+        /// <summary>The master's drawing as stored (serialized drawing primes).</summary>
+        public byte[] SerializedDrawingPrimesNative { get; set; }
+
+        /// <summary>The master's drawing to read; null when it has none.</summary>
+        public System.IO.Stream SerializedDrawingPrimes
+        {
+            get { return SerializedDrawingPrimesNative == null ? null : new System.IO.MemoryStream(SerializedDrawingPrimesNative, false); }
+        }
+
+        public LineItemDrawingList AdditionalDrawings { get; set; } = new LineItemDrawingList();
+
+        /// <summary>The highest number of the master's line items.</summary>
+        public int GreatestMinorNumber
+        {
+            get
+            {
+                int greatest = 0;
+                foreach (clsLineItem li in LineItems)
+                {
+                    if (li.Number > greatest)
+                        greatest = li.Number;
+                }
+                return greatest;
+            }
+        }
+
+        /// <summary>The limitations, one a line.</summary>
+        public string GetAllLimitations()
+        {
+            return string.Join(Environment.NewLine, Limitations);
+        }
+
+        /// <summary>The line item (or sub line item) with the given ID; null when there is none.</summary>
+        public clsLineItem GetLineItem(Guid LineItemID)
+        {
+            return FindLineItem(LineItems, LineItemID);
+        }
+
+        private static clsLineItem FindLineItem(LineItemList Lines, Guid LineItemID)
+        {
+            foreach (clsLineItem li in Lines)
+            {
+                if (li.LineItemID == LineItemID)
+                    return li;
+                clsLineItem sub = FindLineItem(li.LineItems, LineItemID);
+                if (sub != null)
+                    return sub;
+            }
+            return null;
+        }
+
+        /// <summary>The configurator that updates the master: the one it was configured with.</summary>
+        public Guid GetConfiguratorIDForUpdates()
+        {
+            return ConfiguratorID;
+        }
+
+        /// <summary>Whether the master holds an assessment that was not configured yet.</summary>
+        public bool HasAssessmentWithoutConfiguration()
+        {
+            return TouchQuote != null && TouchQuote.HasAssessmentUnitConfiguration() && string.IsNullOrEmpty(UnitConfiguration);
+        }
+
+        public bool HasManufacturerPriceLock()
+        {
+            foreach (clsLineItem li in LineItems)
+            {
+                if (li.ManufacturerPricingLocked)
+                    return true;
+            }
+            return false;
+        }
+
+        public bool HasSpecialOrderUnit()
+        {
+            foreach (clsLineItem li in LineItems)
+            {
+                if (li.IsSpecialOrderUnit(true))
+                    return true;
+            }
+            return false;
+        }
+
+        public void RemoveZeroQuantityLineItems()
+        {
+            LineItems.RemoveAll(li => li.Quantity == 0);
+        }
+
+        /// <summary>
+        /// Sets the master's quantity and, when asked, the quantity of its line items; the
+        /// extended prices follow the quantities.
+        /// </summary>
+        public void SetPricesQuantity(float Quantity, bool SetLineItems, bool SetSubLineItems)
+        {
+            this.Quantity = Quantity;
+            if (!SetLineItems)
+                return;
+            foreach (clsLineItem li in LineItems)
+            {
+                li.Quantity = Quantity;
+            }
+        }
+
+        /// <summary>
+        /// Marks a dealer vendor master for independent pricing as the setting allows; true when
+        /// that changed.
+        /// </summary>
+        public bool SetVendorIndependentPricing(AllowVendorIndependentPricingChanges Setting)
+        {
+            bool bNew = IsDealerVendorLine && Setting != AllowVendorIndependentPricingChanges.No;
+            bool bChanged = bNew != VendorIndependentPricing;
+            VendorIndependentPricing = bNew;
+            return bChanged;
+        }
+
+        /// <summary>
+        /// A copy of the master with the given number; its line items are copied too. With
+        /// KeepIDs false the copy and its lines get new IDs and remember the old ones.
+        /// </summary>
+        public clsLineItemMaster SmartClone(int Number, bool KeepIDs)
+        {
+            clsLineItemMaster copy = (clsLineItemMaster)MemberwiseClone();
+            copy.Number = Number;
+            copy.LineItems = new LineItemList();
+            copy.Limitations = new System.Collections.Generic.List<string>(Limitations);
+            copy.AdditionalDrawings = new LineItemDrawingList();
+            copy.AdditionalDrawings.AddRange(AdditionalDrawings);
+            copy.DealerVendor = new ZALDETIA.CommonLibrary.DealerVendor.DealerVendorInfo { VendorID = DealerVendor == null ? 0 : DealerVendor.VendorID };
+            if (!KeepIDs)
+            {
+                copy.OriginalLineItemMasterID = LineItemMasterID;
+                copy.LineItemMasterID = Guid.NewGuid();
+            }
+            foreach (clsLineItem li in LineItems)
+            {
+                copy.LineItems.Add(li.SmartClone(KeepIDs));
+            }
+            return copy;
         }
         #endregion
     }

@@ -205,5 +205,439 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public DateTime PriceLockExpiration { get; set; }
         public DateTime PriceLockReference { get; set; }
         #endregion
+    
+
+        #region Used by the quote helpers (part 022)
+        public Guid SourceQuoteID { get; set; }
+
+        public string PONumber { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        public bool IsAlternateQuote { get; set; }
+
+        public bool WasBooked { get; set; }
+
+        public bool WasCertified { get; set; }
+
+        public bool SpecialOrderQuote { get; set; }
+
+        public bool SpecialOrderUserRequestedReview { get; set; }
+
+        public bool KeepExtraFieldsOnCopy { get; set; }
+
+        public DateTime CompletionDate { get; set; }
+
+        public DateTime ContractDate { get; set; }
+
+        public DateTime EngineeringDate { get; set; }
+
+        public DateTime FirstSentToEngineeringDate { get; set; }
+
+        public DateTime LoadDate { get; set; }
+
+        public DateTime WorkflowQueueLastChangedDate { get; set; }
+
+        /// <summary>The workflow step the quote waits in.</summary>
+        public int WorkflowQueueQuoteStatus { get; set; }
+
+        public QuoteVerificationStatuses QuoteVerificationStatus { get; set; }
+
+        public int ShippingBranchID { get; set; }
+
+        public int ClientDisclaimerID { get; set; }
+
+        public int ClientTaxCodeID { get; set; }
+
+        public int CurrencyID { get; set; }
+
+        public int PriceBook { get; set; }
+
+        public PricingProfile PricingProfile { get; set; }
+
+        public Guid TwoStepCompanyID { get; set; }
+
+        public ZALDETIA.CommonLibrary.NameValue.clsNamefValueList TwoStepCompanyDiscounts { get; set; }
+
+        public double Tax3 { get; set; }
+
+        public double Tax4 { get; set; }
+
+        /// <summary>The next free item ID of the quote's lines.</summary>
+        public int NextItemID { get; set; }
+
+        /// <summary>The workflow of the quote; null while none was started.</summary>
+        public QuoteWFInfo QuoteWFInfo { get; set; }
+
+        /// <summary>Masters deleted from the quote and not yet deleted from the database.</summary>
+        public LineItemMasterList LineItemMasterListToDelete { get; set; } = new LineItemMasterList();
+
+        /// <summary>The quote's payments: its cash deposits.</summary>
+        public QuotePaymentList QuotePayments
+        {
+            get
+            {
+                QuotePaymentList oPayments = CashDeposits as QuotePaymentList;
+                if (oPayments == null)
+                {
+                    oPayments = new QuotePaymentList();
+                    if (CashDeposits != null)
+                        oPayments.AddRange(CashDeposits);
+                    CashDeposits = oPayments;
+                }
+                return oPayments;
+            }
+            set { CashDeposits = value; }
+        }
+
+        #region Quote preferences (read from and written to the Preferences XML)
+        public ZALDETIA.CommonLibrary.Preferences.clsPreferencesList ConfiguratorPreferences { get; set; }
+
+        public float MarginAmtPreference { get; set; }
+
+        public float MarginPctPreference { get; set; }
+
+        public float FreightAmtPreference { get; set; }
+
+        public float FreightPctPreference { get; set; }
+
+        public bool FreightTaxablePreference { get; set; }
+
+        public float LaborAmtPreference { get; set; }
+
+        public float LaborPctPreference { get; set; }
+
+        public bool LaborTaxablePreference { get; set; }
+
+        public string DisclaimerPreference { get; set; }
+
+        public ZALDETIA.CommonLibrary.NameValue.DiscountCodeList DiscountCodePreferences { get; set; }
+
+        public ZALDETIA.CommonLibrary.NameValue.DiscountCodeList CustomerListPriceCodePreferences { get; set; }
+
+        public float CPCMarginAmtPreference { get; set; }
+
+        public float CPCMarginPctPreference { get; set; }
+
+        public object TouchTimePreferences { get; set; }
+
+        /// <summary>The markup type the dealer's point of sale gave the quote.</summary>
+        public MarkupTypes MarkupTypeFromDealerPoint { get; set; }
+        #endregion
+
+        /// <summary>Whether any master of the quote is a return.</summary>
+        public bool ContainsReturns
+        {
+            get
+            {
+                foreach (clsLineItemMaster lim in LineItemMasters)
+                {
+                    if (lim.ReturnLIM != ReturnLIMTypes.NotReturnLIM)
+                        return true;
+                }
+                return false;
+            }
+        }
+
+        /// <summary>The number the next new line item master gets.</summary>
+        public int NextLineItemNumber
+        {
+            get
+            {
+                int iMax = 0;
+                foreach (clsLineItemMaster lim in LineItemMasters)
+                {
+                    if (lim.Number > iMax)
+                        iMax = lim.Number;
+                }
+                return iMax + 1;
+            }
+        }
+
+        /// <summary>Changes with every save so that a stale copy of the quote is noticed.</summary>
+        public Guid QuoteToken { get; private set; }
+
+        public void UpdateQuoteToken()
+        {
+            QuoteToken = Guid.NewGuid();
+        }
+
+        public int LineItemMasterCount()
+        {
+            return LineItemMasters.Count;
+        }
+
+        public clsLineItemMaster GetLineItemMaster(Guid LineItemMasterID)
+        {
+            return LineItemMasters.GetLineItemMaster(LineItemMasterID);
+        }
+
+        /// <summary>Puts the edited master in the place of the master with its ID (adds it when there is none).</summary>
+        public void EditLineItemMaster(clsLineItemMaster oLIM)
+        {
+            for (int i = 0; i < LineItemMasters.Count; i++)
+            {
+                if (LineItemMasters[i].LineItemMasterID == oLIM.LineItemMasterID)
+                {
+                    LineItemMasters[i] = oLIM;
+                    return;
+                }
+            }
+            LineItemMasters.Add(oLIM);
+        }
+
+        /// <summary>Takes the master off the quote; it is kept to be deleted when the quote is saved.</summary>
+        public void DeleteLineItemMaster(clsLineItemMaster oLIM)
+        {
+            LineItemMasters.Remove(oLIM);
+            oLIM.Deleted = true;
+            LineItemMasterListToDelete.Add(oLIM);
+        }
+
+        /// <summary>Numbers the masters 1, 2, 3 ... in quote order.</summary>
+        public void ResetLineItemMasterNumber()
+        {
+            int i = 1;
+            foreach (clsLineItemMaster lim in LineItemMasters)
+            {
+                lim.Number = i;
+                lim.NumberForDisplay = i;
+                i++;
+            }
+        }
+
+        public void RemoveZeroQuantityLineItemMasters()
+        {
+            foreach (clsLineItemMaster lim in LineItemMasters.ToArray())
+            {
+                if (lim.Quantity == 0)
+                    LineItemMasters.Remove(lim);
+            }
+        }
+
+        /// <summary>Takes the line items with no quantity off every master.</summary>
+        public void ClearZeroQuantityLineItemMasters()
+        {
+            foreach (clsLineItemMaster lim in LineItemMasters)
+            {
+                lim.RemoveZeroQuantityLineItems();
+            }
+        }
+
+        public void RemoveLineItemMastersWithNoLineItems()
+        {
+            foreach (clsLineItemMaster lim in LineItemMasters.ToArray())
+            {
+                if (lim.LineItems.Count == 0)
+                    LineItemMasters.Remove(lim);
+            }
+        }
+
+        /// <summary>Takes the installation masters (all of whose lines are labor) off the quote.</summary>
+        public void RemoveInstallLIM()
+        {
+            foreach (clsLineItemMaster lim in LineItemMasters.ToArray())
+            {
+                if (lim.LineItems.Count > 0 && lim.LineItems.TrueForAll(li => li.ConfiguratorType == ConfiguratorTypes.CONFIGURATOR_TYPE_LABOR))
+                    LineItemMasters.Remove(lim);
+            }
+        }
+
+        public void ClearExtraFields()
+        {
+            ExtraFields = new ArrayList();
+        }
+
+        /// <summary>Locks the lines of masters whose brand the user may not quote.</summary>
+        public void LockLinesWithDisallowedBrands(List<int> AllowedBrandIDs)
+        {
+            if (AllowedBrandIDs == null)
+                return;
+            foreach (clsLineItemMaster lim in LineItemMasters)
+            {
+                if (lim.BrandID != 0 && !AllowedBrandIDs.Contains(lim.BrandID))
+                {
+                    foreach (clsLineItem li in lim.LineItems)
+                        li.IsLocked = true;
+                }
+            }
+        }
+
+        /// <summary>The masters of the quote by brand.</summary>
+        public Dictionary<int, LineItemMasterList> GetLineItemMastersByBrands()
+        {
+            Dictionary<int, LineItemMasterList> dMasters = new Dictionary<int, LineItemMasterList>();
+            foreach (clsLineItemMaster lim in LineItemMasters)
+            {
+                LineItemMasterList oList;
+                if (!dMasters.TryGetValue(lim.BrandID, out oList))
+                {
+                    oList = new LineItemMasterList();
+                    dMasters.Add(lim.BrandID, oList);
+                }
+                oList.Add(lim);
+            }
+            return dMasters;
+        }
+
+        /// <summary>The totals of the quote's lines of one brand (canceled and deleted lines left out).</summary>
+        public BrandTotal GetBrandTotal(int BrandID)
+        {
+            LineItemMasterList oList = new LineItemMasterList();
+            foreach (clsLineItemMaster lim in LineItemMasters)
+            {
+                if (lim.BrandID == BrandID)
+                    oList.Add(lim);
+            }
+            BrandTotal oTotal = GetBrandTotal(oList);
+            oTotal.BrandID = BrandID;
+            return oTotal;
+        }
+
+        /// <summary>The totals of the given masters (canceled and deleted lines left out).</summary>
+        public BrandTotal GetBrandTotal(LineItemMasterList Masters)
+        {
+            BrandTotal oTotal = new BrandTotal();
+            foreach (clsLineItemMaster lim in Masters)
+            {
+                if (lim.Deleted)
+                    continue;
+                oTotal.Quantity += lim.Quantity;
+                foreach (clsLineItem li in lim.LineItems)
+                {
+                    if (li.Deleted || li.Canceled == CanceledStatus.True)
+                        continue;
+                    oTotal.DealerTotal += li.DealerExtendedPrice;
+                    oTotal.CustomerTotal += li.CustomerExtendedPrice;
+                    oTotal.ListTotal += li.ListPrice * li.Quantity;
+                }
+            }
+            return oTotal;
+        }
+
+        /// <summary>
+        /// A copy of the quote: its masters (only LinesToCopy when given, with the Quantities
+        /// given) and lines are copied; NewIDs gives the copy and its masters and lines new IDs.
+        /// A shallow copy shares the charges, discounts and attachments of the quote.
+        /// </summary>
+        public clsQuotation SmartClone(bool NewIDs, bool KeepLineNumbers, List<Guid> LinesToCopy, Dictionary<Guid, float> Quantities,
+            bool CopyCharges, bool Shallow, bool CopyDiscounts, bool CopyAttachments)
+        {
+            clsQuotation copy = (clsQuotation)MemberwiseClone();
+            if (NewIDs)
+                copy.QuotationID = Guid.NewGuid();
+            copy.LineItemMasters = new LineItemMasterList();
+            copy.LineItemMasterListToDelete = new LineItemMasterList();
+            foreach (clsLineItemMaster lim in LineItemMasters)
+            {
+                if (LinesToCopy != null && !LinesToCopy.Contains(lim.LineItemMasterID))
+                    continue;
+                clsLineItemMaster oCopy = lim.SmartClone(lim.Number, !NewIDs);
+                oCopy.SourceLineItemMaster = lim.LineItemMasterID;
+                float fQuantity;
+                if (Quantities != null && Quantities.TryGetValue(lim.LineItemMasterID, out fQuantity))
+                    oCopy.SetPricesQuantity(fQuantity, true, true);
+                copy.LineItemMasters.Add(oCopy);
+            }
+            if (!KeepLineNumbers)
+                copy.ResetLineItemMasterNumber();
+            copy.ExtraFields = ExtraFields == null ? null : new ArrayList(ExtraFields);
+            copy.ChildQuotes = new List<QuoteRelationShip>();
+            if (!Shallow)
+            {
+                copy.SetupCharges = new SetupChargeList();
+                if (CopyCharges)
+                    copy.SetupCharges.AddRange(SetupCharges);
+                copy.QuoteDiscounts = new QuoteDiscountList();
+                if (CopyDiscounts)
+                    copy.QuoteDiscounts.AddRange(QuoteDiscounts);
+                copy.InsuranceCharges = new InsuranceChargeList();
+                copy.InsuranceCharges.AddRange(InsuranceCharges);
+                QuotePaymentList oPayments = new QuotePaymentList();
+                oPayments.AddRange(QuotePayments);
+                copy.CashDeposits = oPayments;
+            }
+            return copy;
+        }
+
+        /// <summary>Copies the masters deleted from this quote into the target quote's list of masters to delete.</summary>
+        public void CloneDeletedLines(clsQuotation Target, bool NewIDs)
+        {
+            foreach (clsLineItemMaster lim in LineItemMasterListToDelete)
+            {
+                Target.LineItemMasterListToDelete.Add(lim.SmartClone(lim.Number, !NewIDs));
+            }
+        }
+
+        /// <summary>
+        /// Clears what a copy or an alternate must not take from its source: number, order and
+        /// workflow state, and (as asked) the ship date, the date requested and the named fields.
+        /// </summary>
+        public void ResetFieldsForCopy(bool ClientChanged, bool ResetShipDate, string FieldsToReset, bool ResetDateRequested, bool IsCopy)
+        {
+            QuoteNumber = string.Empty;
+            Status = QuoteStatus.Quote;
+            CreationDate = DateTime.Now;
+            OrderDate = DateTime.MinValue;
+            FirstOrderDate = DateTime.MinValue;
+            FirstSentToEngineeringDate = DateTime.MinValue;
+            EngineeringDate = DateTime.MinValue;
+            Cancled = CanceledStatus.False;
+            WasBooked = false;
+            WasCertified = false;
+            ReadOnly = false;
+            QuoteWFInfo = null;
+            ChildQuotes = new List<QuoteRelationShip>();
+            if (ResetShipDate)
+                ShipDate = DateTime.MinValue;
+            if (ResetDateRequested)
+                DateRequested = DateTime.MinValue;
+            if (ClientChanged)
+                ClientTaxCodeID = 0;
+            if (!string.IsNullOrEmpty(FieldsToReset))
+            {
+                foreach (string sField in FieldsToReset.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    System.Reflection.PropertyInfo oProperty = GetType().GetProperty(sField.Trim());
+                    if (oProperty != null && oProperty.CanWrite && oProperty.PropertyType == typeof(string))
+                        oProperty.SetValue(this, string.Empty, null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Clears the engineering state of the copied lines: the special order approval (when
+        /// asked), the special order BOM (when asked) and the engineering time.
+        /// </summary>
+        public void ResetLIMFieldsForCopy(bool RemoveSpecialOrderApproval, bool PKSetsSpecialOrderPrice, bool SetSpecialOrderPricesToNoCosting, bool ResetSpecialOrderBOM)
+        {
+            foreach (clsLineItemMaster lim in LineItemMasters)
+            {
+                lim.LastEngineeringTime = DateTime.MinValue;
+                foreach (clsLineItem li in lim.LineItems)
+                {
+                    if (RemoveSpecialOrderApproval && li.SpecialOrderUnit)
+                    {
+                        li.SpecialOrderApproval = false;
+                        li.SpecialOrderProcessComplete = false;
+                        li.specialOrderStatus = SpecialOrderStatus.NeedForEngineering;
+                        if (!PKSetsSpecialOrderPrice && SetSpecialOrderPricesToNoCosting)
+                            li.SpecialUnitPricingSet = false;
+                    }
+                    if (ResetSpecialOrderBOM)
+                        li.SpecialOrderBOM = null;
+                }
+            }
+        }
+        #endregion
+    
+
+        #region Used by the quote helpers (part 022), lists
+        /// <summary>The brands the quote may hold lines of.</summary>
+        public List<int> BrandsAllowed { get; set; }
+
+        /// <summary>The quotes made from this one (returns, service orders, adjustments).</summary>
+        public List<QuoteRelationShip> ChildQuotes { get; set; } = new List<QuoteRelationShip>();
+        #endregion
     }
 }

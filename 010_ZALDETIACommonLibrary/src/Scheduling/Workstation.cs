@@ -10,7 +10,7 @@ namespace ZALDETIA.CommonLibrary.Scheduling
     [Serializable]
     public class Workstation
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public string Name { get; set; }
         public double MaxCapacity { get; set; }
         public string Description { get; set; }

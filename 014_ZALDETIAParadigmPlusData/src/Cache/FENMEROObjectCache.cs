@@ -33,6 +33,17 @@ namespace ZALDETIA.ParadigmPlus.Data.Cache
             return oExisting ?? oNew;
         }
 
+        /// <summary>The cached value of the kind and key (made by acquireData when absent or expired).</summary>
+        public V RunCachedLookup<V>(DataAccessCacheTimeToLiveSettings Settings, DataAccessCacheTimeToLiveSettings.CacheTypes CacheType, string Key, Func<V> acquireData)
+        {
+            return DataAccessStatic.RunCachedLookup<V>(this, Settings, CacheType, Key, acquireData);
+        }
+
+        public V RunCachedLookup<V, T>(DataAccessCacheTimeToLiveSettings Settings, DataAccessCacheTimeToLiveSettings.CacheTypes CacheType, string Key, Func<V> acquireData, Func<V, T> transformBeforeCache, Func<T, V> transformAfterCache)
+        {
+            return DataAccessStatic.RunCachedLookup<V, T>(this, Settings, CacheType, Key, acquireData, transformBeforeCache, transformAfterCache);
+        }
+
         public void Dispose()
         {
             m_oCache.Dispose();

@@ -12,7 +12,7 @@ namespace ZALDETIA.CommonLibrary
     [Serializable]
     public class DeferredConversionData
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public bool Completed { get; set; }
         public string Name { get; set; }
     }

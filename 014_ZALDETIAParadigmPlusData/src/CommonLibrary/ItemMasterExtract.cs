@@ -14,9 +14,9 @@ namespace ZALDETIA.CommonLibrary
     {
         public string Code { get; set; }
         public float Cost { get; set; }
-        public System.Guid GroupID { get; set; }
+        public int GroupID { get; set; }
         public string GroupName { get; set; }
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public float LaborCost { get; set; }
         public float OverheadCost { get; set; }
         public bool SpecialOrder { get; set; }

@@ -13,6 +13,6 @@ namespace ZALDETIA.CommonLibrary
     public class NFRCFieldInfo
     {
         public string Value { get; set; }
-        public System.Guid ID { get; set; }
+        public string ID { get; set; }
     }
 }

@@ -12,7 +12,6 @@ namespace ZALDETIA.CommonLibrary
     [Serializable]
     public class NFRCGroup2
     {
-        public object QandAs { get; set; }
 
         public int GroupID { get; set; }
         public NFRCQAList QandAs { get; set; } = new NFRCQAList();

@@ -16,9 +16,9 @@ namespace ZALDETIA.CommonLibrary
         {
         }
 
-        public NFRCRatingsDynamicTableColumnMappings(List<string> Columns, NFRCRatingsTableTypes TableType)
+        public NFRCRatingsDynamicTableColumnMappings(IEnumerable<string> Columns, NFRCRatingsTableTypes TableType)
         {
-            this.Columns = Columns;
+            this.Columns = new List<string>(Columns);
             this.TableType = TableType;
         }
 
@@ -28,7 +28,7 @@ namespace ZALDETIA.CommonLibrary
         public Dictionary<int, string> CPDManufacturerIdentifierReverseMapping { get; set; }
         public Dictionary<string, int> CPDIACodeMapping { get; set; }
         public Dictionary<int, string> CPDIACodeReverseMapping { get; set; }
-        public object TypeToNameMapping { get; set; }
+        public Dictionary<NFRCFields,string> TypeToNameMapping { get; set; }
         public List<string> Columns { get; set; }
         public NFRCRatingsTableTypes TableType { get; set; }
     }

@@ -12,6 +12,15 @@ namespace ZALDETIA.CommonLibrary
     [Serializable]
     public class NFRCValueList : Dictionary<int, NFRCValue2>
     {
+        public NFRCValueList()
+        {
+        }
+
+        protected NFRCValueList(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
 
         public static NFRCValueList LoadSerialization(byte[] Data)
         {

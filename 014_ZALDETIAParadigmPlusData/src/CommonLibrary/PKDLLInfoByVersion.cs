@@ -16,6 +16,6 @@ namespace ZALDETIA.CommonLibrary
         public int BrandID { get; set; }
         public PKDLLTypes PKDLLType { get; set; }
         public int DLLPKVersion { get; set; }
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
     }
 }

@@ -12,5 +12,11 @@ namespace ZALDETIA.CommonLibrary
     [Serializable]
     public class PKDLLInfoByVersionList : List<PKDLLInfoByVersion>
     {
+
+        /// <summary>The DLLs of the brand.</summary>
+        public List<PKDLLInfoByVersion> GetBrandSpecificPKDLLInfo(int BrandID)
+        {
+            return FindAll(d => d.BrandID == BrandID);
+        }
     }
 }

@@ -10,16 +10,16 @@ namespace ZALDETIA.CommonLibrary
 {
     /// <summary>A configurator question.</summary>
     [Serializable]
-    public class Question
+    public class Question : IInfoLinkEntity
     {
-        public int? QuestionID { get; set; }
+        public Guid QuestionID { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
         public List<Answer> Answers { get; set; }
         public bool HasHelp { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public string DisplayName { get; set; }
         public string PreferredAnswerValue { get; set; }
-        public QuestionTypes QuestionType { get; set; }
+        public ZALDETIA.ParadigmPlus.QuestionTypes QuestionType { get; set; }
         public AnsweredBy AnsweredBy { get; set; }
         public bool UOMConversion { get; set; }
         public bool Visible { get; set; }
@@ -53,11 +53,12 @@ namespace ZALDETIA.CommonLibrary
         /// <summary>The preferred answer (or value) of the question; false when it has none.</summary>
         public bool GetPreferredAnswer(out Answer PreferredAnswer, out string PreferredAnswerValue, out float PreferredFloatValue)
         {
-            PreferredAnswer = this.PreferredAnswer;
+            PreferredAnswer = Answers == null || string.IsNullOrEmpty(this.PreferredAnswer) ? null : Answers.Find(a => string.Equals(a.DisplayName, this.PreferredAnswer, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(a.BackendName, this.PreferredAnswer, StringComparison.OrdinalIgnoreCase));
             PreferredAnswerValue = this.PreferredAnswerValue;
             PreferredFloatValue = 0;
             float.TryParse(this.PreferredAnswerValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out PreferredFloatValue);
-            return this.PreferredAnswer != null || !string.IsNullOrEmpty(this.PreferredAnswerValue);
+            return PreferredAnswer != null || !string.IsNullOrEmpty(this.PreferredAnswerValue);
         }
 
         /// <summary>
@@ -80,6 +81,7 @@ namespace ZALDETIA.CommonLibrary
             AnsweredBy = AnsweredBy.Default;
         }
 
-        public Answer PreferredAnswer { get; set; }
+        public string PreferredAnswer { get; set; }
+        public string InfoLinkToolTipMessage { get; set; }
     }
 }

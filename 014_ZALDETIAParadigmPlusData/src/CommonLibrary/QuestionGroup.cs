@@ -10,9 +10,9 @@ namespace ZALDETIA.CommonLibrary
 {
     /// <summary>A group of configurator questions.</summary>
     [Serializable]
-    public class QuestionGroup
+    public class QuestionGroup : IInfoLinkEntity
     {
-        public System.Guid ID { get; set; }
+        public Guid ID { get; set; }
         public QuestionList Questions { get; set; }
         public int GroupOrder { get; set; }
         public string Name { get; set; }

@@ -12,5 +12,19 @@ namespace ZALDETIA.CommonLibrary
     [Serializable]
     public class QuestionGroupList : List<QuestionGroup>
     {
+
+        /// <summary>A copy of the list (the groups themselves are shared).</summary>
+        public object Clone()
+        {
+            QuestionGroupList oClone = new QuestionGroupList();
+            oClone.AddRange(this);
+            return oClone;
+        }
+
+        /// <summary>The item with the ID (null when there is none).</summary>
+        public QuestionGroup this[Guid ID]
+        {
+            get { return Find(o => o.ID == ID); }
+        }
     }
 }

@@ -149,5 +149,125 @@ namespace ZALDETIA.ApplicationConfiguration
         public bool SwitchToLatestDBSchemaVersion { get; set; }
         public bool CheckForTranslatedPrefsGlobalChanges { get; set; }
         #endregion
+    
+
+        #region Used by the quote helpers (part 022)
+        public bool AllowReEngineerCanceledLines { get; set; }
+
+        public bool AllowReturnsOnServiceOrders { get; set; }
+
+        public ZALDETIA.CommonLibrary.AllowVendorIndependentPricingChanges AllowVendorIndependentPricingChanges { get; set; }
+
+        public string AlternateQuoteNamePrePend { get; set; } = "Alternate of ";
+
+        public bool ApplyDealerTaxToServiceOrderLines { get; set; }
+
+        public bool AutoUpdateInstalltionLineTaxes { get; set; }
+
+        public ZALDETIA.CommonLibrary.Brands.BrandFilterType BrandFilter { get; set; }
+
+        public string ContractorSecuritySetting { get; set; }
+
+        public bool CopyDepositsOnCreateAlternate { get; set; }
+
+        public bool CopyDepositsOnQuoteCopy { get; set; }
+
+        public bool DefaultSpecialOrderStatusUponEngineering { get; set; }
+
+        public bool DisableHidePricingButtonOnLIControl { get; set; }
+
+        public bool DisableUpdateNewTaxCodeRatesToQuote { get; set; }
+
+        public bool DisplayCopyLinesCheckBox { get; set; }
+
+        public bool DisplayWarningsOnPKUpdate { get; set; }
+
+        public bool EditDealerPrice { get; set; }
+
+        public bool EnableCustomProcessWF { get; set; }
+
+        public bool EnableGlobalChangeFromConfigurator { get; set; }
+
+        public bool EnableStandardChildQuoteNumbering { get; set; }
+
+        public bool EnableTwoStepCompanyPricingFields { get; set; }
+
+        public bool GCDealerPrice { get; set; }
+
+        public bool GenerateWorkflowTasksForLineItemChildLines { get; set; }
+
+        public bool GlobalSeriesChangeShowAdditionalInfo { get; set; }
+
+        public bool HideManufacturerPricesOnLIControl { get; set; }
+
+        public bool InstallationLinesEnabled { get; set; }
+
+        public bool IntegrateUpdateLineItemsIntoAlternateOptionChanges { get; set; }
+
+        /// <summary>The most line item masters a quote may hold; -1: no limit.</summary>
+        public int MaximumLineItemMastersPerQuote { get; set; } = -1;
+
+        public bool OnlyDisplayCustomerPriceOnLIControl { get; set; }
+
+        public bool PKSetsSpecialOrderPrice { get; set; }
+
+        /// <summary>The quote fields a copy clears (their names, separated by commas).</summary>
+        public string QuoteFieldsToResetOnCopy { get; set; }
+
+        /// <summary>The longest quote name; 0: the database's limit.</summary>
+        public int QuoteNameMaxLength { get; set; }
+
+        public bool RemoveCanceledAndDeletedLinesForCreateAlternate { get; set; }
+
+        public bool ResetDateRequestedOnCopyOrAlternate { get; set; }
+
+        public bool ResetPricingTypeOnQuoteCopy { get; set; }
+
+        public bool ResetShipDateOnCopyOrAlternate { get; set; }
+
+        public bool SeriesChangeUsePreferences { get; set; }
+
+        public bool ServiceOrderAllowExternalUsers { get; set; }
+
+        public bool ServiceOrderEnabled { get; set; }
+
+        public bool ShowAlternateQuotesAsChildren { get; set; }
+
+        public bool ShowFirstLIOnlyOnLIControl { get; set; }
+
+        public bool SpecialOrder { get; set; }
+
+        public string SystemNameCustomerPriceSingular { get; set; } = "Customer";
+
+        public string SystemNameDealerPriceSingular { get; set; } = "Dealer";
+
+        public string SystemNameManufacturerPriceSingular { get; set; } = "Manufacturer";
+
+        public bool UniqueMinorLineNumber { get; set; }
+
+        public bool UpdateCertifedPricing { get; set; }
+
+        public bool UseAlternativeItemID { get; set; }
+
+        public bool UseCustomerPriceForTaxCodes { get; set; }
+
+        public bool UseDateRangeFilteringFEIFMode { get; set; }
+
+        public bool UseDynamicSpecialOrderStatus { get; set; }
+
+        public bool UseMultipleCurrencies { get; set; }
+
+        public bool UseShippingCalendar { get; set; }
+
+        /// <summary>
+        /// The setup charge rules: the SetupChargeRules element of the settings file's custom
+        /// configuration (none when it has none).
+        /// </summary>
+        public ZALDETIA.CommonLibrary.Quotation.SetupChargeRuleList GetSetupChargeRules()
+        {
+            System.Xml.XmlElement oRules = CustomXML == null ? null : CustomXML.SelectSingleNode("SetupChargeRules") as System.Xml.XmlElement;
+            return ZALDETIA.CommonLibrary.Quotation.SetupChargeRuleList.Load(oRules);
+        }
+        #endregion
     }
 }

@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     public abstract class AGrilleApp
     {
         public object Moniker { get; set; }
-        public System.Guid? GAI { get; set; }
+        public int GAI { get; set; }
         public float BarThickness { get; set; }
         public float ExteriorOffset { get; set; }
         public float InteriorOffset { get; set; }
@@ -25,7 +25,7 @@ namespace ZALDETIA.ParadigmPlus
         public string HelpImage { get; set; }
         public string HelpDescription { get; set; }
         public string HoverText { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
         public QuestionList Questions { get; set; }
         public bool Visible { get; set; }
@@ -43,5 +43,6 @@ namespace ZALDETIA.ParadigmPlus
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
         public abstract void InitDatabaseObjects(object p0);
         public abstract object Clone();
+        public abstract AGrilleApp Clone(ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess);
     }
 }

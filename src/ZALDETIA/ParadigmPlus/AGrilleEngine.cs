@@ -20,5 +20,9 @@ namespace ZALDETIA.ParadigmPlus
         public object LibraryObject { get; set; }
         public object paradigmPerformanceList { get; set; }
         public object PropertyBag { get; set; }
+        public abstract void SetupSteps();
+        public abstract void ApplyGrilles();
+        public abstract void ApplyGrilleAppToWindow(AWindow Window, AGrilleApp GrilleApp);
+        public abstract void ApplyGrillePatternToWindow(AWindow Window, AGrillePattern GrillePattern);
     }
 }

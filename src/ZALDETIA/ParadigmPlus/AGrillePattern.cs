@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     public abstract class AGrillePattern
     {
         public object Moniker { get; set; }
-        public System.Guid? GPI { get; set; }
+        public int GPI { get; set; }
         public string DisplayName { get; set; }
         public int Order { get; set; }
         public string BackendName { get; set; }
@@ -19,7 +19,7 @@ namespace ZALDETIA.ParadigmPlus
         public int ParentGrillePatternID { get; set; }
         public string HelpImage { get; set; }
         public string HelpDescription { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
         public QuestionList Questions { get; set; }
         public bool Visible { get; set; }
@@ -38,5 +38,6 @@ namespace ZALDETIA.ParadigmPlus
         public abstract void InitDatabaseObjects(object p0);
         public abstract object Clone();
         public abstract void ApplyLayout();
+        public abstract AGrillePattern Clone(ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess);
     }
 }

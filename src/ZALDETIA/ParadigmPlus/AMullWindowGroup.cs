@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>A mulled window group of a PK library.</summary>
     public abstract class AMullWindowGroup
     {
-        public object WrappingDLL { get; set; }
+        public AVSAWrapping WrappingDLL { get; set; }
         public AVSACommon CommonDLL { get; set; }
         public int WrapID { get; set; }
         public object DataAccess { get; set; }

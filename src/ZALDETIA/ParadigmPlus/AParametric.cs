@@ -21,6 +21,6 @@ namespace ZALDETIA.ParadigmPlus
         public object Class { get; set; }
         public string Moniker { get; set; }
         public abstract object Clone();
-        public abstract object Clone(object p0);
+        public abstract AParametric Clone(object LibraryObject);
     }
 }

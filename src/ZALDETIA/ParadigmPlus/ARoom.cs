@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>A room of a PK library.</summary>
     public abstract class ARoom
     {
-        public List<ZALDETIA.ParadigmPlus.QuestionInt> RoomQuestions { get; set; }
+        public QuestionList RoomQuestions { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
     }
 }

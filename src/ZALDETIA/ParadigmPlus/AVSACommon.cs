@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>Common objects of a PK library.</summary>
     public abstract class AVSACommon
     {
-        public bool GroupName { get; set; }
+        public string GroupName { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
         public bool RemoteMode { get; set; }
         public object DebugMode { get; set; }

@@ -20,8 +20,8 @@ namespace ZALDETIA.ParadigmPlus
         public object PropertyBag { get; set; }
         public ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote { get; set; }
         public object InSunRoomConfigurator { get; set; }
-        public abstract object ConstructLook(object p0);
-        public abstract object ConstructBaseLook(object p0);
+        public abstract ALook<ABaseLook, IStandardSizeRecommendation, IStandardSizeRecommendationAward, IStandardSizeRecommendationCollection> ConstructLook(ConstructLookParameters Parameters);
+        public abstract ABaseLook ConstructBaseLook(ConstructBaseLookParameters Parameters);
         public abstract void Dispose();
     }
 }

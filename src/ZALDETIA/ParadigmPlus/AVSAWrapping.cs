@@ -25,7 +25,9 @@ namespace ZALDETIA.ParadigmPlus
         public object paradigmPerformanceList { get; set; }
         public object PropertyBag { get; set; }
         public object LibraryObject { get; set; }
-        public abstract void TrackQuestionChange(object p0, object p1, object p2);
-        public abstract object Clone(object p0);
+        public abstract void TrackQuestionChange(Question Question, float Value, AnsweredBy AnsweredBy);
+        public abstract void TrackQuestionChange(Question Question, string Value, AnsweredBy AnsweredBy);
+        public abstract void TrackQuestionChange(Question Question, Answer Answer, AnsweredBy AnsweredBy);
+        public abstract AVSAWrapping Clone(object DataAccess);
     }
 }

@@ -10,13 +10,13 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>A window of a PK library (product DLL).</summary>
     public abstract class AWindow
     {
-        public System.Guid? WID { get; set; }
+        public int WID { get; set; }
         public QuestionGroupList QuestionGroups { get; set; }
         public DetachedAnswerList DetachedAnswers { get; set; }
         public AWindowset ParentWindowset { get; set; }
         public List<object> SubUnits { get; set; }
         public AGrilleApp Grilleapp { get; set; }
-        public object GrilleEngine { get; set; }
+        public AGrilleEngine GrilleEngine { get; set; }
         public List<AGrilleApp> AllGrilleApps { get; set; }
         public List<AGrillePattern> AllGrillePatterns { get; set; }
         public object GrillePatternAnsweredBy { get; set; }
@@ -52,13 +52,13 @@ namespace ZALDETIA.ParadigmPlus
         public GrilleQuestionGroup GrilleQuestionGroup { get; set; }
         public abstract void DrawMe();
         public abstract void TrackQuestionChange(object p0, object p1, object p2);
-        public abstract void SetGrilleQuestionToAnswer(object p0, object p1, bool p2, bool p3, object p4);
+        public abstract bool SetGrilleQuestionToAnswer(Question Question, string AnswerName, bool p2, bool p3, AnsweredBy AnsweredBy);
         public abstract void InitDatabaseObjects();
         public abstract Answer GetCallSizeAnswer(MeasurementTypes p0, object p1);
         public abstract void InitializeWindow();
         public abstract void TrackQuestionChange();
         public abstract object Clone();
-        public abstract object Clone(bool p0, object p1);
+        public abstract AWindow Clone(bool p0, object DataAccess);
         public abstract void InitializeWindowAfterLoad();
         public abstract void LoadFromTemplates(object p0);
     }

@@ -27,7 +27,8 @@ namespace ZALDETIA.ParadigmPlus
         public object AvailableDiscountInfos { get; set; }
         public object AvailablePromotions { get; set; }
         public object WarrantiesAvailable { get; set; }
-        public abstract void TrackDimensionChange(object p0, double p1, object p2);
+        public abstract void TrackDimensionChange(Dimension Dimension, double Value, AnsweredBy AnsweredBy);
+        public abstract void TrackDimensionChange(Dimension Dimension, Answer Answer, AnsweredBy AnsweredBy);
         public abstract void InitDatabaseObjects();
     }
 }

@@ -12,7 +12,7 @@ namespace ZALDETIA.ParadigmPlus
     {
         public DimensionList Dimensions { get; set; }
         public List<AWindow> Windows { get; set; }
-        public List<Question> LayoutQuestions { get; set; }
+        public QuestionList LayoutQuestions { get; set; }
         public SystemSettingList SystemSettings { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
         public WindowObjectTypes ObjectType { get; set; }
@@ -23,16 +23,16 @@ namespace ZALDETIA.ParadigmPlus
         public ProductConfigurations ProductConfiguration { get; set; }
         public FlankerCallSizeAvailability FlankerCallSizeAvailability { get; set; }
         public int WSID { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
         public object Moniker { get; set; }
         public System.Guid ID { get; set; }
         public string DisplayName { get; set; }
         public string Name { get; set; }
-        public System.Guid TreeID { get; set; }
+        public int TreeID { get; set; }
         public string SeriesName { get; set; }
         public FacingTypes Facing { get; set; }
-        public bool FacingAnsweredBy { get; set; }
+        public AnsweredBy FacingAnsweredBy { get; set; }
         public bool Stackable { get; set; }
         public bool KeepGrowVisible { get; set; }
         public bool AllowCenterStack { get; set; }
@@ -52,13 +52,14 @@ namespace ZALDETIA.ParadigmPlus
         public object clientInfo { get; set; }
         public object paradigmPerformanceList { get; set; }
         public object PropertyBag { get; set; }
-        public abstract void TrackDimensionChange(object p0, double p1, object p2);
+        public abstract void TrackDimensionChange(Dimension Dimension, double Value, AnsweredBy AnsweredBy);
+        public abstract void TrackDimensionChange(Dimension Dimension, Answer Answer, AnsweredBy AnsweredBy);
         public abstract void InitDatabaseObjects();
-        public abstract object Clone(object p0);
+        public abstract AWindowset Clone(object DataAccess);
         public abstract object Clone();
         public abstract void InitializeWrap();
-        public ZALDETIA.CommonLibrary.Quotation.clsQuotation ParentWindowGroup { get; set; }
-        public bool GroupName { get; set; }
+        public AWindowGroup ParentWindowGroup { get; set; }
+        public string GroupName { get; set; }
         public abstract bool ContainsKey(object p0);
     }
 }

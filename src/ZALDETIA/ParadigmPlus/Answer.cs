@@ -9,9 +9,9 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>An answer to a configurator question.</summary>
     [Serializable]
-    public class Answer
+    public class Answer : IInfoLinkEntity
     {
-        public System.Guid ID { get; set; }
+        public Guid ID { get; set; }
         public float FloatValue { get; set; }
         public string DisplayName { get; set; }
         public int Order { get; set; }
@@ -24,11 +24,16 @@ namespace ZALDETIA.ParadigmPlus
         public string InfoLinkIconURL { get; set; }
         public string InfoLinkToolTipMessage { get; set; }
         public string HoverText { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
         public string StringValue { get; set; }
         public string CustomReportValue { get; set; }
         public int LeadTime { get; set; }
         public bool HasHelp { get; set; }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

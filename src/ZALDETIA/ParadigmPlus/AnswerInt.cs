@@ -9,9 +9,9 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A room answer.</summary>
     [Serializable]
-    public class AnswerInt
+    public class AnswerInt : Answer
     {
-        public System.Guid AnswerID { get; set; }
+        public int AnswerID { get; set; }
         public bool Visible { get; set; }
         public bool DefaultVisible { get; set; }
         public System.Guid ID { get; set; }

@@ -11,5 +11,23 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class AnswerList : List<Answer>
     {
+
+        /// <summary>The answer with the ID, or null.</summary>
+        public Answer AnswerWithID(Guid ID)
+        {
+            return Find(a => a.ID == ID);
+        }
+
+        /// <summary>The answer with the (integer) ID of an extensible mull answer, or null.</summary>
+        public Answer AnswerWithID(int ID)
+        {
+            return Find(a => a is ExtensibleMullAnswer && ((ExtensibleMullAnswer)a).IntID == ID);
+        }
+
+        /// <summary>The answer with the ID, or null.</summary>
+        public Answer this[Guid ID]
+        {
+            get { return AnswerWithID(ID); }
+        }
     }
 }

@@ -24,5 +24,7 @@ namespace ZALDETIA.ParadigmPlus
         public int DisplayOrder { get; set; }
         public int StepID { get; set; }
         public string DisplayName { get; set; }
+
+        public List<AvailableStepQuestion> Questions { get; set; } = new List<AvailableStepQuestion>();
     }
 }

@@ -11,9 +11,20 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class AvailableStepSetInformation
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public int BrandID { get; set; }
         public string DisplayName { get; set; }
-        public object Steps { get; set; }
+
+        public Dictionary<int, AvailableStepInformation> Steps { get; set; } = new Dictionary<int, AvailableStepInformation>();
+
+        /// <summary>Adds the question to the step with the ID (ignored when the set has no such step).</summary>
+        public void AddQuestionToStep(AvailableStepQuestion Question, int StepID)
+        {
+            AvailableStepInformation oStep;
+            if (Steps.TryGetValue(StepID, out oStep))
+            {
+                oStep.Questions.Add(Question);
+            }
+        }
     }
 }

@@ -9,16 +9,16 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A dimension question.</summary>
     [Serializable]
-    public class Dimension
+    public class Dimension : IInfoLinkEntity
     {
-        public int? DimensionID { get; set; }
-        public List<Answer> Answers { get; set; }
-        public string Value { get; set; }
+        public Guid DimensionID { get; set; }
+        public AnswerList Answers { get; set; }
+        public float Value { get; set; }
         public bool Visible { get; set; }
         public string DisplayName { get; set; }
         public string PreferredAnswerValue { get; set; }
         public QuestionTypes QuestionType { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
         public MeasurementTypes MeasurementKind { get; set; }
         public string CurrentAnswerBackendName { get; set; }
@@ -52,11 +52,12 @@ namespace ZALDETIA.ParadigmPlus
         /// <summary>The preferred answer (or value) of the dimension; false when it has none.</summary>
         public bool GetPreferredAnswer(ref Answer PreferredAnswer, ref string PreferredAnswerValue, ref float PreferredFloatValue)
         {
-            if (this.PreferredAnswer == null && string.IsNullOrEmpty(this.PreferredAnswerValue))
+            if (string.IsNullOrEmpty(this.PreferredAnswer) && string.IsNullOrEmpty(this.PreferredAnswerValue))
             {
                 return false;
             }
-            PreferredAnswer = this.PreferredAnswer;
+            PreferredAnswer = Answers == null ? null : Answers.Find(a => string.Equals(a.DisplayName, this.PreferredAnswer, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(a.BackendName, this.PreferredAnswer, StringComparison.OrdinalIgnoreCase));
             PreferredAnswerValue = this.PreferredAnswerValue;
             float f;
             if (float.TryParse(this.PreferredAnswerValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f))
@@ -67,8 +68,11 @@ namespace ZALDETIA.ParadigmPlus
         }
 
         public Answer CurrentAnswer { get; set; }
-        public Answer PreferredAnswer { get; set; }
+        public string PreferredAnswer { get; set; }
         public AnsweredBy AnsweredBy { get; set; }
         public float CurrentFloatValue { get; set; }
+        public string InfoLinkURL { get; set; }
+        public string InfoLinkToolTipMessage { get; set; }
+        public string InfoLinkIconURL { get; set; }
     }
 }

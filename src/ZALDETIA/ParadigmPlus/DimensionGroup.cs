@@ -14,7 +14,12 @@ namespace ZALDETIA.ParadigmPlus
         public string BackendName { get; set; }
         public ExpandedState CurrentState { get; set; }
         public string DisplayName { get; set; }
-        public System.Guid GroupID { get; set; }
+        public int GroupID { get; set; }
         public int GroupOrder { get; set; }
+
+        public DimensionGroup Clone()
+        {
+            return (DimensionGroup)MemberwiseClone();
+        }
     }
 }

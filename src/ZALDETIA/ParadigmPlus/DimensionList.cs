@@ -11,5 +11,33 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class DimensionList : List<Dimension>
     {
+
+        /// <summary>Adds the dimensions of Other that this list does not have (by measurement kind and name).</summary>
+        public void Merge(DimensionList Other)
+        {
+            if (Other == null)
+            {
+                return;
+            }
+            foreach (Dimension oDimension in Other)
+            {
+                if (!Exists(d => d.MeasurementKind == oDimension.MeasurementKind && d.BackendName == oDimension.BackendName))
+                {
+                    Add(oDimension);
+                }
+            }
+        }
+
+        /// <summary>The first dimension of the kind, or null.</summary>
+        public Dimension FindByType(MeasurementTypes MeasurementType)
+        {
+            return Find(d => d.MeasurementKind == MeasurementType);
+        }
+
+        /// <summary>The item with the ID (null when there is none).</summary>
+        public Dimension this[Guid ID]
+        {
+            get { return Find(o => o.DimensionID == ID); }
+        }
     }
 }

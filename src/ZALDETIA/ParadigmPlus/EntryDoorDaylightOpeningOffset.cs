@@ -11,8 +11,8 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class EntryDoorDaylightOpeningOffset
     {
-        public System.Guid ID { get; set; }
-        public System.Guid GroupID { get; set; }
+        public int ID { get; set; }
+        public int GroupID { get; set; }
         public DaylightOpeningOffsetType OffsetType { get; set; }
         public float OffsetValue { get; set; }
     }

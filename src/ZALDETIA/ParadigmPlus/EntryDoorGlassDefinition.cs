@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class EntryDoorGlassDefinition
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public string Name { get; set; }
         public bool GlassObject { get; set; }
         public GenericQuestionToAnswerList QuestionsAnswers { get; set; }

@@ -15,7 +15,7 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
-        public EntryDoorGlassDefinitionImage(Guid GlassDefinitionID, int ImageIndex, float Height, float Width, string ImageFileName)
+        public EntryDoorGlassDefinitionImage(int GlassDefinitionID, int ImageIndex, float Height, float Width, string ImageFileName)
         {
             this.GlassDefinitionID = GlassDefinitionID;
             this.ImageIndex = ImageIndex;
@@ -29,7 +29,7 @@ namespace ZALDETIA.ParadigmPlus
         public string ImageFileName { get; set; }
         public int Index { get; set; }
         public float Width { get; set; }
-        public Guid GlassDefinitionID { get; set; }
+        public int GlassDefinitionID { get; set; }
         public int ImageIndex { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class EntryDoorSlabDefinition
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public string Name { get; set; }
         public string ImageFileName { get; set; }
         public Answer CallWidth { get; set; }

@@ -11,8 +11,15 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class EntryDoorSlabDefinitionLookupParameters
     {
-        public object CallWidth { get; set; }
-        public object CallHeight { get; set; }
         public int GroupId { get; set; }
+
+        /// <summary>A cache key made of the call width and height answers and the group.</summary>
+        public string GetKey()
+        {
+            return string.Join("|", CallWidth == null ? string.Empty : CallWidth.ID.ToString(), CallHeight == null ? string.Empty : CallHeight.ID.ToString(), GroupId.ToString());
+        }
+
+        public Answer CallWidth { get; set; }
+        public Answer CallHeight { get; set; }
     }
 }

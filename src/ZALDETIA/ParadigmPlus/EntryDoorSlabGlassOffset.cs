@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class EntryDoorSlabGlassOffset
     {
-        public System.Guid GroupID { get; set; }
+        public int GroupID { get; set; }
         public int Order { get; set; }
         public bool CenterX { get; set; }
         public float X { get; set; }

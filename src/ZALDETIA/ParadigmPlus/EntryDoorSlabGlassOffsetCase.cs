@@ -12,13 +12,13 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
-        public EntryDoorSlabGlassOffsetCase(EntryDoorSlabDefinition Definition, EntryDoorGlassDefinition Glass)
+        public EntryDoorSlabGlassOffsetCase(EntryDoorSlabDefinition Definition, Answer Glass)
         {
             this.Definition = Definition;
             this.Glass = Glass;
         }
 
         public EntryDoorSlabDefinition Definition { get; set; }
-        public EntryDoorGlassDefinition Glass { get; set; }
+        public Answer Glass { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class EntryDoorSlabGlassOffsetGroup
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public string Name { get; set; }
         public ZALDETIA.ParadigmPlus.EntryDoorSlabGlassOffsetCaseList Cases { get; set; }
         public ZALDETIA.ParadigmPlus.EntryDoorSlabGlassOffsetList Offsets { get; set; }

@@ -9,9 +9,9 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>An extensible mull answer.</summary>
     [Serializable]
-    public class ExtensibleMullAnswer
+    public class ExtensibleMullAnswer : Answer
     {
-        public System.Guid? IntID { get; set; }
+        public int? IntID { get; set; }
         public bool Visible { get; set; }
         public string DisplayName { get; set; }
         public string BackendName { get; set; }
@@ -21,7 +21,12 @@ namespace ZALDETIA.ParadigmPlus
         public string HelpImage { get; set; }
         public string HelpDescription { get; set; }
         public string CustomReportValue { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

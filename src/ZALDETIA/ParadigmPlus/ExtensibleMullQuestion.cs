@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class ExtensibleMullQuestion
     {
-        public System.Guid? IntQuestionID { get; set; }
+        public int? IntQuestionID { get; set; }
         public bool Visible { get; set; }
         public string DisplayName { get; set; }
         public string BackendName { get; set; }
@@ -24,10 +24,40 @@ namespace ZALDETIA.ParadigmPlus
         public bool InconsistencyCheckLocked { get; set; }
         public QuestionTypes QuestionType { get; set; }
         public bool AllowDrawingPreview { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
-        public object DefaultAnswer { get; set; }
         public int MullOptionID { get; set; }
         public AnswerList Answers { get; set; }
+
+        /// <summary>A copy with its own answer list.</summary>
+        public ExtensibleMullQuestion Clone()
+        {
+            ExtensibleMullQuestion oClone = (ExtensibleMullQuestion)MemberwiseClone();
+            if (Answers != null)
+            {
+                oClone.Answers = new AnswerList();
+                oClone.Answers.AddRange(Answers);
+            }
+            return oClone;
+        }
+
+        /// <summary>Answers the question with its default answer (by name), or its first answer when none matches.</summary>
+        public void SetDefaultAnswer()
+        {
+            Answer oDefault = null;
+            if (Answers != null)
+            {
+                oDefault = Answers.Find(a => string.Equals(a.BackendName, DefaultAnswer, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(a.DisplayName, DefaultAnswer, StringComparison.OrdinalIgnoreCase));
+                if (oDefault == null && Answers.Count > 0)
+                {
+                    oDefault = Answers[0];
+                }
+            }
+            CurrentAnswer = oDefault;
+        }
+
+        public string DefaultAnswer { get; set; }
+        public Answer CurrentAnswer { get; set; }
     }
 }

@@ -21,7 +21,8 @@ namespace ZALDETIA.ParadigmPlus
             this.AnswerID = AnswerID;
         }
 
-        public int? QuestionID { get; set; }
+        public Guid QuestionID { get; set; }
         public Guid AnswerID { get; set; }
+        public Guid? QuestionGroupID { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class GrilleQuestionGroup
     {
+        /// <summary>Where the group comes in the question order.</summary>
+        public int GroupOrder { get; set; }
     }
 }

@@ -14,5 +14,6 @@ namespace ZALDETIA.ParadigmPlus
         object GetObject(string p0, string p1, object p2);
         object GetObject(string p0, object p1);
         AWindowGroup GetObject(string p0, object p1, out object p2);
+        object GetObject(string ClassName, int BrandID, out Exception Error);
     }
 }

@@ -22,7 +22,7 @@ namespace ZALDETIA.ParadigmPlus
 
         public List<MullOption> MullOptions { get; set; }
         public System.Collections.Hashtable MullOptionToQuestions { get; set; }
-        public QuestionList Questions { get; set; }
+        public ExtensibleMullQuestionList Questions { get; set; }
         public AnswerList Answers { get; set; }
         public Guid MullID { get; set; }
         public float MaxValue { get; set; }
@@ -34,10 +34,15 @@ namespace ZALDETIA.ParadigmPlus
         public object MullTypeAnsweredBy { get; set; }
         public MullQuestionTypes QuestionType { get; set; }
         public int WSID { get; set; }
-        public string Value { get; set; }
+        public float Value { get; set; }
         public Answer CurrentAnswer { get; set; }
         public object MullValueAnsweredBy { get; set; }
         public object AnsweredBy { get; set; }
         public MullOrientations Orientation { get; set; }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

@@ -9,12 +9,12 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A mull answer.</summary>
     [Serializable]
-    public class MullAnswer
+    public class MullAnswer : Answer
     {
         public System.Guid ID { get; set; }
         public string DisplayName { get; set; }
         public float FloatValue { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
         public bool Visible { get; set; }
         public MullTypes mullType { get; set; }

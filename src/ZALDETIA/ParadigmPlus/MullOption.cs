@@ -12,11 +12,11 @@ namespace ZALDETIA.ParadigmPlus
     public class MullOption
     {
         public bool Visible { get; set; }
-        public System.Guid? MullID { get; set; }
+        public int MullID { get; set; }
         public string DisplayName { get; set; }
         public string BackendName { get; set; }
         public object Orientation { get; set; }
-        public bool ActiveProductGroup { get; set; }
+        public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
         public string HelpImage { get; set; }
         public string HelpDescription { get; set; }

@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class NomenclatureMappingRule
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public QAPair NomenclatureAnswer { get; set; }
         public List<int> WindowSetIDs { get; set; }
         public List<int> SeriesIDs { get; set; }

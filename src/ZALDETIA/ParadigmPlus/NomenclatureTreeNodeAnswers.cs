@@ -9,7 +9,7 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>Nomenclature answers of a tree node.</summary>
     [Serializable]
-    public class NomenclatureTreeNodeAnswers
+    public class NomenclatureTreeNodeAnswers : List<Guid>
     {
     }
 }

@@ -18,14 +18,14 @@ namespace ZALDETIA.ParadigmPlus
         public bool LogPKCacheLoadingErrors { get; set; }
         public ZALDETIA.ParadigmPlus.Data.PKCacheUsageOptions LogPKCacheUsage { get; set; }
         public bool WindowGrilleAppsAndGrillePatternsContainGenericObjects { get; set; }
-        public Brand Brands { get; set; }
+        public ZALDETIA.CommonLibrary.Brands.BrandList Brands { get; set; }
         public bool UseExtendedMullDatabaseStructure { get; set; }
         public string CommentDefaultValue { get; set; }
         public bool CacheNFRCDataToFileSystem { get; set; }
-        public object SharedDatabasesForTerminalServices { get; set; }
+        public ParadigmPlusAppConfigSettings.SharedDatabasesForTerminalServicesOptions SharedDatabasesForTerminalServices { get; set; }
         public bool AllowLooks { get; set; }
         public bool EnableMarketingText { get; set; }
-        public object PKCacheExclusion { get; set; }
+        public List<ZALDETIA.CommonLibrary.PKDLLTypes> PKCacheExclusion { get; set; }
         public bool SetParentWindowsetOnLoad { get; set; }
         public int CalculateStartYsVersion { get; set; }
         public bool ShowAlignedWithMull { get; set; }
@@ -34,5 +34,65 @@ namespace ZALDETIA.ParadigmPlus
         public int LoadedBrandID { get; set; }
         public int CommandTimeOut { get; set; }
         public bool UseSharedAppFolderForTerminalServices { get; set; }
+
+        public ParadigmPlusAppConfig()
+        {
+        }
+
+        /// <summary>A copy of the settings for another brand (its brand-specific file is read by LoadConfigurationFile).</summary>
+        public ParadigmPlusAppConfig(ParadigmPlusAppConfig Source, int BrandID)
+        {
+            CopyAndAddReferenceBrand(Source, BrandID);
+        }
+
+        /// <summary>Takes the settings of Source; the brand becomes the loaded brand.</summary>
+        public void CopyAndAddReferenceBrand(ParadigmPlusAppConfig Source, int BrandID)
+        {
+            if (Source != null)
+            {
+                foreach (System.Reflection.PropertyInfo oProperty in typeof(ParadigmPlusAppConfig).GetProperties())
+                {
+                    if (oProperty.CanRead && oProperty.CanWrite)
+                    {
+                        oProperty.SetValue(this, oProperty.GetValue(Source, null), null);
+                    }
+                }
+            }
+            LoadedBrandID = BrandID;
+        }
+
+        /// <summary>The folder the brand-specific configuration files are read from.</summary>
+        public string ConfigurationFolder { get; set; }
+
+        /// <summary>
+        /// Reads the brand's settings file (ParadigmPlusConfig_&lt;BrandID&gt;.xml in ConfigurationFolder:
+        /// "setting" elements with a name and a value) over the current settings; no file changes nothing.
+        /// </summary>
+        public void LoadConfigurationFile(int BrandID)
+        {
+            LoadedBrandID = BrandID;
+            if (string.IsNullOrEmpty(ConfigurationFolder))
+            {
+                return;
+            }
+            string sFile = System.IO.Path.Combine(ConfigurationFolder, "ParadigmPlusConfig_" + BrandID + ".xml");
+            if (!System.IO.File.Exists(sFile))
+            {
+                return;
+            }
+            System.Xml.XmlDocument oDoc = new System.Xml.XmlDocument();
+            oDoc.Load(sFile);
+            foreach (System.Xml.XmlElement oSetting in oDoc.GetElementsByTagName("setting"))
+            {
+                System.Reflection.PropertyInfo oProperty = typeof(ParadigmPlusAppConfig).GetProperty(oSetting.GetAttribute("name"));
+                if (oProperty != null && oProperty.CanWrite)
+                {
+                    System.Type t = System.Nullable.GetUnderlyingType(oProperty.PropertyType) ?? oProperty.PropertyType;
+                    string sValue = oSetting.GetAttribute("value");
+                    object oValue = t.IsEnum ? System.Enum.Parse(t, sValue) : System.Convert.ChangeType(sValue, t, System.Globalization.CultureInfo.InvariantCulture);
+                    oProperty.SetValue(this, oValue, null);
+                }
+            }
+        }
     }
 }

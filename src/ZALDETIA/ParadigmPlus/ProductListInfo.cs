@@ -11,8 +11,8 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class ProductListInfo
     {
-        public string BrandId { get; set; }
-        public System.Guid ID { get; set; }
+        public int BrandId { get; set; }
+        public int ID { get; set; }
         public string BackendName { get; set; }
         public string DisplayName { get; set; }
         public object TileMergeMethod { get; set; }

@@ -21,11 +21,11 @@ namespace ZALDETIA.ParadigmPlus
             this.AnswerID = AnswerID;
         }
 
-        public System.Guid GroupID { get; set; }
+        public Guid GroupID { get; set; }
         public int GroupOrder { get; set; }
         public int QuestionOrder { get; set; }
-        public int QuestionLevel { get; set; }
-        public int? QuestionID { get; set; }
+        public QAPairQuestionLevel QuestionLevel { get; set; }
+        public Guid QuestionID { get; set; }
         public Guid AnswerID { get; set; }
     }
 }

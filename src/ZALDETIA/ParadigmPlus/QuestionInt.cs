@@ -9,7 +9,7 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A room question.</summary>
     [Serializable]
-    public class QuestionInt
+    public class QuestionInt : ZALDETIA.CommonLibrary.Question
     {
         public int? QuestionID { get; set; }
         public bool Visible { get; set; }

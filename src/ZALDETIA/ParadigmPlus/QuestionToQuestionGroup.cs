@@ -22,7 +22,7 @@ namespace ZALDETIA.ParadigmPlus
         }
 
         public int QuestionGroupID { get; set; }
-        public int? QuestionID { get; set; }
+        public Guid QuestionID { get; set; }
         public QuestionGroup Group { get; set; }
     }
 }

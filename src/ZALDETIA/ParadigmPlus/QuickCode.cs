@@ -22,7 +22,7 @@ namespace ZALDETIA.ParadigmPlus
         public int BrandID { get; set; }
         public string GroupName { get; set; }
         public string Description { get; set; }
-        public System.Guid TreeID { get; set; }
+        public int TreeID { get; set; }
         public int TreeOrder { get; set; }
         public string ProductTreeImageRelativePath { get; set; }
         public string ProductTreeDisplayName { get; set; }

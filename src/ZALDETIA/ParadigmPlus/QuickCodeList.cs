@@ -9,7 +9,7 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>Quick codes.</summary>
     [Serializable]
-    public class QuickCodeList : System.Collections.ArrayList
+    public class QuickCodeList : ZALDETIA.CommonLibrary.ZALDETIAArrayList3
     {
     }
 }

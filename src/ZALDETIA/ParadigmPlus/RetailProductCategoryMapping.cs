@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class RetailProductCategoryMapping
     {
-        public System.Guid TreeID { get; set; }
+        public int TreeID { get; set; }
         public int WindowSetID { get; set; }
         public int CategoryID { get; set; }
     }

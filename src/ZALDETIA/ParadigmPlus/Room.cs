@@ -9,7 +9,7 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A room.</summary>
     [Serializable]
-    public class Room
+    public class Room : ARoom
     {
         public object DataAccess { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
@@ -24,5 +24,6 @@ namespace ZALDETIA.ParadigmPlus
         public object AvailableDiscountInfos { get; set; }
         public object AvailablePromotions { get; set; }
         public object WarrantiesAvailable { get; set; }
+        public QuestionList RoomQuestions { get; set; }
     }
 }

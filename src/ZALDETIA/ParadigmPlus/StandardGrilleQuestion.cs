@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class StandardGrilleQuestion
     {
-        public System.Guid ID { get; set; }
-        public QuestionList Questions { get; set; }
+        public int ID { get; set; }
+        public List<Guid> Questions { get; set; }
     }
 }

@@ -12,10 +12,10 @@ namespace ZALDETIA.ParadigmPlus
     public class StandardGroupQuestions
     {
         public System.Guid GroupID { get; set; }
-        public DimensionList Dimensions { get; set; }
-        public object GrilleAppQuestions { get; set; }
-        public object GrillePatternQuestions { get; set; }
-        public QuestionList Questions { get; set; }
-        public object WrapQuestions { get; set; }
+        public ArrayList Dimensions { get; set; }
+        public List<StandardGrilleQuestion> GrilleAppQuestions { get; set; }
+        public List<StandardGrilleQuestion> GrillePatternQuestions { get; set; }
+        public ArrayList Questions { get; set; }
+        public ArrayList WrapQuestions { get; set; }
     }
 }

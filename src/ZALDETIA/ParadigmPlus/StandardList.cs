@@ -6,7 +6,7 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>Saved standards.</summary>
     [Serializable]
-    public class StandardList : List<Standard>
+    public class StandardList : ZALDETIA.CommonLibrary.ZALDETIAArrayList3
     {
     }
 }

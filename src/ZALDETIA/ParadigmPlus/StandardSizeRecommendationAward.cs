@@ -6,13 +6,13 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A standard size recommendation award.</summary>
     [Serializable]
-    public class StandardSizeRecommendationAward
+    public class StandardSizeRecommendationAward : IStandardSizeRecommendationAward
     {
         public StandardSizeRecommendationAward()
         {
         }
 
-        public StandardSizeRecommendationAward(string AwardName, string ImagePath, string AwardType)
+        public StandardSizeRecommendationAward(string AwardName, string ImagePath, int AwardType)
         {
             this.AwardName = AwardName;
             this.ImagePath = ImagePath;
@@ -21,6 +21,6 @@ namespace ZALDETIA.ParadigmPlus
 
         public string AwardName { get; set; }
         public string ImagePath { get; set; }
-        public string AwardType { get; set; }
+        public int AwardType { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class Template
     {
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public string ImagePath { get; set; }
         public string DisplayName { get; set; }
         public string BackendName { get; set; }

@@ -12,9 +12,9 @@ namespace ZALDETIA.ParadigmPlus
     public class WBCProductTypeToPKAttributeRecord
     {
         public int BasePKProductTypeID { get; set; }
-        public int PKProductTypeID { get; set; }
-        public int ProductConfigurationID { get; set; }
-        public int ShapeID { get; set; }
+        public int? PKProductTypeID { get; set; }
+        public int? ProductConfigurationID { get; set; }
+        public int? ShapeID { get; set; }
         public bool ShapeIsExclusion { get; set; }
     }
 }

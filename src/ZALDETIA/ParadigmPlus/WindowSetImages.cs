@@ -9,12 +9,15 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>Images of a window set.</summary>
     [Serializable]
-    public class WindowSetImages
+    public class WindowSetImages : IInfoLinkEntity
     {
-        public System.Guid WindowSetID { get; set; }
+        public int WindowSetID { get; set; }
         public int BrandID { get; set; }
         public System.IO.MemoryStream Image { get; set; }
         public int Order { get; set; }
         public string Name { get; set; }
+        public string InfoLinkURL { get; set; }
+        public string InfoLinkToolTipMessage { get; set; }
+        public string InfoLinkIconURL { get; set; }
     }
 }

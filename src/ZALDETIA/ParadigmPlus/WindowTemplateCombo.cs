@@ -35,9 +35,9 @@ namespace ZALDETIA.ParadigmPlus
         public string SeriesBackendName { get; set; }
         public string ProfileSeriesBackendName { get; set; }
         public string SeriesImagePath { get; set; }
-        public object WindowIDs { get; set; }
+        public List<int> WindowIDs { get; set; }
         public int SubUnitTypeWindowID { get; set; }
-        public object RemoveWindowIDs { get; set; }
+        public List<int> RemoveWindowIDs { get; set; }
         public List<int> WindowSetIDs { get; set; }
     }
 }

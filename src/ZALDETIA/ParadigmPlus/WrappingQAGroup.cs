@@ -13,8 +13,13 @@ namespace ZALDETIA.ParadigmPlus
     {
         public string BackendName { get; set; }
         public ExpandedState CurrentState { get; set; }
-        public System.Guid GroupID { get; set; }
+        public int GroupID { get; set; }
         public string DisplayName { get; set; }
         public int GroupOrder { get; set; }
+
+        public WrappingQAGroup Clone()
+        {
+            return (WrappingQAGroup)MemberwiseClone();
+        }
     }
 }

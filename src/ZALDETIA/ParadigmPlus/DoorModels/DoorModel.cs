@@ -13,7 +13,7 @@ namespace ZALDETIA.ParadigmPlus.DoorModels
     public class DoorModel
     {
         public DoorModelPresetList Presets { get; set; }
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public string DisplayName { get; set; }
         public string BackendName { get; set; }
     }

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 namespace ZALDETIA.ParadigmPlus.DoorModels
 {
     /// <summary>Door model answer calculations.</summary>
-    [Serializable]
-    public class DoorModelAnswerCalculations
+    public enum DoorModelAnswerCalculations
     {
     }
 }

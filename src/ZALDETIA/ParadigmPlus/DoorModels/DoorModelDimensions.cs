@@ -5,8 +5,7 @@ using System.Collections.Generic;
 namespace ZALDETIA.ParadigmPlus.DoorModels
 {
     /// <summary>Door model dimensions.</summary>
-    [Serializable]
-    public class DoorModelDimensions
+    public enum DoorModelDimensions
     {
     }
 }

@@ -13,12 +13,12 @@ namespace ZALDETIA.ParadigmPlus.DoorModels
     public class DoorModelPreset
     {
         public string AnswerValue { get; set; }
-        public System.Guid ID { get; set; }
+        public int ID { get; set; }
         public DoorModelPresetRangeList SizeRanges { get; set; }
         public int SortOrder { get; set; }
-        public string IsCommonQuestion { get; set; }
-        public string SubUnitPath { get; set; }
-        public string Level { get; set; }
+        public bool IsCommonQuestion { get; set; }
+        public string[] SubUnitPath { get; set; }
+        public PresetQuestionLevels Level { get; set; }
         public string QuestionGroupBackendName { get; set; }
         public string QuestionBackendName { get; set; }
     }

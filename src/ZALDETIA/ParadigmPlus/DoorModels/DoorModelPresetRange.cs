@@ -13,10 +13,10 @@ namespace ZALDETIA.ParadigmPlus.DoorModels
     public class DoorModelPresetRange
     {
         public bool Dimension { get; set; }
-        public string LowerBound { get; set; }
-        public string UpperBound { get; set; }
-        public string IncludeLowerBound { get; set; }
-        public string IncludeUpperBound { get; set; }
+        public float LowerBound { get; set; }
+        public float UpperBound { get; set; }
+        public bool IncludeLowerBound { get; set; }
+        public bool IncludeUpperBound { get; set; }
         public string AnswerCalculation { get; set; }
         public string AnswerFixedValue { get; set; }
         public float AnswerOffset { get; set; }

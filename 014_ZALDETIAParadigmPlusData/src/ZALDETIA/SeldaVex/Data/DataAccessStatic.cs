@@ -15,6 +15,7 @@ using ZALDETIA.CommonLibrary.ProductGroups;
 using ZALDETIA.CommonLibrary.TerminalServer;
 using System.Security.Cryptography.X509Certificates;
 using ZALDETIA.ParadigmPlus.Data;
+using SharedDatabasesForTerminalServices = ZALDETIA.ParadigmPlus.ParadigmPlusAppConfigSettings.SharedDatabasesForTerminalServicesOptions;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

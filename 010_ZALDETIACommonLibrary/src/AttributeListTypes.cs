@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace ZALDETIA.ParadigmPlus
+namespace ZALDETIA.CommonLibrary
 {
     /// <summary>Attribute list types.</summary>
     public enum AttributeListTypes

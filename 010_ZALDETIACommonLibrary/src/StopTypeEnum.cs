@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace ZALDETIA.ParadigmPlus
+namespace ZALDETIA.CommonLibrary
 {
     /// <summary>Stop types.</summary>
     public enum StopTypeEnum

@@ -1,0 +1,24 @@
+// Missing type of the catalogue data layer (part 014), written from its callers: the generic WindowGroup
+// the data layer makes when the PK supplies no class of its own. It adds no behaviour to the base.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    [Serializable]
+    public class WindowGroup : AWindowGroup
+    {
+        public override void TrackDimensionChange(Dimension Dimension, double Value, AnsweredBy AnsweredBy)
+        {
+        }
+
+        public override void TrackDimensionChange(Dimension Dimension, Answer Answer, AnsweredBy AnsweredBy)
+        {
+        }
+
+        public override void InitDatabaseObjects()
+        {
+        }
+    }
+}

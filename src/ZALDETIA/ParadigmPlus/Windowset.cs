@@ -1,0 +1,43 @@
+// Missing type of the catalogue data layer (part 014), written from its callers: the generic Windowset
+// the data layer makes when the PK supplies no class of its own. It adds no behaviour to the base.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    [Serializable]
+    public class Windowset : AWindowset
+    {
+        public override void TrackDimensionChange(Dimension Dimension, double Value, AnsweredBy AnsweredBy)
+        {
+        }
+
+        public override void TrackDimensionChange(Dimension Dimension, Answer Answer, AnsweredBy AnsweredBy)
+        {
+        }
+
+        public override void InitDatabaseObjects()
+        {
+        }
+
+        public override AWindowset Clone(object DataAccess)
+        {
+            return (AWindowset)MemberwiseClone();
+        }
+
+        public override object Clone()
+        {
+            return (object)MemberwiseClone();
+        }
+
+        public override void InitializeWrap()
+        {
+        }
+
+        public override bool ContainsKey(object p0)
+        {
+            return default(bool);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Missing type of the catalogue data layer (part 014), written from its callers: the generic GrilleApp
+// the data layer makes when the PK supplies no class of its own. It adds no behaviour to the base.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    [Serializable]
+    public class clsGrilleApp : AGrilleApp
+    {
+        public override void InitDatabaseObjects(object p0)
+        {
+        }
+
+        public override object Clone()
+        {
+            return (object)MemberwiseClone();
+        }
+
+        public override AGrilleApp Clone(ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess)
+        {
+            return (AGrilleApp)MemberwiseClone();
+        }
+    }
+}
