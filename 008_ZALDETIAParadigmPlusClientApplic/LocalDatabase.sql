@@ -83,6 +83,13 @@ CREATE TABLE Quotes (
     LastModified TEXT,
     QuoteXML TEXT
 );
+-- Shipping branches and zones, business segments, client ship addresses and sales reps: read by the
+-- customer add-ons (TelreRex, WelviVex) through clsDataAccess.Shipping.cs.
+CREATE TABLE ShippingZone (ShippingZoneID TEXT PRIMARY KEY, Name TEXT, Notes TEXT);
+CREATE TABLE ShippingBranch (ShippingBranchID TEXT PRIMARY KEY, Name TEXT, Address1 TEXT, Address2 TEXT, City TEXT, State TEXT, Zip TEXT, Phone TEXT);
+CREATE TABLE BusinessSegments (BusinessSegmentID INTEGER PRIMARY KEY, Name TEXT, Code TEXT);
+CREATE TABLE ClientsShipAddresses (ClientID TEXT, DefaultShipAddress INTEGER, ShippingBranchID TEXT, ShipZone TEXT);
+CREATE TABLE SalesRep (SalesRepID TEXT PRIMARY KEY, UserID TEXT);
 INSERT INTO MachineInfo (MID, ReportsVersion) VALUES (lower(hex(randomblob(4)) || '-' || hex(randomblob(2)) || '-4' || substr(hex(randomblob(2)),2) || '-8' || substr(hex(randomblob(2)),2) || '-' || hex(randomblob(6))), 1);
 -- demo / demo : Salt 16 bytes, HashedPassword = PBKDF2-SHA1(password, salt, 1000 iterations, 32 bytes)
 INSERT INTO Users (UserID, UserName, Salt, HashedPassword, PasswordExpirationDate, LastOnlineLogin, SecurityXML)

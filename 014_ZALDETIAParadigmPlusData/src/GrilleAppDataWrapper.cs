@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Grille application data.</summary>
     [Serializable]
-    public class GrilleAppDataWrapper
+    public class GrilleAppDataWrapper : PKDataWrapper
     {
         public QuestionList Questions { get; set; }
     }

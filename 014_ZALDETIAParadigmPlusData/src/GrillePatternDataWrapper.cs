@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Grille pattern data.</summary>
     [Serializable]
-    public class GrillePatternDataWrapper
+    public class GrillePatternDataWrapper : PKDataWrapper
     {
         public QuestionList Questions { get; set; }
     }

@@ -108,6 +108,14 @@ namespace ZALDETIA.ParadigmPlus.Data
             }
         }
 
+        /// <summary>The window set's standards (no groups excluded).</summary>
+        public StandardList GetAllWindowSetStandards(int WSID)
+        {
+            StandardList oList = new StandardList();
+            oList.AddRange(GetAllWindowSetStandards(WSID, null));
+            return oList;
+        }
+
         public bool DebugMode
         {
             get { lock (m_oLocker) { return this.debugmode; } }

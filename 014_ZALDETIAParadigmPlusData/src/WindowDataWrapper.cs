@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Window data.</summary>
     [Serializable]
-    public class WindowDataWrapper
+    public class WindowDataWrapper : PKDataWrapper
     {
         public DimensionList Dimensions { get; set; }
         public QuestionGroupList Questions { get; set; }

@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Window group data.</summary>
     [Serializable]
-    public class WindowGroupDataWrapper
+    public class WindowGroupDataWrapper : PKDataWrapper
     {
         public DimensionList Dimensions { get; set; }
     }

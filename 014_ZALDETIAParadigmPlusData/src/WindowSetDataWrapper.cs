@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Window set data.</summary>
     [Serializable]
-    public class WindowSetDataWrapper
+    public class WindowSetDataWrapper : PKDataWrapper
     {
         public DimensionList Dimensions { get; set; }
         public QuestionList Questions { get; set; }

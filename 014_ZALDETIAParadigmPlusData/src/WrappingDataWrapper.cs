@@ -10,7 +10,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Wrapping data.</summary>
     [Serializable]
-    public class WrappingDataWrapper
+    public class WrappingDataWrapper : PKDataWrapper
     {
         public QuestionGroupList Questions { get; set; }
     }

@@ -48,6 +48,14 @@ namespace ZALDETIA.LocalDataAccess
             return ReadConfigurators(SELECT_CONFIGURATOR + " ORDER BY c.ConfiguratorName", ValidOnly ? 1 : 0);
         }
 
+        /// <summary>Every configurator with its newest catalogue version (SylaTro's PK version).</summary>
+        public ConfiguratorStructList GetAllConfigurators()
+        {
+            ConfiguratorStructList oList = new ConfiguratorStructList();
+            oList.AddRange(GetAllConfigurators(false, true));
+            return oList;
+        }
+
         /// <summary>The configurator with its newest catalogue version.</summary>
         public ConfiguratorStruct GetNewestVersion(Guid ConfiguratorID)
         {

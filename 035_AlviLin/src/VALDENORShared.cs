@@ -5,7 +5,6 @@ namespace AlviLin
 	using System.Linq;
 	using ZALDETIA.ApplicationObject;
     using ZALDETIA.CommonLibrary;
-    using ZALDETIA.CommonLibrary.FormQuestion;
     using ZALDETIA.CommonLibrary.NameValue;
     using ZALDETIA.CommonLibrary.Preferences;
     using ZALDETIA.CommonLibrary.Quotation;

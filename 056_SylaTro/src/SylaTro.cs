@@ -155,6 +155,7 @@ namespace SylaTro
                     objEmail.Body = sbdHTMLResults.ToString();
 
                     // Send Email
+                    ReadMailServerSettings();
                     objSMTPClient = new SmtpClient(EMAIL_CLIENT)
                         {
                             UseDefaultCredentials = false,
@@ -174,6 +175,18 @@ namespace SylaTro
             }
         }
         // End of Main
+
+        /// <summary>
+        /// The mail server named above is replaced by the one the program's settings
+        /// (SylaTro.exe.config appSettings EMAIL_CLIENT, EMAIL_PORT, EMAIL_ENABLE_SSL) name, when set.
+        /// </summary>
+        private static void ReadMailServerSettings()
+        {
+            System.Collections.Specialized.NameValueCollection settings = System.Configuration.ConfigurationManager.AppSettings;
+            EMAIL_CLIENT = settings["EMAIL_CLIENT"] ?? EMAIL_CLIENT;
+            EMAIL_PORT = settings["EMAIL_PORT"] != null ? int.Parse(settings["EMAIL_PORT"]) : EMAIL_PORT;
+            EMAIL_ENABLE_SSL = settings["EMAIL_ENABLE_SSL"] != null ? bool.Parse(settings["EMAIL_ENABLE_SSL"]) : EMAIL_ENABLE_SSL;
+        }
 
         private static string GetApplicationVersion()
         {

@@ -7,6 +7,6 @@ namespace ZALDETIA.CommonLibrary.Quotation
     /// </summary>
     public class LineItemExtraData
     {
-        public List<ZALDETIA.CommonLibrary.NameValue.clsNameValue> ExtraFields { get; set; } = new List<ZALDETIA.CommonLibrary.NameValue.clsNameValue>();
+        public ZALDETIA.CommonLibrary.NameValue.clsNameValueList ExtraFields { get; set; } = new ZALDETIA.CommonLibrary.NameValue.clsNameValueList();
     }
 }

@@ -10,6 +10,9 @@ namespace ZALDETIA.CommonLibrary.Quotation
     /// </summary>
     public class clsQuotation : IEnumerable
     {
+        /// <summary>The business segment (ID) the quote is priced for; 0 when none.</summary>
+        public int BusinessSegment { get; set; }
+
         public clsQuotation()
         {
             LineItemMasters = new LineItemMasterList();

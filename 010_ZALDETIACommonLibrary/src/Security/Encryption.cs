@@ -10,6 +10,11 @@ namespace ZALDETIA.CommonLibrary.Security
         {
         }
 
+        /// <summary>The decryption with the program's own key.</summary>
+        public Encryption()
+        {
+        }
+
         public string Decrypt(string FilePath)
         {
             throw new NotSupportedException("The file decryption is not part of this source.");

@@ -15,6 +15,6 @@ namespace ZALDETIA.CommonLibrary
         public System.Guid ClientID { get; set; }
         public string IntegrationID { get; set; }
         public string IntegrationID2 { get; set; }
-        public object Groupings { get; set; }
+        public ClientGroupingList Groupings { get; set; }
     }
 }

@@ -17,6 +17,12 @@ namespace ZALDETIA.ApplicationConfiguration
     /// </summary>
     public class clsApplicationConfiguration : ILoginConfiguration
     {
+        /// <summary>Reads the settings file beside the running program (used by SylaTro).</summary>
+        public clsApplicationConfiguration()
+            : this(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ZALDETIA.ApplicationObject.clsApplicationObject.SETTINGS_FILE_NAME))
+        {
+        }
+
         /// <summary>Reads the settings file; relative paths in it are taken from the file's folder.</summary>
         public clsApplicationConfiguration(string SettingsFile)
         {
@@ -81,6 +87,8 @@ namespace ZALDETIA.ApplicationConfiguration
         public string PasswordExpirationApproachingMessage { get; set; } = "Your password will expire in {0}.";
         public string PasswordExpiredMessage { get; set; } = "Your password has expired.";
         public string RemoteServer1 { get; set; }
+        /// <summary>Where SylaTro mails the connectivity test report.</summary>
+        public string ConnectivityTestCompanyEmail { get; set; }
         public bool RunInRetailMode { get; set; }
         /// <summary>The name of a quote as users see it (singular, lower case).</summary>
         public string SystemNameRetailQuoteSingular { get; set; } = "quote";
@@ -269,5 +277,8 @@ namespace ZALDETIA.ApplicationConfiguration
             return ZALDETIA.CommonLibrary.Quotation.SetupChargeRuleList.Load(oRules);
         }
         #endregion
+
+        /// <summary>Whether purchase-order functions are on (read when a favorite's unit configuration is loaded).</summary>
+        public bool EnablePOFunctionality { get; set; }
     }
 }

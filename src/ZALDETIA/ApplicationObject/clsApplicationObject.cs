@@ -34,7 +34,9 @@ namespace ZALDETIA.ApplicationObject
             this.RemoteDataAccess = new ZALDETIA.RemoteDataAccess.RemoteDataAccess(this.AppConfig, this.User);
         }
 
-        private clsApplicationObject()
+        /// <summary>The program's state for the program folder of the running program (SylaTro, PKTestingWorker).</summary>
+        public clsApplicationObject()
+            : this(AppDomain.CurrentDomain.BaseDirectory)
         {
         }
 

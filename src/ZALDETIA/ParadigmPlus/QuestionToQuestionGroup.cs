@@ -21,7 +21,7 @@ namespace ZALDETIA.ParadigmPlus
             this.QuestionID = QuestionID;
         }
 
-        public int QuestionGroupID { get; set; }
+        public Guid? QuestionGroupID { get; set; }
         public Guid QuestionID { get; set; }
         public QuestionGroup Group { get; set; }
     }

@@ -12,12 +12,12 @@ namespace ZALDETIA.ParadigmPlus.DoorModels
     [Serializable]
     public class DoorModelPresetRange
     {
-        public bool Dimension { get; set; }
+        public DoorModelDimensions Dimension { get; set; }
         public float LowerBound { get; set; }
         public float UpperBound { get; set; }
         public bool IncludeLowerBound { get; set; }
         public bool IncludeUpperBound { get; set; }
-        public string AnswerCalculation { get; set; }
+        public DoorModelAnswerCalculations AnswerCalculation { get; set; }
         public string AnswerFixedValue { get; set; }
         public float AnswerOffset { get; set; }
     }

@@ -24,7 +24,6 @@ using ZALDETIA.StockUnitDataAccess;
 
 using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.ParadigmPlus.Data.Cache;
-using ZALDETIA.UserManagement;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {

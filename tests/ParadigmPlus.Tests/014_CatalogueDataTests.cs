@@ -1,0 +1,150 @@
+using System;
+using System.Collections;
+using System.Data.SQLite;
+using System.IO;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.CommonLibrary.Brands;
+using ZALDETIA.CommonLibrary.ProductGroups;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+using Xunit;
+
+namespace ParadigmPlus.Tests
+{
+    /// <summary>
+    /// The catalogue jobs of part 014 on a small local SQLite catalogue made by the test.
+    /// </summary>
+    public class CatalogueDataTests : IDisposable
+    {
+        private readonly string m_sFile = Path.Combine(Path.GetTempPath(), "catalogue_" + Guid.NewGuid().ToString("N") + ".db3");
+        private readonly LocalDataAccess m_oData = new LocalDataAccess();
+
+        public CatalogueDataTests()
+        {
+            Execute(
+                "CREATE TABLE TemplateSettings (Name TEXT, Value TEXT);",
+                "INSERT INTO TemplateSettings VALUES ('SchemaVersion', '120');",
+                "CREATE TABLE ConfiguratorSettings (Name TEXT, Value TEXT);",
+                "CREATE TABLE Tree (ID INTEGER, Parent INTEGER, TreeOrder INTEGER);",
+                "CREATE TABLE WindowSets (WindowSetID INTEGER, Name TEXT, TreeID INTEGER, fldOrder INTEGER);",
+                "INSERT INTO WindowSets VALUES (7, 'Casement', 1, 1);",
+                "INSERT INTO WindowSets VALUES (3, 'Awning', 1, 2);",
+                "CREATE TABLE WindowsetStandards (StandardID TEXT, QuickCode TEXT, WSID INTEGER);",
+                "INSERT INTO WindowsetStandards VALUES ('" + StandardID + "', 'CA3030', 7);",
+                "CREATE TABLE ProductGroups (ID INTEGER, Name TEXT, StartQuoteDate TEXT, StopQuoteDate TEXT);",
+                "CREATE TABLE ProductGroupLinks (ProductGroupID INTEGER, LinkType INTEGER, ObjectIDInt INTEGER);",
+                "CREATE TABLE DimPricing (PriceCode TEXT, GroupID TEXT, Width REAL, Height REAL, TotalWidthAndHeight REAL, Price REAL, PriceBook INTEGER, BizSegment TEXT, EffectiveDate TEXT, ProdGroupID INTEGER);",
+                "INSERT INTO DimPricing (PriceCode, GroupID, Width, Height, TotalWidthAndHeight, Price) VALUES ('P1', '1', 24, 36, 60, 100);",
+                "INSERT INTO DimPricing (PriceCode, GroupID, Width, Height, TotalWidthAndHeight, Price) VALUES ('P1', '1', 36, 48, 84, 150);",
+                "CREATE TABLE Translations (TableName TEXT, KeyValue TEXT, ColumnName TEXT, CultureName TEXT, TranslatedText TEXT);",
+                "INSERT INTO Translations VALUES ('WindowSets', '3', 'Name', 'fr-CA', 'Auvent');");
+        }
+
+        private static readonly Guid StandardID = new Guid("6f1c2b9e-4d1e-4a57-9b0c-2f4e8a6d3c11");
+
+        private void Execute(params string[] Statements)
+        {
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + m_sFile))
+            {
+                conn.Open();
+                foreach (string sql in Statements)
+                {
+                    using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
+                    {
+                        cmd.ExecuteNonQuery();
+                    }
+                }
+            }
+        }
+
+        /// <summary>Opens the catalogue the way the configurator does (LocalDataAccess.Initialize).</summary>
+        private void Open(bool EnableTranslator = false, ParadigmPlusAppConfig AppConfig = null, ClientInfo Client = null)
+        {
+            m_oData.Initialize(m_sFile, null, null, string.Empty, null, null, Client, null, PKDataMethods.Database,
+                AppConfig ?? new ParadigmPlusAppConfig(), 1, new Hashtable(), DateTime.Today, DateTime.Today, EnableTranslator, null,
+                new BrandList(), 0, ManufacturerMeasurementTypes.DecimalInches, ManufacturerMeasurementTypes.DecimalInches, string.Empty,
+                null, null, null, null, null, null, DateTime.Today, null, null, null, WebConfiguratorContext.WinForm);
+        }
+
+        public void Dispose()
+        {
+            m_oData.Dispose();
+            SQLiteConnection.ClearAllPools();
+            File.Delete(m_sFile);
+        }
+
+        [Fact]
+        public void WindowSetsAreListedFromTheCatalogue()
+        {
+            Open();
+
+            ArrayList windowsets = m_oData.GetAllWindowsets();
+
+            Assert.Equal(2, windowsets.Count);
+            Assert.Equal(3, ((WindowSetInfo)windowsets[0]).WindowSetID);
+            Assert.Equal("Casement", ((WindowSetInfo)windowsets[1]).WindowSetName);
+        }
+
+        [Fact]
+        public void QuickCodeFindsItsWindowSetStandard()
+        {
+            Open();
+
+            QuickCode code = m_oData.GetQuickCode("CA3030");
+
+            Assert.Equal(QuickCodeTypes.WindowSetStandard, code.QuickCodeType);
+            Assert.Equal(7, code.WSID);
+            Assert.Equal(StandardID, code.ID);
+        }
+
+        [Fact]
+        public void PricingBestFitRoundsUpToTheNextSize()
+        {
+            Open();
+            PricingReturnCodes exact = PricingReturnCodes.NoMatch;
+            PricingReturnCodes roundedUp = PricingReturnCodes.NoMatch;
+
+            float fExact = m_oData.LookupPricingDimBestFit("P1", "1", 24, 36, ref exact, 0, null);
+            float fRounded = m_oData.LookupPricingDimBestFit("P1", "1", 30, 40, ref roundedUp, 0, null);
+
+            Assert.Equal(100f, fExact);
+            Assert.Equal(150f, fRounded);
+        }
+
+        [Fact]
+        public void TranslatedWindowSetNamesAreUsedForTheCulture()
+        {
+            System.Globalization.CultureInfo previous = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("fr-CA");
+            try
+            {
+                Open(EnableTranslator: true);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentUICulture = previous;
+            }
+
+            ArrayList windowsets = m_oData.GetAllWindowsets();
+
+            Assert.Equal("Auvent", ((WindowSetInfo)windowsets[0]).WindowSetName);
+            Assert.Equal("Casement", ((WindowSetInfo)windowsets[1]).WindowSetName);
+        }
+
+        [Fact]
+        public void ProductGroupsAreLoadedByLinkWhenDatesAreUsed()
+        {
+            Execute("INSERT INTO ProductGroups (ID, Name) VALUES (5, 'Dealers');",
+                "INSERT INTO ProductGroupLinks VALUES (5, " + (int)LinkedObjectsForProductGroups.Windowsets + ", 7);");
+            Open(AppConfig: new ParadigmPlusAppConfig { UseProductGroupDates = true }, Client: new ClientInfo { ClientID = Guid.NewGuid() });
+
+            Hashtable groups = m_oData.ProductGroups;
+            ProductGroupKey key = new ProductGroupKey();
+            key.SetData(LinkedObjectsForProductGroups.Windowsets, null, null, 7, null);
+
+            Assert.True(groups.ContainsKey(key));
+            Assert.True(m_oData.ProductGroupsByName.ContainsKey("Dealers"));
+            Assert.True(m_oData.UsedProductGroupObjectFilterTypes.LinkedObjectFilterTypeIsUsed(LinkedObjectsForProductGroupsFlags.Windowsets));
+        }
+    }
+}
