@@ -10,7 +10,7 @@ using ZALDETIA.CommonLibrary.Preferences;
 namespace ZALDETIA.CommonLibrary
 {
     /// <summary>How preferences are looked up when attributes are shown.</summary>
-    public static class AttributeDisplayData
+    public partial class AttributeDisplayData
     {
         /// <summary>
         /// The preferences by name, split into the dimension preferences (header names that

@@ -5,5 +5,9 @@ namespace ZALDETIA.CommonLibrary
     /// </summary>
     public class ClientTaxCode
     {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public double Tax1 { get; set; }
+        public double Tax2 { get; set; }
     }
 }

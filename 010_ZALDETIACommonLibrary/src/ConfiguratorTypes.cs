@@ -36,6 +36,9 @@ namespace ZALDETIA.CommonLibrary
         OtherCharge,
         Parametric,
         Template,
-        VP
+        VP,
+        // the line kinds the QuickBooks export (046) names: configured and non-configured lines
+        Configured,
+        NonConfigured
     }
 }

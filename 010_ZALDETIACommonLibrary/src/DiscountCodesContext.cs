@@ -7,6 +7,9 @@ namespace ZALDETIA.CommonLibrary
     /// <summary>Context of discount codes.</summary>
     public enum DiscountCodesContext
     {
+        /// <summary>The user's ordinary discount codes.</summary>
+        Discount,
+        /// <summary>The user's customer list price codes.</summary>
         Cust
     }
 }

@@ -5,5 +5,13 @@ namespace ZALDETIA.CommonLibrary
     /// </summary>
     public class QuoteTaskStatusResult
     {
+        public QuoteTaskStatusResult(QuoteTaskStatuses Status, string Message)
+        {
+            this.Status = Status;
+            this.Message = Message;
+        }
+
+        public QuoteTaskStatuses Status { get; private set; }
+        public string Message { get; private set; }
     }
 }

@@ -1,4 +1,4 @@
-namespace ZALDETIA.CommonLibrary
+namespace ZALDETIA.ParadigmPlus.WebCommon
 {
     /// <summary>
     /// Result of a call to the program's server services.
@@ -14,6 +14,9 @@ namespace ZALDETIA.CommonLibrary
         DataAccessError,
         // set by the PelriTix service before a call completes, and when it fails
         NONE,
-        EXCEPTION
+        EXCEPTION,
+        // answers of the merchant-service integration (021): done, and the session ticket is missing or stale
+        Good,
+        BadXMLSchema
     }
 }

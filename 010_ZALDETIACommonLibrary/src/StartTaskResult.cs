@@ -5,5 +5,13 @@ namespace ZALDETIA.CommonLibrary
     /// </summary>
     public class StartTaskResult
     {
+        public StartTaskResult(bool Success, string Message)
+        {
+            this.Success = Success;
+            this.Message = Message;
+        }
+
+        public bool Success { get; private set; }
+        public string Message { get; private set; }
     }
 }

@@ -6,6 +6,9 @@ namespace ZALDETIA.CommonLibrary
     /// </summary>
     public enum WorkflowLinkTypes
     {
-        Always = 0
+        Always = 0,
+        FINISH_TO_START,
+        START_TO_FINISH,
+        FINISH_TO_FINISH
     }
 }

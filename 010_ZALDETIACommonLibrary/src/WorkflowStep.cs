@@ -91,5 +91,19 @@ namespace ZALDETIA.CommonLibrary
                 reader.Close();
         }
         #endregion
+    
+
+        #region Used by the workflow engine (part 022): the step's days in a quote's workflow
+        /// <summary>The day of the workflow the step starts on (0: the workflow's first day).</summary>
+        public int StartDay { get; set; }
+
+        public int NumDays { get; set; }
+
+        /// <summary>The last day of the step.</summary>
+        public int EndDay
+        {
+            get { return StartDay + NumDays - 1; }
+        }
+        #endregion
     }
 }

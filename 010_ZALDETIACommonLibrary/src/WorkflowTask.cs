@@ -91,5 +91,23 @@ namespace ZALDETIA.CommonLibrary
                 reader.Close();
         }
         #endregion
+    
+
+        #region Used by the workflow engine (part 022)
+        /// <summary>The day of the workflow the task starts on (0: the workflow's first day).</summary>
+        public int StartDay { get; set; }
+
+        /// <summary>The row the task is drawn in.</summary>
+        public int Row { get; set; }
+
+        /// <summary>The IDs of the tasks that lead to this one.</summary>
+        public System.Collections.Generic.List<int> ParentTasks { get; set; } = new System.Collections.Generic.List<int>();
+        #endregion
+    
+
+        #region Used by the workflow engine (part 022), size
+        /// <summary>How many days the task takes.</summary>
+        public int Size { get; set; } = 1;
+        #endregion
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace ZALDETIA.CommonLibrary
@@ -9,6 +11,10 @@ namespace ZALDETIA.CommonLibrary
     /// </summary>
     public class ZALDETIAThreadBox5 : Form
     {
+        public delegate void NoParameterDelegate();
+
+        private readonly ManualResetEvent m_evShown = new ManualResetEvent(false);
+
         public ZALDETIAThreadBox5(string Message, string Caption)
         {
             this.Text = Caption;
@@ -17,6 +23,31 @@ namespace ZALDETIA.CommonLibrary
             this.ControlBox = false;
             this.ClientSize = new Size(320, 80);
             this.Controls.Add(new Label { Text = Message, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
+            this.Shown += (s, e) => m_evShown.Set();
+        }
+
+        /// <summary>
+        /// True once the dialog is on screen; a worker asking before that waits for it (at most
+        /// half a minute), so a fast worker's close request is not lost.
+        /// </summary>
+        public bool UICreated
+        {
+            get
+            {
+                m_evShown.WaitOne(TimeSpan.FromSeconds(30));
+                return this.IsHandleCreated && !this.IsDisposed;
+            }
+        }
+
+        public void InitializeByDelegateOnly()
+        {
+        }
+
+        /// <summary>Closes the dialog with OK (the work is done).</summary>
+        public void TerminateByDelegateOnly()
+        {
+            this.DialogResult = DialogResult.OK;
+            this.Close();
         }
 
         public new DialogResult DialogResult

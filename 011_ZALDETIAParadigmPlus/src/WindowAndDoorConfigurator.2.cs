@@ -10,25 +10,14 @@ using System.Xml;
 using ZALDETIA.ApplicationConfiguration;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.ABTesting;
-using ZALDETIA.CommonLibrary.DataValidation.ImportDataSets;
-using ZALDETIA.CommonLibrary.DecConversion;
-using ZALDETIA.CommonLibrary.Extensions;
-using ZALDETIA.CommonLibrary.LogLib;
 using ZALDETIA.CommonLibrary.NameValue;
 using ZALDETIA.CommonLibrary.Preferences;
-using ZALDETIA.CommonLibrary.Preferences.Builders;
-using ZALDETIA.CommonLibrary.Preferences.Managers;
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.CommonLibrary.ReportUtility.ReportingMetaData;
-using ZALDETIA.Container;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlus.I18N;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
-using ZALDETIA.ParadigmPlus.ProgrammingPoints.Parameters.PostProcessLineItemForRenderSettings;
-using ZALDETIA.ParadigmPlus.ProgrammingPoints.Parameters.RegisterRenderControlForBrabeRenSettings;
-using ZALDETIA.ParadigmPlus.ProgrammingPoints.Parameters.RegisterRenderControlSettings;
 using ZALDETIA.User;
+using ZALDETIA.ParadigmPlus.I18N;
 
 namespace ZALDETIA.ParadigmPlus
 {

@@ -9,22 +9,10 @@ using ZALDETIA.CommonLibrary.NameValue;
 using ZALDETIA.CommonLibrary.Preferences;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.CommonLibrary.StockUnits;
-using ZALDETIA.CommonLibrary.Tenants;
 using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
-using ZALDETIA.ParadigmPlus.BusinessLogic.Cache;
-using ZALDETIA.ParadigmPlus.BusinessLogic.QuickQuote;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlus.Drawing.Object;
-using ZALDETIA.ParadigmPlus.LogUtility;
-using ZALDETIA.ParadigmPlus.Object;
-using ZALDETIA.ParadigmPlus.Object.WindowSet;
-using ZALDETIA.ParadigmPlus.Parts.ClassLibrary;
-using ZALDETIA.ParadigmPlus.Parts.DataAccess;
-using ZALDETIA.ParadigmPlus.Parts.DataAccessInterface;
 using ZALDETIA.ParadigmPlus.WebCommon.Encryption;
-using StockUnitDataAccess;
-using DEC = DescribeExtendableClassLibrary;
 
 namespace ZALDETIA.ParadigmPlus
 {

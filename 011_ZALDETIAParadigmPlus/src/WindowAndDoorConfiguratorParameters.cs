@@ -5,28 +5,12 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.Extensions;
-using ZALDETIA.CommonLibrary.Logging;
 using ZALDETIA.CommonLibrary.PerformanceData;
 using ZALDETIA.CommonLibrary.Preferences;
-using ZALDETIA.CommonLibrary.Preferences.Controls.Charting;
-using ZALDETIA.CommonLibrary.Preferences.Properties;
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.ParadigmPlus.Admin;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
-using ZALDETIA.ParadigmPlus.BusinessLogic.APrograming;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlus.Data.DataAccessSupportObjects;
-using ZALDETIA.ParadigmPlus.DataAccess;
-using ZALDETIA.ParadigmPlus.DECGraphic;
-using ZALDETIA.ParadigmPlus.DECGraphic.BuildMore;
-using ZALDETIA.ParadigmPlus.DECGraphic.DE4W;
-using ZALDETIA.ParadigmPlus.DECGraphic.Known;
-using ZALDETIA.ParadigmPlus.DECGraphic.MainView.Configurator;
-using ZALDETIA.ParadigmPlus.DECGraphic.SpecialOrders.UI;
-using ZALDETIA.ParadigmPlus.IColBarcode;
-using ZALDETIA.ParadigmPlus.IConfigurator;
-using ZALDETIA.ParadigmPlus.User;
+using ZALDETIA.ParadigmPlus.I18N;
 
 
 namespace ZALDETIA.ParadigmPlus

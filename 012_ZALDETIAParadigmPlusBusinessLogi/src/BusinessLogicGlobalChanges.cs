@@ -8,6 +8,8 @@ using ZALDETIA.ParadigmPlus.BusinessLogic;
 
 namespace ZALDETIA.ParadigmPlus.BusinessLogic
 {
+    using IDataAccess = ZALDETIA.ParadigmPlus.Data.IDataAccess;
+
     public class BusinessLogicGlobalChanges
     {
         public static GlobalChangesWindowGroupResult ApplyGlobalChangesToWindowGroup(AWindowGroup windowGroup, StopTypeEnum unansweredStopType, GlobalChangeList globalChanges, bool doSideEffects, List<Guid> lineItemIDs, bool allLines, out bool wasSuccessful, out bool madeAnyChanges, GlobalChangesResultInfoList resultsList, string unitIndicator, bool ignoreLimitations, bool ignoreVisibilityOfQandA, ref AWindowGroup ConfiguredWindowGroup, AnsweredBy answeredBy = AnsweredBy.Generic, MultiBrandDataAccess dctDataAccess = null, ParadigmPlusAppConfig appConfig = null, ZALDETIA.ApplicationObject.clsApplicationObject braberenAppObject = null, ConfiguratorAppObject configAppObject = null, int? productId = null)

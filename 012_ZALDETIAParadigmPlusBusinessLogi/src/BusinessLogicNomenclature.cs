@@ -5,24 +5,14 @@ using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
-using ZALDETIA.ParadigmPlus.Base;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlus.DataAccess;
-using ZALDETIA.ParadigmPlus.DataAccessInterface;
-using ZALDETIA.ParadigmPlus.WindowClassLibrary;
-using ZALDETIA.ParadigmPlus.ParadigmPlusAppConfig;
-using ZALDETIA.ParadigmPlus.LogUtility;
-using ZALDETIA.ParadigmPlus.ClassLibrary;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.Localization;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus.BusinessLogic.Resources;
-using ZALDETIA.Utility.Web;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using System.Text.RegularExpressions;
 using System.Collections.Concurrent;
-using ZALDETIA.PriceMaintenance.CostDataAccess;
 
 using PointF = System.Drawing.PointF;
 

@@ -1,18 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZALDETIA.Services.ParadigmPlus;
-using ZALDETIA.ParadigmPlus.DataAccessInterface;
-using PartsClassLibrary;
-using WindowClassLibrary;
-using DataAccessInterface;
-using ZALDETIA.CommonLibrary.Unmanaged;
 using ZALDETIA.CommonLibrary.Brands;
 using ZALDETIA.ParadigmPlus.BusinessLogic.Resources;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
-using ZALDETIA.Services.ParadigmPlus.ProgrammingPoints.Server;
 
 namespace ZALDETIA.ParadigmPlus.BusinessLogic
 {

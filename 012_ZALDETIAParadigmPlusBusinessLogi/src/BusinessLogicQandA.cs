@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.DataAccessLayer;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlus.Presentation;
 
 namespace ZALDETIA.ParadigmPlus.BusinessLogic
 {

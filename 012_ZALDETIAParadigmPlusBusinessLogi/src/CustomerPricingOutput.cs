@@ -27,8 +27,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 m_dtPromotionEndDate = value;
             }
         }
-        private CommonLibrary.AppliedCustomerPromotionList m_oPromotions;
-        public CommonLibrary.AppliedCustomerPromotionList Promotions
+        private CommonLibrary.Quotation.AppliedCustomerPromotionList m_oPromotions;
+        public CommonLibrary.Quotation.AppliedCustomerPromotionList Promotions
         {
             get
             {

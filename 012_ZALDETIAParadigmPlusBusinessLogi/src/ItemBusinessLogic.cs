@@ -5,17 +5,15 @@ using System.Linq;
 using System.Text;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.ZALDETIAClasses;
 using ZALDETIA.CommonLibrary.Brands;
-using ZALDETIA.CommonLibrary.ConfiguratorAndEditor;
-using ZALDETIA.CommonLibrary.ConfiguratorAndEditor.Parts;
 using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.ParadigmPlus.Log;
 using ZALDETIA.PartsConfigurator;
-using Library;
 
 namespace ZALDETIA.ParadigmPlus.BusinessLogic
 {
+    using IDataAccess = ZALDETIA.ParadigmPlus.Data.IDataAccess;
+
     public class ItemBusinessLogic
     {
         #region Class Definition

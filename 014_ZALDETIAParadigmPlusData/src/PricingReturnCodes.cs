@@ -9,8 +9,6 @@ namespace ZALDETIA.ParadigmPlus.Data
     {
         NotFound,
         NoMatch,
-        Found,
-        Success,
         ExactMatch,
         BestFit,
         BestFitMatchFound,
@@ -20,13 +18,19 @@ namespace ZALDETIA.ParadigmPlus.Data
         NotFoundWithAnyRounding,
         GreaterThan,
         GreaterThanEq,
-        RoundedExact,
         RoundedUp,
         RoundedDown,
-        RoundedUpBySizeRange,
-        RoundNone,
+        // The rounding kinds (DataAccessStatic.GetRoundTypeOperators): both sizes pinned, one
+        // pinned and the other rounded up, or both rounded up.
+        RoundBothHeightAndWidth,
         RoundHeight,
         RoundWidth,
-        RoundBothHeightAndWidth
+        RoundNone,
+        // The outcomes that name a rounding kind: an exact size (both pinned; the look-ups try it
+        // first as Success / Found), and a size range (both rounded up to the next table size).
+        RoundedExact = RoundBothHeightAndWidth,
+        Success = RoundBothHeightAndWidth,
+        Found = RoundBothHeightAndWidth,
+        RoundedUpBySizeRange = RoundNone
     }
 }

@@ -1,7 +1,8 @@
 using ZALDETIA.ApplicationObject;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.BusinessLogic;
+using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.CommonLibrary.ProductGroups;
-using ZALDETIA.SeldaVex.BusinessLogic;
-using ZALDETIA.SeldaVex.Data;
 using System.Linq;
 
 namespace ZALDETIA.SeldaVex.UI

@@ -1,4 +1,5 @@
-using ZALDETIA.SeldaVex.Data;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.SeldaVex.UI
 {

@@ -7,7 +7,6 @@ namespace ZALDETIA.HelperClasses
     using ZALDETIA.ApplicationConfiguration;
     using ZALDETIA.ApplicationObject;
     using ZALDETIA.ParadigmPlus;
-    using ZALDETIA.ParadigmPlus.Configurator.Business;
     using ZALDETIA.ParadigmPlus.LocalDataAccess;
     using ZALDETIA.ParadigmPlus.ProgrammingPoints;
     using ZALDETIA.ParadigmPlus.RemoteDataAccess;

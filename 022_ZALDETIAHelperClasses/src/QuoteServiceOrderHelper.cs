@@ -30,7 +30,7 @@ namespace ZALDETIA.HelperClasses
             if (oQuote != null && AppObject.AppConfig.BrandFilter != BrandFilterType.bfNone)
             {
                 // Only runs when a brand filter is configured; a null quote is ignored.
-                IDataAccess IDA = AppObject.DataAccess;
+                ZALDETIA.IDataAccess.IDataAccess IDA = AppObject.DataAccess;
                 // Get the Service Order's "BrandsAllowed"
                 oQuote.BrandsAllowed = IDA.GetBrandsAllowed(AppObject.AppConfig.BrandFilter,
                     AppObject.User.UserID, oQuote.ClientID, false);

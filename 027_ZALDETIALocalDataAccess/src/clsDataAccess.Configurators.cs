@@ -43,9 +43,12 @@ namespace ZALDETIA.LocalDataAccess
         }
 
         /// <summary>Every configurator with its newest (valid only, when asked) catalogue version.</summary>
-        public List<ConfiguratorStruct> GetAllConfigurators(bool ValidOnly, bool IncludeAll)
+        public ConfiguratorStructList GetAllConfigurators(bool ValidOnly, bool IncludeAll)
         {
-            return ReadConfigurators(SELECT_CONFIGURATOR + " ORDER BY c.ConfiguratorName", ValidOnly ? 1 : 0);
+            // a ConfiguratorStructList: the update to the latest PK keeps it as one
+            ConfiguratorStructList oList = new ConfiguratorStructList();
+            oList.AddRange(ReadConfigurators(SELECT_CONFIGURATOR + " ORDER BY c.ConfiguratorName", ValidOnly ? 1 : 0));
+            return oList;
         }
 
         /// <summary>Every configurator with its newest catalogue version (SylaTro's PK version).</summary>
@@ -80,6 +83,28 @@ namespace ZALDETIA.LocalDataAccess
         public string GetPKVersionXML(int ConfiguratorType, int PKVersion)
         {
             return (string)ExecuteScalar("SELECT v.PKVersionXML FROM PKVersions v JOIN Configurators c ON c.ConfiguratorID = v.ConfiguratorID WHERE c.ConfiguratorType = @p0 AND v.PKVersion = @p1", ConfiguratorType, PKVersion);
+        }
+
+        /// <summary>
+        /// The brands the user may work with here: those of the catalogues installed on this machine
+        /// (a user only receives the catalogues of brands available to him).
+        /// </summary>
+        public List<int> GetBrandsAllowed(BrandFilterType BrandFilter, Guid UserID, Guid? ClientID, bool IncludeInactive)
+        {
+            List<int> oList = new List<int>();
+            lock (m_oLockObject)
+            {
+                using (DbConnection conn = GetDBConnection())
+                using (DbCommand cmd = CreateCommand(conn, "SELECT DISTINCT BrandID FROM PKBrands ORDER BY BrandID"))
+                using (DbDataReader r = cmd.ExecuteReader())
+                {
+                    while (r.Read())
+                    {
+                        oList.Add((int)r.GetInt64(0));
+                    }
+                }
+            }
+            return oList;
         }
 
         public List<int> GetBrandIDs(int ConfiguratorType, int PKVersion)

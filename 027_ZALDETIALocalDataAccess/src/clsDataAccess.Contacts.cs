@@ -52,6 +52,17 @@ namespace ZALDETIA.LocalDataAccess
             return oList;
         }
 
+        /// <summary>The user's clients (ID and name) by name: the local database holds the clients of its one user.</summary>
+        public ZALDETIA.CommonLibrary.NameValue.NameGUIDList GetAllClientsForUser2(Guid UserID, bool IsManufacturer)
+        {
+            ZALDETIA.CommonLibrary.NameValue.NameGUIDList oList = new ZALDETIA.CommonLibrary.NameValue.NameGUIDList();
+            foreach (ClientsStruct c in ReadContacts("ORDER BY Name"))
+            {
+                oList.Add(new ZALDETIA.CommonLibrary.NameValue.NameGUID { ID = c.ClientID, Name = c.Name });
+            }
+            return oList;
+        }
+
         /// <summary>Contacts changed locally since the last sync with the server.</summary>
         public ArrayList GetAllContactsForServerSync()
         {

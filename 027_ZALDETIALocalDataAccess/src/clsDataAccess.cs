@@ -714,9 +714,8 @@ namespace ZALDETIA.LocalDataAccess
                         {
                             while (oReader.Read())
                             {
-                                // The cast assumes the provider returns COUNT as a 32-bit int; a
-                                // provider returning a long would throw here.
-                                favoriteCount = (int)oReader["FavoritesCount"];
+                                // SQLite returns COUNT as a 64-bit integer, so the value is converted.
+                                favoriteCount = Convert.ToInt32(oReader["FavoritesCount"]);
                             }
                         }
                     }
@@ -762,7 +761,7 @@ namespace ZALDETIA.LocalDataAccess
                         cmd.Parameters.Add(DBFactory.GetParameter(m_eBraberenDBType, "@UserID", userID));
                         // The names match exactly as the database compares text. Zero rows means
                         // the name is free for this user; other users may hold the same name.
-                        int CountRecord = (int)cmd.ExecuteScalar();
+                        int CountRecord = Convert.ToInt32(cmd.ExecuteScalar());
 
                         if (CountRecord <= 0)
                         {

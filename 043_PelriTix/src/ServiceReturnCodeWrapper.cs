@@ -2,7 +2,6 @@
 
 using System.Runtime.Serialization;
 using ZALDETIA.ParadigmPlus.WebCommon;
-using ZALDETIA.CommonLibrary;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using ZALDETIA.ParadigmPlus.WebCommon;
-using ZALDETIA.CommonLibrary;
 using System;
 using System.ServiceModel;
 using TelreRex;

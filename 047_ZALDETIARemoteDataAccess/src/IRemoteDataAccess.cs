@@ -1,5 +1,6 @@
 using System;
 using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus.WebCommon;
 
 namespace ZALDETIA.RemoteDataAccess
 {
@@ -14,5 +15,15 @@ namespace ZALDETIA.RemoteDataAccess
         ReturnCodes AddContact(ClientsStruct Contact, Guid UserID);
         ReturnCodes GetContact(Guid ClientID, out ClientsStruct Contact);
         ReturnCodes DeleteContact(Guid ClientID);
+        /// <summary>Saves a payment (cash deposit) of the quote; PaymentID is its stored number.</summary>
+        ReturnCodes SaveQuotePayment(Guid QuoteID, QuotePayment Payment, out int PaymentID);
+        // Quotes not yet integrated (exported), as QuotesDealerIntegrationData; AllQuotes: integrated ones too.
+        System.Collections.ArrayList GetQuotesNotIntegratedForClient(Guid ClientID, bool AllQuotes);
+        System.Collections.ArrayList GetQuotesNotIntegratedForClientInclCertified(Guid ClientID, bool AllQuotes);
+        System.Collections.ArrayList GetQuotesNotIntegratedForUser(Guid UserID, bool AllQuotes);
+        System.Collections.ArrayList GetQuotesNotIntegratedForUserInclCertified(Guid UserID, bool AllQuotes);
+        ReturnCodes GetQuoteFromServer(Guid QuoteID, ref ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string Error);
+        /// <summary>Marks the quote integrated (Status 1) at the date given as text of the culture named.</summary>
+        ReturnCodes UpdateDealerIntegrationStatus(Guid QuoteID, int Status, string IntegrationDate, string CultureName);
     }
 }

@@ -4,6 +4,7 @@
 using System;
 using ZALDETIA.Authenticate;
 using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus.WebCommon;
 
 namespace ZALDETIA.RemoteDataAccess
 {
@@ -41,6 +42,43 @@ namespace ZALDETIA.RemoteDataAccess
         }
 
         public ReturnCodes DeleteContact(Guid ClientID)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes SaveQuotePayment(Guid QuoteID, QuotePayment Payment, out int PaymentID)
+        {
+            PaymentID = Payment.PaymentID;
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public System.Collections.ArrayList GetQuotesNotIntegratedForClient(Guid ClientID, bool AllQuotes)
+        {
+            return null;
+        }
+
+        public System.Collections.ArrayList GetQuotesNotIntegratedForClientInclCertified(Guid ClientID, bool AllQuotes)
+        {
+            return null;
+        }
+
+        public System.Collections.ArrayList GetQuotesNotIntegratedForUser(Guid UserID, bool AllQuotes)
+        {
+            return null;
+        }
+
+        public System.Collections.ArrayList GetQuotesNotIntegratedForUserInclCertified(Guid UserID, bool AllQuotes)
+        {
+            return null;
+        }
+
+        public ReturnCodes GetQuoteFromServer(Guid QuoteID, ref ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string Error)
+        {
+            Error = "The server cannot be reached.";
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes UpdateDealerIntegrationStatus(Guid QuoteID, int Status, string IntegrationDate, string CultureName)
         {
             return ReturnCodes.RemoteCallFailed;
         }

@@ -123,12 +123,8 @@ namespace ZALDETIA
         {
             DbParameter p = GetFactory(ProviderType).CreateParameter();
             p.ParameterName = Name;
-            p.Value = Value ?? DBNull.Value;
-            if (Value is Guid && IsSQLite(ProviderType))
-            {
-                // SQLite keeps GUIDs as text, the same form GetGuidSyntax writes.
-                p.Value = Value.ToString();
-            }
+            // SQLite keeps GUIDs as text, the same form GetGuidSyntax writes.
+            p.Value = Value == null ? DBNull.Value : (Value is Guid && IsSQLite(ProviderType) ? Value.ToString() : Value);
             return p;
         }
 

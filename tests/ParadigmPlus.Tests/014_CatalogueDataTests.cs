@@ -25,17 +25,31 @@ namespace ParadigmPlus.Tests
                 "CREATE TABLE TemplateSettings (Name TEXT, Value TEXT);",
                 "INSERT INTO TemplateSettings VALUES ('SchemaVersion', '120');",
                 "CREATE TABLE ConfiguratorSettings (Name TEXT, Value TEXT);",
-                "CREATE TABLE Tree (ID INTEGER, Parent INTEGER, TreeOrder INTEGER);",
+                "CREATE TABLE Tree (ID INTEGER, Parent INTEGER, TreeOrder INTEGER, Name TEXT, Tag TEXT, TokenNodeID INTEGER);",
+                "INSERT INTO Tree (ID, Parent, TreeOrder, Name) VALUES (1, 0, 1, 'Windows');",
+                "INSERT INTO Tree (ID, Parent, TreeOrder, Name) VALUES (2, 1, 1, 'Casements');",
                 "CREATE TABLE WindowSets (WindowSetID INTEGER, Name TEXT, TreeID INTEGER, fldOrder INTEGER);",
                 "INSERT INTO WindowSets VALUES (7, 'Casement', 1, 1);",
                 "INSERT INTO WindowSets VALUES (3, 'Awning', 1, 2);",
-                "CREATE TABLE WindowsetStandards (StandardID TEXT, QuickCode TEXT, WSID INTEGER);",
-                "INSERT INTO WindowsetStandards VALUES ('" + StandardID + "', 'CA3030', 7);",
+                "CREATE TABLE WindowsetStandards (StandardID TEXT, QuickCode TEXT, WSID INTEGER, XML TEXT);",
+                "INSERT INTO WindowsetStandards VALUES ('" + StandardID + "', 'CA3030', 7, '<Standard Name=\"3030\"/>');",
                 "CREATE TABLE ProductGroups (ID INTEGER, Name TEXT, StartQuoteDate TEXT, StopQuoteDate TEXT);",
                 "CREATE TABLE ProductGroupLinks (ProductGroupID INTEGER, LinkType INTEGER, ObjectIDInt INTEGER);",
                 "CREATE TABLE DimPricing (PriceCode TEXT, GroupID TEXT, Width REAL, Height REAL, TotalWidthAndHeight REAL, Price REAL, PriceBook INTEGER, BizSegment TEXT, EffectiveDate TEXT, ProdGroupID INTEGER);",
                 "INSERT INTO DimPricing (PriceCode, GroupID, Width, Height, TotalWidthAndHeight, Price) VALUES ('P1', '1', 24, 36, 60, 100);",
                 "INSERT INTO DimPricing (PriceCode, GroupID, Width, Height, TotalWidthAndHeight, Price) VALUES ('P1', '1', 36, 48, 84, 150);",
+                "CREATE TABLE DimAttrPricing (ID TEXT, Code TEXT, GroupID TEXT, Width REAL, Height REAL, AttrValue TEXT, fldDesc TEXT, BizSegment TEXT, EffectiveDate TEXT, ProdGroupID INTEGER);",
+                "INSERT INTO DimAttrPricing (ID, Code, GroupID, Width, Height, AttrValue) VALUES ('" + Guid.NewGuid() + "', 'GLASS', '1', 30, 48, 'Tempered');",
+                "INSERT INTO DimAttrPricing (ID, Code, GroupID, Width, Height, AttrValue) VALUES ('" + Guid.NewGuid() + "', 'GLASS', '1', 36, 36, 'Annealed');",
+                "CREATE TABLE Nomenclatures (ID INTEGER, BackendName TEXT);",
+                "INSERT INTO Nomenclatures VALUES (1, 'SLIDER');",
+                "CREATE TABLE NomenclatureVersions (ID INTEGER, NomenclatureID INTEGER);",
+                "INSERT INTO NomenclatureVersions VALUES (11, 1);",
+                "CREATE TABLE NomenclatureVersionsToWindowSets (VersionID INTEGER, WindowSetID INTEGER);",
+                "INSERT INTO NomenclatureVersionsToWindowSets VALUES (11, 7);",
+                "CREATE TABLE WindowDimensionGroups (GroupID INTEGER, DisplayName TEXT, BackendName TEXT, GroupOrder INTEGER, DefaultExpandedState INTEGER);",
+                "INSERT INTO WindowDimensionGroups VALUES (4, 'Sizes', 'Dimensions', 2, 0);",
+                "CREATE TABLE TreeToClient (WindowSetID INTEGER, AlternateWSName TEXT, TreeID INTEGER, AlternateNodeName TEXT, ClientID TEXT);",
                 "CREATE TABLE Translations (TableName TEXT, KeyValue TEXT, ColumnName TEXT, CultureName TEXT, TranslatedText TEXT);",
                 "INSERT INTO Translations VALUES ('WindowSets', '3', 'Name', 'fr-CA', 'Auvent');");
         }
@@ -86,6 +100,18 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void ProductTreeNestsTheCatalogueFolders()
+        {
+            Open();
+
+            TreeNodeList tree = m_oData.BuildProductTreeList(false, 0);
+
+            Assert.Single(tree);
+            Assert.Equal(1, tree[0].ID);
+            Assert.Equal(2, ((TreeNode)tree[0].Children[0]).ID);
+        }
+
+        [Fact]
         public void QuickCodeFindsItsWindowSetStandard()
         {
             Open();
@@ -108,7 +134,71 @@ namespace ParadigmPlus.Tests
             float fRounded = m_oData.LookupPricingDimBestFit("P1", "1", 30, 40, ref roundedUp, 0, null);
 
             Assert.Equal(100f, fExact);
+            Assert.Equal(PricingReturnCodes.RoundedExact, exact);
             Assert.Equal(150f, fRounded);
+            Assert.Equal(PricingReturnCodes.RoundedUpBySizeRange, roundedUp);
+        }
+
+        [Fact]
+        public void WindowDimensionGroupComesFromTheCatalogue()
+        {
+            Open();
+
+            DimensionGroup group = m_oData.GetWindowDimensionGroup();
+
+            Assert.Equal(4, group.GroupID);
+            Assert.Equal("Sizes", group.DisplayName);
+            Assert.Equal(ExpandedState.Expanded, group.CurrentState);
+            Assert.NotSame(group, m_oData.GetWindowDimensionGroup());
+        }
+
+        [Fact]
+        public void DimensionAttributeRoundsHeightFirst()
+        {
+            Open();
+            PricingReturnCodes code = PricingReturnCodes.NoMatch;
+
+            string value = m_oData.LookupDimAttr("GLASS", "1", "30", "40", ref code, RoundFirst.HeightWidthNone, null);
+
+            Assert.Equal("Tempered", value);
+            Assert.Equal(PricingReturnCodes.RoundHeight, code);
+        }
+
+        [Fact]
+        public void SavedWindowSetStandardIsRead()
+        {
+            Open();
+
+            Assert.Equal("<Standard Name=\"3030\"/>", m_oData.GetWindowSetStandard(StandardID));
+            Assert.Equal(string.Empty, m_oData.GetWindowSetStandard(Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void NomenclaturesOfAWindowSetAreFound()
+        {
+            Open();
+
+            Assert.Equal(new[] { "SLIDER" }, m_oData.GetNomenclatureBackendNamesForWindowSet(7).ToArray());
+            Assert.Empty(m_oData.GetNomenclatureBackendNamesForWindowSet(3));
+        }
+
+        [Fact]
+        public void PreferencesAreKeptPerBrand()
+        {
+            Open();
+            ZALDETIA.CommonLibrary.Preferences.clsPreferencesList prefs = new ZALDETIA.CommonLibrary.Preferences.clsPreferencesList();
+            prefs.Add(new ZALDETIA.CommonLibrary.Preferences.clsPreferences { Name = "Grille Type", HeaderName = "Options", BrandID = 2 });
+            prefs.Add(new ZALDETIA.CommonLibrary.Preferences.clsPreferences { Name = "Width", HeaderName = "WindowSet Dimension", BrandID = 0 });
+            prefs.Add(new ZALDETIA.CommonLibrary.Preferences.clsPreferences { Name = "Color", HeaderName = "Options", BrandID = 3 });
+            m_oData.SetPreferences(prefs);
+
+            ZALDETIA.CommonLibrary.Preferences.clsPreferencesList brand2 = m_oData.GetPreferences(new System.Collections.Generic.List<int> { 2 });
+            System.Collections.Generic.IDictionary<string, ZALDETIA.CommonLibrary.Preferences.clsPreferences> dimensions, others;
+            m_oData.GetPreferenceLookupDictionary(out dimensions, out others);
+
+            Assert.Equal(new[] { "Grille Type", "Width" }, brand2.ConvertAll(p => p.Name).ToArray());
+            Assert.True(dimensions.ContainsKey("Width"));
+            Assert.Equal(2, others.Count);
         }
 
         [Fact]

@@ -54,14 +54,15 @@ namespace ZALDETIA.BraberenQuoteControls
             txtQuoteName.Text = QuoteName;
             QuoteInterface.Location = new Point(120, 65);
             btnContact.Text = AppObject.AppConfig.SystemNameContactSingular + " >";
-            btnContact.Visible = AllowContactWorkflow && !AppObject.AppConfig.DealerSystem;
+            bool bContactWorkflow = AllowContactWorkflow && !AppObject.AppConfig.DealerSystem;
+            btnContact.Visible = bContactWorkflow;
             btnContact.Click += (s, e) => Accept(DialogResult.Yes);
             btnCreate.Click += (s, e) => Accept(DialogResult.OK);
             btnContact.SetBounds(125, 95, 80, 25);
             btnCreate.SetBounds(215, 95, 80, 25);
             btnCancel.SetBounds(305, 95, 80, 25);
             this.Controls.AddRange(new Control[] { cboProjectName, txtQuoteName, QuoteInterface, btnContact, btnCreate, btnCancel });
-            this.AcceptButton = btnContact.Visible ? btnContact : btnCreate;
+            this.AcceptButton = bContactWorkflow ? btnContact : btnCreate;
             this.CancelButton = btnCancel;
             this.Shown += (s, e) => { if (RunPreload != null) RunPreload(); };
         }

@@ -41,5 +41,73 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public double DealerFreight { get; set; }
         public double DealerHandling { get; set; }
         public double DealerMisc { get; set; }
+    
+
+        #region Used by the quote helpers (part 022)
+        public string Description { get; set; }
+
+        public string ProductCode { get; set; }
+
+        public int BrandID { get; set; }
+
+        /// <summary>A charge the user added (rules neither price nor remove it).</summary>
+        public bool Custom { get; set; }
+
+        public double MarkupAmt { get; set; }
+
+        public double MarkupPct { get; set; }
+
+        public double OriginalDealerPrice { get; set; }
+
+        public bool OverrideDealerPrice { get; set; }
+
+        public decimal TotalSurtaxAmt { get; set; }
+
+        public TaxCalculationTypes DealerTaxable { get; set; }
+
+        /// <summary>The lines the charge was summed from.</summary>
+        public System.Collections.Generic.List<SetupChargeLineItem> LineItems { get; set; } = new System.Collections.Generic.List<SetupChargeLineItem>();
+
+        /// <summary>Sets the first dealer tax; true when it changed.</summary>
+        public bool SetDealerTax1(double Tax)
+        {
+            bool bChanged = DealerTax1 != Tax;
+            DealerTax1 = Tax;
+            return bChanged;
+        }
+
+        /// <summary>Sets the second dealer tax; true when it changed.</summary>
+        public bool SetDealerTax2(double Tax)
+        {
+            bool bChanged = DealerTax2 != Tax;
+            DealerTax2 = Tax;
+            return bChanged;
+        }
+
+        /// <summary>Takes the dealer taxes from the tax code as the charge's taxable setting allows; true when they changed.</summary>
+        public bool SetDealerPricingInfoFromTaxCode(ClientTaxCode TaxCode)
+        {
+            if (TaxCode == null)
+                return false;
+            bool bTax1 = DealerTaxable == TaxCalculationTypes.Tax1 || DealerTaxable == TaxCalculationTypes.BothTaxes;
+            bool bTax2 = DealerTaxable == TaxCalculationTypes.Tax2 || DealerTaxable == TaxCalculationTypes.BothTaxes;
+            bool bChanged = SetDealerTax1(bTax1 ? TaxCode.Tax1 : 0);
+            bChanged |= SetDealerTax2(bTax2 ? TaxCode.Tax2 : 0);
+            return bChanged;
+        }
+
+        /// <summary>Takes the customer taxes from the tax code when the charge is taxable; true when they changed.</summary>
+        public bool SetCustomerPricingInfoFromTaxCode(ClientTaxCode TaxCode)
+        {
+            if (TaxCode == null)
+                return false;
+            double dTax1 = CustomerIsTaxable ? TaxCode.Tax1 : 0;
+            double dTax2 = CustomerIsTaxable ? TaxCode.Tax2 : 0;
+            bool bChanged = Tax1 != dTax1 || Tax2 != dTax2;
+            Tax1 = dTax1;
+            Tax2 = dTax2;
+            return bChanged;
+        }
+        #endregion
     }
 }

@@ -113,5 +113,58 @@ namespace ZALDETIA.CommonLibrary.Quotation
                 + sc.LaborBucketAmt - Convert.ToDouble(Discount(sc, d => d.CustomerLaborAmountDiscount))) * sc.Quantity;
         }
         #endregion
+    
+
+        #region Used by the quote helpers (part 022)
+        /// <summary>While set, the setup charges are not recalculated from the rules.</summary>
+        public bool SuppressSCRecomputation { get; set; }
+
+        /// <summary>Whether a charge of that name (case and surrounding spaces ignored) is on the quote.</summary>
+        public bool HasCharge(string Name)
+        {
+            return Exists(sc => sc.Name != null && string.Equals(sc.Name.Trim(), Name.Trim(), StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>Sets the first dealer tax of the charges taxed with it; true when one changed.</summary>
+        public bool SetDealerTax1(double Tax)
+        {
+            bool bChanged = false;
+            foreach (SetupCharge sc in this)
+            {
+                if (sc.DealerTaxable == TaxCalculationTypes.Tax1 || sc.DealerTaxable == TaxCalculationTypes.BothTaxes)
+                    bChanged |= sc.SetDealerTax1(Tax);
+            }
+            return bChanged;
+        }
+
+        /// <summary>Sets the second dealer tax of the charges taxed with it; true when one changed.</summary>
+        public bool SetDealerTax2(double Tax)
+        {
+            bool bChanged = false;
+            foreach (SetupCharge sc in this)
+            {
+                if (sc.DealerTaxable == TaxCalculationTypes.Tax2 || sc.DealerTaxable == TaxCalculationTypes.BothTaxes)
+                    bChanged |= sc.SetDealerTax2(Tax);
+            }
+            return bChanged;
+        }
+
+        public bool SetDealerPricingInfoFromTaxCode(ClientTaxCode TaxCode)
+        {
+            bool bChanged = false;
+            foreach (SetupCharge sc in this)
+                bChanged |= sc.SetDealerPricingInfoFromTaxCode(TaxCode);
+            return bChanged;
+        }
+        #endregion
+    
+
+        #region Used by the quote helpers (part 022), by name
+        /// <summary>The charge of that name (case and surrounding spaces ignored); null when there is none.</summary>
+        public SetupCharge this[string Name]
+        {
+            get { return Find(sc => sc.Name != null && string.Equals(sc.Name.Trim(), Name.Trim(), StringComparison.OrdinalIgnoreCase)); }
+        }
+        #endregion
     }
 }

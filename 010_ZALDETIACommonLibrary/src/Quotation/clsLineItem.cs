@@ -75,16 +75,22 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public double CustomerExtendedPrice
         {
             get { return Pricing.ComputeExtendedPrice(Quantity, CustomerPrice); }
+            // an extended price set gives the unit price that extends to it
+            set { CustomerPrice = Quantity == 0 ? value : value / Quantity; }
         }
 
         public double DealerExtendedPrice
         {
             get { return Pricing.ComputeExtendedPrice(Quantity, DealerPrice); }
+            // an extended price set gives the unit price that extends to it
+            set { DealerPrice = Quantity == 0 ? value : value / Quantity; }
         }
 
         public double ManufacturerExtendedPrice
         {
             get { return Pricing.ComputeExtendedPrice(Quantity, ManufacturerPrice); }
+            // an extended price set gives the unit price that extends to it
+            set { ManufacturerPrice = Quantity == 0 ? value : value / Quantity; }
         }
 
         public double CustomerPriceIncludingValueAdds()
@@ -210,8 +216,14 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         public AppliedCustomerPromotionList AppliedCustomerPromotions { get; set; } = new AppliedCustomerPromotionList();
 
-        /// <summary>The line's drawing (serialized drawing primes); null when it has none.</summary>
-        public System.IO.Stream SerializedDrawingPrimes { get; set; }
+        /// <summary>The line's drawing as stored (serialized drawing primes).</summary>
+        public byte[] SerializedDrawingPrimesNative { get; set; }
+
+        /// <summary>The line's drawing to read; null when it has none.</summary>
+        public System.IO.Stream SerializedDrawingPrimes
+        {
+            get { return SerializedDrawingPrimesNative == null ? null : new System.IO.MemoryStream(SerializedDrawingPrimesNative, false); }
+        }
 
         public LineItemDrawingList AdditionalDrawings { get; set; } = new LineItemDrawingList();
 
@@ -327,6 +339,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         #region Used by the quote helpers (part 022), extra fields
         public LineItemExtraData ExtraDataClass { get; set; } = new LineItemExtraData();
+        /// <summary>The line's extra data as the configurator wrote it (XML: roheight, rowidth, longconfigdesc, ...).</summary>
+        public string ExtraData { get; set; }
         #endregion
     }
 }

@@ -47,6 +47,12 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         public LineItemList LineItems { get; set; }
 
+        /// <summary>How many line items the master holds.</summary>
+        public int LineItemCount()
+        {
+            return LineItems.Count;
+        }
+
         public IEnumerator GetEnumerator()
         {
             return LineItems.GetEnumerator();

@@ -125,7 +125,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
             double Tax1, double Tax2, float FreightPct, float FreightAmt, float LaborAmt, float LaborPct, bool FreightTaxable, bool LaborTaxable,
             string Disclaimer, float TwoStepMarginAmt, float TwoStepMarginPct, ZALDETIA.CommonLibrary.NameValue.DiscountCodeList DiscountCodes,
             ZALDETIA.CommonLibrary.NameValue.DiscountCodeList CustomerListPriceCodes, float CPCMarginAmt, float CPCMarginPct, object TouchTimePreferences,
-            MarkupTypes MarkupType, PricingProfile PricingProfile)
+            MarkupTypes MarkupType, PricingProfile PricingProfile = null)
         {
             System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.InvariantCulture;
             System.Xml.Linq.XElement oPrefs = new System.Xml.Linq.XElement("QuotePreferences",
@@ -179,17 +179,18 @@ namespace ZALDETIA.CommonLibrary.Quotation
         #endregion
 
         /// <summary>
-        /// Sum of the cash deposits; deposits not yet completed count only when asked for.
+        /// Sum of the cash deposits less their refunds; deposits not yet completed count only when
+        /// asked for, voided ones never.
         /// </summary>
         public double CashDepositsTotal(bool includeIncompletePayments)
         {
-            double total = 0;
-            foreach (CashDeposit deposit in CashDeposits)
+            decimal total = 0;
+            foreach (QuotePayment deposit in CashDeposits)
             {
-                if (deposit.Completed || includeIncompletePayments)
-                    total += deposit.Amount;
+                if (deposit.Completed || (includeIncompletePayments && deposit.CanComplete()))
+                    total += deposit.IsRefund ? -deposit.Amount : deposit.Amount;
             }
-            return total;
+            return (double)total;
         }
 
         public IEnumerator GetEnumerator()
@@ -641,6 +642,93 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         /// <summary>The quotes made from this one (returns, service orders, adjustments).</summary>
         public List<QuoteRelationShip> ChildQuotes { get; set; } = new List<QuoteRelationShip>();
+        #endregion
+    
+
+        #region Used by the quote export (part 022)
+        /// <summary>
+        /// The quote as export XML: the quote's fields, then its line item masters and their line
+        /// items, each with its id (value attribute), its drawing (serializeddrawingprimes, Base64)
+        /// and empty dxf and bmp nodes that the export fills with the rendered drawing, and its
+        /// further drawings. Two step prices are written for a two step user only.
+        /// </summary>
+        public string GetExportSerialization(bool IsTwoStepper)
+        {
+            System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.InvariantCulture;
+            System.Xml.Linq.XElement oLIMs = new System.Xml.Linq.XElement("lineitemmasters");
+            foreach (clsLineItemMaster lim in LineItemMasters)
+            {
+                System.Xml.Linq.XElement oLIs = new System.Xml.Linq.XElement("lineitems");
+                foreach (clsLineItem li in lim.LineItems)
+                {
+                    System.Xml.Linq.XElement oLI = new System.Xml.Linq.XElement("lineitem",
+                        new System.Xml.Linq.XElement("id", new System.Xml.Linq.XAttribute("value", li.LineItemID)),
+                        new System.Xml.Linq.XElement("number", li.Number),
+                        new System.Xml.Linq.XElement("description", li.Description ?? string.Empty),
+                        new System.Xml.Linq.XElement("quantity", li.Quantity.ToString(ci)),
+                        new System.Xml.Linq.XElement("listprice", li.ListPrice.ToString(ci)),
+                        new System.Xml.Linq.XElement("dealerprice", li.DealerPrice.ToString(ci)),
+                        new System.Xml.Linq.XElement("customerprice", li.CustomerPrice.ToString(ci)),
+                        new System.Xml.Linq.XElement("serializeddrawingprimes", ExportDrawing(li.SerializedDrawingPrimes)),
+                        new System.Xml.Linq.XElement("dxf"),
+                        new System.Xml.Linq.XElement("bmp"),
+                        ExportDrawings(li.AdditionalDrawings));
+                    if (IsTwoStepper)
+                        oLI.Add(new System.Xml.Linq.XElement("twostepprice", li.TwoStepPrice.ToString(ci)));
+                    oLIs.Add(oLI);
+                }
+                oLIMs.Add(new System.Xml.Linq.XElement("lineitemmaster",
+                    new System.Xml.Linq.XElement("id", new System.Xml.Linq.XAttribute("value", lim.LineItemMasterID)),
+                    new System.Xml.Linq.XElement("number", lim.NumberForDisplay),
+                    new System.Xml.Linq.XElement("description", lim.Description ?? string.Empty),
+                    new System.Xml.Linq.XElement("quantity", lim.Quantity.ToString(ci)),
+                    new System.Xml.Linq.XElement("serializeddrawingprimes", ExportDrawing(lim.SerializedDrawingPrimes)),
+                    new System.Xml.Linq.XElement("dxf"),
+                    new System.Xml.Linq.XElement("bmp"),
+                    ExportDrawings(lim.AdditionalDrawings),
+                    oLIs));
+            }
+            System.Xml.Linq.XElement oQuote = new System.Xml.Linq.XElement("quote",
+                new System.Xml.Linq.XAttribute("CultureInfo", System.Globalization.CultureInfo.CurrentCulture.Name),
+                new System.Xml.Linq.XElement("id", new System.Xml.Linq.XAttribute("value", QuotationID)),
+                new System.Xml.Linq.XElement("quotenumber", QuoteNumber ?? string.Empty),
+                new System.Xml.Linq.XElement("quotationname", QuotationName ?? string.Empty),
+                new System.Xml.Linq.XElement("projectname", ProjectName ?? string.Empty),
+                new System.Xml.Linq.XElement("status", Status.ToString()),
+                new System.Xml.Linq.XElement("totalcustomerprice", TotalCustomerPrice.ToString(ci)),
+                oLIMs);
+            return oQuote.ToString(System.Xml.Linq.SaveOptions.DisableFormatting);
+        }
+
+        private static string ExportDrawing(System.IO.Stream Primes)
+        {
+            if (Primes == null || !Primes.CanRead)
+                return string.Empty;
+            System.IO.MemoryStream ms = new System.IO.MemoryStream();
+            if (Primes.CanSeek)
+                Primes.Position = 0;
+            Primes.CopyTo(ms);
+            if (Primes.CanSeek)
+                Primes.Position = 0;
+            return Convert.ToBase64String(ms.ToArray());
+        }
+
+        private static System.Xml.Linq.XElement ExportDrawings(LineItemDrawingList Drawings)
+        {
+            System.Xml.Linq.XElement oDrawings = new System.Xml.Linq.XElement("AdditionalDrawings");
+            if (Drawings == null)
+                return oDrawings;
+            foreach (LineItemDrawing oDrawing in Drawings)
+            {
+                oDrawings.Add(new System.Xml.Linq.XElement("drawing",
+                    new System.Xml.Linq.XElement("Name", oDrawing.Name ?? string.Empty),
+                    new System.Xml.Linq.XElement("DrawingSection", oDrawing.DrawingSection),
+                    new System.Xml.Linq.XElement("Primary", false),
+                    new System.Xml.Linq.XElement("dxf"),
+                    new System.Xml.Linq.XElement("bmp")));
+            }
+            return oDrawings;
+        }
         #endregion
     }
 }

@@ -11,5 +11,27 @@ namespace ZALDETIA.CommonLibrary.Quotation
         }
 
         public string QuoteHeaderXML { get; set; }
+    
+
+        #region Used by the quote helpers (part 022)
+        /// <summary>
+        /// The text of a standard header field (an element of the header XML, its name compared
+        /// without regard to case); empty when the header has none.
+        /// </summary>
+        public string GetStandardQuoteHeaderNodeValue(string NodeName)
+        {
+            if (string.IsNullOrEmpty(QuoteHeaderXML))
+                return string.Empty;
+            System.Xml.XmlDocument oDoc = new System.Xml.XmlDocument();
+            oDoc.XmlResolver = null;
+            oDoc.LoadXml(QuoteHeaderXML);
+            foreach (System.Xml.XmlNode oNode in oDoc.SelectNodes("//*"))
+            {
+                if (string.Equals(oNode.Name, NodeName, System.StringComparison.OrdinalIgnoreCase) && oNode.SelectSingleNode("*") == null)
+                    return oNode.InnerText;
+            }
+            return string.Empty;
+        }
+        #endregion
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using ZALDETIA.ParadigmPlus.WebCommon;
-using ApplicationObject;
 
 namespace ZALDETIA.ParadigmPlus.BusinessLogic.SavedState
 {

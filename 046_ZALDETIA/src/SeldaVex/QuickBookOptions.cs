@@ -4,7 +4,7 @@ using System.Xml;
 using System.IO;
 using System.Windows.Forms;
 
-namespace ZALDETIA.SeldaVex
+namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>
     /// Summary description for QuickBooksOptions.

@@ -41,5 +41,14 @@ namespace ZALDETIA.ApplicationConfiguration
         /// <summary>A security that lets its holder edit a read-only field; empty for none.</summary>
         public string OverrideEditSecurity { get; set; }
         public bool RequiredOnSave { get; set; }
+    
+
+        #region Used by the update to the latest PK (part 022)
+        /// <summary>The user may enter his own value (a custom discount).</summary>
+        public bool AllowCustom { get; set; }
+
+        /// <summary>The field's value is a multiplier (else a percentage).</summary>
+        public bool Multiplier { get; set; }
+        #endregion
     }
 }

@@ -104,6 +104,15 @@ namespace ZALDETIA.ApplicationConfiguration
         public string SystemNameSKU { get; set; } = "SKU";
         /// <summary>The name of a contact as users see it (singular).</summary>
         public string SystemNameContactSingular { get; set; } = "Contact";
+        /// <summary>The name of cash deposits (payments on quotes) as users see it.</summary>
+        public string CashDepositsDisplayNamePlural { get; set; } = "Cash Deposits";
+        public string CashDepositsDisplayNameSingular { get; set; } = "Cash Deposit";
+        /// <summary>Cash deposits are payments with transactions (complete, void, refund); otherwise plain notes of money taken.</summary>
+        public bool ProcessCashDepositsAsPayments { get; set; }
+        /// <summary>Card payments go through QuickBooks Merchant Services.</summary>
+        public bool QuickBooksMerchantServicesIntegration { get; set; }
+        /// <summary>QuickBooks Merchant Services runs against its test (beta) site.</summary>
+        public bool QBMSBetaMode { get; set; }
         /// <summary>Dealer systems create quotes without the contact workflow.</summary>
         public bool DealerSystem { get; set; }
         /// <summary>The new quote form is skipped when the contact workflow is not allowed.</summary>
@@ -280,5 +289,10 @@ namespace ZALDETIA.ApplicationConfiguration
 
         /// <summary>Whether purchase-order functions are on (read when a favorite's unit configuration is loaded).</summary>
         public bool EnablePOFunctionality { get; set; }
+    
+
+        #region Used by the quote helpers (part 022), header fields
+        public BaseQuoteHeaderConfiguration baseQuoteHeaderConfiguration { get; set; } = new BaseQuoteHeaderConfiguration();
+        #endregion
     }
 }

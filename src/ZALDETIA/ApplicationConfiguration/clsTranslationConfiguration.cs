@@ -13,5 +13,12 @@ namespace ZALDETIA.ApplicationConfiguration
 
         public string CreatingNewQuote { get; set; }
         public string InitializingQuoteDetails { get; set; }
+    
+
+        #region Used by the quote helpers (part 022)
+        public string ManufacturerPrice { get; set; }
+
+        public string CustomerPriceNamePriceSuffix { get; set; }
+        #endregion
     }
 }

@@ -122,5 +122,65 @@ namespace ZALDETIA.ApplicationObject
         {
             return (clsApplicationObject)this.MemberwiseClone();
         }
+
+        /// <summary>The program folder and the signed-in user, for a worker process (PKTestingWorker).</summary>
+        public string GetSerialization()
+        {
+            return new System.Xml.Linq.XElement("ApplicationObject",
+                new System.Xml.Linq.XAttribute("AppPath", this.AppPath),
+                new System.Xml.Linq.XAttribute("UserID", this.User.UserID),
+                new System.Xml.Linq.XAttribute("UserName", this.User.UserName ?? string.Empty),
+                new System.Xml.Linq.XAttribute("LocalMode", this.User.LocalMode)).ToString();
+        }
+
+        /// <summary>Opens the program folder GetSerialization names, for its user.</summary>
+        public void LoadSerialization(string XML)
+        {
+            System.Xml.Linq.XElement oRoot = System.Xml.Linq.XElement.Parse(XML);
+            clsApplicationObject oLoaded = new clsApplicationObject((string)oRoot.Attribute("AppPath"));
+            this.AppPath = oLoaded.AppPath;
+            this.AppConfig = oLoaded.AppConfig;
+            this.TranslationConfig = oLoaded.TranslationConfig;
+            this.LocalDataAccess = oLoaded.LocalDataAccess;
+            this.RemoteDataAccess = oLoaded.RemoteDataAccess;
+            this.User = oLoaded.User;
+            this.User.UserID = (Guid)oRoot.Attribute("UserID");
+            this.User.UserName = (string)oRoot.Attribute("UserName");
+            this.User.LocalMode = (bool)oRoot.Attribute("LocalMode");
+        }
+    
+
+        #region Used by the quote helpers (part 022)
+        /// <summary>The configured special order statuses.</summary>
+        public SpecialOrderStatusList SpecialOrderStatuses { get; set; } = new SpecialOrderStatusList();
+
+        /// <summary>The dealer's vendors.</summary>
+        public ZALDETIA.CommonLibrary.DealerVendor.VendorDefinitionList VendorDefinitionList { get; set; } = new ZALDETIA.CommonLibrary.DealerVendor.VendorDefinitionList();
+
+        /// <summary>The program runs for a vendor (its quotes are for the vendor's dealers).</summary>
+        public bool VendorMode { get; set; }
+
+        /// <summary>Whether customer prices are hidden from the user (the HideCustomerPricing right).</summary>
+        public bool HideCustomerPrice(Guid ClientID, bool IgnoreUserPreference)
+        {
+            if (User == null)
+                return false;
+            return User.ValidateSecurity("HideCustomerPricing");
+        }
+
+        /// <summary>The pricing settings of the quote for the signed-in user.</summary>
+        public ZALDETIA.CommonLibrary.Quotation.QuotePricingParams GetQuotePricingParams(ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote)
+        {
+            bool bTwoStepUser = User != null && (User.ValidateSecurity("TwoStepUser") || User.ValidateSecurity("TwoStep"));
+            return new ZALDETIA.CommonLibrary.Quotation.QuotePricingParams
+            {
+                TwoStep = Quote.QuoteType == ZALDETIA.CommonLibrary.Quotation.QuoteTypes.TwoStep,
+                TwoStepUser = bTwoStepUser,
+                UseTwoStepPrice = Quote.QuoteType == ZALDETIA.CommonLibrary.Quotation.QuoteTypes.TwoStep && !bTwoStepUser,
+                UseCustomerPrice = AppConfig.UseCustomerListPrice,
+                CopyDealerPriceToCustomerPriceForManualLines = AppConfig.CopyDealerPriceToCustomerPriceForManualLines
+            };
+        }
+        #endregion
     }
 }

@@ -218,6 +218,17 @@ namespace ZALDETIA.IDataAccess
         }
 
         #region Calls whose SQL is not part of this source tree
+        /// <summary>Saves a payment (cash deposit) of the quote; answers its PaymentID.</summary>
+        public virtual int SaveQuotePayment(Guid QuoteID, QuotePayment Payment)
+        {
+            throw NotInThisBuild("SaveQuotePayment");
+        }
+
+        public virtual NameGUIDList GetAllClientsForUser2(Guid UserID, bool IsManufacturer)
+        {
+            throw NotInThisBuild("GetAllClientsForUser2");
+        }
+
         protected virtual ClientContactList GetClientContacts(Guid ClientID, bool ForClient)
         {
             throw NotInThisBuild("GetClientContacts");

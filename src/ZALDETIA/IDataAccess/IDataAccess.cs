@@ -21,5 +21,8 @@ namespace ZALDETIA.IDataAccess
         string GetUserClientSecurity(Guid ClientID);
 
         CustomerPriceItemDictionary GetQuoteCustomerPriceItems(Guid ClientID, Guid QuoteID);
+
+        /// <summary>The IDs of the brands the user may work with (for the client, when one is given).</summary>
+        System.Collections.Generic.List<int> GetBrandsAllowed(ZALDETIA.CommonLibrary.Brands.BrandFilterType BrandFilter, Guid UserID, Guid? ClientID, bool IncludeInactive);
     }
 }

@@ -6,19 +6,19 @@ namespace ZALDETIA.UpdatePKBusinessLogic
     /// </summary>
     public class UpdatePKChange
     {
-        public UpdatePKChange(string ChangeName, string OldValue, string NewValue, string Difference, PriceType PriceType)
+        public UpdatePKChange(string ChangeName, string OldValue, string NewValue, string PriceDifference, PriceType PriceType)
         {
             this.ChangeName = ChangeName;
             this.OldValue = OldValue;
             this.NewValue = NewValue;
-            this.Difference = Difference;
+            this.PriceDifference = PriceDifference;
             this.PriceType = PriceType;
         }
 
         public string ChangeName { get; private set; }
-        public string OldValue { get; private set; }
-        public string NewValue { get; private set; }
-        public string Difference { get; private set; }
+        public string OldValue { get; set; }
+        public string NewValue { get; set; }
+        public string PriceDifference { get; set; }
         public PriceType PriceType { get; private set; }
     }
 }

@@ -10,5 +10,14 @@ namespace ZALDETIA.User
 
         /// <summary>The new quote workflow does not show the quote preferences form.</summary>
         public bool NoQuotePrefsInWorkflow { get; set; }
+    
+
+        #region Used by the quote helpers (part 022)
+        public bool HideDealerPricing { get; set; }
+
+        public bool HideListPrice { get; set; }
+
+        public bool HideManufacturerPricing { get; set; }
+        #endregion
     }
 }

@@ -61,5 +61,48 @@ namespace ZALDETIA.User
         {
             return UserSecurityParser.ValidateSecurity(this.SecurityXML, Setting);
         }
+
+        /// <summary>
+        /// True when the user's rights grant the setting for the vendor: a right element with no
+        /// VendorID attribute grants it for every vendor.
+        /// </summary>
+        public bool ValidateSecurity(string Setting, int VendorID)
+        {
+            if (string.IsNullOrEmpty(SecurityXML) || string.IsNullOrEmpty(Setting))
+                return false;
+            System.Xml.XmlDocument oDoc = new System.Xml.XmlDocument();
+            try
+            {
+                oDoc.LoadXml(SecurityXML);
+            }
+            catch (System.Xml.XmlException)
+            {
+                return false;
+            }
+            foreach (System.Xml.XmlElement oNode in oDoc.GetElementsByTagName(Setting))
+            {
+                string sVendor = oNode.GetAttribute("VendorID");
+                string sValue = oNode.InnerText.Trim();
+                if ((sVendor.Length == 0 || sVendor == VendorID.ToString(System.Globalization.CultureInfo.InvariantCulture))
+                    && (sValue == "1" || string.Equals(sValue, "true", StringComparison.OrdinalIgnoreCase)))
+                    return true;
+            }
+            return false;
+        }
+    
+
+        #region Used by the quote helpers (part 022)
+        /// <summary>Where the user works (client application or business layer).</summary>
+        public ZALDETIA.CommonLibrary.UserContexts UserContext { get; set; }
+
+        /// <summary>The user may keep lines that date range filtering would remove.</summary>
+        public bool OverrideDateRangeFiltering { get; set; }
+        #endregion
+    
+
+        #region Used by the workflow engine (part 022)
+        /// <summary>The user's licence IDs by licensed module (attributes of the licence element).</summary>
+        public System.Xml.XmlAttributeCollection LicenseIDs { get; set; } = new System.Xml.XmlDocument().CreateElement("Licenses").Attributes;
+        #endregion
     }
 }

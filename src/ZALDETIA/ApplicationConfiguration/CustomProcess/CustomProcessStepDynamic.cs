@@ -5,5 +5,10 @@ namespace ZALDETIA.ApplicationConfiguration.CustomProcess
     /// </summary>
     public class CustomProcessStepDynamic
     {
+        /// <summary>Engineers (the Engineer right) may work the step.</summary>
+        public bool UseEngineerGroupForSecurity { get; set; }
+
+        /// <summary>The users who may work the step: hash codes of their lower-case user names.</summary>
+        public System.Collections.Generic.List<int> Users { get; set; } = new System.Collections.Generic.List<int>();
     }
 }

@@ -5,5 +5,7 @@ namespace ZALDETIA.ParadigmPlus.ExtraPricing
     /// </summary>
     public abstract class AExtraPricing
     {
+        /// <summary>Carries the customer's extra pricing data over to a copy of a quote.</summary>
+        public abstract void QuoteCopy(ZALDETIA.CommonLibrary.Quotation.clsQuotation CopyQuote);
     }
 }

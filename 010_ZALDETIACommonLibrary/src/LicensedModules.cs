@@ -1,0 +1,10 @@
+namespace ZALDETIA.CommonLibrary
+{
+    /// <summary>
+    /// The separately licensed modules of the program.
+    /// </summary>
+    public enum LicensedModules
+    {
+        Workflow
+    }
+}

@@ -1,0 +1,13 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+
+namespace ZALDETIA.CommonLibrary.NameValue
+{
+    /// <summary>Names and values with their GUIDs.</summary>
+    public class NameGuidValueList : List<NameGuidValue>
+    {
+
+    }
+}

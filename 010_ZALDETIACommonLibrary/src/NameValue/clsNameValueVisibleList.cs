@@ -1,0 +1,13 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+
+namespace ZALDETIA.CommonLibrary.NameValue
+{
+    /// <summary>Name-value pairs with visibility.</summary>
+    public class clsNameValueVisibleList : List<clsNameValueVisible>
+    {
+
+    }
+}

@@ -1,0 +1,46 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Collections;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus.BusinessLogic
+{
+    /// <summary>An answer as shown to the user.</summary>
+    public class AnswerTag
+    {
+
+        public Answer Answer { get; set; }
+        public bool TreeNode { get; set; }
+        public int IntID { get; set; }
+        public object ProductTreeImageKind { get; set; }
+        public WindowSetImages ProductTreeImage { get; set; }
+        public bool AnswerText { get; set; }
+        public int BrandID { get; set; }
+        public object OverriddenProperties { get; set; }
+        public object AdditionalInfo { get; set; }
+        public object InfoLinkIconURLRespectingOverrides { get; set; }
+        public object InfoLinkToolTipMessageRespectingOverrides { get; set; }
+        public object HelpDescriptionRespectingOverrides { get; set; }
+        public object InfoLinkURLRespectingOverrides { get; set; }
+        public bool CanDisplayHover { get; set; }
+        public object GrilleApp { get; set; }
+        public object GrillePattern { get; set; }
+        public bool GrowSize { get; set; }
+        public object FacingType { get; set; }
+        public bool HardcodedTrueFalseAnswer { get; set; }
+        public object MullType { get; set; }
+        public object MullOption { get; set; }
+        public string MullValue { get; set; }
+        public bool IsCustomMullValue { get; set; }
+        public object MullMirror { get; set; }
+        public object ExtensibleMullAnswer { get; set; }
+        public object StackingType { get; set; }
+        public int Order { get; set; }
+        public string MarketingText { get; set; }
+        public object MarketingTextRespectingOverrides { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus.BusinessLogic
+{
+    /// <summary>Answers as shown to the user.</summary>
+    public class AnswerTagList : List<AnswerTag>
+    {
+        public AnswerTagList()
+        {
+        }
+        public AnswerTagList(IEnumerable<AnswerTag> Answers) : base(Answers)
+        {
+        }
+    }
+}

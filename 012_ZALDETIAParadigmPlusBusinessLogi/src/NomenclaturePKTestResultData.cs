@@ -1,0 +1,20 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Collections;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus.BusinessLogic
+{
+    /// <summary>Result of a nomenclature PK test.</summary>
+    public class NomenclaturePKTestResultData
+    {
+
+        public object Questions { get; set; }
+        public object NomenclatureAnswers { get; set; }
+        public int NomenclatureAnswerVersion { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Collections;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus.BusinessLogic
+{
+    /// <summary>Which nomenclature questions are meant.</summary>
+    public enum NomenclatureQuestionClass
+    {
+        None,
+        Applied,
+        NotIdentified,
+        Product,
+        ProductSearchApplied,
+        ProductSelectionDefault,
+        ReverseMapped
+    }
+}

@@ -1,0 +1,21 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Collections;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus.BusinessLogic
+{
+    /// <summary>How numeric answers are shown.</summary>
+    public class NumericDisplayParameters
+    {
+
+        public object ConvertMeasurementValues { get; set; }
+        public object BackendMeasurementType { get; set; }
+        public object DisplayMeasurementType { get; set; }
+        public object FractionTolerance { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus.BusinessLogic
+{
+    /// <summary>How product matches are shown.</summary>
+    public class ProductMatchDisplayProperties
+    {
+
+    }
+}

@@ -1,0 +1,52 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Collections;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus.BusinessLogic
+{
+    /// <summary>What a question shown to the user stands for.</summary>
+    public enum QuestionClass
+    {
+        None,
+        ApplyLineDefaults,
+        CenterStacked,
+        CommonGrillePattern,
+        CommonGrilleType,
+        CommonGrilleTypeQuestion,
+        CommonQuestion,
+        IsSpecialOrder,
+        LayoutQuestion,
+        MullExtensibleQuestion,
+        MullMirror,
+        MullOption,
+        MullType,
+        MullValue,
+        MyFavorite,
+        NonemclatureBrandFilter,
+        NotSet,
+        ProductMatches,
+        StackingType,
+        WindowAppliedImage,
+        WindowFacing,
+        WindowGrilleConnectionPoints,
+        WindowGrillePattern,
+        WindowGrilleType,
+        WindowGrilleTypeQuestion,
+        WindowGroupSizing,
+        WindowGroupTipToTipMeasurementEntryType,
+        WindowQuestion,
+        WindowSetDimension,
+        WindowSetFacing,
+        WindowSetSizing,
+        WindowSetStartXOverride,
+        WindowSetStartYOverride,
+        WindowSetTipToTipMeasurementEntryType,
+        WindowTreeNode,
+        WrappingQuestion
+    }
+}

@@ -1,0 +1,14 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>The window and door configurator's own calls.</summary>
+    public interface IWindowAndDoorConfigurator
+    {
+
+    }
+}

@@ -1,0 +1,19 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Layout questions a window set updates.</summary>
+    public class UpdateLayoutQuestionList : List<Question>
+    {
+        public object Clone()
+        {
+            UpdateLayoutQuestionList lCopy = new UpdateLayoutQuestionList();
+            lCopy.AddRange(this);
+            return lCopy;
+        }
+    }
+}

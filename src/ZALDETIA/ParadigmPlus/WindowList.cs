@@ -1,0 +1,19 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Windows.</summary>
+    public class WindowList : List<AWindow>
+    {
+        public WindowList()
+        {
+        }
+        public WindowList(int Capacity) : base(Capacity)
+        {
+        }
+    }
+}
