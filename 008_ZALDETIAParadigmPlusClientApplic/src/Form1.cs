@@ -16,6 +16,7 @@ using ZALDETIA.ParadigmPlus.BraberenResources;
 using ZALDETIA.ParadigmPlus.ClientApplication.Helpers;
 using ZALDETIA.ParadigmPlus.ClientApplication.UserControls;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
+using ZALDETIA.ProgrammingPoints;
 using System.Runtime.CompilerServices;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.Contacts;

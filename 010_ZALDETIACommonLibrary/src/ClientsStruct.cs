@@ -92,5 +92,29 @@ namespace ZALDETIA.CommonLibrary
             Email = ShipEmail;
             CustomerInfo = ShipCustomerInfo;
         }
+
+        /// <summary>
+        /// Two contacts are equal when all their values are; callers also test a quote's contact
+        /// against null, which a contact never is.
+        /// </summary>
+        public static bool operator ==(ClientsStruct Left, ClientsStruct Right)
+        {
+            return Left.Equals(Right);
+        }
+
+        public static bool operator !=(ClientsStruct Left, ClientsStruct Right)
+        {
+            return !Left.Equals(Right);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return base.Equals(obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
     }
 }

@@ -12,13 +12,13 @@ namespace ZALDETIA.CommonLibrary
         ODBC,
         SQLite = Sqlite,
         Sqlite_netFramework = Sqlite,
-        /// <summary>MySQL (no provider for it is built in; DBFactory refuses it).</summary>
-        MySql = 4,
         /// <summary>
         /// The local "SQL Server CE" (.sdf) catalogue; the file that took its place is SQLite, so
         /// DBFactory opens it with SQLite. Kept apart from Sqlite because code branches on both.
         /// </summary>
         SqlServerCe = 5,
+        /// <summary>The local catalogue's spelling where its SQL takes LIMIT instead of TOP (SQLite).</summary>
+        MySql = SqlServerCe,
         // The other spellings part 014 and 027 use for the same providers.
         SqlServerCE = SqlServerCe,
         SqlCe = SqlServerCe,

@@ -14,12 +14,12 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     {
 
         public Answer Answer { get; set; }
-        public bool TreeNode { get; set; }
-        public int IntID { get; set; }
-        public object ProductTreeImageKind { get; set; }
+        public NormalTreeNode TreeNode { get; set; }
+        public int? IntID { get; set; }
+        public ProductTreeImageType? ProductTreeImageKind { get; set; }
         public WindowSetImages ProductTreeImage { get; set; }
-        public bool AnswerText { get; set; }
-        public int BrandID { get; set; }
+        public string AnswerText { get; set; }
+        public int? BrandID { get; set; }
         public object OverriddenProperties { get; set; }
         public object AdditionalInfo { get; set; }
         public object InfoLinkIconURLRespectingOverrides { get; set; }
@@ -31,16 +31,39 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public object GrillePattern { get; set; }
         public bool GrowSize { get; set; }
         public object FacingType { get; set; }
-        public bool HardcodedTrueFalseAnswer { get; set; }
+        public bool? HardcodedTrueFalseAnswer { get; set; }
         public object MullType { get; set; }
         public object MullOption { get; set; }
-        public string MullValue { get; set; }
+        public Answer MullValue { get; set; }
         public bool IsCustomMullValue { get; set; }
         public object MullMirror { get; set; }
         public object ExtensibleMullAnswer { get; set; }
         public object StackingType { get; set; }
         public int Order { get; set; }
-        public string MarketingText { get; set; }
-        public object MarketingTextRespectingOverrides { get; set; }
+        public System.Collections.Generic.List<string> MarketingText { get; set; }
+        public System.Collections.Generic.List<string> MarketingTextRespectingOverrides { get; set; }
+
+        public bool HelpDescriptionDefinedRespectingOverrides()
+        {
+            return !string.IsNullOrEmpty(Convert.ToString(HelpDescriptionRespectingOverrides));
+        }
+
+        public bool MarketingTextDefinedRespectingOverrides()
+        {
+            return !string.IsNullOrEmpty(MarketingTextRespectingOverrides);
+        }
+
+        /// <summary>The GUID the web configurator knows the answer by: the answer's ID, else one made from the integer ID and brand.</summary>
+        public Guid GetWebGuidIdentifier()
+        {
+            if (Answer != null && Answer.ID != Guid.Empty)
+            {
+                return Answer.ID;
+            }
+            byte[] abBytes = new byte[16];
+            BitConverter.GetBytes(IntID).CopyTo(abBytes, 0);
+            BitConverter.GetBytes(BrandID).CopyTo(abBytes, 4);
+            return new Guid(abBytes);
+        }
     }
 }

@@ -9,6 +9,7 @@ using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus.BusinessLogic.Resources;
+using Strings = ZALDETIA.ParadigmPlus.BusinessLogic.Resources.Strings;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using System.Text.RegularExpressions;

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus.Data;
 using System.Linq;
 using ZALDETIA.CommonLibrary.Brands;
 using ZALDETIA.ParadigmPlus.BusinessLogic.Resources;
+using Strings = ZALDETIA.ParadigmPlus.BusinessLogic.Resources.Strings;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing.Imaging;

@@ -16,15 +16,14 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         {
             this.ID = ID;
             this.Change = Change;
-            this.QuestionGroup = QuestionGroup;
+            this.Group = QuestionGroup;
             this.Question = Question;
             this.Stage = Stage;
         }
         public Guid ID { get; set; }
         public GlobalChange Change { get; set; }
-        public QuestionGroup QuestionGroup { get; set; }
         public Question Question { get; set; }
         public GlobalChangeQuestionStages Stage { get; set; }
-        public object Group { get; set; }
+        public QuestionGroup Group { get; set; }
     }
 }

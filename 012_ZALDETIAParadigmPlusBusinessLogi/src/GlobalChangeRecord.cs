@@ -14,22 +14,30 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     {
         public GlobalChangeRecord(ITrackQuestionChanges2 TrackChangesObject, Question Question, QuestionGroup QuestionGroup)
         {
-            this.TrackChangesObject = TrackChangesObject;
-            this.Question = Question;
-            this.QuestionGroup = QuestionGroup;
+            TargetWindow = TrackChangesObject;
+            TargetQuestion = Question;
+            TargetQuestionGroup = QuestionGroup;
+            OldAnsweredBy = Question.AnsweredBy;
         }
-        public ITrackQuestionChanges2 TrackChangesObject { get; set; }
-        public Question Question { get; set; }
-        public QuestionGroup QuestionGroup { get; set; }
+
+        /// <summary>The window or wrapping whose question changed.</summary>
+        public ITrackQuestionChanges2 TargetWindow { get; set; }
+        public Question TargetQuestion { get; set; }
+        public QuestionGroup TargetQuestionGroup { get; set; }
         public string QuestionMessage { get; set; }
-        public object Unit { get; set; }
-        public string ResultCode { get; set; }
-        public object TargetWindow { get; set; }
-        public object AnswerType { get; set; }
-        public object NewAnswer { get; set; }
-        public Answer TargetQuestion { get; set; }
-        public object TargetQuestionGroup { get; set; }
+        public string Unit { get; set; }
+        public GlobalChangeResult ResultCode { get; set; }
+        public AnswerTypes AnswerType { get; set; }
         public object OldAnswer { get; set; }
-        public object OldAnsweredBy { get; set; }
+        public object NewAnswer { get; set; }
+        public AnsweredBy OldAnsweredBy { get; set; }
+
+        /// <summary>Keeps the answer before and after the change (a float, a string or an Answer, as AnswerType says).</summary>
+        public void SetAnswer(AnswerTypes AnswerType, object OldAnswer, object NewAnswer)
+        {
+            this.AnswerType = AnswerType;
+            this.OldAnswer = OldAnswer;
+            this.NewAnswer = NewAnswer;
+        }
     }
 }

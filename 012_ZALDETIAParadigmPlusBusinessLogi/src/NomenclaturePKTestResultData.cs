@@ -13,8 +13,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     public class NomenclaturePKTestResultData
     {
 
-        public object Questions { get; set; }
-        public object NomenclatureAnswers { get; set; }
-        public int NomenclatureAnswerVersion { get; set; }
+        public List<Question> Questions { get; set; }
+        public QAPairList NomenclatureAnswers { get; set; }
+        public List<int> NomenclatureAnswerVersion { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     public class ProductListSelectedAnswer
     {
 
-        public bool QuestionBackendName { get; set; }
-        public bool AnswerBackendName { get; set; }
+        public string QuestionBackendName { get; set; }
+        public string AnswerBackendName { get; set; }
     }
 }

@@ -17,8 +17,20 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public int ProductListTileBrandID { get; set; }
         public string ProductListBackendName { get; set; }
         public string ProductListTileBackendName { get; set; }
-        public bool SelectedAnswers { get; set; }
+        public System.Collections.Generic.IReadOnlyList<ZALDETIA.ParadigmPlus.BusinessLogic.ProductListSelectedAnswer> SelectedAnswers { get; set; }
         public string ProductListSearchText { get; set; }
         public string ProductListTileDisplayName { get; set; }
+
+        public void GetBinarySerialization(ZALDETIA.ParadigmPlus.WebCommon.SerializationWriter writer)
+        {
+            writer.WriteOptimized(ProductListBackendName ?? string.Empty);
+            writer.WriteOptimized(ProductListTileBackendName ?? string.Empty);
+        }
+
+        public void LoadBinarySerialization(ZALDETIA.ParadigmPlus.WebCommon.SerializationReader reader)
+        {
+            ProductListBackendName = reader.ReadOptimizedString();
+            ProductListTileBackendName = reader.ReadOptimizedString();
+        }
     }
 }

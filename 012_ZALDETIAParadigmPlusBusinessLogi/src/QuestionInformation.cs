@@ -16,7 +16,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public QuestionClass QuestionClass { get; set; }
         public List<TreeNode> TreeNodeAnswers { get; set; }
         public string QuestionText { get; set; }
-        public List<Answer> Question { get; set; }
+        public Question Question { get; set; }
         public int BrandID { get; set; }
         public List<Int32> NomenclatureAnswerBrandIDs { get; set; }
         public string UnansweredAnswerImagePath { get; set; }
@@ -24,19 +24,19 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public int AnswerBrandID { get; set; }
         public bool EnteredViaTextBox { get; set; }
         public List<AWindow> TargetWindows { get; set; }
-        public object Windowset { get; set; }
-        public int WrappingIndex { get; set; }
+        public AWindowset Windowset { get; set; }
+        public int? WrappingIndex { get; set; }
         public bool MatchesAssessment { get; set; }
-        public object QuestionGroup { get; set; }
-        public List<Answer> Dimension { get; set; }
+        public QuestionGroup QuestionGroup { get; set; }
+        public Dimension Dimension { get; set; }
         public List<AGrilleApp> GrilleApps { get; set; }
         public bool SelectedGrilleApp { get; set; }
         public List<AGrillePattern> GrillePatterns { get; set; }
         public bool SelectedGrillePattern { get; set; }
-        public object FacingType { get; set; }
-        public bool IsSpecialOrder { get; set; }
+        public FacingTypes FacingType { get; set; }
+        public bool? IsSpecialOrder { get; set; }
         public List<MullTypes> MullTypes { get; set; }
-        public object CurrentMullType { get; set; }
+        public MullTypes CurrentMullType { get; set; }
         public List<MullOption> MullOptions { get; set; }
         public object CurrentMullOption { get; set; }
         public object SourceMulls { get; set; }
@@ -44,18 +44,25 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public string CurrentMullValue { get; set; }
         public bool AllowCustomMullValue { get; set; }
         public string CurrentCustomMullValue { get; set; }
-        public object CurrentMullMirror { get; set; }
-        public List<ExtensibleMullAnswer> ExtensibleMullQuestion { get; set; }
+        public CommonMirrorAnswer CurrentMullMirror { get; set; }
+        public ExtensibleMullQuestion ExtensibleMullQuestion { get; set; }
         public bool IsLocked { get; set; }
         public Guid UniqueIdentifier { get; set; }
-        public bool StopType { get; set; }
-        public int TreeNode { get; set; }
-        public object PartsTreeNodeAnswers { get; set; }
-        public object QuestionType { get; set; }
-        public int AnswerIntID { get; set; }
+        public StopTypeEnum StopType { get; set; }
+        public TreeNode TreeNode { get; set; }
+        public List<NormalTreeNode> PartsTreeNodeAnswers { get; set; }
+        public QuestionTypes? QuestionType { get; set; }
+        public int? AnswerIntID { get; set; }
         public object AnswerTreeNode { get; set; }
         public string AnswerOverrideDisplayText { get; set; }
         public bool IsDiffersBreakoutQuestion { get; set; }
         public bool DiffersBreakoutIndex { get; set; }
+
+        /// <summary>True when the user has not answered the question yet.</summary>
+        public bool IsUnanswered()
+        {
+            return string.IsNullOrEmpty(AnswerText) && AnswerIntID == 0;
+        }
+        public List<QuestionInformation> SubQuestions { get; set; }
     }
 }

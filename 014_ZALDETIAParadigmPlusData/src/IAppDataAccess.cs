@@ -31,5 +31,43 @@ namespace ZALDETIA.ParadigmPlus.Data
         object GetLibrary();
         void GeneratePKCache(PKDataCache cache, List<PKDLLTypes> exclusions, PKDLLInfoByVersionList dllList, List<int> alreadyCached);
         void Dispose();
+
+        // The calls of the configurator business logic (012/019); LocalDataAccess and RemoteDataAccess hold them.
+        object GetWindowSet(int WSID);
+        object GetWindowGroup();
+        int CurrentBrandID { get; }
+        bool IsNomenclatureBrand { get; }
+        int GetNomenclatureVersionID(NomenclatureVersion nomenclatureVersion);
+        string TranslateMessage(string defaultValue, string keyColumnValue, TranslationTables translationTable, string toTranslateColumnName);
+        NomenclatureVersion GetEffectiveNomenclatureVersion(int nomenclatureWSID);
+        NomenclatureVersionList GetEffectiveNomenclatureVersions();
+        string LoadConfiguratorSettingsValue(string Key);
+        void LoadBrandConfigurationFile();
+        Dictionary<int, List<RetailProductCategoryMapping>> GetRetailProductCategoryMappings();
+        List<string> GetNomenclatureBackendNamesForWindowSet(int wsid);
+        HashSet<int> GetFilteredWindowSetIDs();
+        Dictionary<QAPair, NomenclatureMappingRuleList> GetAllNomenclatureMappingRulesPerNomenclatureAnswer(int versionID);
+        string ConfiguratorImagesRelativePath { get; set; }
+        NomenclatureSearchResultList RunNomenclatureSearch(int versionID, QAPairList questionCriteria);
+        bool PruneNomenclatureProductSearchTree(TreeNodeList tree, HashSet<int> skipIDs);
+        List<string> LoadMarketingTextForNode(int nodeID, InTreeTypes nodeType, string orderByQuery);
+        bool IsWindowSetsQuickcodesAtRoot();
+        Dictionary<int, NomenclatureTreeNodeAnswerGroups> GetTreeNodesToAnswerIDsForVersion(string backendName);
+        HashSet<int> GetTouchQuoteProductWindowsetFiltering(int productID);
+        string GetTokenNodeName(int ID);
+        int GetTokenNodeID(string Name);
+        TreeNodeList GetProductCategoryNodes();
+        List<GpsWindowSetMapping> GetGuidedProductSelectionMappingsForVersion(NomenclatureVersion nomenclatureVersion);
+        bool DoesNomenclatureVersionsToWindowSetsContainWSID(int versionID, int wsid);
+        TreeNodeList BuildProductTreeList(bool LoadWindowsetsIntoTree, int TokenID, StackingInclusionFilterList Filters, bool PruneTreeNodesWithoutWindowsets);
+        TreeNodeList BuildProductTreeList(bool LoadWindowsetsIntoTree, int TokenID, bool PruneTreeNodesWithoutWindowsets, List<int> RestrictToWindowSetIDs);
+        TreeNodeList BuildProductTreeList(bool LoadWindowsetsIntoTree, int TokenID, bool PruneTreeNodesWithoutWindowsets);
+        TreeNodeList BuildProductTreeList(bool LoadWindowsetsIntoTree, int TokenID);
+        TreeNodeList BuildProductTreeList(int WSID, bool LoadWindowsetsIntoTree, CustomLocation location, bool Opp, int TokenID);
+        TreeNodeList BuildProductTreeList(bool LoadWindowsetsIntoTree, int TokenID, StackingInclusionFilterList Filters);
+        TreeNodeList BuildProductTreeList(int WSID, bool LoadWindowsetsIntoTree, int TokenID);
+        bool BrandContainsMappingToNomenclatureVersion(NomenclatureVersion nomenclatureVersion);
+        void ApplyWindowAndGrillePreference(object windowOrWindowGroup, ref int WindowPrefsUsed, ref int GrillePrefsUsed, bool setPreferenceForStacking);
+        object Clone();
     }
 }

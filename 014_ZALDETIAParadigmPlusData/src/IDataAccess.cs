@@ -16,5 +16,9 @@ namespace ZALDETIA.ParadigmPlus.Data
         Hashtable ProductGroups { get; }
         object GetGrilleAppClass(int GAI, string monikeranddll);
         object GetGrillePatternClass(int GPI, string monikeranddll);
+        object GetLibrary();
+        TreeNodeList BuildProductTreeList(int WSID, bool LoadWindowsetsIntoTree, int TokenID);
+        TreeNodeList BuildProductTreeList(int WSID, bool LoadWindowsetsIntoTree, CustomLocation location, bool Opp, int TokenID);
+        TreeNodeList BuildProductTreeList(bool LoadWindowsetsIntoTree, int TokenID, bool PruneTreeNodesWithoutWindowsets, List<int> RestrictToWindowSetIDs);
     }
 }

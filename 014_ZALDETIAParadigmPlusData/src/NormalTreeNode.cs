@@ -21,5 +21,61 @@ namespace ZALDETIA.ParadigmPlus.Data
         public IInfoLinkEntity AnswerInfoLink { get; set; }
         public object Tag { get; set; }
         public int PartTreeNodeID { get; set; }
+        public bool HasBeenFiltered { get; set; }
+
+        public object Clone()
+        {
+            NormalTreeNode oCopy = (NormalTreeNode)MemberwiseClone();
+            if (Children != null)
+            {
+                oCopy.Children = new System.Collections.ArrayList();
+                foreach (object oChild in Children)
+                {
+                    NormalTreeNode oNormalChild = oChild as NormalTreeNode;
+                    oCopy.Children.Add(oNormalChild == null ? oChild : oNormalChild.Clone());
+                }
+            }
+            return oCopy;
+        }
+
+        /// <summary>A copy holding only the children (at any depth) whose IDs are in ValidIDs.</summary>
+        public NormalTreeNode Clone(HashSet<int> ValidIDs)
+        {
+            NormalTreeNode oCopy = (NormalTreeNode)MemberwiseClone();
+            if (Children != null)
+            {
+                oCopy.Children = new System.Collections.ArrayList();
+                foreach (object oChild in Children)
+                {
+                    NormalTreeNode oNormalChild = oChild as NormalTreeNode;
+                    if (oNormalChild != null && (ValidIDs == null || ValidIDs.Contains(oNormalChild.ID) || oNormalChild.Children != null && oNormalChild.Children.Count > 0))
+                    {
+                        oCopy.Children.Add(oNormalChild.Clone(ValidIDs));
+                    }
+                }
+            }
+            return oCopy;
+        }
+
+        /// <summary>This node or the first node below it with the ID; null when there is none.</summary>
+        public NormalTreeNode FindTreeNodeByID(int ID)
+        {
+            if (this.ID == ID)
+            {
+                return this;
+            }
+            if (Children != null)
+            {
+                foreach (object oChild in Children)
+                {
+                    NormalTreeNode oFound = oChild is NormalTreeNode ? ((NormalTreeNode)oChild).FindTreeNodeByID(ID) : null;
+                    if (oFound != null)
+                    {
+                        return oFound;
+                    }
+                }
+            }
+            return null;
+        }
     }
 }

@@ -9,15 +9,11 @@ namespace ZALDETIA.ParadigmPlus.Data
     {
         NotFound,
         NoMatch,
-        ExactMatch,
         BestFit,
         BestFitMatchFound,
         FoundBestFitMatch,
-        ExactDimNotFound,
         NoPricingFound,
         NotFoundWithAnyRounding,
-        GreaterThan,
-        GreaterThanEq,
         RoundedUp,
         RoundedDown,
         // The rounding kinds (DataAccessStatic.GetRoundTypeOperators): both sizes pinned, one
@@ -31,6 +27,12 @@ namespace ZALDETIA.ParadigmPlus.Data
         RoundedExact = RoundBothHeightAndWidth,
         Success = RoundBothHeightAndWidth,
         Found = RoundBothHeightAndWidth,
-        RoundedUpBySizeRange = RoundNone
+        RoundedUpBySizeRange = RoundNone,
+        // The server look-ups' names for the same kinds: an exact size, then the next larger one
+        // (SQL Server's look-up tries ExactMatch before GreaterThanEq).
+        ExactMatch = RoundBothHeightAndWidth,
+        ExactDimNotFound = RoundBothHeightAndWidth,
+        GreaterThan = RoundNone,
+        GreaterThanEq = RoundNone
     }
 }

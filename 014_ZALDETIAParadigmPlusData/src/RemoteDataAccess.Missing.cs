@@ -1,11 +1,28 @@
 // Members of RemoteDataAccess that its pieces call and that no piece holds (part 014), written as
 // LocalDataAccess has them.
+using System;
 using System.Collections.Generic;
 
 namespace ZALDETIA.ParadigmPlus.Data
 {
     public partial class RemoteDataAccess
     {
+        [Obsolete("You should use the overloaded method which requires to pass in key column and translate column parameters")]
+        public string TranslateMessage(string keyColumnValue, TranslationTables translationTable)
+        {
+            // As LocalDataAccess: only a table with exactly one translated column can be handled;
+            // otherwise, and without a translator, the key is returned unchanged.
+            if (m_oTranslator != null)
+            {
+                List<string> columnNames = Translator.GetTranslationColumnsForTable(translationTable);
+                if (columnNames != null && columnNames.Count == 1)
+                {
+                    return DataAccessStatic.Translate(keyColumnValue, translationTable, keyColumnValue, columnNames[0], m_bEnableTranslator, m_oTranslator);
+                }
+            }
+            return keyColumnValue;
+        }
+
         public string TranslateMessage(string defaultValue, string keyColumnValue, TranslationTables translationTable, string toTranslateColumnName)
         {
             // With no translator the default is returned as is.

@@ -20,5 +20,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         public TreeNode Parent { get; set; }
         /// <summary>The child nodes (TreeNode items).</summary>
         public System.Collections.ArrayList Children { get; set; }
+        public Guid UniqueID { get; set; }
+        public System.Collections.IList Siblings { get; set; }
     }
 }

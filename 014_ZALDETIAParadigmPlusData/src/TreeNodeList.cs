@@ -12,11 +12,60 @@ namespace ZALDETIA.ParadigmPlus.Data
     [Serializable]
     public class TreeNodeList : List<TreeNode>
     {
-        public int Count { get; set; }
 
         public System.Collections.ArrayList ToArrayList()
         {
             return new System.Collections.ArrayList(this);
+        }
+
+        /// <summary>Adds the nodes of Other whose ID and type this list does not hold yet.</summary>
+        public void Merge(TreeNodeList Other)
+        {
+            if (Other == null)
+            {
+                return;
+            }
+            foreach (TreeNode oNode in Other)
+            {
+                if (!Exists(n => n.ID == oNode.ID && n.NodeType == oNode.NodeType))
+                {
+                    Add(oNode);
+                }
+            }
+        }
+
+        /// <summary>All the nodes of the tree, each parent before its children.</summary>
+        public List<TreeNode> GetFlatTreeList()
+        {
+            List<TreeNode> lResult = new List<TreeNode>();
+            foreach (TreeNode oNode in this)
+            {
+                AddFlat(oNode, lResult);
+            }
+            return lResult;
+        }
+
+        private static void AddFlat(TreeNode Node, List<TreeNode> Result)
+        {
+            Result.Add(Node);
+            if (Node.Children != null)
+            {
+                foreach (object oChild in Node.Children)
+                {
+                    if (oChild is TreeNode)
+                    {
+                        AddFlat((TreeNode)oChild, Result);
+                    }
+                }
+            }
+        }
+
+        public TreeNodeList()
+        {
+        }
+
+        public TreeNodeList(int Capacity) : base(Capacity)
+        {
         }
     }
 }

@@ -15,5 +15,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         public int WindowSetID { get; set; }
         public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
+        public object TreeIcon { get; set; }
+        public object Siblings { get; set; }
     }
 }

@@ -97,6 +97,17 @@ namespace ZALDETIA.ParadigmPlus.Data
         Window,
         /// <summary>A tree (by its TreeID) node.</summary>
         TreeID,
+        // Spellings the configurator business logic (012) and product tree (019) use.
+        AVSABrandRootAnswer = Brand,
+        SelectBrandRootAnswer = SelectBrands,
+        BraberenFavoritesRootAnswer = MyFavorites,
+        RetailProductCategoryAnswer = ProductCategory,
+        WindowsetOrQuickCode = Windowset,
+        GuidedProductSelectionLeaf = GuidedProductSelection,
+        GuidedProductSelectionSeriesFamily = SeriesFamily,
+        PartCategoryAnswer = PartTreeNode,
+        Token = TreeID,
+        Branch = Category,
     }
     
     /// <summary>
@@ -135,6 +146,10 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// <summary>/// SeriesFamily
         /// </summary>
         SeriesFamily,
+        // Spellings the configurator business logic (012) and product tree (019) use.
+        WindowSetImage = WindowSet,
+        QuickcodeImage = QuickCode,
+        NoProductTreeNode = TreeNode,
     }
     
     /// <summary>
@@ -154,6 +169,10 @@ namespace ZALDETIA.ParadigmPlus.Data
         [Obsolete] FavoriteProduct,
         /// <summary>/// Brand
         /// </summary>
-        Brand
+        Brand,
+        // Spellings the configurator business logic (012) and product tree (019) use.
+        Item = WindowSet,
+        TreeNode = Tree,
+        Branch = Brand,
     }
 }

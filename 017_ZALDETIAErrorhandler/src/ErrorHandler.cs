@@ -342,7 +342,7 @@ namespace ZALDETIA.Errorhandler
 
         private void butSave_Click(object sender, System.EventArgs e)
         {
-            using (SaveFileDialog SaveFileDialog = new SaveFileDialog())
+            using (System.Windows.Forms.SaveFileDialog SaveFileDialog = new System.Windows.Forms.SaveFileDialog())
             {
                 SaveFileDialog.InitialDirectory = ".";
                 SaveFileDialog.Filter = "XML files (*.XML)|*.XML";

@@ -36,7 +36,7 @@ namespace ZALDETIA.SeldaVex.UI
         int m_iLastSelectedTreeID = -1;
         int m_iLastSelectedBrandID = -1;
 
-        SeldaVexAppConfig m_oAppConfig = null;
+        ParadigmPlusAppConfig m_oAppConfig = null;
 
         TreeNodeDataTypes m_eLastSelectedDataType;
 
@@ -89,13 +89,13 @@ namespace ZALDETIA.SeldaVex.UI
         /// Replaces the current tree contents. If GetProductTree returns null, the old items stay
         /// in place and nothing is expanded.
         /// </summary>
-        public void Initialize(MultiBrandDataAccess dctDataAccess, SeldaVexAppConfig AppConfig, bool LoadWindowsetsIntoTree, string sToken, bool PruneTreeNodesWithoutWindowsets)
+        public void Initialize(MultiBrandDataAccess dctDataAccess, ParadigmPlusAppConfig AppConfig, bool LoadWindowsetsIntoTree, string sToken, bool PruneTreeNodesWithoutWindowsets)
         {
             m_oAppConfig = AppConfig;
 
-            m_oItemBusinessLogic = new ItemBusinessLogic(dctDataAccess, m_oAppConfig);
+            m_oItemBusinessLogic = new ItemBusinessLogic(dctDataAccess, m_oAppConfig, null);
             treeNodes =
-                m_oItemBusinessLogic.GetProductTree(sToken, LoadWindowsetsIntoTree, PruneTreeNodesWithoutWindowsets);
+                m_oItemBusinessLogic.GetProductTree(sToken, LoadWindowsetsIntoTree, PruneTreeNodesWithoutWindowsets, false, null, false, false, -1);
             
             if (treeNodes != null)
             {
@@ -131,7 +131,7 @@ namespace ZALDETIA.SeldaVex.UI
         /// Looks up the token node name from TokenID and then delegates to the string-token
         /// overload.
         /// </summary>
-        public void Initialize(IAppDataAccess oIDA, SeldaVexAppConfig AppConfig, bool LoadWindowsetsIntoTree, int TokenID, bool PruneTreeNodesWithoutWindowsets)
+        public void Initialize(IAppDataAccess oIDA, ParadigmPlusAppConfig AppConfig, bool LoadWindowsetsIntoTree, int TokenID, bool PruneTreeNodesWithoutWindowsets)
         {
             Initialize(new MultiBrandDataAccess(oIDA),
                       AppConfig, LoadWindowsetsIntoTree,
@@ -143,11 +143,11 @@ namespace ZALDETIA.SeldaVex.UI
         /// Unlike Initialize, this does not store AppConfig in m_oAppConfig. A lower ID of -1 loads
         /// an empty list, which still clears the tree.
         /// </summary>
-        public void InitializeCustom(IAppDataAccess oIDA, int nLowerWSID, SeldaVexAppConfig AppConfig, bool LoadWindowsetsIntoTree, CustomLocation location, bool Opp,int TokenID)
+        public void InitializeCustom(IAppDataAccess oIDA, int nLowerWSID, ParadigmPlusAppConfig AppConfig, bool LoadWindowsetsIntoTree, CustomLocation location, bool Opp,int TokenID)
         {
             m_oItemBusinessLogic = new ItemBusinessLogic(
                 new MultiBrandDataAccess(oIDA),
-                AppConfig);
+                AppConfig, null);
 
             if (nLowerWSID == -1)
             {
@@ -170,11 +170,11 @@ namespace ZALDETIA.SeldaVex.UI
 
         }
 
-        public void InitializeFromLowerWSID(IAppDataAccess oIDA, int nLowerWSID, SeldaVexAppConfig AppConfig, bool LoadWindowsetsIntoTree,int TokenID)
+        public void InitializeFromLowerWSID(IAppDataAccess oIDA, int nLowerWSID, ParadigmPlusAppConfig AppConfig, bool LoadWindowsetsIntoTree,int TokenID)
         {
             m_oItemBusinessLogic = new ItemBusinessLogic(
                 new MultiBrandDataAccess(oIDA),
-                AppConfig);
+                AppConfig, null);
 
             treeNodes = m_oItemBusinessLogic.GetProductTreeInitializeFromLowerWSID(oIDA, nLowerWSID, LoadWindowsetsIntoTree,TokenID);
 
@@ -189,11 +189,11 @@ namespace ZALDETIA.SeldaVex.UI
 
         }
 
-        public void InitializeFromInclusionFilters(IAppDataAccess oIDA, StackingInclusionFilterList Filters, SeldaVexAppConfig AppConfig, bool LoadWindowsetsIntoTree,int TokenID)
+        public void InitializeFromInclusionFilters(IAppDataAccess oIDA, StackingInclusionFilterList Filters, ParadigmPlusAppConfig AppConfig, bool LoadWindowsetsIntoTree,int TokenID)
         {
             m_oItemBusinessLogic = new ItemBusinessLogic(
                 new MultiBrandDataAccess(oIDA),
-                AppConfig);
+                AppConfig, null);
 
             // Calls the static overload; the ItemBusinessLogic instance created above is only kept
             // for later use.
@@ -250,7 +250,7 @@ namespace ZALDETIA.SeldaVex.UI
         /// <summary>
         /// Child types other than NormalTreeNode and WindowSetTreeNode are skipped without a node.
         /// </summary>
-        void LoadTreeChildren(ZALDETIA.SeldaVex.Data.NormalTreeNode oParent, System.Windows.Controls.TreeViewItem ParentNode)
+        void LoadTreeChildren(ZALDETIA.ParadigmPlus.Data.NormalTreeNode oParent, System.Windows.Controls.TreeViewItem ParentNode)
         {
             System.Windows.Controls.TreeViewItem oTN;
             foreach (TreeNode tnNode in oParent.Children)

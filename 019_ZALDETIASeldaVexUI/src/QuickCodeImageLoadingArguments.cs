@@ -3,6 +3,8 @@ using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.SeldaVex.UI
 {
+    using IDataAccess = ZALDETIA.ParadigmPlus.Data.IDataAccess;
+
     /// <summary>
     /// Holds the inputs for loading one quick code's image, and receives the loaded bitmap in
     /// ResultImage.

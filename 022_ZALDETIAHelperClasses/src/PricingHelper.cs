@@ -1,16 +1,12 @@
 namespace ZALDETIA.HelperClasses
 {
     using ZALDETIA.CommonLibrary;
-    using ZALDETIA.CommonLibrary.DiscountCharge;
     using ZALDETIA.CommonLibrary.Preferences;
     using ZALDETIA.CommonLibrary.Quotation;
     using ZALDETIA.ApplicationConfiguration;
     using ZALDETIA.ApplicationObject;
     using ZALDETIA.ParadigmPlus;
-    using ZALDETIA.ParadigmPlus.LocalDataAccess;
     using ZALDETIA.ParadigmPlus.ProgrammingPoints;
-    using ZALDETIA.ParadigmPlus.RemoteDataAccess;
-    using ZALDETIA.ParadigmPlus.RemoteDataAccessSQL;
     using ZALDETIA.ParadigmPlus.WebCommon;
     using System;
     using System.Collections.Generic;

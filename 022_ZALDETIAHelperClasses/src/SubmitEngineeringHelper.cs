@@ -33,7 +33,7 @@ namespace ZALDETIA.HelperClasses
             {
                 // Read-only or already-opened quotes need the modify right; skeleton quotes and
                 // users who cannot save are always refused.
-                if ((quote.ReadOnly || openedLockStatus == OpenedLockStatus.Opened) && !appObject.User.ValidateSecurity(ModifyReadOnlyQuotes)
+                if ((quote.ReadOnly || openedLockStatus == OpenedLockStatus.LockedByOther) && !appObject.User.ValidateSecurity(ModifyReadOnlyQuotes)
                     || quote.Status == QuoteStatus.SkeletonQuote || appObject.User.ValidateSecurity(CannotSaveQuotes))
                 {
                     canEngineer = false;

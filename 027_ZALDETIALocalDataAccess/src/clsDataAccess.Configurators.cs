@@ -51,6 +51,12 @@ namespace ZALDETIA.LocalDataAccess
             return oList;
         }
 
+        /// <summary>Every configurator with its newest catalogue version; test versions only when asked.</summary>
+        public ConfiguratorStructList GetAllConfigurators(bool IncludeTestPK)
+        {
+            return GetAllConfigurators(!IncludeTestPK, true);
+        }
+
         /// <summary>Every configurator with its newest catalogue version (SylaTro's PK version).</summary>
         public ConfiguratorStructList GetAllConfigurators()
         {

@@ -25,5 +25,29 @@ namespace ZALDETIA.RemoteDataAccess
         ReturnCodes GetQuoteFromServer(Guid QuoteID, ref ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string Error);
         /// <summary>Marks the quote integrated (Status 1) at the date given as text of the culture named.</summary>
         ReturnCodes UpdateDealerIntegrationStatus(Guid QuoteID, int Status, string IntegrationDate, string CultureName);
+        // The quote workflow (part 022's workflow engine) and the quote save.
+        /// <summary>Finds the workflow a quote's workflow information runs under.</summary>
+        ReturnCodes FindWorkflow(QuoteWFInfo QuoteWorkflow, ref Workflow Result);
+        /// <summary>The dates the manufacturer's workflows do not schedule on.</summary>
+        ReturnCodes GetWorkflowUnavailableDates(int ManufacturerLicensesID, ref System.Collections.Generic.List<DateTime> UnavailableDates);
+        ReturnCodes SaveQuoteWFInfo(QuoteWFInfo Info);
+        ReturnCodes GetQuoteWFInfo(Guid QuoteID, ref QuoteWFInfo Info);
+        ReturnCodes DeleteQuoteWFInfo(Guid QuoteID);
+        /// <summary>A page of the workflow quotes of the user.</summary>
+        ReturnCodes GetQuoteWFInfosForUser(Guid UserID, bool Manufacturer, int StartIndex, int PageLength, QuoteWFInfoSortOptions SortOption, ref QuoteWFInfoList Infos);
+        /// <summary>A page of the quote tasks of the user's task groups.</summary>
+        ReturnCodes GetQuoteTasksForUser(Guid UserID, bool Manufacturer, System.Collections.Generic.List<int> GroupIDs, bool ShowInactive, bool ShowFinished, int StartIndex, int PageLength, QuoteTaskSortOptions SortOption, ref QuoteTaskList Tasks);
+        ReturnCodes GetCustomProcessTasksForUser(Guid UserID, bool Manufacturer, System.Collections.Generic.List<int> GroupIDs, ref WorkflowTaskList Tasks);
+        ReturnCodes GetCustomProcessQuoteTasksForUser(Guid UserID, bool Manufacturer, System.Collections.Generic.List<int> GroupIDs, System.Collections.Generic.List<int> BrandIDs, System.Collections.Generic.List<int> SalesTerritories, ref QuoteTaskList Tasks);
+        ReturnCodes GetNotificationsForUser(Guid UserID, bool Manufacturer, ref NotificationList Notifications);
+        ReturnCodes GetNotificationsCountForUser(out int Count);
+        /// <summary>The number and description of a line item, and whether it is a child line.</summary>
+        ReturnCodes GetLineItemInfo(Guid LineItemID, ref string LineItemNumber, ref string LineItemDescription, ref bool IsChildLine);
+        ReturnCodes GetServerTimeStamp(ref DateTime ServerTime);
+        /// <summary>Whether a task of a quote's workflow has appointments scheduled.</summary>
+        bool QuoteTaskHasAppointments(int Instance);
+        ReturnCodes GetAllWorkflows(ref WorkflowList Workflows, bool ActiveOnly);
+        /// <summary>Stores the quote on the server; HashCodes: the lines as last stored, so only changed ones are sent.</summary>
+        ReturnCodes SaveQuote(ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string DBError, LineItemMasterHashCodeList HashCodes, bool Booking);
     }
 }

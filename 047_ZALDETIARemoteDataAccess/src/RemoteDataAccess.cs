@@ -82,5 +82,87 @@ namespace ZALDETIA.RemoteDataAccess
         {
             return ReturnCodes.RemoteCallFailed;
         }
+
+        public ReturnCodes FindWorkflow(QuoteWFInfo QuoteWorkflow, ref Workflow Result)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetWorkflowUnavailableDates(int ManufacturerLicensesID, ref System.Collections.Generic.List<DateTime> UnavailableDates)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes SaveQuoteWFInfo(QuoteWFInfo Info)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetQuoteWFInfo(Guid QuoteID, ref QuoteWFInfo Info)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes DeleteQuoteWFInfo(Guid QuoteID)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetQuoteWFInfosForUser(Guid UserID, bool Manufacturer, int StartIndex, int PageLength, QuoteWFInfoSortOptions SortOption, ref QuoteWFInfoList Infos)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetQuoteTasksForUser(Guid UserID, bool Manufacturer, System.Collections.Generic.List<int> GroupIDs, bool ShowInactive, bool ShowFinished, int StartIndex, int PageLength, QuoteTaskSortOptions SortOption, ref QuoteTaskList Tasks)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetCustomProcessTasksForUser(Guid UserID, bool Manufacturer, System.Collections.Generic.List<int> GroupIDs, ref WorkflowTaskList Tasks)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetCustomProcessQuoteTasksForUser(Guid UserID, bool Manufacturer, System.Collections.Generic.List<int> GroupIDs, System.Collections.Generic.List<int> BrandIDs, System.Collections.Generic.List<int> SalesTerritories, ref QuoteTaskList Tasks)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetNotificationsForUser(Guid UserID, bool Manufacturer, ref NotificationList Notifications)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetNotificationsCountForUser(out int Count)
+        {
+            Count = 0;
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetLineItemInfo(Guid LineItemID, ref string LineItemNumber, ref string LineItemDescription, ref bool IsChildLine)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetServerTimeStamp(ref DateTime ServerTime)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public bool QuoteTaskHasAppointments(int Instance)
+        {
+            return false;
+        }
+
+        public ReturnCodes GetAllWorkflows(ref WorkflowList Workflows, bool ActiveOnly)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes SaveQuote(ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string DBError, LineItemMasterHashCodeList HashCodes, bool Booking)
+        {
+            DBError = "The server cannot be reached.";
+            return ReturnCodes.RemoteCallFailed;
+        }
     }
 }

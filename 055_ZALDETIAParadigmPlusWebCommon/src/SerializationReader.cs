@@ -94,6 +94,24 @@ namespace ZALDETIA.ParadigmPlus.WebCommon
             return result;
         }
 
+        /// <summary>Reads a GUID written by SerializationWriter.Write(Guid).</summary>
+        public Guid ReadGuid()
+        {
+            return ReadOptimizedGuid();
+        }
+
+        /// <summary>Reads an array written by SerializationWriter.Write(int[]); a stored null comes back as null.</summary>
+        public int[] ReadInt32Array()
+        {
+            int count = Read7BitEncodedInt();
+            if (count < 0)
+                return null;
+            int[] result = new int[count];
+            for (int i = 0; i < count; i++)
+                result[i] = ReadInt32();
+            return result;
+        }
+
         public byte[] ReadByteArray()
         {
             int length = Read7BitEncodedInt();

@@ -121,6 +121,21 @@ namespace ZALDETIA.ParadigmPlus.WebCommon
                     WriteOptimized(value);
         }
 
+        /// <summary>A GUID as its 16 bytes, read back by ReadGuid.</summary>
+        public void Write(Guid value)
+        {
+            WriteOptimized(value);
+        }
+
+        /// <summary>An int array with its length first (-1 for null), read back by ReadInt32Array.</summary>
+        public void Write(int[] values)
+        {
+            Write7BitEncodedInt(values == null ? -1 : values.Length);
+            if (values != null)
+                foreach (int value in values)
+                    base.Write(value);
+        }
+
         private void WriteListCount<T>(List<T> values)
         {
             Write7BitEncodedInt(values == null ? -1 : values.Count);

@@ -16,7 +16,7 @@ namespace ZALDETIA
     /// </summary>
     public static class DBFactory
     {
-        /// <summary>The provider's factory; MySql and ODBC have none here.</summary>
+        /// <summary>The provider's factory; ODBC has none here.</summary>
         public static DbProviderFactory GetFactory(DataProviderType ProviderType)
         {
             switch (ProviderType)

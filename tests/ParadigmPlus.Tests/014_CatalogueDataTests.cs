@@ -49,11 +49,24 @@ namespace ParadigmPlus.Tests
                 "INSERT INTO NomenclatureVersionsToWindowSets VALUES (11, 7);",
                 "CREATE TABLE WindowDimensionGroups (GroupID INTEGER, DisplayName TEXT, BackendName TEXT, GroupOrder INTEGER, DefaultExpandedState INTEGER);",
                 "INSERT INTO WindowDimensionGroups VALUES (4, 'Sizes', 'Dimensions', 2, 0);",
+                "CREATE TABLE NFRCValues (GroupID INTEGER, UFactor REAL, CR REAL, SHGC REAL, VT REAL, AL REAL, ExtraFields TEXT, CPD TEXT, SeriesID INTEGER, ProductTypeID INTEGER, ShapeID INTEGER, BaseProductTypeID INTEGER, ProductConfigurationID INTEGER);",
+                "INSERT INTO NFRCValues (GroupID, UFactor, SHGC, SeriesID) VALUES (1, 0.30, 0.25, 5);",
+                "INSERT INTO NFRCValues (GroupID, UFactor, SHGC, SeriesID) VALUES (2, 0.27, 0.21, 5);",
+                "CREATE TABLE NFRCGroupsToQandA (GroupID INTEGER, QuestionGroupBackendName TEXT, QuestionBackendName TEXT, AnswerBackendName TEXT);",
+                "INSERT INTO NFRCGroupsToQandA VALUES (1, 'GLASS', 'GlassType', 'DualPane');",
+                "INSERT INTO NFRCGroupsToQandA VALUES (2, 'GLASS', 'GlassType', 'TriplePane');",
+                "CREATE TABLE EntryDoorSlabDefinitions (ID INTEGER, Name TEXT, ImageFileName TEXT, CallWidth TEXT, CallHeight TEXT, GroupID INTEGER);",
+                "INSERT INTO EntryDoorSlabDefinitions VALUES (8, '3/0 x 6/8 Half Lite', 'half.png', '" + CallWidthID + "', '" + CallHeightID + "', 0);",
+                "CREATE TABLE EntryDoorSlabDefinitionToGlass (SlabDefinitionID INTEGER, GlassQuestionID TEXT, GlassAnswerID TEXT);",
+                "INSERT INTO EntryDoorSlabDefinitionToGlass VALUES (8, '" + Guid.NewGuid() + "', '" + Guid.NewGuid() + "');",
+                "CREATE TABLE EntryDoorSlabDefinitionToAnswer (SlabDefinitionID INTEGER, QuestionID TEXT, AnswerID TEXT);",
                 "CREATE TABLE TreeToClient (WindowSetID INTEGER, AlternateWSName TEXT, TreeID INTEGER, AlternateNodeName TEXT, ClientID TEXT);",
                 "CREATE TABLE Translations (TableName TEXT, KeyValue TEXT, ColumnName TEXT, CultureName TEXT, TranslatedText TEXT);",
                 "INSERT INTO Translations VALUES ('WindowSets', '3', 'Name', 'fr-CA', 'Auvent');");
         }
 
+        private static readonly Guid CallWidthID = new Guid("0a5e7c3d-1b2f-4c6e-8d9a-3e4f5a6b7c81");
+        private static readonly Guid CallHeightID = new Guid("0a5e7c3d-1b2f-4c6e-8d9a-3e4f5a6b7c82");
         private static readonly Guid StandardID = new Guid("6f1c2b9e-4d1e-4a57-9b0c-2f4e8a6d3c11");
 
         private void Execute(params string[] Statements)
@@ -150,6 +163,38 @@ namespace ParadigmPlus.Tests
             Assert.Equal("Sizes", group.DisplayName);
             Assert.Equal(ExpandedState.Expanded, group.CurrentState);
             Assert.NotSame(group, m_oData.GetWindowDimensionGroup());
+        }
+
+        [Fact]
+        public void NfrcRatingsFollowTheWindowsGlassAnswer()
+        {
+            Open();
+            QuestionList questions = new QuestionList();
+            questions.Add(new Question { BackendName = "GlassType", CurrentAnswer = new Answer { BackendName = "TriplePane" } });
+            QuestionGroupList groups = new QuestionGroupList();
+            groups.Add(new QuestionGroup { BackendName = "GLASS", Questions = questions });
+            Window window = new Window { SeriesID = 5, QuestionGroups = groups };
+            float uFactor, cr, shgc, vt, al;
+
+            bool bFound = m_oData.GetNFRCValues(window, out uFactor, out cr, out shgc, out vt, out al);
+
+            Assert.True(bFound);
+            Assert.Equal(0.27f, uFactor);
+            Assert.Equal(0.21f, shgc);
+            Assert.Equal(-1f, cr);
+        }
+
+        [Fact]
+        public void EntryDoorSlabsAreFoundByCallSize()
+        {
+            Open();
+
+            EntryDoorSlabDefinitionList slabs = m_oData.GetEntryDoorSlabDefinitions(new Answer { ID = CallWidthID }, new Answer { ID = CallHeightID });
+
+            Assert.Single(slabs);
+            Assert.Equal("3/0 x 6/8 Half Lite", slabs[0].Name);
+            Assert.Single(slabs[0].GlassQuestionsAnswers);
+            Assert.Empty(m_oData.GetEntryDoorSlabDefinitions(new Answer { ID = CallHeightID }, new Answer { ID = CallWidthID }));
         }
 
         [Fact]

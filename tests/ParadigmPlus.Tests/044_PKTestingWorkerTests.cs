@@ -17,13 +17,9 @@ namespace ParadigmPlus.Tests
             // the worker and the local database schema that ships beside the program, in a folder of their own
             string sFolder = Path.Combine(Path.GetTempPath(), "pp044_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sFolder);
-            foreach (string sFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
-                if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".dll.config"))
+            foreach (string sFile in Directory.GetFiles(Path.GetDirectoryName(typeof(PKTestingWorkerTests).Assembly.Location)))
+                if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".sql") || sFile.EndsWith(".dll.config"))
                     File.Copy(sFile, Path.Combine(sFolder, Path.GetFileName(sFile)));
-            DirectoryInfo oRepo = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(oRepo.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql")))
-                oRepo = oRepo.Parent;
-            File.Copy(Path.Combine(oRepo.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql"), Path.Combine(sFolder, "LocalDatabase.sql"));
 
             PKTestThread oCase = new PKTestThread
             {

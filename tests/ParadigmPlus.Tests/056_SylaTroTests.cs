@@ -72,8 +72,8 @@ namespace ParadigmPlus.Tests
             // SylaTro.exe and its assemblies (FENMEROConnectivityTests.dll, CommonLibrary) in a program folder of their own
             string sFolder = Path.Combine(Path.GetTempPath(), "pp056_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sFolder);
-            foreach (string sFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
-                if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".dll.config"))
+            foreach (string sFile in Directory.GetFiles(Path.GetDirectoryName(typeof(SylaTroTests).Assembly.Location)))
+                if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".sql") || sFile.EndsWith(".dll.config"))
                     File.Copy(sFile, Path.Combine(sFolder, Path.GetFileName(sFile)));
             // the server port on this machine is closed; the local database is made from the schema that ships beside the program
             TcpListener oClosed = new TcpListener(IPAddress.Loopback, 0);
@@ -84,10 +84,6 @@ namespace ParadigmPlus.Tests
                 "<configuration><appSettings><add key=\"LocalBrabeRenDatabase\" value=\"ParadigmPlus.db3\" />" +
                 "<add key=\"RemoteServer1\" value=\"http://127.0.0.1:" + nClosedPort + "/\" />" +
                 "<add key=\"ConnectivityTestCompanyEmail\" value=\"support@example.test\" /></appSettings></configuration>");
-            DirectoryInfo oRepo = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(oRepo.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql")))
-                oRepo = oRepo.Parent;
-            File.Copy(Path.Combine(oRepo.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql"), Path.Combine(sFolder, "LocalDatabase.sql"), true);
             new clsApplicationObject(sFolder);
             LocalSmtpListener oSmtp = new LocalSmtpListener();
             File.WriteAllText(Path.Combine(sFolder, "SylaTro.exe.config"),

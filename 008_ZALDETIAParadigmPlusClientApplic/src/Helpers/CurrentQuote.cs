@@ -1,4 +1,5 @@
 using ZALDETIA.CommonLibrary.Quotation;
+using ZALDETIA.ProgrammingPoints;
 
 namespace ZALDETIA.ParadigmPlus.ClientApplication.Helpers
 {

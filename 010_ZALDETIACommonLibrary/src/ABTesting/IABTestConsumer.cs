@@ -2,8 +2,6 @@
 using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus;
-using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.CommonLibrary.ABTesting
 {

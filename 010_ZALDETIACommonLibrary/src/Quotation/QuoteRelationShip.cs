@@ -6,5 +6,10 @@ namespace ZALDETIA.CommonLibrary.Quotation
     public class QuoteRelationShip
     {
         public ChildQuoteTypes ChildType { get; set; }
+        /// <summary>The quote it was made from.</summary>
+        public System.Guid ParentID { get; set; }
+        /// <summary>The quote made.</summary>
+        public System.Guid ChildID { get; set; }
+        public string Comment { get; set; }
     }
 }

@@ -112,6 +112,9 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         public DateTime LastEngineeringTime { get; set; }
 
+        /// <summary>Why the line stops for review (service orders set stSubstitution on a substituted line).</summary>
+        public StopTypeEnum StopType { get; set; } = StopTypeEnum.None;
+
         /// <summary>The master this one was copied from (ID of the master on the source quote).</summary>
         public Guid SourceLineItemMaster { get; set; }
 

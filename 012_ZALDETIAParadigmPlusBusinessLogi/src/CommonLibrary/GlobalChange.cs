@@ -13,14 +13,14 @@ namespace ZALDETIA.CommonLibrary
     public class GlobalChange
     {
 
-        public bool GroupBackendName { get; set; }
+        public string GroupBackendName { get; set; }
         public bool TriedToApplyGlobalChange { get; set; }
         public string Name { get; set; }
-        public bool ReplacementValue { get; set; }
+        public string ReplacementValue { get; set; }
         public List<string> MatchValues { get; set; }
         public bool TreatAsPreference { get; set; }
         public string ReplacementAnswerValue { get; set; }
-        public object MatchUnanswered { get; set; }
+        public bool MatchUnanswered { get; set; }
         public bool IsProductSelection { get; set; }
         public int BrandID { get; set; }
         public bool Tag { get; set; }

@@ -16,7 +16,7 @@ namespace ZALDETIA.CommonLibrary
         public int LimitationLevel { get; set; }
         public string Message { get; set; }
         public bool IsHardStop { get; set; }
-        public object LimitationType { get; set; }
+        public LimitationTypes LimitationType { get; set; }
         public AWindowset ReferenceToSource { get; set; }
         public List<Question> SourceWindowQuestions { get; set; }
     }

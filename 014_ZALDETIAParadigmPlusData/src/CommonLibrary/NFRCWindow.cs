@@ -16,9 +16,14 @@ namespace ZALDETIA.CommonLibrary
         {
         }
 
+        /// <summary>The product identity of the window: series, product type, shape, base product type and configuration.</summary>
         public NFRCWindow(AWindow Window)
         {
-            this.Window = Window;
+            SeriesID = Window.SeriesID;
+            ProductTypeID = Window.ProductTypeID;
+            ShapeID = Window.ShapeID;
+            BaseProductTypeID = Window.BaseProductTypeID;
+            ProductConfigurationID = Window.ProductConfigurationID;
         }
 
         public int SeriesID { get; set; }
@@ -26,6 +31,24 @@ namespace ZALDETIA.CommonLibrary
         public int ShapeID { get; set; }
         public int BaseProductTypeID { get; set; }
         public int ProductConfigurationID { get; set; }
-        public AWindow Window { get; set; }
+
+        /// <summary>Windows of the same product identity share their NFRC ratings.</summary>
+        public override bool Equals(object obj)
+        {
+            NFRCWindow o = obj as NFRCWindow;
+            return o != null && o.SeriesID == SeriesID && o.ProductTypeID == ProductTypeID && o.ShapeID == ShapeID
+                && o.BaseProductTypeID == BaseProductTypeID && o.ProductConfigurationID == ProductConfigurationID;
+        }
+
+        public override int GetHashCode()
+        {
+            return ((((SeriesID * 31) + ProductTypeID) * 31 + ShapeID) * 31 + BaseProductTypeID) * 31 + ProductConfigurationID;
+        }
+
+        /// <summary>The identity as text (the key of the on-disk NFRC cache).</summary>
+        public override string ToString()
+        {
+            return string.Join("_", SeriesID, ProductTypeID, ShapeID, BaseProductTypeID, ProductConfigurationID);
+        }
     }
 }

@@ -83,5 +83,58 @@ namespace ZALDETIA.CommonLibrary
 
         public string PreferredAnswer { get; set; }
         public string InfoLinkToolTipMessage { get; set; }
+        public object CompareValueTolerance { get; set; }
+        public bool Locked { get; set; }
+        public object StopType { get; set; }
+        public object CommonLocked { get; set; }
+        public string CurrentAnswerBackendName { get; set; }
+
+        /// <summary>True when the question has no answer (a free value counts as an answer; with IgnoreHidden a hidden question counts as answered).</summary>
+        public bool IsNotAnswered(bool IgnoreHidden)
+        {
+            if (IgnoreHidden && !Visible)
+            {
+                return false;
+            }
+            return IsNotAnswered();
+        }
+
+        public bool IsNotAnswered()
+        {
+            return IsMultiChoice() ? CurrentAnswer == null : string.IsNullOrEmpty(CurrentStringValue) && CurrentFloatValue == 0;
+        }
+
+        /// <summary>True when the question is answered from its answer list.</summary>
+        public bool IsMultiChoice()
+        {
+            return Answers != null && Answers.Count > 0;
+        }
+
+        public void SetCurrentAnswerAndAnsweredBy(Answer Answer, AnsweredBy AnsweredBy)
+        {
+            CurrentAnswer = Answer;
+            this.AnsweredBy = AnsweredBy;
+        }
+
+        public Question()
+        {
+        }
+
+        /// <summary>A question known by its display name (used to look questions up by name).</summary>
+        public Question(string DisplayName)
+        {
+            this.DisplayName = DisplayName;
+            Answers = new List<Answer>();
+        }
+
+        /// <summary>A question of the type with an empty answer list.</summary>
+        public Question(string DisplayName, ZALDETIA.ParadigmPlus.QuestionTypes QuestionType, bool Visible, bool DefaultVisible, bool IncludeInAttributeDisplay)
+            : this(DisplayName)
+        {
+            this.QuestionType = QuestionType;
+            this.Visible = Visible;
+            this.DefaultVisible = DefaultVisible;
+            this.IncludeInAttributeDisplay = IncludeInAttributeDisplay;
+        }
     }
 }

@@ -21,5 +21,16 @@ namespace ZALDETIA.CommonLibrary
         public string InfoLinkURL { get; set; }
         public string InfoLinkIconURL { get; set; }
         public string InfoLinkToolTipMessage { get; set; }
+
+        public QuestionGroup()
+        {
+        }
+
+        /// <summary>A group with the name and an empty question list.</summary>
+        public QuestionGroup(string Name)
+        {
+            this.Name = Name;
+            Questions = new QuestionList();
+        }
     }
 }

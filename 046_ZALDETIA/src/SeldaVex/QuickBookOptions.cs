@@ -83,7 +83,7 @@ namespace ZALDETIA.ParadigmPlus
             string sFile = typeof(QuickBookOptions).Assembly.Location;
             // The file sits beside the assembly. For "C:\App\Export.dll" the path is
             // "C:\App\QuickBooksExportOptions.config".
-            sFile = sFile.Substring(0, sFile.LastIndexOf("\\")) + "\\QuickBooksExportOptions.config";
+            sFile = Path.Combine(Path.GetDirectoryName(sFile), "QuickBooksExportOptions.config");
 
             if (File.Exists(sFile) == true)
             {
@@ -124,7 +124,7 @@ namespace ZALDETIA.ParadigmPlus
         public void Save()
         {
             string sFile = typeof(QuickBookOptions).Assembly.Location;
-            sFile = sFile.Substring(0, sFile.LastIndexOf("\\")) + "\\QuickBooksExportOptions.config";
+            sFile = Path.Combine(Path.GetDirectoryName(sFile), "QuickBooksExportOptions.config");
 
             if (File.Exists(sFile) == false)
             {

@@ -199,7 +199,7 @@ namespace ZALDETIA.IDataAccess
         }
 
         /// <summary>The database server's clock.</summary>
-        protected DateTime GetServerTime()
+        public DateTime GetServerTime()
         {
             using (SqlConnection connection = GetSqlConnection())
             using (SqlCommand command = CreateCommand(connection, "SELECT GETDATE()", CommandType.Text))
@@ -218,6 +218,95 @@ namespace ZALDETIA.IDataAccess
         }
 
         #region Calls whose SQL is not part of this source tree
+        // the quote workflow, special orders and engineering of the quote helpers (part 022)
+        public virtual Workflow FindWorkflow(QuoteWFInfo QuoteWorkflow)
+        {
+            throw NotInThisBuild("FindWorkflow");
+        }
+        public virtual void SaveQuoteWFInfo(QuoteWFInfo Info)
+        {
+            throw NotInThisBuild("SaveQuoteWFInfo");
+        }
+        public virtual QuoteWFInfo GetQuoteWFInfo(Guid QuoteID)
+        {
+            throw NotInThisBuild("GetQuoteWFInfo");
+        }
+        public virtual void DeleteQuoteWFInfo(Guid QuoteID)
+        {
+            throw NotInThisBuild("DeleteQuoteWFInfo");
+        }
+        public virtual QuoteWFInfoList GetQuoteWFInfosForUser(Guid UserID, bool Manufacturer, int StartIndex, int PageLength, QuoteWFInfoSortOptions SortOption)
+        {
+            throw NotInThisBuild("GetQuoteWFInfosForUser");
+        }
+        public virtual QuoteTaskList GetQuoteTasksForUser(Guid UserID, bool Manufacturer, List<int> GroupIDs, bool ShowInactive, bool ShowFinished, int StartIndex, int PageLength, QuoteTaskSortOptions SortOption)
+        {
+            throw NotInThisBuild("GetQuoteTasksForUser");
+        }
+        public virtual WorkflowTaskList GetCustomProcessTasksForUser(Guid UserID, bool Manufacturer, List<int> GroupIDs)
+        {
+            throw NotInThisBuild("GetCustomProcessTasksForUser");
+        }
+        public virtual QuoteTaskList GetCustomProcessQuoteTasksForUser(Guid UserID, bool Manufacturer, List<int> GroupIDs, List<int> BrandIDs, List<int> SalesTerritories)
+        {
+            throw NotInThisBuild("GetCustomProcessQuoteTasksForUser");
+        }
+        public virtual NotificationList GetNotificationsForUser(Guid UserID, bool Manufacturer)
+        {
+            throw NotInThisBuild("GetNotificationsForUser");
+        }
+        public virtual int GetNotificationsCountForUser(Guid UserID, bool Manufacturer)
+        {
+            throw NotInThisBuild("GetNotificationsCountForUser");
+        }
+        public virtual void GetLineItemInfo(Guid LineItemID, ref string LineItemNumber, ref string LineItemDescription, ref bool IsChildLine)
+        {
+            throw NotInThisBuild("GetLineItemInfo");
+        }
+        public virtual Guid GetLineItemMasterID(Guid LineItemID)
+        {
+            throw NotInThisBuild("GetLineItemMasterID");
+        }
+        public virtual LineItemMasterList GetAllLineItemMasters(Guid QuoteID)
+        {
+            throw NotInThisBuild("GetAllLineItemMasters");
+        }
+        public virtual bool QuoteTaskHasAppointments(int Instance)
+        {
+            throw NotInThisBuild("QuoteTaskHasAppointments");
+        }
+        public virtual WorkflowList GetAllWorkflows(bool ActiveOnly)
+        {
+            throw NotInThisBuild("GetAllWorkflows");
+        }
+        public virtual void EditQuote(clsQuotation Quote)
+        {
+            throw NotInThisBuild("EditQuote");
+        }
+        public virtual void UpdateQuoteStatus(Guid QuoteID, QuoteStatus Status)
+        {
+            throw NotInThisBuild("UpdateQuoteStatus");
+        }
+        public virtual void SetLastUpdateTime(Guid QuoteID, DateTime LastUpdate, string UpdatedBy)
+        {
+            throw NotInThisBuild("SetLastUpdateTime");
+        }
+        public virtual void PostDownloadQuoteMessage(Guid QuoteID)
+        {
+            throw NotInThisBuild("PostDownloadQuoteMessage");
+        }
+        public virtual void PostEngineeringFinishedMessage(clsQuotation Quote)
+        {
+            throw NotInThisBuild("PostEngineeringFinishedMessage");
+        }
+        public virtual SpecialOrderStatusList GetSpecialOrderStatuses()
+        {
+            throw NotInThisBuild("GetSpecialOrderStatuses");
+        }
+        public virtual ClientData GetClientData(Guid ClientID)
+        {
+            throw NotInThisBuild("GetClientData");
+        }
         /// <summary>Saves a payment (cash deposit) of the quote; answers its PaymentID.</summary>
         public virtual int SaveQuotePayment(Guid QuoteID, QuotePayment Payment)
         {

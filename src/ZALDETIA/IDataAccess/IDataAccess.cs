@@ -24,5 +24,8 @@ namespace ZALDETIA.IDataAccess
 
         /// <summary>The IDs of the brands the user may work with (for the client, when one is given).</summary>
         System.Collections.Generic.List<int> GetBrandsAllowed(ZALDETIA.CommonLibrary.Brands.BrandFilterType BrandFilter, Guid UserID, Guid? ClientID, bool IncludeInactive);
+
+        /// <summary>The installed configurators with their newest catalogue versions (test versions too, when asked).</summary>
+        ZALDETIA.CommonLibrary.ConfiguratorStructList GetAllConfigurators(bool IncludeTestPK);
     }
 }

@@ -53,7 +53,7 @@ namespace ZALDETIA.PKTesting
                     clsLineItemMaster oUpdated = oLIM.SmartClone(oLIM.Number, true);
                     string sChangesXml;
                     if (!UpdateLineItemsShared.RunConfiguratorForUpdateToLatestPK(ref oUpdated, out sChangesXml, _oQuote, _oAppObject, null,
-                        _oPKTestingClass.KeepDealerPriceOverrides, _oPKTestingClass.KeepCustomerPriceOverrides, _oPKTestingClass.BrabeRenPath, false, null))
+                        _oPKTestingClass.KeepDealerPriceOverrides, _oPKTestingClass.KeepCustomerPriceOverrides, _oPKTestingClass.BrabeRenPath, false, ZALDETIA.CommonLibrary.WebConfiguratorContext.NotSpecified))
                     {
                         sResult = "FAIL|" + sChangesXml;
                     }

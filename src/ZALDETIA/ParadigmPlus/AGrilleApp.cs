@@ -44,5 +44,8 @@ namespace ZALDETIA.ParadigmPlus
         public abstract void InitDatabaseObjects(object p0);
         public abstract object Clone();
         public abstract AGrilleApp Clone(ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess);
+
+        /// <summary>PK library logic: applies a grille question's answer.</summary>
+        public abstract void TrackQuestionChange(Question Question, Answer Answer, AnsweredBy AnsweredBy);
     }
 }

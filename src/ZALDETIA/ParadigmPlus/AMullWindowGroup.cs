@@ -20,5 +20,6 @@ namespace ZALDETIA.ParadigmPlus
         public System.Guid ID { get; set; }
         public object LibraryObject { get; set; }
         public object paradigmPerformanceList { get; set; }
+        public List<AWindow> Windows { get; set; }
     }
 }

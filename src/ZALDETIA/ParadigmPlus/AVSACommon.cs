@@ -26,5 +26,9 @@ namespace ZALDETIA.ParadigmPlus
         public object CommentRoomField { get; set; }
         public bool CommentRoomFieldEdited { get; set; }
         public object WrappingQuestionGroups { get; set; }
+        public object LimitationErrors { get; set; }
+
+        /// <summary>PK library logic: the text that marks the mull in drawings.</summary>
+        public abstract string GetVisualIndicator();
     }
 }

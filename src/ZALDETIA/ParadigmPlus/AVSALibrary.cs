@@ -23,5 +23,92 @@ namespace ZALDETIA.ParadigmPlus
         public abstract ALook<ABaseLook, IStandardSizeRecommendation, IStandardSizeRecommendationAward, IStandardSizeRecommendationCollection> ConstructLook(ConstructLookParameters Parameters);
         public abstract ABaseLook ConstructBaseLook(ConstructBaseLookParameters Parameters);
         public abstract void Dispose();
+
+        /// <summary>Hook of the PK library: changes how product matches are shown (the base leaves them as they are).</summary>
+        public virtual void GetProductMatchDisplayProperties(GetProductMatchDisplayPropertiesParams Parameters)
+        {
+        }
+
+        /// <summary>Hook of the PK library: the window set images to take out of the list (the base takes none out).</summary>
+        public virtual ZALDETIA.ParadigmPlus.Data.WindowSetImagesList ModifyWindowSetImagesList(ZALDETIA.ParadigmPlus.Data.WindowSetImagesList Images, int LowerWSID)
+        {
+            return new ZALDETIA.ParadigmPlus.Data.WindowSetImagesList();
+        }
+
+        /// <summary>Hook of the PK library: changes the product tree (the base returns it as it is).</summary>
+        public virtual ZALDETIA.ParadigmPlus.Data.TreeNodeList ModifyProductTree(ZALDETIA.ParadigmPlus.Data.TreeNodeList Tree, int LowerWSID)
+        {
+            return Tree;
+        }
+
+        /// <summary>Hook of the PK library: overrides how a tree node answer is shown (the base changes nothing).</summary>
+        public virtual void OverrideAnswerDisplayPropertiesTreeNodeAnswer(OverrideAnswerDisplayPropertiesTreeNodeAnswerParam Parameters)
+        {
+        }
+
+        /// <summary>Hooks of the PK library that override how answers are shown (the base changes nothing).</summary>
+        public virtual void OverrideAnswerDisplayPropertiesWindowAnswer(OverrideAnswerDisplayPropertiesWindowAnswerParam Parameters)
+        {
+        }
+
+        public virtual void OverrideAnswerDisplayPropertiesWrappingAnswer(OverrideAnswerDisplayPropertiesWrappingAnswerParam Parameters)
+        {
+        }
+
+        public virtual void OverrideAnswerDisplayPropertiesGrilleAppAnswer(OverrideAnswerDisplayPropertiesGrilleAppAnswerParam Parameters)
+        {
+        }
+
+        public virtual void OverrideAnswerDisplayPropertiesGrilleAppPattern(OverrideAnswerDisplayPropertiesGrilleAppPatternParam Parameters)
+        {
+        }
+
+        /// <summary>Hooks of the PK library for product list selections and take-off data (the base changes nothing).</summary>
+        public virtual void FromProductListSelectionsBeforeLayoutQuestions(FromProductListSelectionsParameters Parameters)
+        {
+        }
+
+        public virtual void FromProductListSelectionsAfterProductSelection(FromProductListSelectionsParameters Parameters)
+        {
+        }
+
+        public virtual void FromTakeoffBeforeLayoutQuestions(FromTakeoffBeforeLayoutQuestionsParameters Parameters)
+        {
+        }
+
+        /// <summary>Hook of the PK library: picks the nomenclature questions of the class (the base takes them all).</summary>
+        public virtual void ClassifyNomenclatureQuestions(ClassifyNomenclatureQuestionsParams Parameters)
+        {
+            if (Parameters.Questions != null)
+            {
+                Parameters.MatchingQuestions.AddRange(Parameters.Questions);
+            }
+        }
+
+        /// <summary>Hook of the PK library: updates the dimensions the nomenclature could not apply (the base leaves them).</summary>
+        public virtual void UpdateNomenclatureDimensions(UpdateNomenclatureDimensionsParameters Parameters)
+        {
+        }
+
+        /// <summary>Applies the nomenclature's dimension values to the window group's dimensions of the same backend name; those it has not are returned as failed.</summary>
+        public virtual void ApplyNomenclatureDimensions(ApplyNomenclatureDimensionsParameters Parameters)
+        {
+            foreach (Dimension oSource in Parameters.Dimensions)
+            {
+                Dimension oTarget = null;
+                if (Parameters.WindowGroup != null && Parameters.WindowGroup.Dimensions != null)
+                {
+                    oTarget = Parameters.WindowGroup.Dimensions.Find(d => string.Equals(d.BackendName, oSource.BackendName, StringComparison.OrdinalIgnoreCase));
+                }
+                if (oTarget == null)
+                {
+                    Parameters.FailedDimensions.Add(oSource);
+                }
+                else
+                {
+                    oTarget.SetValueAndAnsweredBy(oSource.CurrentFloatValue, AnsweredBy.NomenclatureMatch);
+                }
+            }
+        }
     }
 }

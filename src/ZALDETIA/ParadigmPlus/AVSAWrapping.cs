@@ -8,7 +8,7 @@ using System.Collections;
 namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A wrapping library of a PK.</summary>
-    public abstract class AVSAWrapping
+    public abstract class AVSAWrapping : ITrackQuestionChanges2
     {
         public QuestionGroupList QuestionGroups { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfigTyped { get; set; }
@@ -29,5 +29,6 @@ namespace ZALDETIA.ParadigmPlus
         public abstract void TrackQuestionChange(Question Question, string Value, AnsweredBy AnsweredBy);
         public abstract void TrackQuestionChange(Question Question, Answer Answer, AnsweredBy AnsweredBy);
         public abstract AVSAWrapping Clone(object DataAccess);
+        public List<AWindowset> WindowSets { get; set; }
     }
 }

@@ -8,7 +8,7 @@ using System.Collections;
 namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A window of a PK library (product DLL).</summary>
-    public abstract class AWindow
+    public abstract class AWindow : ITrackQuestionChanges2
     {
         public int WID { get; set; }
         public QuestionGroupList QuestionGroups { get; set; }
@@ -17,8 +17,8 @@ namespace ZALDETIA.ParadigmPlus
         public List<object> SubUnits { get; set; }
         public AGrilleApp Grilleapp { get; set; }
         public AGrilleEngine GrilleEngine { get; set; }
-        public List<AGrilleApp> AllGrilleApps { get; set; }
-        public List<AGrillePattern> AllGrillePatterns { get; set; }
+        public GrilleAppList AllGrilleApps { get; set; }
+        public GrillePatternList AllGrillePatterns { get; set; }
         public object GrillePatternAnsweredBy { get; set; }
         public AGrillePattern Grillepattern { get; set; }
         public DimensionList Dimensions { get; set; }
@@ -61,5 +61,27 @@ namespace ZALDETIA.ParadigmPlus
         public abstract AWindow Clone(bool p0, object DataAccess);
         public abstract void InitializeWindowAfterLoad();
         public abstract void LoadFromTemplates(object p0);
+        public System.Guid BackendID { get; set; }
+        public List<Glass> glass { get; set; }
+        public string SubUnitDisplayName { get; set; }
+        public string VisualIndicator { get; set; }
+        public SubUnitTypes SubUnitType { get; set; }
+        public AVSAWrapping ParentWrapping { get; set; }
+
+        /// <summary>Records a changed question of the window (typed forms of the PK library's TrackQuestionChange).</summary>
+        public void TrackQuestionChange(Question Question, float Value, AnsweredBy AnsweredBy)
+        {
+            TrackQuestionChange((object)Question, (object)Value, (object)AnsweredBy);
+        }
+
+        public void TrackQuestionChange(Question Question, string Value, AnsweredBy AnsweredBy)
+        {
+            TrackQuestionChange((object)Question, (object)Value, (object)AnsweredBy);
+        }
+
+        public void TrackQuestionChange(Question Question, Answer Answer, AnsweredBy AnsweredBy)
+        {
+            TrackQuestionChange((object)Question, (object)Answer, (object)AnsweredBy);
+        }
     }
 }

@@ -42,8 +42,8 @@ namespace ZALDETIA.ParadigmPlus
         public int AssociatedWID { get; set; }
         public bool MullsDefineStandard { get; set; }
         public GrilleQuestionGroup GrilleQuestionGroup { get; set; }
-        public object DataAccess { get; set; }
-        public object LibraryObject { get; set; }
+        public ZALDETIA.ParadigmPlus.Data.IAppDataAccess DataAccess { get; set; }
+        public AVSALibrary LibraryObject { get; set; }
         public bool RemoteMode { get; set; }
         public object DebugMode { get; set; }
         public object ConfigNameValues { get; set; }
@@ -61,5 +61,29 @@ namespace ZALDETIA.ParadigmPlus
         public AWindowGroup ParentWindowGroup { get; set; }
         public string GroupName { get; set; }
         public abstract bool ContainsKey(object p0);
+        public List<AWindow> SubUnits { get; set; }
+        public UpdateLayoutQuestionList UpdateLayoutQuestionList { get; set; }
+        public object CurrentCommonGrilleApp { get; set; }
+        public object StartX { get; set; }
+        public List<Mull> LeftMulls { get; set; }
+        public object Width { get; set; }
+        public List<Mull> RightMulls { get; set; }
+        public object StartY { get; set; }
+        public List<Mull> BottomMulls { get; set; }
+        public object Height { get; set; }
+        public List<Mull> TopMulls { get; set; }
+        public object StackingType { get; set; }
+        public bool CenterStacked { get; set; }
+        public bool ShowLayoutQuestions { get; set; }
+        public object ProductListSelections { get; set; }
+
+        /// <summary>PK library logic: builds the wrapping of the window set's units.</summary>
+        public abstract void FillWindowsWrap();
+
+        /// <summary>PK library logic: records a changed layout question (old value and who answered it).</summary>
+        public abstract void TrackLayoutQuestionChange(Question Question, float PreviousValue, AnsweredBy PreviousAnsweredBy);
+        public bool GrowSize { get; set; }
+        public bool XOffSetOverRide { get; set; }
+        public bool YOffSetOverRide { get; set; }
     }
 }

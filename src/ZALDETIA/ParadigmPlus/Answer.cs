@@ -35,5 +35,36 @@ namespace ZALDETIA.ParadigmPlus
         {
             return MemberwiseClone();
         }
+
+        /// <summary>True for the blank (empty) answer.</summary>
+        public bool IsBlankAnswer()
+        {
+            return ID == Guid.Empty && string.IsNullOrEmpty(BackendName);
+        }
+
+        /// <summary>True when DefaultAnswer names this answer (by backend or display name).</summary>
+        public bool IsDefaultAnswer(string DefaultAnswer, QuestionTypes QuestionType)
+        {
+            if (string.IsNullOrEmpty(DefaultAnswer))
+            {
+                return false;
+            }
+            return string.Equals(DefaultAnswer, BackendName, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(DefaultAnswer, DisplayName, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public Answer()
+        {
+        }
+
+        /// <summary>An answer shown with the name, visible or not, holding the number as its value.</summary>
+        public Answer(string DisplayName, bool Visible, float FloatValue)
+        {
+            this.DisplayName = DisplayName;
+            this.Visible = Visible;
+            this.DefaultVisible = Visible;
+            this.FloatValue = FloatValue;
+        }
+        public bool IntID { get; set; }
     }
 }

@@ -29,5 +29,27 @@ namespace ZALDETIA.ParadigmPlus
         {
             get { return AnswerWithID(ID); }
         }
+
+        /// <summary>Inserts the answer before the first answer of a higher Order.</summary>
+        public void InsertInOrder(Answer Answer)
+        {
+            int iIndex = FindIndex(a => a.Order > Answer.Order);
+            if (iIndex < 0)
+            {
+                Add(Answer);
+            }
+            else
+            {
+                Insert(iIndex, Answer);
+            }
+        }
+
+        public AnswerList()
+        {
+        }
+
+        public AnswerList(int Capacity) : base(Capacity)
+        {
+        }
     }
 }

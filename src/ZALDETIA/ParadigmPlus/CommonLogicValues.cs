@@ -1,6 +1,9 @@
 // Missing type of the catalogue data layer (part 014), written from its callers.
 using System;
 using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
 
 namespace ZALDETIA.ParadigmPlus
 {
@@ -9,6 +12,8 @@ namespace ZALDETIA.ParadigmPlus
     {
         None,
         eNone,
-        Unknown
+        Unknown,
+        Hide,
+        Visible
     }
 }

@@ -74,5 +74,26 @@ namespace ZALDETIA.ParadigmPlus
         public string InfoLinkURL { get; set; }
         public string InfoLinkToolTipMessage { get; set; }
         public string InfoLinkIconURL { get; set; }
+        public object CompareValueTolerance { get; set; }
+
+        /// <summary>True when the dimension is answered from its answer list.</summary>
+        public bool IsMultiChoice()
+        {
+            return Answers != null && Answers.Count > 0;
+        }
+
+        public bool IsNotAnswered(bool IgnoreHidden)
+        {
+            if (IgnoreHidden && !Visible)
+            {
+                return false;
+            }
+            return IsMultiChoice() ? CurrentAnswer == null : CurrentFloatValue == 0;
+        }
+
+        public Dimension Clone()
+        {
+            return (Dimension)MemberwiseClone();
+        }
     }
 }

@@ -39,5 +39,23 @@ namespace ZALDETIA.ParadigmPlus
         {
             get { return Find(o => o.DimensionID == ID); }
         }
+
+        public object Clone()
+        {
+            DimensionList lCopy = new DimensionList();
+            foreach (Dimension oDimension in this)
+            {
+                lCopy.Add(oDimension.Clone());
+            }
+            return lCopy;
+        }
+
+        public DimensionList()
+        {
+        }
+
+        public DimensionList(int Capacity) : base(Capacity)
+        {
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace ZALDETIA.ParadigmPlus
         public string ImageFileName { get; set; }
         public Answer CallWidth { get; set; }
         public Answer CallHeight { get; set; }
-        public ZALDETIA.ParadigmPlus.GenericQuestionToAnswerList GlassQuestionsAnswers { get; set; }
-        public ZALDETIA.ParadigmPlus.GenericQuestionToAnswerList QuestionsAnswers { get; set; }
+        public ZALDETIA.ParadigmPlus.GenericQuestionToAnswerList GlassQuestionsAnswers { get; set; } = new ZALDETIA.ParadigmPlus.GenericQuestionToAnswerList();
+        public ZALDETIA.ParadigmPlus.GenericQuestionToAnswerList QuestionsAnswers { get; set; } = new ZALDETIA.ParadigmPlus.GenericQuestionToAnswerList();
     }
 }

@@ -1,6 +1,9 @@
 // Missing type of the catalogue data layer (part 014), written from its callers.
 using System;
 using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
 
 namespace ZALDETIA.ParadigmPlus
 {
@@ -8,6 +11,8 @@ namespace ZALDETIA.ParadigmPlus
     public enum FacingTypes
     {
         Automatic,
-        Either
+        Either,
+        Left,
+        Right
     }
 }

@@ -8,5 +8,11 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class GrilleAppList : List<AGrilleApp>
     {
+
+        /// <summary>The grille type with the GAI, or null.</summary>
+        public AGrilleApp FindByGAI(int GAI)
+        {
+            return Find(g => g.GAI == GAI);
+        }
     }
 }

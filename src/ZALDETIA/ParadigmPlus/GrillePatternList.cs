@@ -8,5 +8,11 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class GrillePatternList : List<AGrillePattern>
     {
+
+        /// <summary>The grille pattern with the GPI, or null.</summary>
+        public AGrillePattern FindByGPI(int GPI)
+        {
+            return Find(g => g.GPI == GPI);
+        }
     }
 }

@@ -2,13 +2,14 @@
 using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A configurator the program hosts for a brand.</summary>
     public interface IConfigurator
     {
+        /// <summary>Applies a global series change to one line (a serialized GlobalChangesSeriesParameters, returned with its results).</summary>
+        bool ApplyGlobalChangesSeries(ref string Params);
 
     }
 }

@@ -44,5 +44,9 @@ namespace ZALDETIA.ParadigmPlus
         {
             return MemberwiseClone();
         }
+        public float StartX { get; set; }
+        public float EndX { get; set; }
+        public float StartY { get; set; }
+        public float EndY { get; set; }
     }
 }

@@ -12,5 +12,34 @@ namespace ZALDETIA.ParadigmPlus
     public class NomenclatureMappingRuleList : List<NomenclatureMappingRule>
     {
         public int Count { get; set; }
+
+        /// <summary>The rules that name the window set or its series (a rule naming neither holds for all).</summary>
+        public NomenclatureMappingRuleList GetRulesForWindowSet(int WSID, int SeriesID)
+        {
+            NomenclatureMappingRuleList lRules = new NomenclatureMappingRuleList();
+            foreach (NomenclatureMappingRule oRule in this)
+            {
+                bool bNoWS = oRule.WindowSetIDs == null || oRule.WindowSetIDs.Count == 0;
+                bool bNoSeries = oRule.SeriesIDs == null || oRule.SeriesIDs.Count == 0;
+                if ((bNoWS && bNoSeries) || (!bNoWS && oRule.WindowSetIDs.Contains(WSID)) || (!bNoSeries && oRule.SeriesIDs.Contains(SeriesID)))
+                {
+                    lRules.Add(oRule);
+                }
+            }
+            return lRules;
+        }
+
+        public NomenclatureApplicationSettings BuildNomenclatureApplicationSettings(AWindowset WindowSet)
+        {
+            return new NomenclatureApplicationSettings(GetRulesForWindowSet(WindowSet.WSID, WindowSet.SeriesID));
+        }
+
+        public NomenclatureMappingRuleList()
+        {
+        }
+
+        public NomenclatureMappingRuleList(int Capacity) : base(Capacity)
+        {
+        }
     }
 }

@@ -94,5 +94,28 @@ namespace ZALDETIA.ParadigmPlus
                 }
             }
         }
+        public bool RunSecondPassForMullingGroups { get; set; }
+        public string MullGroupDisplayText { get; set; }
+        public object CustomDimensionNameWidth { get; set; }
+        public bool AllowSyncingByCallSize { get; set; }
+        public object CustomDimensionNameHeight { get; set; }
+        public bool TrackProductSelectionChangesForDec { get; set; }
+        public bool DisplayUnansweredAnswer { get; set; }
+        public bool AutoBuildAssessmentConfiguration { get; set; }
+        public string ProductSearchSectionName { get; set; }
+        public string NomenclatureBrandQuestionName { get; set; }
+        public string SizingGrowAsNeededAnswerName { get; set; }
+        public string SizingKeepSizeAnswerName { get; set; }
+        public bool HideWindowsetNumberOnSelectionForm { get; set; }
+        public string ApplyDefaultsQuestionName { get; set; }
+        public bool HideStackingRules { get; set; }
+        public bool EachBrandUsesSeparateNodeInProductTree { get; set; }
+        public bool UseRetailProductCategory { get; set; }
+        public string SelectByBrandAnswerName { get; set; }
+        public string SelectByBrandAnswerImageFile { get; set; }
+        public bool EnableGuidedProductSelection { get; set; }
+        public bool FilterQuickCodesByBrand { get; set; }
+        public bool ExpandProductTree { get; set; }
+        public bool CompressTreeOnCustomItems { get; set; }
     }
 }

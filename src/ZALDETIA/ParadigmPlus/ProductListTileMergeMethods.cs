@@ -1,12 +1,16 @@
 // Missing type of the catalogue data layer (part 014), written from its callers.
 using System;
 using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
 
 namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>Product list tile merge methods.</summary>
     public enum ProductListTileMergeMethods
     {
-
+        MergeMatchingTilesWithSeparateQuestionAnswers,
+        UseFirstBrandTileOnly
     }
 }

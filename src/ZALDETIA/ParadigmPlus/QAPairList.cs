@@ -8,5 +8,17 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class QAPairList : List<QAPair>
     {
+
+        public QAPairList()
+        {
+        }
+
+        public QAPairList(int Capacity) : base(Capacity)
+        {
+        }
+
+        public QAPairList(IEnumerable<QAPair> Pairs) : base(Pairs)
+        {
+        }
     }
 }

@@ -11,7 +11,6 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class QuestionList : ZALDETIA.CommonLibrary.ZALDETIAArrayList3
     {
-        public int Count { get; set; }
 
         /// <summary>The item with the ID (null when there is none).</summary>
         public ZALDETIA.CommonLibrary.Question this[Guid ID]
@@ -49,6 +48,38 @@ namespace ZALDETIA.ParadigmPlus
         {
             get { return (ZALDETIA.CommonLibrary.Question)base[Index]; }
             set { base[Index] = value; }
+        }
+        /// <summary>The visible questions of the list.</summary>
+        public List<Question> VisibleQuestions
+        {
+            get
+            {
+                List<Question> lResult = new List<Question>();
+                foreach (Question oQuestion in this)
+                {
+                    if (oQuestion.Visible)
+                    {
+                        lResult.Add(oQuestion);
+                    }
+                }
+                return lResult;
+            }
+        }
+        /// <summary>The visible multiple-choice questions whose current answer is missing or hidden.</summary>
+        public List<Question> QuestionsWithInvalidAnswers
+        {
+            get
+            {
+                List<Question> lResult = new List<Question>();
+                foreach (Question oQuestion in this)
+                {
+                    if (oQuestion.Visible && oQuestion.IsMultiChoice() && (oQuestion.CurrentAnswer == null || !oQuestion.CurrentAnswer.Visible))
+                    {
+                        lResult.Add(oQuestion);
+                    }
+                }
+                return lResult;
+            }
         }
     }
 }

@@ -10,6 +10,23 @@ namespace ZALDETIA.ParadigmPlus
         GlazingList,
         RibList,
         ASCustomQuestion,
-        eNumerical = Numeric
+        eNumerical = Numeric,
+        AnswerText,
+        BetterBest,
+        Boolean,
+        Custom,
+        Dimension,
+        DirectInput,
+        DiscreteNumeric,
+        Float,
+        FloatingPoint,
+        FreeFormText,
+        FreeNumeric,
+        List,
+        ListAnswer,
+        MultiSelectList,
+        SingleSelectList,
+        Standard,
+        String
     }
 }

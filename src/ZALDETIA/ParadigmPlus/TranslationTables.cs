@@ -1,6 +1,9 @@
 // Missing type of the catalogue data layer (part 014), written from its callers.
 using System;
 using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using System.Drawing;
+using System.Collections;
 
 namespace ZALDETIA.ParadigmPlus
 {
@@ -86,6 +89,7 @@ namespace ZALDETIA.ParadigmPlus
         GrillesHoverDataHoverData,
         GrillePaneLayoutAnswers,
         GrilleHoverDataHoverData,
-        TranslationEdit
+        TranslationEdit,
+        Brand
     }
 }

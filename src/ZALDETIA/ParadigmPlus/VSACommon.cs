@@ -10,5 +10,10 @@ namespace ZALDETIA.ParadigmPlus
     public class VSACommon : AVSACommon
     {
 
+
+        public override string GetVisualIndicator()
+        {
+            return string.Empty;
+        }
     }
 }

@@ -20,5 +20,26 @@ namespace ZALDETIA.ParadigmPlus
         public override void InitDatabaseObjects()
         {
         }
+
+        public override void DrawMe()
+        {
+        }
+
+        public override void CalculateStartYs()
+        {
+        }
+
+        public override void CalcMullWindowGroups(bool p0)
+        {
+        }
+
+        public override void LoadGrillesTruncations(bool p0)
+        {
+        }
+
+        public override System.Collections.ArrayList CalcAllLimitations(bool p0, bool p1, bool p2, bool p3)
+        {
+            return new System.Collections.ArrayList();
+        }
     }
 }

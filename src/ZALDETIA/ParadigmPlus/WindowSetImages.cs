@@ -19,5 +19,6 @@ namespace ZALDETIA.ParadigmPlus
         public string InfoLinkURL { get; set; }
         public string InfoLinkToolTipMessage { get; set; }
         public string InfoLinkIconURL { get; set; }
+        public string DisplayName { get; set; }
     }
 }

@@ -39,5 +39,13 @@ namespace ZALDETIA.ParadigmPlus
         {
             return default(bool);
         }
+
+        public override void FillWindowsWrap()
+        {
+        }
+
+        public override void TrackLayoutQuestionChange(Question Question, float PreviousValue, AnsweredBy PreviousAnsweredBy)
+        {
+        }
     }
 }

@@ -22,5 +22,9 @@ namespace ZALDETIA.ParadigmPlus
         {
             return (AGrilleApp)MemberwiseClone();
         }
+
+        public override void TrackQuestionChange(Question Question, Answer Answer, AnsweredBy AnsweredBy)
+        {
+        }
     }
 }

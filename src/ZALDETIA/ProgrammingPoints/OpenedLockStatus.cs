@@ -1,11 +1,13 @@
 namespace ZALDETIA.ProgrammingPoints
 {
     /// <summary>
-    /// How an open quote is locked; Opened: it was opened while another user holds its lock.
+    /// Whether an open quote is locked (by this user, or by another user: read only).
+    /// The main window (008) and the quote helpers (022) both use this one.
     /// </summary>
     public enum OpenedLockStatus
     {
         NotLocked,
-        Opened
+        LockedByMe,
+        LockedByOther
     }
 }

@@ -2,10 +2,8 @@
 using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus;
-using ZALDETIA.ParadigmPlus.Data;
 
-namespace ZALDETIA.ParadigmPlus.BusinessLogic
+namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>How product matches are shown.</summary>
     public class ProductMatchDisplayProperties

@@ -2,14 +2,14 @@
 using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.Data;
 
-namespace ZALDETIA.CommonLibrary
+namespace ZALDETIA.ParadigmPlus
 {
-    /// <summary>An object that records changes of its questions.</summary>
-    public interface ITrackQuestionChanges2
+    /// <summary>Answer of the mirror question of a mull.</summary>
+    public enum CommonMirrorAnswer
     {
-
+        No,
+        Yes
     }
 }

@@ -7,9 +7,12 @@ using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.ParadigmPlus.BusinessLogic
 {
-    /// <summary>Take-off data of a unit.</summary>
-    public class UnitTakeoffData
+    /// <summary>What a section of questions holds.</summary>
+    public enum QuestionSectionType
     {
-
+        Window,
+        WindowCustomText,
+        Wrapping,
+        Nomenclature
     }
 }

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Collections;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus;
-using ZALDETIA.ParadigmPlus.Data;
 
-namespace ZALDETIA.ParadigmPlus.BusinessLogic
+namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>Which nomenclature questions are meant.</summary>
     public enum NomenclatureQuestionClass

@@ -1,0 +1,17 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus.BusinessLogic
+{
+    /// <summary>The kind of value a recorded answer holds.</summary>
+    public enum AnswerTypes
+    {
+        AnswerObj,
+        Float,
+        String
+    }
+}

@@ -1,0 +1,18 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus.BusinessLogic
+{
+    /// <summary>The stages in which global changes are applied to a unit, in order.</summary>
+    public enum GlobalChangeStages
+    {
+        WindowQuestionsBeforeGrilles,
+        Grilles,
+        WindowQuestionsAfterGrilles,
+        Wrapping
+    }
+}

@@ -1,0 +1,15 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>Whether a common answer is locked.</summary>
+    public enum CommonLock
+    {
+        Unlocked,
+        Locked
+    }
+}

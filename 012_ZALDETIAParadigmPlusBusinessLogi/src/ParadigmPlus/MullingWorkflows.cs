@@ -1,0 +1,17 @@
+// Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
+using System;
+using System.Collections.Generic;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus.Data;
+
+namespace ZALDETIA.ParadigmPlus
+{
+    /// <summary>How a unit is mulled to the group.</summary>
+    public enum MullingWorkflows
+    {
+        MullingSites,
+        SideBySide,
+        Overlap,
+        Custom
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using ZALDETIA.ApplicationObject;
+using ZALDETIA.CommonLibrary;
+using ZALDETIA.CommonLibrary.Quotation;
+using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.ProgrammingPoints;
+
+namespace ZALDETIA.CallOldParadigm
+{
+    /// <summary>
+    /// Calls an installed configurator (the ConfiguratorStruct's AssemblyName and ClassName, loaded from the
+    /// program folder or BrabeRenOverridePath) for a quote's lines: the way of configurators before 4.3.
+    /// </summary>
+    public class CallConfigurator
+    {
+        private readonly ConfiguratorStruct m_oConfiguratorStruct;
+        private readonly clsApplicationObject m_oAppObject;
+        private readonly AProgrammingPoints m_oProgrammingPoints;
+        private readonly clsQuotation m_oQuote;
+        private readonly Hashtable m_htConfigurators;
+        private IConfigurator m_oConfigurator;
+
+        public CallConfigurator(ConfiguratorStruct ConfiguratorStruct, clsApplicationObject AppObject, AProgrammingPoints ProgrammingPoints, clsQuotation Quote, Hashtable Configurators)
+        {
+            m_oConfiguratorStruct = ConfiguratorStruct;
+            m_oAppObject = AppObject;
+            m_oProgrammingPoints = ProgrammingPoints;
+            m_oQuote = Quote;
+            m_htConfigurators = Configurators;
+        }
+
+        /// <summary>Window that owns the configurator's dialogs.</summary>
+        public IntPtr ParentWindowHandle { get; set; }
+        /// <summary>Configure against the newest catalogue version instead of the line's own.</summary>
+        public bool UseLatestPK { get; set; }
+        public bool RemoteMode { get; set; }
+        public WebConfiguratorContext WebContext { get; set; }
+        /// <summary>Folder the configurator is loaded from instead of the program folder.</summary>
+        public string BrabeRenOverridePath { get; set; }
+
+        /// <summary>The configurator, created on first use. Also set by a host that created it itself.</summary>
+        public IConfigurator Configurator
+        {
+            get
+            {
+                if (m_oConfigurator == null)
+                {
+                    string sFolder = !string.IsNullOrEmpty(BrabeRenOverridePath) ? BrabeRenOverridePath : m_oAppObject.AppPath;
+                    string sAssembly = m_oConfiguratorStruct.AssemblyName;
+                    if (!sAssembly.EndsWith(".dll", StringComparison.OrdinalIgnoreCase))
+                        sAssembly += ".dll";
+                    Assembly oAssembly = Assembly.LoadFrom(Path.Combine(sFolder, sAssembly));
+                    m_oConfigurator = (IConfigurator)oAssembly.CreateInstance(m_oConfiguratorStruct.ClassName, true);
+                    if (m_oConfigurator == null)
+                        throw new TypeLoadException(m_oConfiguratorStruct.ClassName);
+                }
+                return m_oConfigurator;
+            }
+            set { m_oConfigurator = value; }
+        }
+
+        /// <summary>
+        /// Runs the configurator's global series change (GlobalChangesSeries of the configurator) with the
+        /// given change on one line. The changed line replaces LIM only when the configurator succeeded.
+        /// </summary>
+        public bool ApplyGlobalChangesSeries(ref clsLineItemMaster LIM, string Change, string GlobalChangesSeries, ref string ErrorMessage, bool KeepCustomDealerPricing, bool KeepCustomCustomerPricing, out string ResultXml, bool UsePreferences, int SpecificWSID, bool DoUpdateLinesLogic, out string PKUpdateMessages, bool ShowAdditionalInfo)
+        {
+            GlobalChangesSeriesParameters oParams = new GlobalChangesSeriesParameters(LIM, Change, GlobalChangesSeries, SpecificWSID, DoUpdateLinesLogic, ShowAdditionalInfo)
+            {
+                KeepPrices = KeepCustomDealerPricing,
+                KeepCustomerPrices = KeepCustomCustomerPricing,
+                UsePreferences = UsePreferences,
+                UseLatestPK = UseLatestPK
+            };
+            string sParams = oParams.GetSerialization();
+            bool bResult = Configurator.ApplyGlobalChangesSeries(ref sParams);
+            oParams.LoadSerialization(sParams);
+            ErrorMessage = oParams.ErrorMessage;
+            ResultXml = oParams.ResultXml ?? string.Empty;
+            PKUpdateMessages = oParams.PKUpdateMessages ?? string.Empty;
+            if (bResult)
+                LIM = oParams.LIM;
+            return bResult;
+        }
+
+        /// <summary>
+        /// Brings a line to the newest catalogue: the configurator runs it with no change and the update-lines
+        /// logic on, keeping the price overrides the parameters ask for.
+        /// </summary>
+        public bool UpdatePKToLatest(CallConfiguratorUpdatePKToLatestParams Params)
+        {
+            bool bOldUseLatest = UseLatestPK;
+            UseLatestPK = true;
+            try
+            {
+                clsLineItemMaster oLIM = Params.LineItemMaster;
+                string sError = string.Empty;
+                string sResultXml;
+                string sPKMessages;
+                bool bResult = ApplyGlobalChangesSeries(ref oLIM, string.Empty, m_oConfiguratorStruct.GlobalChangesSeries, ref sError,
+                    Params.KeepPrices, Params.KeepCustomerPrices, out sResultXml, false, -1, true, out sPKMessages, false);
+                Params.LineItemMaster = oLIM;
+                if (!string.IsNullOrEmpty(sError))
+                    Params.ChangesXml = CommonLibrary.ConfiguratorAndEditor.ConfiguratorUtilities.GenerateErrorXml(sError, PKConversionErrorLevelsCommonLibrary.Error, string.Empty);
+                else
+                    Params.ChangesXml = string.IsNullOrEmpty(sPKMessages) ? "<messages></messages>" : sPKMessages;
+                return bResult;
+            }
+            finally
+            {
+                UseLatestPK = bOldUseLatest;
+            }
+        }
+    }
+}
