@@ -19,5 +19,76 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         }
         public MultiBrandDataAccess AllDataAccess { get; set; }
         public ConfiguratorAppObject ConfiguratorAppObject { get; set; }
+
+        /// <summary>The window set of the brand's catalogue, made for the group (null when the brand or window set is unknown).</summary>
+        public AWindowset RetrieveChosenWindowsetObject(int WSID, int BrandID, AWindowGroup WindowGroup, bool GatherWindowSetIDOnly, bool FilterByNeighboringWindowset)
+        {
+            IAppDataAccess oDataAccess;
+            if (AllDataAccess == null || AllDataAccess.All == null || !AllDataAccess.All.TryGetValue(BrandID, out oDataAccess))
+            {
+                return null;
+            }
+            AWindowset oWindowSet = oDataAccess.GetWindowSet(WSID) as AWindowset;
+            if (oWindowSet != null)
+            {
+                oWindowSet.ParentWindowGroup = WindowGroup;
+            }
+            return oWindowSet;
+        }
+
+        public AWindowset RetrieveChosenWindowsetObject(WindowSetImages Image, AWindowGroup WindowGroup, bool GatherWindowSetIDOnly, bool FilterByNeighboringWindowset)
+        {
+            return RetrieveChosenWindowsetObject(Image.WindowSetID, Image.BrandID, WindowGroup, GatherWindowSetIDOnly, FilterByNeighboringWindowset);
+        }
+
+        /// <summary>A new, empty window group of the brand that keeps the line data of the existing group.</summary>
+        public static AWindowGroup GetNewWindowGroupFromExistingGroup(IAppDataAccess DataAccess, AWindowGroup ExistingGroup)
+        {
+            AWindowGroup oGroup = (AWindowGroup)DataAccess.GetWindowGroup();
+            oGroup.CopyLineItemInfoOnBrandChange(ExistingGroup);
+            return oGroup;
+        }
+
+        /// <summary>
+        /// Adds the window set to the group (a new group of the window set's brand when there is none),
+        /// builds its units and tells whether the group then breaks a limitation.
+        /// </summary>
+        public void RunLogicForWindowSetAdd(out bool LimitationFound, ref AWindowGroup WindowGroup, AWindowset WindowSet, EUnitType UnitType, object p4, Guid p5, AWindowGroup SourceWindowGroup)
+        {
+            if (WindowGroup == null)
+            {
+                WindowGroup = (AWindowGroup)WindowSet.DataAccess.GetWindowGroup();
+                if (SourceWindowGroup != null)
+                {
+                    WindowGroup.CopyLineItemInfoOnBrandChange(SourceWindowGroup);
+                }
+            }
+            if (WindowGroup.WindowSets == null)
+            {
+                WindowGroup.WindowSets = new WindowSetList();
+            }
+            WindowGroup.WindowSets.Add(WindowSet);
+            WindowSet.ParentWindowGroup = WindowGroup;
+            WindowSet.FillWindowsWrap();
+            WindowGroup.CalcMullWindowGroups(false);
+            System.Collections.ArrayList lLimitations = WindowGroup.CalcAllLimitations(false, false);
+            LimitationFound = lLimitations != null && lLimitations.Count > 0;
+        }
+
+        /// <summary>Works out the group's mulls again after a unit was added.</summary>
+        public void PerformMullValidation(AWindowGroup WindowGroup, AWindowset WindowSet)
+        {
+            WindowGroup.CalcMullWindowGroups(true);
+        }
+
+        /// <summary>Takes the unit added for a side-by-side stack out of the group again.</summary>
+        public void PerformUserCanceledSideBySideStack(SideBySideStackingParams Parameters)
+        {
+            if (Parameters.WindowGroup != null && Parameters.NewWindowset != null)
+            {
+                Parameters.WindowGroup.WindowSets.Remove(Parameters.NewWindowset);
+                Parameters.WindowGroup.CalcMullWindowGroups(false);
+            }
+        }
     }
 }

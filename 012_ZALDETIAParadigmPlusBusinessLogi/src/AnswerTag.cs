@@ -38,7 +38,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public bool IsCustomMullValue { get; set; }
         public object MullMirror { get; set; }
         public object ExtensibleMullAnswer { get; set; }
-        public object StackingType { get; set; }
+        public StackingTypes? StackingType { get; set; }
         public int Order { get; set; }
         public System.Collections.Generic.List<string> MarketingText { get; set; }
         public System.Collections.Generic.List<string> MarketingTextRespectingOverrides { get; set; }
@@ -50,7 +50,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
 
         public bool MarketingTextDefinedRespectingOverrides()
         {
-            return !string.IsNullOrEmpty(MarketingTextRespectingOverrides);
+            return MarketingTextRespectingOverrides != null && MarketingTextRespectingOverrides.Count > 0;
         }
 
         /// <summary>The GUID the web configurator knows the answer by: the answer's ID, else one made from the integer ID and brand.</summary>
@@ -61,8 +61,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 return Answer.ID;
             }
             byte[] abBytes = new byte[16];
-            BitConverter.GetBytes(IntID).CopyTo(abBytes, 0);
-            BitConverter.GetBytes(BrandID).CopyTo(abBytes, 4);
+            BitConverter.GetBytes(IntID.GetValueOrDefault()).CopyTo(abBytes, 0);
+            BitConverter.GetBytes(BrandID.GetValueOrDefault()).CopyTo(abBytes, 4);
             return new Guid(abBytes);
         }
     }

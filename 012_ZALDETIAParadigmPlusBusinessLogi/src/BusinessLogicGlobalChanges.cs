@@ -468,7 +468,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                     restrictToWindowSetsByBrandID = null;
                 }
 
-                TreeNodeList productTree = bll.GetProductTree(null, true, true, false, restrictToWindowSetsByBrandID);
+                TreeNodeList productTree = bll.GetProductTree(null, true, true, false, restrictToWindowSetsByBrandID, false, false, -1);
                 QuestionSectionInformation productSelectionSection = BusinessLogicQandA.RefreshProductSelectionQuestions(null, productTree, oWindowGroup.WindowCount() > 0, false, oWindowGroup.WindowSets[0], 0, oWindowGroup, dctDataAccess, false);
 
                 AWindowset oNewWindowset = null;
@@ -2064,7 +2064,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         {
             // Hidden questions still qualify when visibility is ignored, or when they are flagged
             // as global-changes-only.
-            if (ignoreVisibilityOfQandA || q.Visible || q.CommonLogicValue == ZALDETIA.CommonLibrary.CommonLogicValues.GlobalChangesOnly)
+            if (ignoreVisibilityOfQandA || q.Visible || q.CommonLogicValue == ZALDETIA.ParadigmPlus.CommonLogicValues.GlobalChangesOnly)
             {
                 if (String.Equals(q.DisplayName.Trim(), gc.Name.Trim(), StringComparison.CurrentCultureIgnoreCase) && QuestionAnswerMatchesFindValues(q, gc))
                 {

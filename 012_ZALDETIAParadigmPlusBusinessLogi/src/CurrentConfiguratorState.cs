@@ -12,7 +12,6 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     /// <summary>Where the configurator is in its workflow.</summary>
     public enum CurrentConfiguratorState
     {
-        None,
         DEC,
         NomenclatureSelection,
         ProductSelectionForChange,

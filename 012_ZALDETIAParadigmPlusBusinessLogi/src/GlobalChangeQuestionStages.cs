@@ -12,7 +12,6 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     /// <summary>The stage of a window a global change question belongs to.</summary>
     public enum GlobalChangeQuestionStages
     {
-        None,
         GrilleApp,
         GrilleAppQuestion,
         GrillePattern,

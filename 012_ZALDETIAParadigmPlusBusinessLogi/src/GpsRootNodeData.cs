@@ -8,5 +8,6 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     {
         public NomenclatureVersion Version { get; set; }
         public TreeNodeList BrandProductTrees { get; set; }
+        public bool MappingsHaveBeenCreated { get; set; }
     }
 }

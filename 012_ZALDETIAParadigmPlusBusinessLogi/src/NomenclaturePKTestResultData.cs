@@ -13,8 +13,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     public class NomenclaturePKTestResultData
     {
 
-        public List<Question> Questions { get; set; }
-        public QAPairList NomenclatureAnswers { get; set; }
-        public List<int> NomenclatureAnswerVersion { get; set; }
+        public List<string> Questions { get; set; }
+        public List<string> NomenclatureAnswers { get; set; }
+        public List<string> NomenclatureAnswerVersion { get; set; }
     }
 }

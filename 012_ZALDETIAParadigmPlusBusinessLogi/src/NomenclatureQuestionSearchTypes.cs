@@ -12,7 +12,6 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     /// <summary>Which questions a nomenclature search looks at.</summary>
     public enum NomenclatureQuestionSearchTypes
     {
-        None,
         AllMultiChoice,
         AnsweredMultiChoice
     }

@@ -13,9 +13,9 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     public class NumericDisplayParameters
     {
 
-        public object ConvertMeasurementValues { get; set; }
-        public object BackendMeasurementType { get; set; }
-        public object DisplayMeasurementType { get; set; }
-        public object FractionTolerance { get; set; }
+        public bool ConvertMeasurementValues { get; set; }
+        public ManufacturerMeasurementTypes BackendMeasurementType { get; set; }
+        public ManufacturerMeasurementTypes DisplayMeasurementType { get; set; }
+        public float FractionTolerance { get; set; }
     }
 }

@@ -12,7 +12,6 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     /// <summary>What a question shown to the user stands for.</summary>
     public enum QuestionClass
     {
-        None,
         ApplyLineDefaults,
         CenterStacked,
         CommonGrillePattern,

@@ -21,7 +21,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public List<Int32> NomenclatureAnswerBrandIDs { get; set; }
         public string UnansweredAnswerImagePath { get; set; }
         public string AnswerText { get; set; }
-        public int AnswerBrandID { get; set; }
+        public int? AnswerBrandID { get; set; }
         public bool EnteredViaTextBox { get; set; }
         public List<AWindow> TargetWindows { get; set; }
         public AWindowset Windowset { get; set; }
@@ -30,18 +30,18 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public QuestionGroup QuestionGroup { get; set; }
         public Dimension Dimension { get; set; }
         public List<AGrilleApp> GrilleApps { get; set; }
-        public bool SelectedGrilleApp { get; set; }
+        public AGrilleApp SelectedGrilleApp { get; set; }
         public List<AGrillePattern> GrillePatterns { get; set; }
-        public bool SelectedGrillePattern { get; set; }
+        public AGrillePattern SelectedGrillePattern { get; set; }
         public FacingTypes FacingType { get; set; }
         public bool? IsSpecialOrder { get; set; }
         public List<MullTypes> MullTypes { get; set; }
         public MullTypes CurrentMullType { get; set; }
         public List<MullOption> MullOptions { get; set; }
         public object CurrentMullOption { get; set; }
-        public object SourceMulls { get; set; }
+        public MullList SourceMulls { get; set; }
         public List<Answer> MullValues { get; set; }
-        public string CurrentMullValue { get; set; }
+        public Answer CurrentMullValue { get; set; }
         public bool AllowCustomMullValue { get; set; }
         public string CurrentCustomMullValue { get; set; }
         public CommonMirrorAnswer CurrentMullMirror { get; set; }
@@ -50,13 +50,13 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public Guid UniqueIdentifier { get; set; }
         public StopTypeEnum StopType { get; set; }
         public TreeNode TreeNode { get; set; }
-        public List<NormalTreeNode> PartsTreeNodeAnswers { get; set; }
+        public System.Collections.ArrayList PartsTreeNodeAnswers { get; set; }
         public QuestionTypes? QuestionType { get; set; }
         public int? AnswerIntID { get; set; }
         public object AnswerTreeNode { get; set; }
         public string AnswerOverrideDisplayText { get; set; }
         public bool IsDiffersBreakoutQuestion { get; set; }
-        public bool DiffersBreakoutIndex { get; set; }
+        public int DiffersBreakoutIndex { get; set; }
 
         /// <summary>True when the user has not answered the question yet.</summary>
         public bool IsUnanswered()

@@ -9,7 +9,7 @@ using System.Collections;
 namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>The catalogue (PK) data access the configurator works through; LocalDataAccess and RemoteDataAccess implement it.</summary>
-    public interface IAppDataAccess
+    public interface IAppDataAccess : IDataAccess
     {
         ConfigNameValue ConfigNameValues { get; }
         string UserSecurityXML { get; }
@@ -33,6 +33,9 @@ namespace ZALDETIA.ParadigmPlus.Data
         void Dispose();
 
         // The calls of the configurator business logic (012/019); LocalDataAccess and RemoteDataAccess hold them.
+        string GetWindowSetName(int WindowSetID);
+        int GetGrilleQuestionGroupOrder();
+        void UpdatePreference(int BrandID, string GroupBackendName, string GroupName, string HeaderName, string QuestionName, string AnswerName, string AnswerValue);
         object GetWindowSet(int WSID);
         object GetWindowGroup();
         int CurrentBrandID { get; }

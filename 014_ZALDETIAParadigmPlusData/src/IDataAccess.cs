@@ -20,5 +20,6 @@ namespace ZALDETIA.ParadigmPlus.Data
         TreeNodeList BuildProductTreeList(int WSID, bool LoadWindowsetsIntoTree, int TokenID);
         TreeNodeList BuildProductTreeList(int WSID, bool LoadWindowsetsIntoTree, CustomLocation location, bool Opp, int TokenID);
         TreeNodeList BuildProductTreeList(bool LoadWindowsetsIntoTree, int TokenID, bool PruneTreeNodesWithoutWindowsets, List<int> RestrictToWindowSetIDs);
+        TreeNodeList BuildProductTreeList(bool LoadWindowsetsIntoTree, int TokenID, StackingInclusionFilterList Filters);
     }
 }

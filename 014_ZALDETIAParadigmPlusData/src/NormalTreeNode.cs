@@ -17,13 +17,13 @@ namespace ZALDETIA.ParadigmPlus.Data
         public string LongInfo { get; set; }
         public string ImageRelativePath { get; set; }
         public string QuestionName { get; set; }
-        public IInfoLinkEntity QuestionInfoLink { get; set; }
-        public IInfoLinkEntity AnswerInfoLink { get; set; }
+        public InfoLink QuestionInfoLink { get; set; } = new InfoLink();
+        public InfoLink AnswerInfoLink { get; set; } = new InfoLink();
         public object Tag { get; set; }
         public int PartTreeNodeID { get; set; }
         public bool HasBeenFiltered { get; set; }
 
-        public object Clone()
+        public NormalTreeNode Clone()
         {
             NormalTreeNode oCopy = (NormalTreeNode)MemberwiseClone();
             if (Children != null)

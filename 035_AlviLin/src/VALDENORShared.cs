@@ -249,22 +249,22 @@ namespace AlviLin
             // here leaves the existing taxes unchanged.
             switch (oSetupCharge.DealerTaxable)
             {
-                case TaxCalculationTypes.None:
+                case TaxCalculationTypes.NoTax:
                     oSetupCharge.SetDealerTax1(0);
                     oSetupCharge.SetDealerTax2(0);
                     break;
 
-                case TaxCalculationTypes.US_State_County_City:
+                case TaxCalculationTypes.BothTaxes:
                     oSetupCharge.SetDealerTax1(oQuote.Tax3);
                     oSetupCharge.SetDealerTax2(oQuote.Tax4);
                     break;
 
-                case TaxCalculationTypes.US_State:
+                case TaxCalculationTypes.Tax1:
                     oSetupCharge.SetDealerTax1(oQuote.Tax3);
                     oSetupCharge.SetDealerTax2(0);
                     break;
 
-                case TaxCalculationTypes.Canadian_GST_PST_HST:
+                case TaxCalculationTypes.Tax2:
                     oSetupCharge.SetDealerTax1(0);
                     oSetupCharge.SetDealerTax2(oQuote.Tax4);
                     break;

@@ -25,7 +25,7 @@ namespace ParadigmPlus.Tests
                 "CREATE TABLE TemplateSettings (Name TEXT, Value TEXT);",
                 "INSERT INTO TemplateSettings VALUES ('SchemaVersion', '120');",
                 "CREATE TABLE ConfiguratorSettings (Name TEXT, Value TEXT);",
-                "CREATE TABLE Tree (ID INTEGER, Parent INTEGER, TreeOrder INTEGER, Name TEXT, Tag TEXT, TokenNodeID INTEGER);",
+                "CREATE TABLE Tree (ID INTEGER, Parent INTEGER, TreeOrder INTEGER, Name TEXT, Tag TEXT, TokenNodeID INTEGER, Icon BLOB, ImageLocation TEXT, QuestionName TEXT, InfolinkURL TEXT, InfolinkIconURL TEXT, InfoLinkToolTipMessage TEXT, InfolinkURL_Child TEXT, InfolinkIconURL_Child TEXT, InfoLinkToolTipMessage_Child TEXT);",
                 "INSERT INTO Tree (ID, Parent, TreeOrder, Name) VALUES (1, 0, 1, 'Windows');",
                 "INSERT INTO Tree (ID, Parent, TreeOrder, Name) VALUES (2, 1, 1, 'Casements');",
                 "CREATE TABLE WindowSets (WindowSetID INTEGER, Name TEXT, TreeID INTEGER, fldOrder INTEGER);",
@@ -60,6 +60,9 @@ namespace ParadigmPlus.Tests
                 "CREATE TABLE EntryDoorSlabDefinitionToGlass (SlabDefinitionID INTEGER, GlassQuestionID TEXT, GlassAnswerID TEXT);",
                 "INSERT INTO EntryDoorSlabDefinitionToGlass VALUES (8, '" + Guid.NewGuid() + "', '" + Guid.NewGuid() + "');",
                 "CREATE TABLE EntryDoorSlabDefinitionToAnswer (SlabDefinitionID INTEGER, QuestionID TEXT, AnswerID TEXT);",
+                // Catalogues from ClientFiltering on carry the product filter tables (empty here).
+                "CREATE TABLE ProductFilters (ID INTEGER, PKClientGroupingID INTEGER);",
+                "CREATE TABLE ProductFiltersToWindowSets (ProductFilterID INTEGER, WindowSetID INTEGER);",
                 "CREATE TABLE TreeToClient (WindowSetID INTEGER, AlternateWSName TEXT, TreeID INTEGER, AlternateNodeName TEXT, ClientID TEXT);",
                 "CREATE TABLE Translations (TableName TEXT, KeyValue TEXT, ColumnName TEXT, CultureName TEXT, TranslatedText TEXT);",
                 "INSERT INTO Translations VALUES ('WindowSets', '3', 'Name', 'fr-CA', 'Auvent');");

@@ -28,6 +28,8 @@ namespace ZALDETIA.CommonLibrary.ProductGroups
         ActiveForProductGroupLevel,
         MC_PK,
         RuleFiltered,
-        Filtered
+        Filtered,
+        // The product tree (019) leaves window sets filtered out by inventory out of the tree.
+        Inventory
     }
 }

@@ -23,6 +23,6 @@ namespace ZALDETIA.CommonLibrary
         public bool MatchUnanswered { get; set; }
         public bool IsProductSelection { get; set; }
         public int BrandID { get; set; }
-        public bool Tag { get; set; }
+        public string Tag { get; set; }
     }
 }

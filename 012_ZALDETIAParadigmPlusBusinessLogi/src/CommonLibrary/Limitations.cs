@@ -13,7 +13,7 @@ namespace ZALDETIA.CommonLibrary
     public class Limitations
     {
 
-        public int LimitationLevel { get; set; }
+        public LimitationLevels LimitationLevel { get; set; }
         public string Message { get; set; }
         public bool IsHardStop { get; set; }
         public LimitationTypes LimitationType { get; set; }

@@ -9,6 +9,5 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>Images built into the program.</summary>
     public enum HardcodedImageType
     {
-        None
     }
 }

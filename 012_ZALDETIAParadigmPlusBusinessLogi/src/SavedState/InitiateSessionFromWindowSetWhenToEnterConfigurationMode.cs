@@ -10,6 +10,5 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic.SavedState
     /// <summary>When a session started from a window set enters configuration.</summary>
     public enum InitiateSessionFromWindowSetWhenToEnterConfigurationMode
     {
-        None
     }
 }

@@ -10,6 +10,5 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic.SavedState
     /// <summary>Timed operations of a configurator session.</summary>
     public enum PerformanceOperationType
     {
-        None
     }
 }

@@ -12,7 +12,6 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic.SavedState
     /// <summary>How a configurator session started.</summary>
     public enum PerformanceSessionInitType
     {
-        None,
         FinishAndCopy,
         FinishAndNew
     }

@@ -12,7 +12,6 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic.SavedState
     /// <summary>What a recorded change did.</summary>
     public enum RecordedActions
     {
-        None,
         ApplyMultichoiceAnswer,
         ApplyNewProductListTile,
         ApplyTextAnswer,

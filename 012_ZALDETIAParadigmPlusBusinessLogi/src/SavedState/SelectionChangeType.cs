@@ -10,6 +10,5 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic.SavedState
     /// <summary>How the unit selection changed.</summary>
     public enum SelectionChangeType
     {
-        None
     }
 }

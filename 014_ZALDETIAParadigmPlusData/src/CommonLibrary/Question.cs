@@ -14,7 +14,7 @@ namespace ZALDETIA.CommonLibrary
     {
         public Guid QuestionID { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
-        public List<Answer> Answers { get; set; }
+        public AnswerList Answers { get; set; }
         public bool HasHelp { get; set; }
         public bool? ActiveProductGroup { get; set; }
         public string DisplayName { get; set; }
@@ -83,10 +83,10 @@ namespace ZALDETIA.CommonLibrary
 
         public string PreferredAnswer { get; set; }
         public string InfoLinkToolTipMessage { get; set; }
-        public object CompareValueTolerance { get; set; }
+        public float CompareValueTolerance { get; set; }
         public bool Locked { get; set; }
         public object StopType { get; set; }
-        public object CommonLocked { get; set; }
+        public CommonLock CommonLocked { get; set; }
         public string CurrentAnswerBackendName { get; set; }
 
         /// <summary>True when the question has no answer (a free value counts as an answer; with IgnoreHidden a hidden question counts as answered).</summary>
@@ -124,7 +124,7 @@ namespace ZALDETIA.CommonLibrary
         public Question(string DisplayName)
         {
             this.DisplayName = DisplayName;
-            Answers = new List<Answer>();
+            Answers = new AnswerList();
         }
 
         /// <summary>A question of the type with an empty answer list.</summary>
@@ -135,6 +135,11 @@ namespace ZALDETIA.CommonLibrary
             this.Visible = Visible;
             this.DefaultVisible = DefaultVisible;
             this.IncludeInAttributeDisplay = IncludeInAttributeDisplay;
+        }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
         }
     }
 }

@@ -26,5 +26,21 @@ namespace ZALDETIA.CommonLibrary
         {
             get { return Find(o => o.ID == ID); }
         }
+
+        /// <summary>The group with the backend name, or null.</summary>
+        public QuestionGroup this[string BackendName]
+        {
+            get
+            {
+                foreach (QuestionGroup oGroup in this)
+                {
+                    if (string.Equals(oGroup.BackendName, BackendName, StringComparison.OrdinalIgnoreCase))
+                    {
+                        return oGroup;
+                    }
+                }
+                return null;
+            }
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace ZALDETIA.ParadigmPlus
         public AVSAWrapping WrappingDLL { get; set; }
         public AVSACommon CommonDLL { get; set; }
         public int WrapID { get; set; }
-        public object DataAccess { get; set; }
+        public ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess { get; set; }
         public object ConfigNameValues { get; set; }
         public ZALDETIA.User.clsUser UserObject { get; set; }
         public string UserSecurityXML { get; set; }

@@ -26,7 +26,7 @@ namespace ZALDETIA.ParadigmPlus
         public object CommentRoomField { get; set; }
         public bool CommentRoomFieldEdited { get; set; }
         public object WrappingQuestionGroups { get; set; }
-        public object LimitationErrors { get; set; }
+        public System.Collections.ArrayList LimitationErrors { get; set; }
 
         /// <summary>PK library logic: the text that marks the mull in drawings.</summary>
         public abstract string GetVisualIndicator();

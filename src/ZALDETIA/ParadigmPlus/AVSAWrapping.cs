@@ -17,7 +17,7 @@ namespace ZALDETIA.ParadigmPlus
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
         public bool RemoteMode { get; set; }
         public object DebugMode { get; set; }
-        public object DataAccess { get; set; }
+        public ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess { get; set; }
         public object ConfigNameValues { get; set; }
         public string UserSecurityXML { get; set; }
         public ZALDETIA.User.clsUser UserObject { get; set; }

@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     public abstract class AWindowGroup
     {
         public DimensionList Dimensions { get; set; }
-        public List<AWindowset> WindowSets { get; set; }
+        public WindowSetList WindowSets { get; set; }
         public ZALDETIA.ParadigmPlus.Data.IAppDataAccess DataAccess { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
         public object DebugMode { get; set; }
@@ -31,13 +31,13 @@ namespace ZALDETIA.ParadigmPlus
         public abstract void TrackDimensionChange(Dimension Dimension, Answer Answer, AnsweredBy AnsweredBy);
         public abstract void InitDatabaseObjects();
         public AGrilleEngine GrilleEngine { get; set; }
-        public List<AMullWindowGroup> mullWindowGroups { get; set; }
+        public MullWindowGroupList mullWindowGroups { get; set; }
         public bool ChangingUnit { get; set; }
         public bool DrawMeUpdatesStartYs { get; set; }
         public object Context { get; set; }
         public int Quantity { get; set; }
         public bool GrowSize { get; set; }
-        public object MullingWorkflow { get; set; }
+        public MullingWorkflows MullingWorkflow { get; set; }
         public object aMullWindowGroups { get; set; }
 
         /// <summary>The number of windows of all window sets of the group.</summary>
@@ -116,7 +116,7 @@ namespace ZALDETIA.ParadigmPlus
         {
             AWindowGroup oCopy = (AWindowGroup)MemberwiseClone();
             oCopy.DataAccess = (ZALDETIA.ParadigmPlus.Data.IAppDataAccess)DataAccess;
-            oCopy.WindowSets = WindowSets == null ? null : new List<AWindowset>(WindowSets);
+            oCopy.WindowSets = WindowSets == null ? null : new WindowSetList(WindowSets);
             return oCopy;
         }
 

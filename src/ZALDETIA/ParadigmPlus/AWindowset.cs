@@ -63,16 +63,16 @@ namespace ZALDETIA.ParadigmPlus
         public abstract bool ContainsKey(object p0);
         public List<AWindow> SubUnits { get; set; }
         public UpdateLayoutQuestionList UpdateLayoutQuestionList { get; set; }
-        public object CurrentCommonGrilleApp { get; set; }
-        public object StartX { get; set; }
+        public AGrilleApp CurrentCommonGrilleApp { get; set; }
+        public float StartX { get; set; }
         public List<Mull> LeftMulls { get; set; }
-        public object Width { get; set; }
+        public float Width { get; set; }
         public List<Mull> RightMulls { get; set; }
-        public object StartY { get; set; }
+        public float StartY { get; set; }
         public List<Mull> BottomMulls { get; set; }
-        public object Height { get; set; }
+        public float Height { get; set; }
         public List<Mull> TopMulls { get; set; }
-        public object StackingType { get; set; }
+        public StackingTypes StackingType { get; set; }
         public bool CenterStacked { get; set; }
         public bool ShowLayoutQuestions { get; set; }
         public object ProductListSelections { get; set; }
@@ -80,8 +80,12 @@ namespace ZALDETIA.ParadigmPlus
         /// <summary>PK library logic: builds the wrapping of the window set's units.</summary>
         public abstract void FillWindowsWrap();
 
-        /// <summary>PK library logic: records a changed layout question (old value and who answered it).</summary>
-        public abstract void TrackLayoutQuestionChange(Question Question, float PreviousValue, AnsweredBy PreviousAnsweredBy);
+        /// <summary>PK library logic: applies a layout question's new value or answer and works out what it changes.</summary>
+        public abstract void TrackLayoutQuestionChange(Question Question, float Value, AnsweredBy AnsweredBy);
+
+        public abstract void TrackLayoutQuestionChange(Question Question, string Value, AnsweredBy AnsweredBy);
+
+        public abstract void TrackLayoutQuestionChange(Question Question, Answer Answer, AnsweredBy AnsweredBy);
         public bool GrowSize { get; set; }
         public bool XOffSetOverRide { get; set; }
         public bool YOffSetOverRide { get; set; }

@@ -51,5 +51,11 @@ namespace ZALDETIA.ParadigmPlus
         public AnswerList(int Capacity) : base(Capacity)
         {
         }
+
+        /// <summary>The answer with the backend name, or null.</summary>
+        public Answer this[string BackendName]
+        {
+            get { return Find(a => string.Equals(a.BackendName, BackendName, StringComparison.OrdinalIgnoreCase)); }
+        }
     }
 }

@@ -14,6 +14,8 @@ namespace ZALDETIA.ParadigmPlus
         eNone,
         Unknown,
         Hide,
-        Visible
+        Visible,
+        // A question the global changes (012) may change while it is hidden.
+        GlobalChangesOnly
     }
 }

@@ -74,7 +74,7 @@ namespace ZALDETIA.ParadigmPlus
         public string InfoLinkURL { get; set; }
         public string InfoLinkToolTipMessage { get; set; }
         public string InfoLinkIconURL { get; set; }
-        public object CompareValueTolerance { get; set; }
+        public float CompareValueTolerance { get; set; }
 
         /// <summary>True when the dimension is answered from its answer list.</summary>
         public bool IsMultiChoice()

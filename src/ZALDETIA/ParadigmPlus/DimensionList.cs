@@ -57,5 +57,11 @@ namespace ZALDETIA.ParadigmPlus
         public DimensionList(int Capacity) : base(Capacity)
         {
         }
+
+        /// <summary>The dimension with the backend name, or null.</summary>
+        public Dimension this[string BackendName]
+        {
+            get { return Find(d => string.Equals(d.BackendName, BackendName, StringComparison.OrdinalIgnoreCase)); }
+        }
     }
 }

@@ -13,10 +13,12 @@ namespace ZALDETIA.ParadigmPlus
     {
 
         public QAPairList MappedAnswers { get; set; }
-        public object MappedQuestionIDs { get; set; }
+        /// <summary>The IDs of the questions the rules map answers of.</summary>
+        public HashSet<Guid> MappedQuestionIDs { get; set; }
         public int GrillesGroupOrder { get; set; }
-        public object MaxMappedGroupOrders { get; set; }
-        public object MaxMappedQuestionOrders { get; set; }
+        /// <summary>Per level, the highest group order (and question order) of a mapped answer.</summary>
+        public Dictionary<QAPairQuestionLevel, int> MaxMappedGroupOrders { get; set; }
+        public Dictionary<QAPairQuestionLevel, int> MaxMappedQuestionOrders { get; set; }
 
         public NomenclatureApplicationSettings()
         {
@@ -25,6 +27,34 @@ namespace ZALDETIA.ParadigmPlus
         public NomenclatureApplicationSettings(NomenclatureMappingRuleList Rules)
         {
             this.Rules = Rules;
+            MappedQuestionIDs = new HashSet<Guid>();
+            MaxMappedGroupOrders = new Dictionary<QAPairQuestionLevel, int>();
+            MaxMappedQuestionOrders = new Dictionary<QAPairQuestionLevel, int>();
+            foreach (QAPairQuestionLevel eLevel in Enum.GetValues(typeof(QAPairQuestionLevel)))
+            {
+                MaxMappedGroupOrders[eLevel] = int.MinValue;
+                MaxMappedQuestionOrders[eLevel] = int.MinValue;
+            }
+            if (Rules == null)
+            {
+                return;
+            }
+            foreach (NomenclatureMappingRule oRule in Rules)
+            {
+                foreach (QAPairList lPairs in new[] { oRule.WindowAnswers, oRule.WrappingAnswers, oRule.LayoutAnswers })
+                {
+                    if (lPairs == null)
+                    {
+                        continue;
+                    }
+                    foreach (QAPair oPair in lPairs)
+                    {
+                        MappedQuestionIDs.Add(oPair.QuestionID);
+                        MaxMappedGroupOrders[oPair.QuestionLevel] = Math.Max(MaxMappedGroupOrders[oPair.QuestionLevel], oPair.GroupOrder);
+                        MaxMappedQuestionOrders[oPair.QuestionLevel] = Math.Max(MaxMappedQuestionOrders[oPair.QuestionLevel], oPair.QuestionOrder);
+                    }
+                }
+            }
         }
 
         /// <summary>The rules of the window set the settings were built for.</summary>

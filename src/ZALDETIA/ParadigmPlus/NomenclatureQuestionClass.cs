@@ -10,7 +10,6 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>Which nomenclature questions are meant.</summary>
     public enum NomenclatureQuestionClass
     {
-        None,
         Applied,
         NotIdentified,
         Product,

@@ -9,7 +9,7 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>A product tree answer whose display the library may override.</summary>
     public class OverrideAnswerDisplayPropertiesTreeNodeAnswerParam
     {
-        public OverrideAnswerDisplayPropertiesTreeNodeAnswerParam(object TreeNode, string MarketingText, object OverriddenAnswerDisplayProperties)
+        public OverrideAnswerDisplayPropertiesTreeNodeAnswerParam(object TreeNode, List<string> MarketingText, object OverriddenAnswerDisplayProperties)
         {
             this.TreeNode = TreeNode;
             this.MarketingText = MarketingText;
@@ -17,7 +17,7 @@ namespace ZALDETIA.ParadigmPlus
         }
 
         public object TreeNode { get; set; }
-        public string MarketingText { get; set; }
+        public List<string> MarketingText { get; set; }
         public object OverriddenAnswerDisplayProperties { get; set; }
     }
 }

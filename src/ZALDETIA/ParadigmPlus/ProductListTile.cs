@@ -17,7 +17,7 @@ namespace ZALDETIA.ParadigmPlus
         public string BackendName { get; set; }
         public string DisplayName { get; set; }
         public string ImageLocation { get; set; }
-        public object Header { get; set; }
+        public string Header { get; set; }
         public string Description { get; set; }
         public string InfoLinkURL { get; set; }
         public int DisplayOrder { get; set; }

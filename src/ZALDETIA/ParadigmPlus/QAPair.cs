@@ -83,5 +83,23 @@ namespace ZALDETIA.ParadigmPlus
             Answer oAnswer;
             return FindInList(QuestionGroups, out oGroup, out oQuestion, out oAnswer) && oQuestion.Visible && oAnswer.Visible;
         }
+
+        /// <summary>True when the question is in the list with this answer, both visible.</summary>
+        public bool IsVisibleInList(QuestionList Questions)
+        {
+            if (Questions == null)
+            {
+                return false;
+            }
+            foreach (Question oQuestion in Questions)
+            {
+                if (oQuestion.QuestionID == QuestionID && oQuestion.Visible && oQuestion.Answers != null)
+                {
+                    Answer oAnswer = oQuestion.Answers.Find(a => a.ID == AnswerID);
+                    return oAnswer != null && oAnswer.Visible;
+                }
+            }
+            return false;
+        }
     }
 }

@@ -81,5 +81,30 @@ namespace ZALDETIA.ParadigmPlus
                 return lResult;
             }
         }
+
+        /// <summary>Enumerates the list as questions.</summary>
+        public new IEnumerator<ZALDETIA.CommonLibrary.Question> GetEnumerator()
+        {
+            foreach (object oItem in (System.Collections.ArrayList)this)
+            {
+                yield return (ZALDETIA.CommonLibrary.Question)oItem;
+            }
+        }
+
+        /// <summary>The question with the backend name, or null.</summary>
+        public ZALDETIA.CommonLibrary.Question this[string BackendName]
+        {
+            get
+            {
+                foreach (ZALDETIA.CommonLibrary.Question oQuestion in this)
+                {
+                    if (string.Equals(oQuestion.BackendName, BackendName, StringComparison.OrdinalIgnoreCase))
+                    {
+                        return oQuestion;
+                    }
+                }
+                return null;
+            }
+        }
     }
 }

@@ -44,7 +44,15 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
-        public override void TrackLayoutQuestionChange(Question Question, float PreviousValue, AnsweredBy PreviousAnsweredBy)
+        public override void TrackLayoutQuestionChange(Question Question, float Value, AnsweredBy AnsweredBy)
+        {
+        }
+
+        public override void TrackLayoutQuestionChange(Question Question, string Value, AnsweredBy AnsweredBy)
+        {
+        }
+
+        public override void TrackLayoutQuestionChange(Question Question, Answer Answer, AnsweredBy AnsweredBy)
         {
         }
     }

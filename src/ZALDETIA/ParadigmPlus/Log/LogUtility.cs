@@ -19,6 +19,36 @@ namespace ZALDETIA.ParadigmPlus.Log
             m_bTimeStamp = TimeStamp;
         }
 
+        /// <summary>A log that drops, when it is opened, the time-stamped entries older than DaysToKeep days.</summary>
+        public LogUtility(string Path, string FileName, bool TimeStamp, int DaysToKeep)
+            : this(Path, FileName, TimeStamp)
+        {
+            lock (m_oLock)
+            {
+                if (!File.Exists(m_sFile))
+                {
+                    return;
+                }
+                DateTime dtOldest = DateTime.Now.AddDays(-DaysToKeep);
+                string[] asLines = File.ReadAllLines(m_sFile);
+                string[] asKept = asLines.Where(l =>
+                {
+                    DateTime dtEntry;
+                    int iSpace = l.IndexOf(' ');
+                    return iSpace <= 0 || !DateTime.TryParse(l.Substring(0, iSpace), out dtEntry) || dtEntry >= dtOldest;
+                }).ToArray();
+                if (asKept.Length != asLines.Length)
+                {
+                    File.WriteAllLines(m_sFile, asKept);
+                }
+            }
+        }
+
+        public void PostMessage(Exception Error)
+        {
+            PostMessage(Error == null ? string.Empty : Error.ToString());
+        }
+
         public void PostMessage(string Message)
         {
             lock (m_oLock)

@@ -1,10 +1,10 @@
 // Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
 using System;
 using System.Collections.Generic;
-using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.Data;
 
-namespace ZALDETIA.ParadigmPlus
+namespace ZALDETIA.CommonLibrary
 {
     /// <summary>Limitations of a window.</summary>
     public class LimitationList : List<Limitations>

@@ -2,14 +2,15 @@
 using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.ParadigmPlus
 {
-    /// <summary>How serious a broken limitation is.</summary>
-    public enum LimitationLevels
+    /// <summary>How a unit is mulled to the group.</summary>
+    public enum MullingWorkflows
     {
-        Informational,
-        Error
+        MullingSites,
+        SideBySide,
+        Overlap,
+        Custom
     }
 }

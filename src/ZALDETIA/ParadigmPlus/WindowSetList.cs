@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.ParadigmPlus
 {
@@ -10,5 +9,13 @@ namespace ZALDETIA.ParadigmPlus
     public class WindowSetList : List<AWindowset>
     {
 
+
+        public WindowSetList()
+        {
+        }
+
+        public WindowSetList(IEnumerable<AWindowset> WindowSets) : base(WindowSets)
+        {
+        }
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.ParadigmPlus
 {

@@ -1,15 +1,15 @@
 // Missing type of the configurator engine and business logic (parts 011/012/019), written from its callers.
 using System;
 using System.Collections.Generic;
-using ZALDETIA.CommonLibrary;
+using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.Data;
 
-namespace ZALDETIA.ParadigmPlus
+namespace ZALDETIA.CommonLibrary
 {
-    /// <summary>Whether a common answer is locked.</summary>
-    public enum CommonLock
+    /// <summary>How serious a broken limitation is.</summary>
+    public enum LimitationLevels
     {
-        Unlocked,
-        Locked
+        Informational,
+        Error
     }
 }

@@ -2,16 +2,13 @@
 using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.ParadigmPlus
 {
-    /// <summary>How a unit is mulled to the group.</summary>
-    public enum MullingWorkflows
+    /// <summary>Whether a common answer is locked.</summary>
+    public enum CommonLock
     {
-        MullingSites,
-        SideBySide,
-        Overlap,
-        Custom
+        Unlocked,
+        Locked
     }
 }

@@ -1,0 +1,11 @@
+namespace ZALDETIA.AutoloaderLib
+{
+    public enum AutoloaderReturnCode
+    {
+        Success,
+        SystemError,
+        ServerUpdating,
+        Canceled,
+        FileNotFound
+    }
+}
