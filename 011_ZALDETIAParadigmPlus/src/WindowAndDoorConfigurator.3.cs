@@ -179,7 +179,7 @@ namespace ZALDETIA.ParadigmPlus
 
             // Determine list of brands based on whether we are remote or not.
             CommonLibrary.Brands.BrandList dctBrands;
-            ParadigmPlus.Data.DBSchemaVersions eMainBrandedPPDatabaseSchemaVersion;
+            ParadigmPlus.DBSchemaVersions eMainBrandedPPDatabaseSchemaVersion;
 
             Dictionary<int, string> lUnloadableBrands = new Dictionary<int,string>();
             // Only non-top-level brands that pass every check are counted here. The count sizes
@@ -602,7 +602,7 @@ namespace ZALDETIA.ParadigmPlus
             else return dctDataAccess[SpecificBrandID.Value];    
         }
 
-        private CommonLibrary.Brands.BrandList GetBrandsFromRemoteDatabase(string sPPDatabaseString, out ParadigmPlus.Data.DBSchemaVersions eMainPPDatabaseSchemaVersion)
+        private CommonLibrary.Brands.BrandList GetBrandsFromRemoteDatabase(string sPPDatabaseString, out ParadigmPlus.DBSchemaVersions eMainPPDatabaseSchemaVersion)
         {
             // The connection is opened before the try, so a failed Open leaves nothing to close.
             SqlConnection oConn = new SqlConnection(sPPDatabaseString);
@@ -620,7 +620,7 @@ namespace ZALDETIA.ParadigmPlus
             }
         }
 
-        private CommonLibrary.Brands.BrandList GetBrandsFromLocalDatabase(string sPPDatabaseString, CommonLibrary.DataProviderType? eLocalDatabaseType, out ParadigmPlus.Data.DBSchemaVersions eMainPPDatabaseSchemaVersion)
+        private CommonLibrary.Brands.BrandList GetBrandsFromLocalDatabase(string sPPDatabaseString, CommonLibrary.DataProviderType? eLocalDatabaseType, out ParadigmPlus.DBSchemaVersions eMainPPDatabaseSchemaVersion)
         {
             IDbConnection iConn;
             if (eLocalDatabaseType.HasValue)

@@ -13,6 +13,7 @@ using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
 using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.ParadigmPlus.WebCommon.Encryption;
+using ZALDETIA.WindowAndDoorConfiguratorInterface;
 
 namespace ZALDETIA.ParadigmPlus
 {

@@ -21,7 +21,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public string AnswerText { get; set; }
         public int? BrandID { get; set; }
         public object OverriddenProperties { get; set; }
-        public object AdditionalInfo { get; set; }
+        public string AdditionalInfo { get; set; }
         public object InfoLinkIconURLRespectingOverrides { get; set; }
         public object InfoLinkToolTipMessageRespectingOverrides { get; set; }
         public object HelpDescriptionRespectingOverrides { get; set; }

@@ -61,5 +61,44 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             }
             return oCommon;
         }
+
+        /// <summary>The children of the tree nodes (the nodes themselves when they have none).</summary>
+        public static IEnumerable<ZALDETIA.ParadigmPlus.Data.TreeNode> GetTreeNodeChildren(IEnumerable<ZALDETIA.ParadigmPlus.Data.TreeNode> TreeNodes)
+        {
+            if (TreeNodes == null)
+            {
+                yield break;
+            }
+            foreach (ZALDETIA.ParadigmPlus.Data.TreeNode oNode in TreeNodes)
+            {
+                if (oNode.Children == null || oNode.Children.Count == 0)
+                {
+                    yield return oNode;
+                    continue;
+                }
+                foreach (object oChild in oNode.Children)
+                {
+                    if (oChild is ZALDETIA.ParadigmPlus.Data.TreeNode)
+                    {
+                        yield return (ZALDETIA.ParadigmPlus.Data.TreeNode)oChild;
+                    }
+                }
+            }
+        }
+
+        /// <summary>The tool tip of an answer: its help text, then the info link's message and address when it has one.</summary>
+        public static string ComputeToolTip(object HelpDescription, string InfoLinkURL, string InfoLinkIconURL, string InfoLinkToolTipMessage, ParadigmPlusAppConfig AppConfig)
+        {
+            System.Text.StringBuilder sbTip = new System.Text.StringBuilder(Convert.ToString(HelpDescription));
+            if (!string.IsNullOrEmpty(InfoLinkURL))
+            {
+                if (sbTip.Length > 0)
+                {
+                    sbTip.AppendLine();
+                }
+                sbTip.Append(string.IsNullOrEmpty(InfoLinkToolTipMessage) ? InfoLinkURL : InfoLinkToolTipMessage + " (" + InfoLinkURL + ")");
+            }
+            return sbTip.ToString();
+        }
     }
 }

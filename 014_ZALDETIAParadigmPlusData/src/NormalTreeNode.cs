@@ -26,6 +26,10 @@ namespace ZALDETIA.ParadigmPlus.Data
         public NormalTreeNode Clone()
         {
             NormalTreeNode oCopy = (NormalTreeNode)MemberwiseClone();
+            oCopy.QuestionInfoLink = new InfoLink();
+            oCopy.QuestionInfoLink.CopyFrom(QuestionInfoLink);
+            oCopy.AnswerInfoLink = new InfoLink();
+            oCopy.AnswerInfoLink.CopyFrom(AnswerInfoLink);
             if (Children != null)
             {
                 oCopy.Children = new System.Collections.ArrayList();
@@ -42,6 +46,10 @@ namespace ZALDETIA.ParadigmPlus.Data
         public NormalTreeNode Clone(HashSet<int> ValidIDs)
         {
             NormalTreeNode oCopy = (NormalTreeNode)MemberwiseClone();
+            oCopy.QuestionInfoLink = new InfoLink();
+            oCopy.QuestionInfoLink.CopyFrom(QuestionInfoLink);
+            oCopy.AnswerInfoLink = new InfoLink();
+            oCopy.AnswerInfoLink.CopyFrom(AnswerInfoLink);
             if (Children != null)
             {
                 oCopy.Children = new System.Collections.ArrayList();

@@ -14,7 +14,7 @@ namespace ZALDETIA.ParadigmPlus
         public QuestionGroupList QuestionGroups { get; set; }
         public DetachedAnswerList DetachedAnswers { get; set; }
         public AWindowset ParentWindowset { get; set; }
-        public List<object> SubUnits { get; set; }
+        public WindowList SubUnits { get; set; }
         public AGrilleApp Grilleapp { get; set; }
         public AGrilleEngine GrilleEngine { get; set; }
         public GrilleAppList AllGrilleApps { get; set; }

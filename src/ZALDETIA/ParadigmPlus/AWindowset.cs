@@ -61,7 +61,7 @@ namespace ZALDETIA.ParadigmPlus
         public AWindowGroup ParentWindowGroup { get; set; }
         public string GroupName { get; set; }
         public abstract bool ContainsKey(object p0);
-        public List<AWindow> SubUnits { get; set; }
+        public WindowList SubUnits { get; set; }
         public UpdateLayoutQuestionList UpdateLayoutQuestionList { get; set; }
         public AGrilleApp CurrentCommonGrilleApp { get; set; }
         public float StartX { get; set; }

@@ -15,5 +15,20 @@ namespace ZALDETIA.ParadigmPlus
         public WindowList(int Capacity) : base(Capacity)
         {
         }
+
+        /// <summary>The units of the list and, below each, its own sub units (depth first).</summary>
+        public WindowList GetAllSubUnits()
+        {
+            WindowList lAll = new WindowList();
+            foreach (AWindow oWindow in this)
+            {
+                lAll.Add(oWindow);
+                if (oWindow.SubUnits != null)
+                {
+                    lAll.AddRange(oWindow.SubUnits.GetAllSubUnits());
+                }
+            }
+            return lAll;
+        }
     }
 }

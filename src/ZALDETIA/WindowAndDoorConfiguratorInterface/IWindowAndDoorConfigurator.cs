@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
 
-namespace ZALDETIA.ParadigmPlus
+namespace ZALDETIA.WindowAndDoorConfiguratorInterface
 {
     /// <summary>The window and door configurator's own calls.</summary>
     public interface IWindowAndDoorConfigurator
