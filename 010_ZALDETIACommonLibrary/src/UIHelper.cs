@@ -18,5 +18,17 @@ namespace ZALDETIA.CommonLibrary
                 oColumn.Width = (int)System.Math.Round(oColumn.Width * Factor.Width);
             }
         }
+
+        /// <summary>
+        /// Lets a text block's tooltip open only when its text is cut off (the tooltip then shows the whole text).
+        /// </summary>
+        public static void TextBlock_ToolTipOpening(System.Windows.Controls.TextBlock TextBlock, System.Windows.Controls.ToolTipEventArgs e)
+        {
+            TextBlock.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+            if (TextBlock.DesiredSize.Width <= TextBlock.ActualWidth)
+            {
+                e.Handled = true;
+            }
+        }
     }
 }

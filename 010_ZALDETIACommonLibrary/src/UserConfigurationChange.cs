@@ -5,5 +5,7 @@ namespace ZALDETIA.CommonLibrary
     /// </summary>
     public class UserConfigurationChange
     {
+        /// <summary>The brand of the line the change is for.</summary>
+        public int BrandID { get; set; }
     }
 }

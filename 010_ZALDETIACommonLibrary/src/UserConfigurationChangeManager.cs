@@ -28,5 +28,11 @@ namespace ZALDETIA.CommonLibrary
                 return oChanges;
             return new UserConfigurationChangeList();
         }
+
+        /// <summary>Whether changes are suggested in the (tracked) workflow for lines of the brand.</summary>
+        public bool HasSuggestedChanges(UserConfigurationChangeWorkflows Workflow, int BrandID)
+        {
+            return GetSuggestedChanges(Workflow).Exists(c => c.BrandID == BrandID);
+        }
     }
 }

@@ -90,5 +90,70 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 Parameters.WindowGroup.CalcMullWindowGroups(false);
             }
         }
+
+        /// <summary>
+        /// The images shown under a product tree node and its siblings: the window sets of each node, then
+        /// the quick codes placed on it.
+        /// </summary>
+        public IEnumerable<IProductTreeImage> GetProductTreeImagesForTreeNode(TreeNodeData TreeNodeData, bool DisplaySideBySideMulls, bool DisplayMullAnswers,
+            MullingSiteList MullingSites, AWindowset SelectedWindowSet, List<QuickCode> QuickCodes)
+        {
+            List<TreeNodeData> lNodes = new List<TreeNodeData> { TreeNodeData };
+            if (TreeNodeData.Siblings != null)
+            {
+                lNodes.AddRange(TreeNodeData.Siblings);
+            }
+            foreach (TreeNodeData oNode in lNodes)
+            {
+                IAppDataAccess oDataAccess;
+                if (AllDataAccess != null && AllDataAccess.All != null && AllDataAccess.All.TryGetValue(oNode.BrandID, out oDataAccess))
+                {
+                    WindowSetImagesList lImages = oDataAccess.GetWindowSetImages(oNode.ID);
+                    if (lImages != null)
+                    {
+                        foreach (WindowSetImages oImage in lImages)
+                        {
+                            yield return oImage;
+                        }
+                    }
+                }
+                if (QuickCodes != null)
+                {
+                    foreach (QuickCode oQuickCode in QuickCodes)
+                    {
+                        if (oQuickCode.TreeID == oNode.ID && oQuickCode.BrandID == oNode.BrandID)
+                        {
+                            yield return new QuickCodeInTree(oQuickCode);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>Sets what the stacking rules are shown for, and whether a custom alignment may be chosen.</summary>
+        public void PerformSideBySideInitialLogic(SideBySideStackingParams Parameters)
+        {
+            bool bHasSites = Parameters.MullingSites != null && Parameters.MullingSites.Count > 0;
+            Parameters.BeforeStackingRulesDisplayed = new BeforeStackingRulesDisplayedParameters
+            {
+                Mode = Parameters.CopiedWindowset != null ? BeforeStackingRulesDisplayedParameters.StackingRulesMode.Copying
+                    : bHasSites ? BeforeStackingRulesDisplayedParameters.StackingRulesMode.MullingUnit
+                    : BeforeStackingRulesDisplayedParameters.StackingRulesMode.Normal
+            };
+            Parameters.AllowCustomAlignmentAnswer = bHasSites;
+            Parameters.DidCustomAlignment = false;
+        }
+
+        /// <summary>Puts the unit to be stacked in the group (PerformUserCanceledSideBySideStack takes it out again).</summary>
+        public void PerformBeforeSideBySideStackStart(SideBySideStackingParams Parameters)
+        {
+            if (Parameters.WindowGroup == null || Parameters.NewWindowset == null || Parameters.WindowGroup.WindowSets.Contains(Parameters.NewWindowset))
+            {
+                return;
+            }
+            Parameters.WindowGroup.WindowSets.Add(Parameters.NewWindowset);
+            Parameters.NewWindowset.ParentWindowGroup = Parameters.WindowGroup;
+            Parameters.WindowGroup.CalcMullWindowGroups(false);
+        }
     }
 }

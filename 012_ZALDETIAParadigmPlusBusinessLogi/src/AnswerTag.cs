@@ -17,15 +17,15 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public NormalTreeNode TreeNode { get; set; }
         public int? IntID { get; set; }
         public ProductTreeImageType? ProductTreeImageKind { get; set; }
-        public WindowSetImages ProductTreeImage { get; set; }
+        public IProductTreeImage ProductTreeImage { get; set; }
         public string AnswerText { get; set; }
         public int? BrandID { get; set; }
         public object OverriddenProperties { get; set; }
         public string AdditionalInfo { get; set; }
-        public object InfoLinkIconURLRespectingOverrides { get; set; }
-        public object InfoLinkToolTipMessageRespectingOverrides { get; set; }
-        public object HelpDescriptionRespectingOverrides { get; set; }
-        public object InfoLinkURLRespectingOverrides { get; set; }
+        public string InfoLinkIconURLRespectingOverrides { get; set; }
+        public string InfoLinkToolTipMessageRespectingOverrides { get; set; }
+        public string HelpDescriptionRespectingOverrides { get; set; }
+        public string InfoLinkURLRespectingOverrides { get; set; }
         public bool CanDisplayHover { get; set; }
         public object GrilleApp { get; set; }
         public object GrillePattern { get; set; }

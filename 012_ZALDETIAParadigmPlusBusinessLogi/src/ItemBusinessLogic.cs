@@ -293,7 +293,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 NormalTreeNode brandNode = this.CreateBrandTreeNode(nameTreePair.Item1, GetBrandDisplayName(nameTreePair.Item1), nameTreePair.Item2, useBrandIDAsTreeID);
                 IAppDataAccess dataAccess = m_dctDataAccess.All[nameTreePair.Item1];
 
-                TreeNodeList filteredChildren = this.FilterProductTree(brandNode.Children, dataAccess);
+                TreeNodeList filteredChildren = FilterProductTree(brandNode.Children, dataAccess);
 
                 brandNode.Children.Clear();
                 brandNode.Children.AddRange(filteredChildren);

@@ -72,5 +72,12 @@ namespace ZALDETIA.ParadigmPlus.Data
         bool BrandContainsMappingToNomenclatureVersion(NomenclatureVersion nomenclatureVersion);
         void ApplyWindowAndGrillePreference(object windowOrWindowGroup, ref int WindowPrefsUsed, ref int GrillePrefsUsed, bool setPreferenceForStacking);
         object Clone();
+        void GetAllGrilleAppAndGrillePatternQuestionDisplayNames(List<string> AllGrilleAppQuestions, List<string> AllGrillePatternQuestions);
+        Template GetSeriesFamily(int seriesFamilyID);
+        WindowSetImagesList GetWindowSetImages(int TreeID);
+        List<ProductListInfo> GetProductLists();
+        QuestionList GetProductListQuestions(Int32 productListID);
+        List<ProductListTile> GetProductListTiles(Int32 productListID);
+        ProductListTile GetProductListTile(Int32 productListID, String productListTileBackendName);
     }
 }

@@ -17,6 +17,8 @@ namespace ZALDETIA.ParadigmPlus.Data
         object GetGrilleAppClass(int GAI, string monikeranddll);
         object GetGrillePatternClass(int GPI, string monikeranddll);
         object GetLibrary();
+        ManufacturerMeasurementTypes UserMeasurementType { get; }
+        ManufacturerMeasurementTypes BackendMeasurementType { get; }
         TreeNodeList BuildProductTreeList(int WSID, bool LoadWindowsetsIntoTree, int TokenID);
         TreeNodeList BuildProductTreeList(int WSID, bool LoadWindowsetsIntoTree, CustomLocation location, bool Opp, int TokenID);
         TreeNodeList BuildProductTreeList(bool LoadWindowsetsIntoTree, int TokenID, bool PruneTreeNodesWithoutWindowsets, List<int> RestrictToWindowSetIDs);

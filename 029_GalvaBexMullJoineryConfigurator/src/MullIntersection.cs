@@ -293,7 +293,7 @@ namespace GalvaBex.MullJoineryConfigurator
         public MullList FindMullsByOrientation(MullOrientations mullOrientation)
         {
             MullList foundMulls = new MullList(2);
-            if (mullOrientation == MullOrientations.eHorizontal)
+            if (mullOrientation == MullOrientations.Horizontal)
             {
                 if (this.LeftHMull != null)
                 {
@@ -304,7 +304,7 @@ namespace GalvaBex.MullJoineryConfigurator
                     foundMulls.Add(RightHMull);
                 }
             }
-            else if (mullOrientation == MullOrientations.eVertical)
+            else if (mullOrientation == MullOrientations.Vertical)
             {
                 if (this.LowerVMull != null)
                 {

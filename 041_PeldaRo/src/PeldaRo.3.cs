@@ -37,7 +37,7 @@ namespace PeldaRo
 
             // The client-state check comes first so that an invalid client cancels the order
             // before any other prompt is shown.
-            if (!base.IsValidateClientState(param.Quote, param.AppObject))
+            if (!this.IsValidateClientState(param.Quote, param.AppObject))
             {
                 MessageBox.Show(Strings.InvalidClientState, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;

@@ -393,7 +393,7 @@ namespace PeldaRo
          quote.BusinessSegment = oBusinessSegmentToSelect.ID;
       }
 
-      private bool CalculateAdditionalLineSetupCharges(clsApplicationObject appObject, clsQuotation quote, clsLineItemMaster newLIM, clsLineItemMaster deletedLIM, QuoteShippingInfo shippingInfo)
+      private bool CalculateAdditionalLineSetupCharges(clsApplicationObject appObject, clsQuotation quote, clsLineItemMaster newLIM = null, clsLineItemMaster deletedLIM = null, QuoteShippingInfo shippingInfo = null)
       {
          bool result = true;
          
@@ -410,7 +410,7 @@ namespace PeldaRo
              & CalculatePackagedScreenCharges(appObject, quote, newLIM, deletedLIM);
       }
 
-      private void CalculateFITripSetupCharges(clsApplicationObject appObject, clsQuotation quote, clsLineItemMaster oNewLIM, clsLineItemMaster deletedLIM)
+      private void CalculateFITripSetupCharges(clsApplicationObject appObject, clsQuotation quote, clsLineItemMaster oNewLIM = null, clsLineItemMaster deletedLIM = null)
       {
          List<ServiceTypeSetting> serviceTypesInPK = VALDENORShared.GetAllActiveServiceTypes(quote, oNewLIM)
             .Where(s => !s.IsLockout).ToList();

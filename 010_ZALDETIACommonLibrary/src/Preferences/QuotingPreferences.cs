@@ -8,6 +8,20 @@ namespace ZALDETIA.CommonLibrary.Preferences
         public static bool CheckForTranslation { get; set; }
 
         /// <summary>
+        /// The name the grille type (or, with GrilleType false, the grille pattern) preference is shown
+        /// under; the untranslated name when no translation of it is known.
+        /// </summary>
+        public static string TryGetTranslatedGrilleTypeOrPatternName(bool GrilleType = true)
+        {
+            string sName = GrilleType ? "Grille Type" : "Grille Pattern";
+            string sTranslated;
+            return TranslatedNames.TryGetValue(sName, out sTranslated) && !string.IsNullOrEmpty(sTranslated) ? sTranslated : sName;
+        }
+
+        /// <summary>Translated names of the fixed preference names, by untranslated name.</summary>
+        public static readonly System.Collections.Generic.Dictionary<string, string> TranslatedNames = new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>
         /// A copy of the list with each preference named as translated (ToTranslated) or by its
         /// untranslated name; a preference never translated keeps its name.
         /// </summary>

@@ -174,6 +174,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public string SpecialOrderAttachementFileName { get; set; }
         public byte[] SpecialOrderAttachmentData { get; set; }
         public byte[] SpecialUnitDrawingNative { get; set; }
+        /// <summary>The special unit's drawing: serialized prime containers (RenderControl's PrimeConverter).</summary>
+        public System.IO.Stream SpecialUnitDrawing { get; set; }
         public string SpecialOrderCustomField1 { get; set; }
         public string SpecialOrderCustomField2 { get; set; }
         public bool SpecialOrderApproval { get; set; }

@@ -185,14 +185,14 @@ namespace ZALDETIA.ParadigmPlus
         public void Initialize()
         {
             // Takes the assembly's folder, then three more parents, and appends Images. For
-            // example, C:\A\B\C\D\x.dll gives C:\A\Images\. A path with too few backslashes makes
+            // example, C:\A\B\C\D\x.dll gives C:\A\Images\. A path with too few separators makes
             // Substring throw.
             string sAssemblyPath = typeof(FormSpecialOrder).Assembly.Location;
-            this.m_sRootDir = sAssemblyPath.Substring(0, sAssemblyPath.LastIndexOf("\\"));
-            this.m_sRootDir = this.m_sRootDir.Substring(0, this.m_sRootDir.LastIndexOf("\\"));
-            this.m_sRootDir = this.m_sRootDir.Substring(0, this.m_sRootDir.LastIndexOf("\\"));
-            this.m_sRootDir = this.m_sRootDir.Substring(0, this.m_sRootDir.LastIndexOf("\\"));
-            this.m_sRootDir += "\\Images\\";
+            this.m_sRootDir = sAssemblyPath.Substring(0, sAssemblyPath.LastIndexOf(Path.DirectorySeparatorChar));
+            this.m_sRootDir = this.m_sRootDir.Substring(0, this.m_sRootDir.LastIndexOf(Path.DirectorySeparatorChar));
+            this.m_sRootDir = this.m_sRootDir.Substring(0, this.m_sRootDir.LastIndexOf(Path.DirectorySeparatorChar));
+            this.m_sRootDir = this.m_sRootDir.Substring(0, this.m_sRootDir.LastIndexOf(Path.DirectorySeparatorChar));
+            this.m_sRootDir += Path.DirectorySeparatorChar + "Images" + Path.DirectorySeparatorChar;
 
             if (this.m_oPPAppConfig.AllowCustomSpecialOrderDrawings == false)
             {
@@ -221,7 +221,7 @@ namespace ZALDETIA.ParadigmPlus
                 // Only standard, special-order lines with a nonzero Number get a tab. A line
                 // numbered 0 gets no tab itself, but its children are always searched. Children of
                 // a tabbed line are searched only when the child-line setting is on.
-                if (LI.ConfiguratorType == ConfiguratorTypes.standard && LI.Number != 0 && LI.SpecialOrderUnit)
+                if (LI.ConfiguratorType == ConfiguratorTypes.Standard && LI.Number != 0 && LI.SpecialOrderUnit)
                 {
                     this.AddTab(LI, null);
                     if (this.m_oPPAppConfig.SetSpecialOrderCommentsOnLineItemChildLines && ((List<clsLineItem>)LI.LineItems).Count > 0)
@@ -229,7 +229,7 @@ namespace ZALDETIA.ParadigmPlus
                         this.Initialize(LI);
                     }
                 }
-                else if (LI.ConfiguratorType == ConfiguratorTypes.standard && LI.Number == 0)
+                else if (LI.ConfiguratorType == ConfiguratorTypes.Standard && LI.Number == 0)
                 {
                     this.Initialize(LI);
                 }
@@ -245,7 +245,7 @@ namespace ZALDETIA.ParadigmPlus
         {
             foreach (clsLineItem LI in ((List<clsLineItem>)parentLineItem.LineItems))
             {
-                if (LI.ConfiguratorType == ConfiguratorTypes.standard && LI.Number != 0 && LI.SpecialOrderUnit)
+                if (LI.ConfiguratorType == ConfiguratorTypes.Standard && LI.Number != 0 && LI.SpecialOrderUnit)
                 {
                     this.AddTab(LI, parentLineItem);
                     if (this.m_oPPAppConfig.SetSpecialOrderCommentsOnLineItemChildLines && ((List<clsLineItem>)LI.LineItems).Count > 0)

@@ -99,6 +99,136 @@ namespace ZALDETIA.Controls.RenderControl.DrawDXF
             File.WriteAllText(FileName, DrawPrimesDXF(LayerVisibility));
         }
 
+        /// <summary>
+        /// Reads an ASCII DXF drawing: its LINE entities, the segments of its POLYLINE and LWPOLYLINE entities (as
+        /// lines) and its TEXT entities, into one prime container with a layer for each DXF layer. Null when the
+        /// drawing has no ENTITIES section.
+        /// </summary>
+        public ArrayList RenderDXFDrawing(TextReader Reader)
+        {
+            List<KeyValuePair<int, string>> oGroups = new List<KeyValuePair<int, string>>();
+            string sCode;
+            while ((sCode = Reader.ReadLine()) != null)
+            {
+                string sValue = Reader.ReadLine();
+                int iCode;
+                if (sValue == null || !int.TryParse(sCode.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out iCode))
+                    break;
+                oGroups.Add(new KeyValuePair<int, string>(iCode, sValue.Trim()));
+            }
+
+            int iStart = -1;
+            for (int i = 1; i < oGroups.Count; i++)
+                if (oGroups[i].Key == 2 && oGroups[i].Value == "ENTITIES" && oGroups[i - 1].Value == "SECTION")
+                    iStart = i + 1;
+            if (iStart < 0)
+                return null;
+
+            PrimeContainer oPC = new PrimeContainer();
+            Dictionary<string, LayerContainer> oLayers = new Dictionary<string, LayerContainer>();
+            int iIndex = iStart;
+            while (iIndex < oGroups.Count && !(oGroups[iIndex].Key == 0 && oGroups[iIndex].Value == "ENDSEC"))
+            {
+                // one entity: its type group and the groups up to the next type group
+                string sType = oGroups[iIndex].Value;
+                List<KeyValuePair<int, string>> oEntity = new List<KeyValuePair<int, string>>();
+                for (iIndex++; iIndex < oGroups.Count && oGroups[iIndex].Key != 0; iIndex++)
+                    oEntity.Add(oGroups[iIndex]);
+
+                if (sType == "POLYLINE")
+                {
+                    // the vertices follow as VERTEX entities up to SEQEND
+                    List<PointF> oVertices = new List<PointF>();
+                    while (iIndex < oGroups.Count && oGroups[iIndex].Key == 0 && oGroups[iIndex].Value == "VERTEX")
+                    {
+                        List<KeyValuePair<int, string>> oVertex = new List<KeyValuePair<int, string>>();
+                        for (iIndex++; iIndex < oGroups.Count && oGroups[iIndex].Key != 0; iIndex++)
+                            oVertex.Add(oGroups[iIndex]);
+                        oVertices.Add(new PointF(GroupNumber(oVertex, 10), GroupNumber(oVertex, 20)));
+                    }
+                    AddPolyline(oPC, oLayers, GroupText(oEntity, 8), oVertices, (GroupInt(oEntity, 70) & 1) == 1);
+                }
+                else if (sType == "LWPOLYLINE")
+                {
+                    List<PointF> oVertices = new List<PointF>();
+                    List<float> oY = GroupNumbers(oEntity, 20);
+                    List<float> oX = GroupNumbers(oEntity, 10);
+                    for (int i = 0; i < oX.Count && i < oY.Count; i++)
+                        oVertices.Add(new PointF(oX[i], oY[i]));
+                    AddPolyline(oPC, oLayers, GroupText(oEntity, 8), oVertices, (GroupInt(oEntity, 70) & 1) == 1);
+                }
+                else if (sType == "LINE")
+                {
+                    GetLayer(oPC, oLayers, GroupText(oEntity, 8)).AddPrime(new DrawLine(GroupNumber(oEntity, 10), GroupNumber(oEntity, 20),
+                        GroupNumber(oEntity, 11), GroupNumber(oEntity, 21), 1, Color.White, 0));
+                }
+                else if (sType == "TEXT")
+                {
+                    DrawText oText = new DrawText();
+                    oText.X1 = GroupNumber(oEntity, 10);
+                    oText.Y1 = GroupNumber(oEntity, 20);
+                    oText.Size = GroupNumber(oEntity, 40);
+                    oText.Angle = GroupNumber(oEntity, 50);
+                    oText.TextToDraw = GroupText(oEntity, 1) ?? "";
+                    GetLayer(oPC, oLayers, GroupText(oEntity, 8)).AddPrime(oText);
+                }
+            }
+
+            ArrayList alPrimeContainers = new ArrayList();
+            if (oLayers.Count > 0)
+                alPrimeContainers.Add(oPC);
+            return alPrimeContainers;
+        }
+
+        private static void AddPolyline(PrimeContainer PC, Dictionary<string, LayerContainer> Layers, string Layer, List<PointF> Vertices, bool Closed)
+        {
+            for (int i = 1; i < Vertices.Count; i++)
+                GetLayer(PC, Layers, Layer).AddPrime(new DrawLine(Vertices[i - 1].X, Vertices[i - 1].Y, Vertices[i].X, Vertices[i].Y, 1, Color.White, 0));
+            if (Closed && Vertices.Count > 2)
+                GetLayer(PC, Layers, Layer).AddPrime(new DrawLine(Vertices[Vertices.Count - 1].X, Vertices[Vertices.Count - 1].Y, Vertices[0].X, Vertices[0].Y, 1, Color.White, 0));
+        }
+
+        private static LayerContainer GetLayer(PrimeContainer PC, Dictionary<string, LayerContainer> Layers, string Layer)
+        {
+            string sLayer = string.IsNullOrEmpty(Layer) ? "0" : Layer;
+            LayerContainer oLC;
+            if (!Layers.TryGetValue(sLayer, out oLC))
+            {
+                oLC = new LayerContainer(sLayer);
+                Layers.Add(sLayer, oLC);
+                PC.oLayers.Add(oLC);
+            }
+            return oLC;
+        }
+
+        private static string GroupText(List<KeyValuePair<int, string>> Groups, int Code)
+        {
+            foreach (KeyValuePair<int, string> oGroup in Groups)
+                if (oGroup.Key == Code)
+                    return oGroup.Value;
+            return null;
+        }
+
+        private static float GroupNumber(List<KeyValuePair<int, string>> Groups, int Code)
+        {
+            List<float> oValues = GroupNumbers(Groups, Code);
+            return oValues.Count > 0 ? oValues[0] : 0;
+        }
+
+        private static int GroupInt(List<KeyValuePair<int, string>> Groups, int Code)
+        {
+            return (int)GroupNumber(Groups, Code);
+        }
+
+        private static List<float> GroupNumbers(List<KeyValuePair<int, string>> Groups, int Code)
+        {
+            List<float> oValues = new List<float>();
+            foreach (KeyValuePair<int, string> oGroup in Groups)
+                if (oGroup.Key == Code)
+                    oValues.Add(float.Parse(oGroup.Value, NumberStyles.Float, CultureInfo.InvariantCulture));
+            return oValues;
+        }
+
         #region Entities
 
         private void WriteContainer(StringBuilder Out, Dictionary<string, Color> Layers, PrimeContainer PC, ArrayList LayerVisibility)

@@ -9,6 +9,15 @@ namespace ZALDETIA.Controls.RenderControl.Primes
     /// </summary>
     public class PrimeConverter
     {
+        /// <summary>The prime containers serialized to a stream (read back by ConvertStreamToPrimes).</summary>
+        public Stream ConvertPrimeToStream(ArrayList Primes)
+        {
+            MemoryStream oStream = new MemoryStream();
+            new BinaryFormatter().Serialize(oStream, Primes);
+            oStream.Position = 0;
+            return oStream;
+        }
+
         /// <summary>The prime containers of the stream; null when the stream is empty.</summary>
         public ArrayList ConvertStreamToPrimes(Stream Primes)
         {

@@ -96,6 +96,9 @@ namespace ZALDETIA.ApplicationConfiguration
         public bool ShowNGENDiagnostic { get; set; }
         public string DefaultProjectName { get; set; } = "New Project";
         public string DefaultQuoteName { get; set; } = "New Quote";
+        /// <summary>The name and folder image of the favorites node of the product tree.</summary>
+        public string MyFavoritesName { get; set; } = "My Favorites";
+        public string MyFavoritesFolderIcon { get; set; }
         /// <summary>The name of a quote as users see it (singular, capitalised).</summary>
         public string SystemNameRetailQuoteSingularCaps { get; set; } = "Quote";
         /// <summary>Where files a terminal server session writes go when the program folder is shared.</summary>

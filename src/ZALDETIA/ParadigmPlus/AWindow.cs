@@ -8,7 +8,7 @@ using System.Collections;
 namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>A window of a PK library (product DLL).</summary>
-    public abstract class AWindow : ITrackQuestionChanges2
+    public abstract class AWindow : ITrackQuestionChanges2, IMulled
     {
         public int WID { get; set; }
         public QuestionGroupList QuestionGroups { get; set; }
@@ -67,6 +67,41 @@ namespace ZALDETIA.ParadigmPlus
         public string VisualIndicator { get; set; }
         public SubUnitTypes SubUnitType { get; set; }
         public AVSAWrapping ParentWrapping { get; set; }
+
+        /// <summary>The window's place in its window group's drawing (Y grows upward).</summary>
+        public float StartX { get; set; }
+        public float EndX { get; set; }
+        public float StartY { get; set; }
+        public float EndY { get; set; }
+
+        /// <summary>The mulls on the window's sides.</summary>
+        public MullList TopMulls { get; private set; } = new MullList();
+        public MullList BottomMulls { get; private set; } = new MullList();
+        public MullList LeftMulls { get; private set; } = new MullList();
+        public MullList RightMulls { get; private set; } = new MullList();
+
+        /// <summary>The windows beyond the mulls on each side of this window.</summary>
+        public WindowList GetWindowsMulledToRight() { return GetWindowsMulled(RightMulls, m => m.RightWindows); }
+        public WindowList GetWindowsMulledToLeft() { return GetWindowsMulled(LeftMulls, m => m.LeftWindows); }
+        public WindowList GetWindowsMulledToTop() { return GetWindowsMulled(TopMulls, m => m.TopWindows); }
+        public WindowList GetWindowsMulledToBottom() { return GetWindowsMulled(BottomMulls, m => m.BottomWindows); }
+
+        private WindowList GetWindowsMulled(MullList Mulls, Func<Mull, MulledList> Beyond)
+        {
+            WindowList lWindows = new WindowList();
+            foreach (Mull oMull in Mulls)
+            {
+                foreach (IMulled oUnit in Beyond(oMull))
+                {
+                    AWindow oWindow = oUnit as AWindow;
+                    if (oWindow != null && oWindow != this && !lWindows.Contains(oWindow))
+                    {
+                        lWindows.Add(oWindow);
+                    }
+                }
+            }
+            return lWindows;
+        }
 
         /// <summary>Records a changed question of the window (typed forms of the PK library's TrackQuestionChange).</summary>
         public void TrackQuestionChange(Question Question, float Value, AnsweredBy AnsweredBy)

@@ -54,6 +54,23 @@ namespace ZALDETIA.ParadigmPlus
             return iCount;
         }
 
+        /// <summary>The windows of all window sets of the group.</summary>
+        public virtual WindowList GetAllWindows()
+        {
+            WindowList lWindows = new WindowList();
+            if (WindowSets != null)
+            {
+                foreach (AWindowset oWS in WindowSets)
+                {
+                    if (oWS.Windows != null)
+                    {
+                        lWindows.AddRange(oWS.Windows);
+                    }
+                }
+            }
+            return lWindows;
+        }
+
         /// <summary>The mulled window groups (the PK works them out in CalcMullWindowGroups).</summary>
         public virtual MullWindowGroupList GetMullWindowGroups(bool Recalculate)
         {

@@ -56,6 +56,17 @@ namespace ZALDETIA.ParadigmPlus
         public abstract void TrackDimensionChange(Dimension Dimension, Answer Answer, AnsweredBy AnsweredBy);
         public abstract void InitDatabaseObjects();
         public abstract AWindowset Clone(object DataAccess);
+
+        /// <summary>Whether one of the set's windows reaches into the span Lower..Upper along X (touching counts).</summary>
+        public bool OverlapsX(float Lower, float Upper)
+        {
+            return Windows != null && Windows.Exists(w => w.StartX <= Upper && w.EndX >= Lower);
+        }
+
+        public bool OverlapsY(float Lower, float Upper)
+        {
+            return Windows != null && Windows.Exists(w => w.StartY <= Upper && w.EndY >= Lower);
+        }
         public abstract object Clone();
         public abstract void InitializeWrap();
         public AWindowGroup ParentWindowGroup { get; set; }
@@ -75,7 +86,7 @@ namespace ZALDETIA.ParadigmPlus
         public StackingTypes StackingType { get; set; }
         public bool CenterStacked { get; set; }
         public bool ShowLayoutQuestions { get; set; }
-        public object ProductListSelections { get; set; }
+        public ProductListSelectionParameters ProductListSelections { get; set; }
 
         /// <summary>PK library logic: builds the wrapping of the window set's units.</summary>
         public abstract void FillWindowsWrap();

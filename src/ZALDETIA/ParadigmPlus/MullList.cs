@@ -16,5 +16,19 @@ namespace ZALDETIA.ParadigmPlus
             : base(Capacity)
         {
         }
+
+        /// <summary>The mulls of this list that are also in Other.</summary>
+        public MullList SetIntersection(MullList Other)
+        {
+            MullList lBoth = new MullList();
+            foreach (Mull oMull in this)
+            {
+                if (Other.Contains(oMull) && !lBoth.Contains(oMull))
+                {
+                    lBoth.Add(oMull);
+                }
+            }
+            return lBoth;
+        }
     }
 }

@@ -34,6 +34,10 @@ namespace ZALDETIA.ParadigmPlus
         public int LoadedBrandID { get; set; }
         public int CommandTimeOut { get; set; }
         public bool UseSharedAppFolderForTerminalServices { get; set; }
+        /// <summary>Special-order lines may take a DXF drawing (FormSpecialOrder).</summary>
+        public bool AllowCustomSpecialOrderDrawings { get; set; }
+        /// <summary>Special-order instructions are also entered for a special-order line's child lines.</summary>
+        public bool SetSpecialOrderCommentsOnLineItemChildLines { get; set; }
 
         public ParadigmPlusAppConfig()
         {
@@ -96,9 +100,9 @@ namespace ZALDETIA.ParadigmPlus
         }
         public bool RunSecondPassForMullingGroups { get; set; }
         public string MullGroupDisplayText { get; set; }
-        public object CustomDimensionNameWidth { get; set; }
+        public string CustomDimensionNameWidth { get; set; }
         public bool AllowSyncingByCallSize { get; set; }
-        public object CustomDimensionNameHeight { get; set; }
+        public string CustomDimensionNameHeight { get; set; }
         public bool TrackProductSelectionChangesForDec { get; set; }
         public bool DisplayUnansweredAnswer { get; set; }
         public bool AutoBuildAssessmentConfiguration { get; set; }

@@ -15,7 +15,7 @@ namespace ZALDETIA.ParadigmPlus
         public int ID { get; set; }
         public string BackendName { get; set; }
         public string DisplayName { get; set; }
-        public object TileMergeMethod { get; set; }
+        public ProductListTileMergeMethods TileMergeMethod { get; set; }
         public string Description { get; set; }
         public string ImageLocation { get; set; }
         public string ConfiguratorImagesRelativePath { get; set; }

@@ -9,8 +9,9 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>Images of a window set.</summary>
     [Serializable]
-    public class WindowSetImages : IInfoLinkEntity
+    public class WindowSetImages : IInfoLinkEntity, IProductTreeImage
     {
+        public ZALDETIA.ParadigmPlus.Data.ProductTreeImageType Type { get { return ZALDETIA.ParadigmPlus.Data.ProductTreeImageType.WindowSetImage; } }
         public int WindowSetID { get; set; }
         public int BrandID { get; set; }
         public System.IO.MemoryStream Image { get; set; }

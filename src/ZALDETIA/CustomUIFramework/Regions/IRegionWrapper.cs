@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using ZALDETIA.CustomUIFramework.Events;
+using ZALDETIA.CustomUIFramework.Modularity;
+
 namespace ZALDETIA.CustomUIFramework.Regions
 {
     /// <summary>
@@ -5,5 +9,12 @@ namespace ZALDETIA.CustomUIFramework.Regions
     /// </summary>
     public interface IRegionWrapper
     {
+        string RegionName { get; }
+
+        /// <summary>The modules loaded into the region.</summary>
+        IList<IModule> Modules { get; }
+
+        /// <summary>The aggregator through which the host and the region's modules talk.</summary>
+        IEventAggregator RegionEventAggregator { get; }
     }
 }

@@ -1,0 +1,12 @@
+namespace ZALDETIA.Controls.LineItemControl
+{
+    /// <summary>
+    /// The layouts of the line-item list.
+    /// </summary>
+    public enum LineItemControlViews
+    {
+        Standard,
+        Lite,
+        Full
+    }
+}

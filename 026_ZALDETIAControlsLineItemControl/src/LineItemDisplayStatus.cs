@@ -1,0 +1,11 @@
+namespace ZALDETIA.Controls.LineItemControl
+{
+    /// <summary>
+    /// Whether a row is shown.
+    /// </summary>
+    public enum LineItemDisplayStatus
+    {
+        OK,
+        Hidden
+    }
+}

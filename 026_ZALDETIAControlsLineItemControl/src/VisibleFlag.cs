@@ -1,0 +1,12 @@
+namespace ZALDETIA.Controls.LineItemControl
+{
+    /// <summary>
+    /// A three-state cached visibility.
+    /// </summary>
+    public enum VisibleFlag
+    {
+        NotChecked,
+        Yes,
+        No
+    }
+}

@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using ZALDETIA.ApplicationObject;
+using ZALDETIA.CommonLibrary.Quotation;
+using ZALDETIA.ParadigmPlus.ClientApplication;
+
+namespace ParadigmPlus.Tests
+{
+    // The program's start as Program joins it: login (local database), main window, New Quote,
+    // Find Quote, Quick Find, Help - About. WinForms under Mono: run with xvfb-run -a. Dialogs are
+    // answered by a timer on the UI thread (it ticks inside their modal loops).
+    public class ProgramStartTests : IDisposable
+    {
+        private readonly string m_sFolder;
+        private readonly List<string> m_oMessages = new List<string>();
+
+        public ProgramStartTests()
+        {
+            // A fresh program folder: settings and schema as shipped, the database made at start.
+            m_sFolder = Path.Combine(Path.GetTempPath(), "pp008_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_sFolder);
+            string sBin = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+            foreach (string f in new[] { clsApplicationObject.SETTINGS_FILE_NAME, "LocalDatabase.sql" })
+                File.Copy(Path.Combine(sBin, f), Path.Combine(m_sFolder, f));
+        }
+
+        public void Dispose()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                f.Dispose();
+        }
+
+        // Runs Act while Answer handles each dialog that opens (message boxes are recorded and closed).
+        private void WithDialogs(Func<Form, bool> Answer, Action Act)
+        {
+            HashSet<Form> handled = new HashSet<Form>();
+            Timer t = new Timer { Interval = 100 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (handled.Contains(f) || !f.Visible) continue;
+                    if (f.GetType().Name.Contains("MessageBox"))
+                    {
+                        handled.Add(f);
+                        m_oMessages.Add(string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                        f.Close();
+                    }
+                    else if (Answer(f))
+                        handled.Add(f);
+                }
+            };
+            t.Start();
+            try { Act(); } finally { t.Stop(); t.Dispose(); }
+        }
+
+        private static Control Find(Form f, string name)
+        {
+            return f.Controls.Find(name, true).First();
+        }
+
+        private static void Click(Form f, string name)
+        {
+            ((Button)Find(f, name)).PerformClick();
+        }
+
+        private static void Menu(Form1 form, string name)
+        {
+            ((ToolStripMenuItem)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).PerformClick();
+        }
+
+        private Form1 Login(string user, string password)
+        {
+            clsApplicationObject app = new clsApplicationObject(m_sFolder);
+            Form1 main = null;
+            WithDialogs(f =>
+            {
+                // A refused login leaves the login screen open with its message shown: cancel it.
+                if (f.GetType().Name == "SplashScreen" && m_oMessages.Any(m => !m.Contains(ZALDETIA.ParadigmPlus.SplashScreen.SplashResources.Strings.ServerLoginFailedMsg)))
+                {
+                    f.DialogResult = DialogResult.Cancel;
+                    return true;
+                }
+                return false;
+            }, () => main = Program.Start(app, user, password));
+            return main;
+        }
+
+        [Fact]
+        public void Login_LocalUser_OpensMainWindowOffline()
+        {
+            Form1 main = Login("demo", "demo");
+            Assert.NotNull(main);
+            Assert.NotEqual(Guid.Empty, main.AppObject.User.UserID);
+            Assert.True(main.AppObject.User.LocalMode);
+            Assert.Contains(m_oMessages, m => m.Contains(ZALDETIA.ParadigmPlus.SplashScreen.SplashResources.Strings.ServerLoginFailedMsg));
+        }
+
+        [Fact]
+        public void Login_WrongPassword_IsRefusedWithTheCodesMessage()
+        {
+            Assert.Null(Login("demo", "wrong"));
+            Assert.Contains(m_oMessages, m => m.Contains(ZALDETIA.ParadigmPlus.SplashScreen.SplashResources.Strings.InvalidUserOrRemoteLoginError));
+        }
+
+        [Fact]
+        public void NewQuote_IsSavedOpenedAndListed()
+        {
+            Form1 main = Login("demo", "demo");
+            main.Show();
+            WithDialogs(f =>
+            {
+                if (f.GetType().Name != "FormNewQuote") return false;
+                Find(f, "cboProjectName").Text = "Smith House";
+                Find(f, "txtQuoteName").Text = "Kitchen";
+                Click(f, "btnCreate");
+                return true;
+            }, () => Menu(main, "mnuNewQuote"));
+
+            clsQuotation quote = main.QuoteControl.Quotes.Single();
+            Assert.Equal("Kitchen", quote.QuotationName);
+            Assert.Equal(new[] { "Smith House" }, main.ProjectControl.Projects);
+            QuoteArchiveBase stored = main.AppObject.LocalDataAccess.FindQuotes("Smith", "", 10).Single();
+            Assert.Equal(quote.QuotationID, stored.QuotationID);
+        }
+
+        private Form1 LoginWithStoredQuotes()
+        {
+            Form1 main = Login("demo", "demo");
+            foreach (string name in new[] { "Kitchen", "Garage" })
+            {
+                clsQuotation q = new clsQuotation(new PersonalInfoTag { gUserID = main.AppObject.User.UserID });
+                q.ProjectName = "Smith House";
+                q.QuotationName = name;
+                main.AppObject.DataAccess.SaveQuote(q);
+            }
+            main.Show();
+            return main;
+        }
+
+        [Fact]
+        public void FindQuote_OpensThePickedQuote()
+        {
+            Form1 main = LoginWithStoredQuotes();
+            WithDialogs(f =>
+            {
+                if (f.GetType().Name != "FormFindQuote") return false;
+                Find(f, "txtQuoteName").Text = "Gar";
+                ((ZALDETIA.ParadigmPlus.ClientApplication.Helpers.FormFindQuote)f).Search();
+                Click(f, "btnOpen");
+                return true;
+            }, () => Menu(main, "mnuFindQuote"));
+
+            Assert.Equal("Garage", main.QuoteControl.Quotes.Single().QuotationName);
+        }
+
+        [Fact]
+        public void QuickFind_OpensTheQuoteByNumber()
+        {
+            Form1 main = LoginWithStoredQuotes();
+            WithDialogs(f =>
+            {
+                if (f.GetType().Name != "FormQuickFind") return false;
+                Find(f, "txtSearch").Text = "2";
+                Click(f, "btnOpen");
+                return true;
+            }, () => Menu(main, "mnuQuickFind"));
+
+            Assert.Equal("Garage", main.QuoteControl.Quotes.Single().QuotationName);
+        }
+
+        [Fact]
+        public void About_ShowsMachineIdAndLicenseText()
+        {
+            Form1 main = Login("demo", "demo");
+            main.Show();
+            string machineId = null, license = null;
+            WithDialogs(f =>
+            {
+                if (f.GetType().Name == "FormEULA") { license = Find(f, "txtEULA").Text; f.Close(); return true; }
+                if (f.GetType().Name != "FormAbout") return false;
+                machineId = Find(f, "labelMachineIdValue").Text;
+                ((Button)Find(f, "btnLicense")).PerformClick();
+                f.Close();
+                return true;
+            }, () => Menu(main, "mnuAbout"));
+
+            Assert.Equal(main.AppObject.LocalDataAccess.GetMID().ToString(), machineId);
+            Assert.Contains("EULA.txt", license);
+        }
+    }
+}
