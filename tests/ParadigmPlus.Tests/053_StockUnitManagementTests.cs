@@ -13,7 +13,7 @@ namespace ParadigmPlus.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "pp053_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            DirectoryInfo dir = new FileInfo(typeof(StockUnitManagementTests).Assembly.Location).Directory;
             while (!File.Exists(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql")))
                 dir = dir.Parent;
             File.Copy(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql"), Path.Combine(folder, "LocalDatabase.sql"));

@@ -6,7 +6,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.ProductList
   /// <summary>
   /// Interaction logic for ProductListWindow.xaml
   /// </summary>
-  public partial class ProductListWindow : Window
+  public partial class ProductListWindow : System.Windows.Window
   {
     public ProductListWindow(ProductListViewModel context)
     {
