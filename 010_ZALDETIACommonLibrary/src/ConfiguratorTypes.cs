@@ -39,6 +39,8 @@ namespace ZALDETIA.CommonLibrary
         VP,
         // the line kinds the QuickBooks export (046) names: configured and non-configured lines
         Configured,
-        NonConfigured
+        NonConfigured,
+        // the window and door configurator (the attribute display, 034, reads its lines)
+        WindowAndDoor
     }
 }

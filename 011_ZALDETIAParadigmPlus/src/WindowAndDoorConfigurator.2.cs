@@ -18,6 +18,7 @@ using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 using ZALDETIA.User;
 using ZALDETIA.ParadigmPlus.I18N;
+using Strings = ZALDETIA.ParadigmPlus.I18N.Strings;
 using ZALDETIA.WindowAndDoorConfiguratorInterface;
 
 namespace ZALDETIA.ParadigmPlus

@@ -11,6 +11,7 @@ using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
 using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.ParadigmPlus.I18N;
+using Strings = ZALDETIA.ParadigmPlus.I18N.Strings;
 using ZALDETIA.WindowAndDoorConfiguratorInterface;
 
 

@@ -14,5 +14,12 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     {
 
         public bool UpdateConfigurationPreferences { get; set; }
+        /// <summary>The settings of the configurator session.</summary>
+        public ParadigmPlusAppConfig AppConfig { get; set; }
+        /// <summary>The catalogue folder, relative to the program folder.</summary>
+        public string AppPath { get; set; }
+        /// <summary>Performance records are written for the session's operations.</summary>
+        public bool RecordPerformanceData { get; set; }
+        public Guid ConfiguratorSessionID { get; set; } = Guid.NewGuid();
     }
 }

@@ -10,12 +10,14 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     /// <summary>Result of applying global changes to a window group.</summary>
     public class GlobalChangesWindowGroupResult
     {
-        public GlobalChangesWindowGroupResult(bool NoUnanswered, bool AppliedChanges)
+        public GlobalChangesWindowGroupResult(bool Success, bool ProductChanged)
         {
-            this.NoUnanswered = NoUnanswered;
-            this.AppliedChanges = AppliedChanges;
+            this.Success = Success;
+            this.ProductChanged = ProductChanged;
         }
-        public bool NoUnanswered { get; set; }
-        public bool AppliedChanges { get; set; }
+        /// <summary>No question was left unanswered and no limitation stopped the changes.</summary>
+        public bool Success { get; set; }
+        /// <summary>The product of the line was changed (a new window group replaces it).</summary>
+        public bool ProductChanged { get; set; }
     }
 }

@@ -75,6 +75,10 @@ namespace ZALDETIA.ParadigmPlus.Data
         void GetAllGrilleAppAndGrillePatternQuestionDisplayNames(List<string> AllGrilleAppQuestions, List<string> AllGrillePatternQuestions);
         Template GetSeriesFamily(int seriesFamilyID);
         WindowSetImagesList GetWindowSetImages(int TreeID);
+        // The calls of the configurator engine (011).
+        ParadigmPlusAppConfig ParadigmPlusAppConfig { get; }
+        System.Globalization.CultureInfo ReportsCulture { get; set; }
+        object GetWindowGroupStandardObject();
         List<ProductListInfo> GetProductLists();
         QuestionList GetProductListQuestions(Int32 productListID);
         List<ProductListTile> GetProductListTiles(Int32 productListID);

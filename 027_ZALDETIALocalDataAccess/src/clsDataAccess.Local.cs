@@ -145,6 +145,15 @@ namespace ZALDETIA.LocalDataAccess
             return o == null ? -1 : Convert.ToInt32(o);
         }
 
+        /// <summary>
+        /// The attribute sign-off disclaimer: the local database keeps none (no table of it), so
+        /// there is nothing to show.
+        /// </summary>
+        public string GetAttributeSignOffDisclaimer()
+        {
+            return string.Empty;
+        }
+
         public void SaveServerTimeStamp(DateTime ServerTimeStamp)
         {
             ExecuteNonQuery("UPDATE MachineInfo SET ServerTimeStamp = @p0", ServerTimeStamp.ToString("o"));

@@ -17,6 +17,9 @@ using ZALDETIA.Errorhandler;
 
 
 using ZALDETIA.GeneralUI;
+// the resource namespaces the form reads by their short names
+using GeneralUIResources = ZALDETIA.GeneralUI.GeneralUIResources;
+using CommonLibraryResources = ZALDETIA.CommonLibraryResources;
 using ZALDETIA.ApplicationConfiguration;
 using System.Security.Principal;
 using System.Linq;

@@ -48,7 +48,9 @@ namespace ParadigmPlus.Tests
                     if (f.GetType().Name.Contains("MessageBox"))
                     {
                         handled.Add(f);
-                        m_oMessages.Add(string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                        // the box's caption and message (Mono's message box keeps its text in a field)
+                        m_oMessages.Add(f.Text + " " + string.Join(" ", f.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Where(x => x.FieldType == typeof(string)).Select(x => (string)x.GetValue(f))));
                         f.Close();
                     }
                     else if (Answer(f))

@@ -344,5 +344,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         /// <summary>The line's extra data as the configurator wrote it (XML: roheight, rowidth, longconfigdesc, ...).</summary>
         public string ExtraData { get; set; }
         #endregion
+
+        /// <summary>The limitations the configurator reported for the line (serialized); empty when none.</summary>
+        public string Limitations { get; set; }
     }
 }

@@ -297,5 +297,17 @@ namespace ZALDETIA.ApplicationConfiguration
         #region Used by the quote helpers (part 022), header fields
         public BaseQuoteHeaderConfiguration baseQuoteHeaderConfiguration { get; set; } = new BaseQuoteHeaderConfiguration();
         #endregion
+    
+
+        #region Used by the attribute display (034)
+        public bool HideExportButtonOnConsistencyCheck { get; set; }
+        public bool IncludeAllConfiguratorsInAttributeDisplay { get; set; }
+        public bool HideParentAttributes { get; set; }
+        public bool HideAccessoryAttributes { get; set; }
+        public bool HideAdditionalLinesInAttributeDisplay { get; set; }
+        public bool AttributeDisplayRoomColumnAfterLineNumber { get; set; }
+        /// <summary>The title of the room (comment) field.</summary>
+        public string CommentRoomFieldTitle { get; set; } = "Room";
+        #endregion
     }
 }

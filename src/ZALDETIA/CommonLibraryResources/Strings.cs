@@ -24,5 +24,11 @@ namespace ZALDETIA.CommonLibraryResources
         {
             get { return ResourceManager.GetString("WebBraberenMachineName", Culture); }
         }
+    
+
+        public static string NextButton
+        {
+            get { return ResourceManager.GetString("NextButton", Culture); }
+        }
     }
 }

@@ -27,5 +27,11 @@ namespace ZALDETIA.IDataAccess
 
         /// <summary>The installed configurators with their newest catalogue versions (test versions too, when asked).</summary>
         ZALDETIA.CommonLibrary.ConfiguratorStructList GetAllConfigurators(bool IncludeTestPK);
+
+        /// <summary>The ID of the installed configurator of a kind (Guid.Empty when none is installed).</summary>
+        Guid GetConfiguratorID(ZALDETIA.CommonLibrary.ConfiguratorTypes ConfiguratorType);
+
+        /// <summary>The disclaimer the user accepts when signing off a quote's attributes; empty when there is none.</summary>
+        string GetAttributeSignOffDisclaimer();
     }
 }

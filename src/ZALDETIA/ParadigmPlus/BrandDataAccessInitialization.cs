@@ -5,7 +5,7 @@ using ZALDETIA.CommonLibrary;
 using System.Drawing;
 using System.Collections;
 
-namespace ZALDETIA.ParadigmPlus
+namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Initialization of a reference brand's data access.</summary>
     [Serializable]

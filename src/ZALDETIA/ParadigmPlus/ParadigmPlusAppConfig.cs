@@ -38,6 +38,25 @@ namespace ZALDETIA.ParadigmPlus
         public bool AllowCustomSpecialOrderDrawings { get; set; }
         /// <summary>Special-order instructions are also entered for a special-order line's child lines.</summary>
         public bool SetSpecialOrderCommentsOnLineItemChildLines { get; set; }
+        // Settings the configurator engine (011) reads.
+        public bool ApplyGlobalChangesToInvisibleQandA { get; set; }
+        /// <summary>On a catalogue update, answers the line lost are set from the saved preferences.</summary>
+        public bool ApplyPrefsToLostAnswersOnUpdate { get; set; }
+        public string BraberenConnectionString { get; set; }
+        public bool CalculateDPRatings { get; set; }
+        public bool CanViewQAScriptHistory { get; set; }
+        public bool CheckForTranslatedPrefsGlobalChanges { get; set; }
+        public int CommentRoomFieldLength { get; set; }
+        public string CommentRoomFieldTitle { get; set; }
+        public string CompanyNamespace { get; set; }
+        public string CustomRenderBackgroundImage { get; set; }
+        public bool GeneratePerformanceCounters { get; set; }
+        public bool LoadAllBrandsIntoProductTree { get; set; }
+        public bool LockMullType { get; set; }
+        public bool NGENCompliantPKLoading { get; set; }
+        public string SqlSeverConnectionString { get; set; }
+        public string TerminalServerDatabaseDirectory { get; set; }
+        public int TerminalServicesSharedPKDatabaseMinimumPKVersion { get; set; }
 
         public ParadigmPlusAppConfig()
         {

@@ -115,5 +115,141 @@ namespace ZALDETIA.GeneralUI.GeneralUIResources
         {
             get { return ResourceManager.GetString("TheFollowingPaymentsCannotBeVoidedDueToBeingPartiallyRefunded", Culture); }
         }
+    
+
+        public static string Accept
+        {
+            get { return ResourceManager.GetString("Accept", Culture); }
+        }
+
+        public static string Attribute
+        {
+            get { return ResourceManager.GetString("Attribute", Culture); }
+        }
+
+        public static string AttributeConsistencyCheckValidation
+        {
+            get { return ResourceManager.GetString("AttributeConsistencyCheckValidation", Culture); }
+        }
+
+        public static string AttributeDisplay
+        {
+            get { return ResourceManager.GetString("AttributeDisplay", Culture); }
+        }
+
+        public static string Cancel
+        {
+            get { return ResourceManager.GetString("Cancel", Culture); }
+        }
+
+        public static string ClickAcceptToContinue
+        {
+            get { return ResourceManager.GetString("ClickAcceptToContinue", Culture); }
+        }
+
+        public static string CloseButton
+        {
+            get { return ResourceManager.GetString("CloseButton", Culture); }
+        }
+
+        public static string Description
+        {
+            get { return ResourceManager.GetString("Description", Culture); }
+        }
+
+        public static string DoubleClickOnaLineItemToEdit
+        {
+            get { return ResourceManager.GetString("DoubleClickOnaLineItemToEdit", Culture); }
+        }
+
+        public static string EditLineItems
+        {
+            get { return ResourceManager.GetString("EditLineItems", Culture); }
+        }
+
+        public static string Export
+        {
+            get { return ResourceManager.GetString("Export", Culture); }
+        }
+
+        public static string Include
+        {
+            get { return ResourceManager.GetString("Include", Culture); }
+        }
+
+        public static string IncludeinConsistencyCheck
+        {
+            get { return ResourceManager.GetString("IncludeinConsistencyCheck", Culture); }
+        }
+
+        public static string IncosistenciesExist
+        {
+            get { return ResourceManager.GetString("IncosistenciesExist", Culture); }
+        }
+
+        public static string LineNum
+        {
+            get { return ResourceManager.GetString("LineNum", Culture); }
+        }
+
+        public static string LineType
+        {
+            get { return ResourceManager.GetString("LineType", Culture); }
+        }
+
+        public static string LoadingXML
+        {
+            get { return ResourceManager.GetString("LoadingXML", Culture); }
+        }
+
+        public static string PreferenceMatches
+        {
+            get { return ResourceManager.GetString("PreferenceMatches", Culture); }
+        }
+
+        public static string PreferenceMismatch
+        {
+            get { return ResourceManager.GetString("PreferenceMismatch", Culture); }
+        }
+
+        public static string Quantity
+        {
+            get { return ResourceManager.GetString("Quantity", Culture); }
+        }
+
+        public static string SelectAllConsistencies
+        {
+            get { return ResourceManager.GetString("SelectAllConsistencies", Culture); }
+        }
+
+        public static string ShowInconsistenciesOnly
+        {
+            get { return ResourceManager.GetString("ShowInconsistenciesOnly", Culture); }
+        }
+
+        public static string ShowSettings
+        {
+            get { return ResourceManager.GetString("ShowSettings", Culture); }
+        }
+
+        public static string SignOffTitle
+        {
+            get { return ResourceManager.GetString("SignOffTitle", Culture); }
+        }
+
+        public static string ThisLineItemCannotBeEdited
+        {
+            get { return ResourceManager.GetString("ThisLineItemCannotBeEdited", Culture); }
+        }
+
+        public static string UnhandledExceptionWhileDisplayingAttributeData
+        {
+            get { return ResourceManager.GetString("UnhandledExceptionWhileDisplayingAttributeData", Culture); }
+        }
+
+        public static string YouHaveSelectedMultipleLineItems
+        {
+            get { return ResourceManager.GetString("YouHaveSelectedMultipleLineItems", Culture); }
+        }
     }
 }
