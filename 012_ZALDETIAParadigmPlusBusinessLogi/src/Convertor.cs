@@ -1,6 +1,7 @@
 // Missing type of the configurator business logic (part 012), written from its callers: converts between
 // quote lines and window groups.
 using ZALDETIA.CommonLibrary.Quotation;
+using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.ParadigmPlus.BusinessLogic
@@ -29,6 +30,64 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 oGroup.Context = Context;
             }
             return oGroup;
+        }
+
+        /// <summary>A window group loaded from a stored unit configuration through the parameters' data access.</summary>
+        public AWindowGroup ConvertConfigToWG(string UnitConfiguration, ConvertLIMToWGParams Params)
+        {
+            IAppDataAccess oDA = (IAppDataAccess)Params.DataAccess;
+            AWindowGroup oGroup = GetNewWindowGroup(null, oDA, Params.ScreensRequired, null, false);
+            oGroup.DataAccess = oDA;
+            oGroup.LoadSerialization(UnitConfiguration, false, true, Params.Preferences);
+            if (Params.UpdateTheWorld)
+            {
+                oGroup.CalcMullWindowGroups(true);
+            }
+            return oGroup;
+        }
+
+        /// <summary>The window group of a quote line: its unit configuration, with the line's quantity.</summary>
+        public AWindowGroup ConvertLIMToWG(clsLineItemMaster LineItemMaster, ConvertLIMToWGParams Params)
+        {
+            AWindowGroup oGroup = ConvertConfigToWG(LineItemMaster.UnitConfiguration, Params);
+            if (LineItemMaster.Quantity > 0)
+            {
+                oGroup.Quantity = (int)LineItemMaster.Quantity;
+            }
+            Params.PKUpdateMessages = string.Empty;
+            return oGroup;
+        }
+
+        /// <summary>
+        /// Writes the line's description again from its window group (window set name and the answers of its
+        /// windows, in the data access' current language). False when the group has no window set to describe.
+        /// </summary>
+        public bool TranslateLineDescriptions(clsLineItemMaster LineItemMaster, AWindowGroup WindowGroup)
+        {
+            if (WindowGroup == null || WindowGroup.WindowSets == null || WindowGroup.WindowSets.Count == 0)
+            {
+                return false;
+            }
+            System.Collections.Generic.List<string> lParts = new System.Collections.Generic.List<string>();
+            foreach (AWindowset oSet in WindowGroup.WindowSets)
+            {
+                lParts.Add(oSet.DisplayName);
+                foreach (AWindow oWindow in oSet.Windows ?? new System.Collections.Generic.List<AWindow>())
+                {
+                    foreach (QuestionGroup oGroup in oWindow.QuestionGroups ?? new QuestionGroupList())
+                    {
+                        foreach (Question oQuestion in oGroup.Questions)
+                        {
+                            if (oQuestion.CurrentAnswer != null)
+                            {
+                                lParts.Add(oQuestion.DisplayName + ": " + oQuestion.CurrentAnswer.DisplayName);
+                            }
+                        }
+                    }
+                }
+            }
+            LineItemMaster.Description = string.Join(", ", lParts);
+            return true;
         }
     }
 }

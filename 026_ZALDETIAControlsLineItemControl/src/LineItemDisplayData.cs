@@ -2252,7 +2252,7 @@ namespace ZALDETIA.Controls.LineItemControl
                 case LineItemControlImages.InProduction:
                     return LineItemControlResources.Strings.ManufacturingstatusInProduction;
                 case LineItemControlImages.WaitingForParts:
-                    return LineItemControlResources.Strings.ManufacturingstatusInvoiced;
+                    return LineItemControlResources.Strings.ManufacturingstatusWaitingforparts;
                 case LineItemControlImages.Manufactured:
                     return LineItemControlResources.Strings.ManufacturingstatusManufactured;
                 case LineItemControlImages.ScheduledForManufacturing:
@@ -2262,7 +2262,7 @@ namespace ZALDETIA.Controls.LineItemControl
                 case LineItemControlImages.Unknown:
                     return LineItemControlResources.Strings.ManufacturingstatusUnknown;
                 case LineItemControlImages.Invoiced:
-                    return LineItemControlResources.Strings.ManufacturingstatusWaitingforparts;
+                    return LineItemControlResources.Strings.ManufacturingstatusInvoiced;
                 case LineItemControlImages.MissingPK:
 					if (SharedResources.Settings.AppObject != null && SharedResources.Settings.AppObject.AppConfig.UseSharedAppFolderForTerminalServices && ZALDETIA.CommonLibrary.TerminalServer.TerminalServer.IsTerminalSession())
 						return SharedResources.Settings.AppObject.AppConfig.TerminalServerMissingPKInstruction;

@@ -24,7 +24,6 @@ namespace ZALDETIA.CommonLibraryResources
         {
             get { return ResourceManager.GetString("WebBraberenMachineName", Culture); }
         }
-    
 
         public static string NextButton
         {

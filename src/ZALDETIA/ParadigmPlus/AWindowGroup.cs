@@ -149,5 +149,104 @@ namespace ZALDETIA.ParadigmPlus
             PricingVersion = Source.PricingVersion;
             CommentRoomField = Source.CommentRoomField;
         }
+
+        /// <summary>
+        /// The unit configuration of the group as the quote line stores it: its quantity, and for each
+        /// window set its catalogue ID, the values of its dimensions and the answer of each window's questions.
+        /// </summary>
+        public virtual string GetSerialization()
+        {
+            System.Xml.Linq.XElement oRoot = new System.Xml.Linq.XElement("WindowGroup", new System.Xml.Linq.XAttribute("Quantity", Quantity));
+            foreach (AWindowset oSet in WindowSets ?? new WindowSetList())
+            {
+                System.Xml.Linq.XElement oSetNode = new System.Xml.Linq.XElement("WindowSet", new System.Xml.Linq.XAttribute("WSID", oSet.WSID));
+                foreach (Dimension oDimension in oSet.Dimensions ?? new DimensionList())
+                {
+                    oSetNode.Add(new System.Xml.Linq.XElement("Dimension", new System.Xml.Linq.XAttribute("Name", oDimension.BackendName ?? string.Empty),
+                        new System.Xml.Linq.XAttribute("Value", oDimension.Value.ToString(System.Globalization.CultureInfo.InvariantCulture))));
+                }
+                foreach (AWindow oWindow in oSet.Windows ?? new List<AWindow>())
+                {
+                    System.Xml.Linq.XElement oWindowNode = new System.Xml.Linq.XElement("Window");
+                    foreach (QuestionGroup oGroup in oWindow.QuestionGroups ?? new QuestionGroupList())
+                    {
+                        foreach (Question oQuestion in oGroup.Questions)
+                        {
+                            if (oQuestion.CurrentAnswer != null)
+                            {
+                                oWindowNode.Add(new System.Xml.Linq.XElement("Answer", new System.Xml.Linq.XAttribute("Question", oQuestion.BackendName ?? string.Empty),
+                                    new System.Xml.Linq.XAttribute("Value", oQuestion.CurrentAnswer.BackendName ?? string.Empty)));
+                            }
+                        }
+                    }
+                    oSetNode.Add(oWindowNode);
+                }
+                oRoot.Add(oSetNode);
+            }
+            return oRoot.ToString(System.Xml.Linq.SaveOptions.DisableFormatting);
+        }
+
+        public void LoadSerialization(string UnitConfiguration, bool p1, bool p2)
+        {
+            LoadSerialization(UnitConfiguration, p1, p2, null);
+        }
+
+        /// <summary>
+        /// Loads a unit configuration written by GetSerialization: each window set comes from the catalogue
+        /// through DataAccess and gets the stored sizes and answers. An answer the catalogue no longer has is
+        /// lost; the preferences given (if any) then answer the question.
+        /// </summary>
+        public void LoadSerialization(string UnitConfiguration, bool p1, bool p2, ZALDETIA.CommonLibrary.Preferences.clsPreferencesList Preferences)
+        {
+            System.Xml.Linq.XElement oRoot = System.Xml.Linq.XElement.Parse(UnitConfiguration);
+            Quantity = (int?)oRoot.Attribute("Quantity") ?? 1;
+            WindowSets = new WindowSetList();
+            foreach (System.Xml.Linq.XElement oSetNode in oRoot.Elements("WindowSet"))
+            {
+                AWindowset oSet = (AWindowset)DataAccess.GetWindowSet((int)oSetNode.Attribute("WSID"));
+                foreach (System.Xml.Linq.XElement oDimensionNode in oSetNode.Elements("Dimension"))
+                {
+                    Dimension oDimension = (oSet.Dimensions ?? new DimensionList()).Find(d => d.BackendName == (string)oDimensionNode.Attribute("Name"));
+                    if (oDimension != null)
+                    {
+                        oDimension.Value = float.Parse((string)oDimensionNode.Attribute("Value"), System.Globalization.CultureInfo.InvariantCulture);
+                    }
+                }
+                int iWindow = 0;
+                foreach (System.Xml.Linq.XElement oWindowNode in oSetNode.Elements("Window"))
+                {
+                    if (oSet.Windows == null || iWindow >= oSet.Windows.Count)
+                    {
+                        break;
+                    }
+                    AWindow oWindow = oSet.Windows[iWindow++];
+                    foreach (System.Xml.Linq.XElement oAnswerNode in oWindowNode.Elements("Answer"))
+                    {
+                        foreach (QuestionGroup oGroup in oWindow.QuestionGroups ?? new QuestionGroupList())
+                        {
+                            foreach (Question oQuestion in oGroup.Questions)
+                            {
+                                if (oQuestion.BackendName != (string)oAnswerNode.Attribute("Question"))
+                                {
+                                    continue;
+                                }
+                                Answer oAnswer = oQuestion.Answers.Find(a => a.BackendName == (string)oAnswerNode.Attribute("Value"));
+                                if (oAnswer == null && Preferences != null)
+                                {
+                                    // the stored answer is lost: the user's preference for the question answers it
+                                    ZALDETIA.CommonLibrary.Preferences.clsPreferences oPref = Preferences.Find(p => p.NameMatchesUntranslated(oQuestion.BackendName) || p.Name == oQuestion.DisplayName);
+                                    oAnswer = oPref == null ? null : oQuestion.Answers.Find(a => a.BackendName == oPref.AnswerName || a.DisplayName == oPref.AnswerName);
+                                }
+                                if (oAnswer != null)
+                                {
+                                    oQuestion.SetCurrentAnswerAndAnsweredBy(oAnswer, AnsweredBy.User);
+                                }
+                            }
+                        }
+                    }
+                }
+                WindowSets.Add(oSet);
+            }
+        }
     }
 }

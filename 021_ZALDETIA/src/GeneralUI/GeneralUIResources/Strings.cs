@@ -115,7 +115,6 @@ namespace ZALDETIA.GeneralUI.GeneralUIResources
         {
             get { return ResourceManager.GetString("TheFollowingPaymentsCannotBeVoidedDueToBeingPartiallyRefunded", Culture); }
         }
-    
 
         public static string Accept
         {
