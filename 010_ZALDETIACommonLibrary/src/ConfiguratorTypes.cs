@@ -41,6 +41,8 @@ namespace ZALDETIA.CommonLibrary
         Configured,
         NonConfigured,
         // the window and door configurator (the attribute display, 034, reads its lines)
-        WindowAndDoor
+        WindowAndDoor,
+        // a performance record whose configurator is not known (011's build-more timing)
+        Unknown
     }
 }

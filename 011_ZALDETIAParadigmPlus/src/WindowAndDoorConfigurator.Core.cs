@@ -27,6 +27,7 @@ namespace ZALDETIA.ParadigmPlus
         private PKDLLTypes m_eCompiledPKDLLTypes;
         private PKDataCache m_oPKDataCache;
         private PKDataMethods ePKDataMethod;
+        private ASIVSAClassFactory moClassFactory;
         private readonly object m_oLockObject = new object();
 
         // where the catalogue and the program's private files are
@@ -57,6 +58,7 @@ namespace ZALDETIA.ParadigmPlus
         private bool bLockMullType;
         private bool bCalculateDPRatings;
         public bool AllowChangeBrandOnEdit { get; set; }
+        public bool RemoveConfiguratorDirectoryFromPrivateBinPaths { get; set; }
         public WebConfiguratorContext WebContext { get; set; }
         public bool DebugMode { get; set; }
         public bool IsBackupMode { get; set; }

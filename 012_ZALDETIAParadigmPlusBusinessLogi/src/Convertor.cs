@@ -1,6 +1,7 @@
 // Missing type of the configurator business logic (part 012), written from its callers: converts between
 // quote lines and window groups.
 using ZALDETIA.CommonLibrary.Quotation;
+using ZALDETIA.CommonLibrary;
 using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.Data;
 

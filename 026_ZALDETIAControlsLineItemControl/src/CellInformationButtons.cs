@@ -1,5 +1,7 @@
 using System;
 
+using ZALDETIA.ParadigmPlus.ProgrammingPoints;
+
 namespace ZALDETIA.Controls.LineItemControl
 {
     /// <summary>

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
+using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 
 namespace ZALDETIA.Controls.LineItemControl
 {

@@ -10,6 +10,10 @@ namespace ZALDETIA.CommonLibrary.Quotation
     {
         public Guid AssessmentConfiguratorID { get; set; }
         public string AssessmentUnitConfiguration { get; set; }
+        /// <summary>The brand the assessment was taken in.</summary>
+        public int AssessmentBrandID { get; set; }
+        /// <summary>The product (item) the assessment chose; 0 when none.</summary>
+        public int ProductId { get; set; }
 
         public bool HasAssessmentUnitConfiguration()
         {
