@@ -43,6 +43,15 @@ namespace ZALDETIA.CommonLibrary
         // the window and door configurator (the attribute display, 034, reads its lines)
         WindowAndDoor,
         // a performance record whose configurator is not known (011's build-more timing)
-        Unknown
+        Unknown,
+        // the line kinds the line-item list (026) tells apart
+        ServiceLine,
+        MiscPartCategory,
+        ADWConfigurator,
+        SpecialOrder,
+        Custom,
+        UserDefinedConfigurator,
+        ThirdParty,
+        Generic
     }
 }

@@ -15,6 +15,14 @@ namespace ZALDETIA.CommonLibrary
         None,
         StopAlways,
         /// <summary>A line stopped because a product of it was substituted (service orders).</summary>
-        stSubstitution
+        stSubstitution,
+        /// <summary>The line's configuration has errors (line-item list, part 026).</summary>
+        Errors,
+        /// <summary>The line's configuration has warnings.</summary>
+        Warning,
+        /// <summary>Warnings that prevent certification.</summary>
+        CertificationWarning,
+        /// <summary>Warnings that prevent ordering.</summary>
+        OrderingWarning
     }
 }

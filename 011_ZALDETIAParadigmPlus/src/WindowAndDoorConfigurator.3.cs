@@ -18,6 +18,7 @@ using ZALDETIA.CommonLibrary.Brands;
 using ZALDETIA.CommonLibrary.Constants;
 using ZALDETIA.CommonLibrary.Security;
 using ZALDETIA.CommonLibrary.TerminalServer;
+using SharedDatabasesForTerminalServices = ZALDETIA.ParadigmPlus.ParadigmPlusAppConfigSettings.SharedDatabasesForTerminalServicesOptions;
 using StockUnitDataAccess = ZALDETIA.StockUnitDataAccess;
 using ZALDETIA.ParadigmPlus.I18N;
 

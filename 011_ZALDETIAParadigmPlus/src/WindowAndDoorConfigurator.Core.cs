@@ -66,6 +66,7 @@ namespace ZALDETIA.ParadigmPlus
         public string UserXML { get; set; }
         public string ApplicationObjectSerialized { get; set; }
         public string ProdNodeImageOverlayRepositorySerialized { get; set; }
+        public CommonLibrary.ProdNodeImageOverlayRepository ProdNodeImageOverlayRepository { get; set; }
         public IntPtr ParentWindowHandle { get; set; }
         public ConfiguratorTypes ParentConfiguratorType { get; set; }
         public WindowAndDoorConfiguratorTypes WindowAndDoorConfiguratorType { get; set; }

@@ -62,7 +62,7 @@ namespace ZALDETIA.Controls.LineItemControl
             var values = new PriceValues<double>();
             if (m_oLineItem != null)
             {
-                AddLine(values, m_oLineItem, 1);
+                AddLine(values, m_oLineItem, true, 1);
                 LineItemPricingComplete = IsPricingComplete(m_oLineItem);
             }
             else
@@ -74,7 +74,7 @@ namespace ZALDETIA.Controls.LineItemControl
                     foreach (clsLineItem li in m_oLineItemMaster.LineItems)
                     {
                         if (!li.Deleted)
-                            AddLine(values, li, masterQuantity == 0 ? 0 : 1 / masterQuantity);
+                            AddLine(values, li, false, masterQuantity == 0 ? 0 : 1 / masterQuantity);
                     }
                 }
             }
@@ -106,17 +106,16 @@ namespace ZALDETIA.Controls.LineItemControl
         }
 
         /// <summary>
-        /// Adds a line's prices. Extended prices are summed as they are; unit prices are summed
-        /// from the extended ones times unitShare (1 for a line row, 1 / master quantity for a
-        /// master row, so the master's unit price is one unit of the master).
+        /// Adds a line's prices. Extended prices are summed as they are; a line row takes the
+        /// line's unit prices; a master row sums the extended ones times unitShare (1 / master
+        /// quantity), so the master's unit price is one unit of the master.
         /// </summary>
-        private static void AddLine(PriceValues<double> v, clsLineItem li, float unitShare)
+        private static void AddLine(PriceValues<double> v, clsLineItem li, bool line, float unitShare)
         {
             double ctrExtd = li.CustomerExtendedPrice;
             double dlrExtd = li.DealerExtendedPrice;
             double mfrExtd = li.ManufacturerExtendedPrice;
             double twoStepExtd = Pricing.ComputeExtendedPrice(li.Quantity, li.TwoStepPrice);
-            bool line = unitShare == 1;
 
             v.CtrExtdPrice += ctrExtd;
             v.DlrExtdPrice += dlrExtd;

@@ -5,10 +5,10 @@ namespace ZALDETIA.CommonLibrary.DealerVendor
     /// <summary>
     /// The configured dealer vendors.
     /// </summary>
-    public class VendorDefinitionList : List<VendorDefinition>
+    public class VendorDefinitionList : List<DealerVendorDefinition>
     {
         /// <summary>The vendor with the given ID; null when there is none.</summary>
-        public VendorDefinition GetVendor(int VendorID)
+        public DealerVendorDefinition GetVendor(int VendorID)
         {
             return Find(v => v.VendorID == VendorID);
         }

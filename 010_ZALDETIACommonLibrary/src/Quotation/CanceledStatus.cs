@@ -6,6 +6,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
     public enum CanceledStatus
     {
         False = 0,
-        True = 1
+        True = 1,
+        /// <summary>The spelling the line-item list (026) uses for True.</summary>
+        Canceled = True
     }
 }

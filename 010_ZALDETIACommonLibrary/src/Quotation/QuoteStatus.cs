@@ -26,6 +26,10 @@ namespace ZALDETIA.CommonLibrary.Quotation
         OrderReceived = 16,
         SkeletonQuote = 17,
         Stock = 18,
-        WORKFLOW_QUEUE = 19
+        WORKFLOW_QUEUE = 19,
+        // the states the line-item list (026) checks
+        Open = 20,
+        Engineering = 21,
+        Closed = 22
     }
 }

@@ -347,5 +347,31 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         /// <summary>The limitations the configurator reported for the line (serialized); empty when none.</summary>
         public string Limitations { get; set; }
+
+        #region Used by the line-item list (026)
+        public LineItemSourceType LineItemSourceType { get; set; }
+        /// <summary>The line this back-order line was carried over from.</summary>
+        public Guid BackorderSource { get; set; }
+        public bool Backordered { get; set; }
+        public AssemblyTypes AssemblyType { get; set; }
+        public Installable Installable { get; set; }
+        public HeldItemList HeldItems { get; set; } = new HeldItemList();
+        public bool CreatedByInternalUser { get; set; }
+        public bool ExtendedInstallWarranty { get; set; }
+        public bool IsRemake { get; set; }
+        /// <summary>The order a remake line remakes.</summary>
+        public string OriginalOrderNumber { get; set; }
+        public string LeadTimeDisplay { get; set; }
+        /// <summary>The problem the configurator reported for the line, shown in the list's message column.</summary>
+        public string LineItemControlErrorMessage { get; set; }
+        /// <summary>The manufacturing state by number (ZALDETIA.CommonLibrary.Scheduling.ScheduledStatus).</summary>
+        public int ManufacturingStatus { get; set; }
+        public string PKNotes { get; set; } = string.Empty;
+        public bool PreFinished { get; set; }
+        public bool PKPreFinished { get; set; }
+        public bool QuantityCanHaveDecimal { get; set; }
+        public bool SentToBackendSystem { get; set; }
+        public StopTypeEnum StopType { get; set; } = StopTypeEnum.None;
+        #endregion
     }
 }

@@ -279,5 +279,113 @@ namespace ZALDETIA.CommonLibrary.Quotation
             return copy;
         }
         #endregion
+
+        #region Used by the line-item list (026)
+        public LineItemSourceType LineItemSourceType { get; set; }
+        public bool IsLocked { get; set; }
+        /// <summary>The PK version the master was configured with is not on this machine.</summary>
+        public bool MissingPK { get; set; }
+        public bool PreventPricingChanges { get; set; }
+        public bool Rejected { get; set; }
+        public string SKUIdentifier { get; set; }
+        public string LeadTimeDisplay { get; set; }
+        /// <summary>The problem the configurator reported for the master, shown in the list's message column.</summary>
+        public string LineItemControlErrorMessage { get; set; }
+        /// <summary>The catalogue PK version number the master was priced with.</summary>
+        public int PKVersionNumber { get; set; }
+        /// <summary>How many of the master's lines the PK generated (not added by the user).</summary>
+        public int IsPKGeneratedLineCount { get; set; }
+        /// <summary>How many of the master's lines show as child rows in the line-item list; 0 while collapsed.</summary>
+        public int ChildLineVisibleCount { get; set; }
+
+        /// <summary>The master's picture when one was imported; null when it is drawn from its primes.</summary>
+        public System.Drawing.Image Image { get; set; }
+
+        public System.Drawing.Image GetImage()
+        {
+            return Image;
+        }
+
+        /// <summary>A special-order drawing that replaces the master's own drawing, as stored.</summary>
+        public byte[] SpecialUnitDrawingNative { get; set; }
+
+        /// <summary>The special-order drawing to read; null when there is none.</summary>
+        public System.IO.Stream SpecialUnitDrawing
+        {
+            get { return SpecialUnitDrawingNative == null ? null : new System.IO.MemoryStream(SpecialUnitDrawingNative, false); }
+        }
+
+        /// <summary>Whether a line of the master has its special-order drawing set.</summary>
+        public bool HasSpecialOrderDrawing()
+        {
+            foreach (clsLineItem li in LineItems)
+            {
+                if (li.SpecialUnitDrawingSet)
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Whether no other line of the master has a higher number than the given one (with
+        /// ExcludeDeleted, deleted lines are not counted).
+        /// </summary>
+        public bool IsHighestVisibleLineNumber(int LineNumber, bool ExcludeDeleted)
+        {
+            foreach (clsLineItem li in LineItems)
+            {
+                if (ExcludeDeleted && li.Deleted)
+                    continue;
+                if (li.Number > LineNumber)
+                    return false;
+            }
+            return true;
+        }
+        #endregion
+
+        #region XML Serialization
+        /// <summary>
+        /// The line as it passes to the configurator and back: its identity, unit configuration, brand,
+        /// quantity and description.
+        /// </summary>
+        public string GetSerialization()
+        {
+            System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.InvariantCulture;
+            System.Xml.Linq.XElement oNode = new System.Xml.Linq.XElement("LineItemMaster",
+                new System.Xml.Linq.XElement("LineItemMasterID", LineItemMasterID),
+                new System.Xml.Linq.XElement("Number", Number),
+                new System.Xml.Linq.XElement("ConfiguratorID", ConfiguratorID),
+                new System.Xml.Linq.XElement("ConfiguratorVersion", ConfiguratorVersion),
+                new System.Xml.Linq.XElement("ProductKnowledgeVer", ProductKnowledgeVer),
+                new System.Xml.Linq.XElement("BrandID", BrandID),
+                new System.Xml.Linq.XElement("ItemID", ItemID),
+                new System.Xml.Linq.XElement("Quantity", Quantity.ToString(ci)),
+                new System.Xml.Linq.XElement("Room", Room ?? string.Empty),
+                new System.Xml.Linq.XElement("LineItemMasterName", LineItemMasterName ?? string.Empty),
+                new System.Xml.Linq.XElement("Description", Description ?? string.Empty),
+                new System.Xml.Linq.XElement("UnitConfiguration", UnitConfiguration ?? string.Empty));
+            return oNode.ToString(System.Xml.Linq.SaveOptions.DisableFormatting);
+        }
+
+        /// <summary>Reads what GetSerialization writes; a missing element leaves the value unchanged.</summary>
+        public void LoadSerialization(string Serialization)
+        {
+            System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.InvariantCulture;
+            System.Xml.Linq.XElement oNode = System.Xml.Linq.XElement.Parse(Serialization);
+            Func<string, string> value = name => oNode.Element(name) == null ? null : oNode.Element(name).Value;
+            if (value("LineItemMasterID") != null) LineItemMasterID = Guid.Parse(value("LineItemMasterID"));
+            if (value("Number") != null) Number = int.Parse(value("Number"), ci);
+            if (value("ConfiguratorID") != null) ConfiguratorID = Guid.Parse(value("ConfiguratorID"));
+            if (value("ConfiguratorVersion") != null) ConfiguratorVersion = Guid.Parse(value("ConfiguratorVersion"));
+            if (value("ProductKnowledgeVer") != null) ProductKnowledgeVer = int.Parse(value("ProductKnowledgeVer"), ci);
+            if (value("BrandID") != null) BrandID = int.Parse(value("BrandID"), ci);
+            if (value("ItemID") != null) ItemID = int.Parse(value("ItemID"), ci);
+            if (value("Quantity") != null) Quantity = float.Parse(value("Quantity"), ci);
+            Room = value("Room") ?? Room;
+            LineItemMasterName = value("LineItemMasterName") ?? LineItemMasterName;
+            Description = value("Description") ?? Description;
+            UnitConfiguration = value("UnitConfiguration") ?? UnitConfiguration;
+        }
+        #endregion
     }
 }

@@ -309,5 +309,46 @@ namespace ZALDETIA.ApplicationConfiguration
         /// <summary>The title of the room (comment) field.</summary>
         public string CommentRoomFieldTitle { get; set; } = "Room";
         #endregion
+
+        #region Handed to the window and door configurator (011)
+        public string CommentDefaultValue { get; set; }
+        public int CommentRoomFieldLength { get; set; }
+        public string CustomRenderBackgroundImage { get; set; }
+        public bool UseSharedAppFolderForTerminalServices { get; set; }
+        public ZALDETIA.ParadigmPlus.ParadigmPlusAppConfigSettings.SharedDatabasesForTerminalServicesOptions SharedDatabasesForTerminalServices { get; set; }
+        public int TerminalServicesSharedPKDatabaseMinimumPKVersion { get; set; }
+        #endregion
+
+        #region Used by the line-item list (026)
+        public bool AllowHideCustomerPricing { get; set; }
+        public bool AllowLIMDrawingImportForSpecialOrder { get; set; }
+        public bool AllowLineRenumbering { get; set; }
+        public bool AllowQuoteAttachments { get; set; }
+        public bool DisableLineRenumberingForSpecialOrder { get; set; }
+        public bool DisplayCommentOnMaster { get; set; }
+        public bool EnableLineItemNotes { get; set; }
+        public bool EnableLineItemZeroQtyCancel { get; set; }
+        public bool EnablePriceLocking { get; set; }
+        public bool EnableRetentionAndHeldItems { get; set; }
+        public bool HideAssemblyTypeIcon { get; set; }
+        public bool HidePKNotes { get; set; }
+        public bool HidePricingColumn { get; set; }
+        public bool HideValueAddedLineIcon { get; set; }
+        public bool InstallationLineAllowEditDealerPrice { get; set; }
+        public bool ShowBrandsIcon { get; set; }
+        public bool ShowCustomerListPriceOnLineItemMaster { get; set; }
+        public bool ShowLineItemBackorderStatus { get; set; }
+        public bool ShowPKMessageInLiteLineItemView { get; set; }
+        public bool ShowPublishVersion { get; set; }
+        public bool ShowSentToBackendSystemLineItemIcon { get; set; }
+        public bool StopDirectDlrPriceEdits { get; set; }
+        public bool UseLineLevelInstallation { get; set; }
+        public bool UtilizeSourceLIMForBackorders { get; set; }
+        /// <summary>Shown in place of a price not yet known; empty shows "T.B.D.".</summary>
+        public string TbdPriceString { get; set; }
+        public string TerminalServerMissingPKInstruction { get; set; }
+        /// <summary>The highest line number a user may give a line master; 0 for no limit.</summary>
+        public int MaximumMasterLineNumber { get; set; }
+        #endregion
     }
 }

@@ -34,6 +34,11 @@ namespace ZALDETIA.ApplicationObject
             this.RemoteDataAccess = new ZALDETIA.RemoteDataAccess.RemoteDataAccess(this.AppConfig, this.User);
         }
 
+        /// <summary>An empty application object that LoadSerialization fills (the configurator's host copy).</summary>
+        public clsApplicationObject(bool ForSerialization)
+        {
+        }
+
         /// <summary>The program's state for the program folder of the running program (SylaTro, PKTestingWorker).</summary>
         public clsApplicationObject()
             : this(AppDomain.CurrentDomain.BaseDirectory)
@@ -147,6 +152,20 @@ namespace ZALDETIA.ApplicationObject
             this.User.UserID = (Guid)oRoot.Attribute("UserID");
             this.User.UserName = (string)oRoot.Attribute("UserName");
             this.User.LocalMode = (bool)oRoot.Attribute("LocalMode");
+        }
+
+        /// <summary>Opens the program folder GetSerialization names, with the settings and user the host hands in.</summary>
+        public void LoadSerialization(string XML, ApplicationObjectCreationParams Params)
+        {
+            LoadSerialization(XML);
+            if (Params.AppConfig != null)
+            {
+                this.AppConfig = Params.AppConfig;
+            }
+            if (Params.User != null)
+            {
+                this.User = Params.User;
+            }
         }
     
 

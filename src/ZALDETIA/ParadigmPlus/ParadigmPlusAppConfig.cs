@@ -14,6 +14,8 @@ namespace ZALDETIA.ParadigmPlus
     {
         public bool UseProductGroupDates { get; set; }
         public bool UseTokenFiltering { get; set; }
+        /// <summary>Lines are configured in the UX configurator (a brand setting).</summary>
+        public bool UseUXConfigurator { get; set; }
         public bool ApplyUnansweredInsteadOfDefaultAnswer { get; set; }
         public bool LogPKCacheLoadingErrors { get; set; }
         public ZALDETIA.ParadigmPlus.Data.PKCacheUsageOptions LogPKCacheUsage { get; set; }
@@ -60,6 +62,47 @@ namespace ZALDETIA.ParadigmPlus
 
         public ParadigmPlusAppConfig()
         {
+        }
+
+        /// <summary>A copy of the settings, for the same brand.</summary>
+        public ParadigmPlusAppConfig(ParadigmPlusAppConfig Source)
+            : this(Source, Source.LoadedBrandID)
+        {
+        }
+
+        public ParadigmPlusAppConfig(string UserXML)
+            : this(UserXML, string.Empty)
+        {
+        }
+
+        /// <summary>
+        /// The settings of the signed-in user: each element of the user's XML named after a setting sets it
+        /// (e.g. &lt;Security&gt;&lt;CanViewQAScriptHistory&gt;True&lt;/CanViewQAScriptHistory&gt;&lt;/Security&gt;);
+        /// brand files are read from ConfigurationFolder (the override path, when one is given).
+        /// </summary>
+        public ParadigmPlusAppConfig(string UserXML, string ConfigFileOverridePath)
+        {
+            if (!string.IsNullOrEmpty(ConfigFileOverridePath))
+            {
+                ConfigurationFolder = ConfigFileOverridePath;
+            }
+            if (string.IsNullOrEmpty(UserXML))
+            {
+                return;
+            }
+            System.Xml.XmlDocument oDoc = new System.Xml.XmlDocument();
+            oDoc.LoadXml(UserXML);
+            foreach (System.Xml.XmlElement oSetting in System.Linq.Enumerable.OfType<System.Xml.XmlElement>(oDoc.DocumentElement.ChildNodes))
+            {
+                System.Reflection.PropertyInfo oProperty = typeof(ParadigmPlusAppConfig).GetProperty(oSetting.Name);
+                if (oProperty != null && oProperty.CanWrite)
+                {
+                    System.Type t = System.Nullable.GetUnderlyingType(oProperty.PropertyType) ?? oProperty.PropertyType;
+                    string sValue = oSetting.InnerText.Trim();
+                    object oValue = t.IsEnum ? System.Enum.Parse(t, sValue) : t == typeof(bool) && sValue == "1" ? true : System.Convert.ChangeType(sValue, t, System.Globalization.CultureInfo.InvariantCulture);
+                    oProperty.SetValue(this, oValue, null);
+                }
+            }
         }
 
         /// <summary>A copy of the settings for another brand (its brand-specific file is read by LoadConfigurationFile).</summary>
