@@ -69,6 +69,10 @@ CREATE TABLE Clients (
     Email TEXT,
     CustomerInfo TEXT,
     UseCustomerListPriceCodes INTEGER NOT NULL DEFAULT 0,
+    MarkupType INTEGER NOT NULL DEFAULT 0,
+    Installation INTEGER NOT NULL DEFAULT 0,
+    ReleaseScreensOption INTEGER NOT NULL DEFAULT 0,
+    CurrencyID INTEGER,
     Synced INTEGER NOT NULL DEFAULT 0,
     LastServerUpdate TEXT
 );
@@ -90,6 +94,22 @@ CREATE TABLE ShippingBranch (ShippingBranchID TEXT PRIMARY KEY, Name TEXT, Addre
 CREATE TABLE BusinessSegments (BusinessSegmentID INTEGER PRIMARY KEY, Name TEXT, Code TEXT);
 CREATE TABLE ClientsShipAddresses (ClientID TEXT, DefaultShipAddress INTEGER, ShippingBranchID TEXT, ShipZone TEXT);
 CREATE TABLE SalesRep (SalesRepID TEXT PRIMARY KEY, UserID TEXT);
+-- Client tax codes and quote/user preferences: read by clsDataAccess.Pricing.cs (setup-charge pricing).
+CREATE TABLE ClientsTaxCodes (ClientTaxCodeID INTEGER PRIMARY KEY, Name TEXT, State TEXT, Tax1 REAL, Tax2 REAL);
+CREATE TABLE QuotePreferences (QuoteID TEXT, Name TEXT, QuestionAnswerValue TEXT);
+CREATE TABLE Preferences (UserID TEXT, Name TEXT, QuestionAnswerValue TEXT);
+-- Two-step companies, client discounts and licences, attachments and workflow groups/days off: read by
+-- clsDataAccess.HelperClasses.cs (the quote helpers, part 022).
+CREATE TABLE TwoStepCompanies (TwoStepCompanyID TEXT PRIMARY KEY, Name TEXT, MarkupType INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE TwoStepCompanyUsers (TwoStepCompanyID TEXT, UserID TEXT, ClientID TEXT, IsDefault INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE ClientDiscounts (ClientID TEXT, DiscountID INTEGER, Name TEXT, Discount REAL, EffectiveDate TEXT);
+CREATE TABLE ClientLicenses (ClientID TEXT, Module TEXT, LicenseID INTEGER);
+CREATE TABLE QuoteAttachments (AttachmentID TEXT PRIMARY KEY, QuoteID TEXT, AttachmentData BLOB);
+CREATE TABLE WorkflowGroups (GroupID INTEGER PRIMARY KEY, Name TEXT, SecuritySetting TEXT);
+CREATE TABLE WorkflowUnavailableDates (LicenseID INTEGER, UnavailableDate TEXT);
+-- Client extra fields (by number, 1 based) and the catalogue setup charges: read by the quote header add-on (036).
+CREATE TABLE ClientExtraFields (ClientID TEXT, FieldNumber INTEGER, Value TEXT, PRIMARY KEY (ClientID, FieldNumber));
+CREATE TABLE CustomSetupCharges (CustomSetupChargeID INTEGER PRIMARY KEY, Name TEXT, Description TEXT, ProductCode TEXT, ChargeType INTEGER NOT NULL DEFAULT 0, Active INTEGER NOT NULL DEFAULT 1, Deleted INTEGER NOT NULL DEFAULT 0, ListPrice REAL, DealerPrice REAL);
 INSERT INTO MachineInfo (MID, ReportsVersion) VALUES (lower(hex(randomblob(4)) || '-' || hex(randomblob(2)) || '-4' || substr(hex(randomblob(2)),2) || '-8' || substr(hex(randomblob(2)),2) || '-' || hex(randomblob(6))), 1);
 -- demo / demo : Salt 16 bytes, HashedPassword = PBKDF2-SHA1(password, salt, 1000 iterations, 32 bytes)
 INSERT INTO Users (UserID, UserName, Salt, HashedPassword, PasswordExpirationDate, LastOnlineLogin, SecurityXML)

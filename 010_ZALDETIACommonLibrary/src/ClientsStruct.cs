@@ -34,6 +34,8 @@ namespace ZALDETIA.CommonLibrary
         public string Fax { get; set; }
         public string Email { get; set; }
         public string CustomerInfo { get; set; }
+        /// <summary>The client's extra data field 9 (the quote header's lockout status).</summary>
+        public string ExtraDataField9 { get; set; }
 
         public string ShipName { get; set; }
         public string ShipAddr { get; set; }

@@ -23,6 +23,8 @@ using ZALDETIA.WindowAndDoorConfiguratorInterface;
 
 namespace ZALDETIA.ParadigmPlus
 {
+    // the catalogue data access (a namespace ZALDETIA.LocalDataAccess holds the quote database)
+    using LocalDataAccess = ZALDETIA.ParadigmPlus.Data.LocalDataAccess;
     public partial class WindowAndDoorConfigurator : MarshalByRefObject, IABTestConsumer, IABTestConsumerInAppDomain, IConfigurator, IWindowAndDoorConfigurator, IConfiguratorNoDomain
     {
         #region IConfigurator3 Implementation

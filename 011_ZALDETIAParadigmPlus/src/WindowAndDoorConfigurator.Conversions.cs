@@ -77,6 +77,15 @@ namespace ZALDETIA.ParadigmPlus
             return WriteWGToLIM(OriginalLine, PreClone ?? WindowGroup);
         }
 
+        /// <summary>A copied line loaded through the current catalogue and written again from its window group.</summary>
+        private bool UpdateLineItemMasterForCopy(CallConfiguratorCopyParams Params)
+        {
+            AWindowGroup oGroup = ConvertExistingLIMToWG(Params.LineItemMaster, true, TQWinAssessmentTypes.NotSpecified, true);
+            Params.LineItemMaster = ConvertWGToLIMForExistingLine(Params.LineItemMaster, oGroup, false, true, false, true, false, false, true,
+                InitialConfigurationMethods.NotSpecified, false, null, false);
+            return true;
+        }
+
         private clsLineItemMaster WriteWGToLIM(clsLineItemMaster Line, AWindowGroup WindowGroup)
         {
             Line.UnitConfiguration = WindowGroup.GetSerialization();

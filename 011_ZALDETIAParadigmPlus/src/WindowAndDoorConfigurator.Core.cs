@@ -59,6 +59,8 @@ namespace ZALDETIA.ParadigmPlus
         private bool bCalculateDPRatings;
         public bool AllowChangeBrandOnEdit { get; set; }
         public bool RemoveConfiguratorDirectoryFromPrivateBinPaths { get; set; }
+        /// <summary>How numbers (sizes) are shown in the session.</summary>
+        public BusinessLogic.NumericDisplayParameters NumericDisplayParameters { get; set; } = new BusinessLogic.NumericDisplayParameters();
         public WebConfiguratorContext WebContext { get; set; }
         public bool DebugMode { get; set; }
         public bool IsBackupMode { get; set; }

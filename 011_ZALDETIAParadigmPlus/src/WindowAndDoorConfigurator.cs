@@ -17,6 +17,8 @@ using ZALDETIA.WindowAndDoorConfiguratorInterface;
 
 namespace ZALDETIA.ParadigmPlus
 {
+    // the catalogue data access (a namespace ZALDETIA.IDataAccess holds the quote database's)
+    using IDataAccess = ZALDETIA.ParadigmPlus.Data.IDataAccess;
 	/// <summary>
 	/// Exposes methods of the lower level classes.
 	/// </summary>

@@ -24,7 +24,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             AWindowGroup oGroup = (AWindowGroup)DataAccess.GetWindowGroup();
             if (StartingLine != null && StartingLine.Quantity > 0)
             {
-                oGroup.Quantity = (int)StartingLine.Quantity;
+                oGroup.Quantity = StartingLine.Quantity;
             }
             if (Context != null)
             {
@@ -53,7 +53,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             AWindowGroup oGroup = ConvertConfigToWG(LineItemMaster.UnitConfiguration, Params);
             if (LineItemMaster.Quantity > 0)
             {
-                oGroup.Quantity = (int)LineItemMaster.Quantity;
+                oGroup.Quantity = LineItemMaster.Quantity;
             }
             Params.PKUpdateMessages = string.Empty;
             return oGroup;

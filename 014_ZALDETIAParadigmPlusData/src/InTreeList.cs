@@ -6,7 +6,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 {
     /// <summary>Product-tree membership list.</summary>
     [Serializable]
-    public class InTreeList
+    public class InTreeList : List<ImageOverlayTreeNode>
     {
     }
 }

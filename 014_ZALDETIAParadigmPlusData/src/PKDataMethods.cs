@@ -32,6 +32,8 @@ namespace ZALDETIA.ParadigmPlus.Data
         UseLegacyMethod,
         XML,
         eDatabaseQueries,
-        ePowerKeyDriven
+        ePowerKeyDriven,
+        // the PK data is read from the catalogue database (the configurator's DB-driven option, 011)
+        FromDB
     }
 }

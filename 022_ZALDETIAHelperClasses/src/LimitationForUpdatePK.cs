@@ -10,7 +10,7 @@ namespace ZALDETIA.HelperClasses
     {
         /// <summary>
         /// Reads the line's limitations, one a line as clsLineItemMaster.GetAllLimitations joins
-        /// them. A limitation marked with the Error level is hard, every other one is soft. The
+        /// them. A limitation marked with the Error level (its text starting "Error") is hard, every other one is soft. The
         /// flags are only ever set, so a caller can gather them over several lines.
         /// </summary>
         public static void DetermineLevels(string limitations, ref bool hasSoftLimitations, ref bool hasHardLimitations)
@@ -22,7 +22,7 @@ namespace ZALDETIA.HelperClasses
 
             foreach (string limitation in limitations.Split(new[] { Environment.NewLine, "\n" }, StringSplitOptions.RemoveEmptyEntries))
             {
-                if (limitation.TrimStart().StartsWith(ZALDETIA.CommonLibrary.LimitationLevels.Error.ToString(), StringComparison.OrdinalIgnoreCase))
+                if (limitation.TrimStart().StartsWith("Error", StringComparison.OrdinalIgnoreCase))
                 {
                     hasHardLimitations = true;
                 }

@@ -1,5 +1,4 @@
 using System;
-
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 
 namespace ZALDETIA.Controls.LineItemControl

@@ -7,7 +7,6 @@ using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.Controls.RenderControl;
 using ZALDETIA.Controls.RenderControl.Primes;
 using RegionImage = ZALDETIA.Controls.RenderControl.Primes.DrawRegion.RegionImage;
-
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 
 namespace ZALDETIA.Controls.LineItemControl

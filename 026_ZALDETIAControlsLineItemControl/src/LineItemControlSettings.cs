@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZALDETIA.ApplicationObject;
+using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Brands;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
@@ -51,5 +52,16 @@ namespace ZALDETIA.Controls.LineItemControl
         public bool ShowRemakeIcon { get; set; }
         public bool ShowFirstLIOnly { get; set; }
         public bool UseWireFrameForImage { get; set; }
+
+        #region Set by the quote screen (009's MasterControlQoute)
+        public ConfiguratorStructList Configurators { get; set; }
+        public bool ColorUserEnteredParts { get; set; }
+        public System.Drawing.Color QuantityColor { get; set; }
+        public string CommentHeaderName { get; set; }
+        public int MaxCommentLength { get; set; }
+        public bool HideManufacturerPricesOnLIControl { get; set; }
+        public bool HideCustomerPricing { get; set; }
+        public bool DisableHidePricingButtonOnLIControl { get; set; }
+        #endregion
     }
 }

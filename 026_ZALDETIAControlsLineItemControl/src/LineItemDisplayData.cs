@@ -16,6 +16,7 @@ using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.Controls.RenderControl;
 using ZALDETIA.Controls.RenderControl.Primes;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
+using Quotation = ZALDETIA.CommonLibrary.Quotation;
 using Color = System.Windows.Media.Color;
 using DragEventArgs = System.Windows.DragEventArgs;
 using Image = System.Windows.Controls.Image;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 
 namespace ZALDETIA.Controls.LineItemControl

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 
 namespace ZALDETIA.Controls.LineItemControl

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 
 namespace ZALDETIA.Controls.LineItemControl

@@ -147,6 +147,41 @@ namespace ZALDETIA.LocalDataAccess
             return Directory.Exists(Path.Combine(m_sRootDirectory ?? AppDomain.CurrentDomain.BaseDirectory, "PK", ConfiguratorID.ToString(), PKVersion.ToString(System.Globalization.CultureInfo.InvariantCulture)));
         }
 
+        /// <summary>
+        /// The brands of the catalogues installed here, by ID with their names. A brand comes with
+        /// its catalogue, so every brand listed is usable (IncludeInactive changes nothing).
+        /// </summary>
+        public CPBrandList GetAllBrands(bool IncludeInactive)
+        {
+            CPBrandList oList = new CPBrandList();
+            lock (m_oLockObject)
+            {
+                using (DbConnection conn = GetDBConnection())
+                using (DbCommand cmd = CreateCommand(conn, "SELECT BrandID, MAX(BrandName) FROM PKBrands GROUP BY BrandID ORDER BY BrandID"))
+                using (DbDataReader r = cmd.ExecuteReader())
+                {
+                    while (r.Read())
+                    {
+                        oList.Add(new CPBrand { BrandID = (int)r.GetInt64(0), DisplayName = r.IsDBNull(1) ? string.Empty : r.GetString(1) });
+                    }
+                }
+            }
+            return oList;
+        }
+
+        /// <summary>
+        /// Whether a catalogue version of a configurator is on this machine: listed (valid, unless
+        /// IncludeInvalid) and its files installed (the line-item list marks lines whose version is missing).
+        /// </summary>
+        public bool CheckForPKVersion(Guid ConfiguratorID, int PKVersion, bool IncludeInvalid, bool RespectUserBrandAccess, List<int> BrandIDs)
+        {
+            object o = ExecuteScalar("SELECT COUNT(*) FROM PKVersions WHERE ConfiguratorID = @p0 AND PKVersion = @p1 AND (Valid = 1 OR @p2 = 1)", ConfiguratorID, PKVersion, IncludeInvalid ? 1 : 0);
+            if (o == null || Convert.ToInt32(o) == 0)
+                return false;
+            CPBrandList oBrands;
+            return PKFolderExists(ConfiguratorID, PKVersion, BrandIDs, RespectUserBrandAccess, out oBrands, false);
+        }
+
         /// <summary>The catalogue versions a configurator's version depends on.</summary>
         public List<PKBrandDependencies> GetPKDependencies(Guid ConfiguratorID, int PKVersion)
         {

@@ -119,6 +119,7 @@ namespace ZALDETIA.LocalDataAccess
                 return false;
             }
             User.UserID = oLocal.UserID;
+            m_gLastUserID = oLocal.UserID;
             User.Manufacturer = oLocal.Manufacturer;
             User.PasswordExpirationDate = oLocal.PasswordExpirationDate;
             User.SecurityXML = oLocal.SecurityXML;

@@ -187,8 +187,8 @@ namespace ParadigmPlus.Tests
                 if (f.GetType().Name == "FormEULA") { license = Find(f, "txtEULA").Text; f.Close(); return true; }
                 if (f.GetType().Name != "FormAbout") return false;
                 machineId = Find(f, "labelMachineIdValue").Text;
-                ((Button)Find(f, "btnLicense")).PerformClick();
-                f.Close();
+                // the licence dialog runs its own modal loop: open it after this tick
+                f.BeginInvoke(new Action(() => { ((Button)Find(f, "btnLicense")).PerformClick(); f.Close(); }));
                 return true;
             }, () => Menu(main, "mnuAbout"));
 

@@ -90,6 +90,61 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void ServiceTypeMatchesTheLineServiceCodes()
+        {
+            clsLineItem line = new clsLineItem();
+            line.ExtraFields[4] = "LK12";
+
+            Assert.False(VALDENORShared.HasServiceType(line, new ServiceTypeSetting { Code = "LK" }));
+            Assert.True(VALDENORShared.HasServiceType(line, new ServiceTypeSetting { Code = "LK", IsLockout = true }));
+            Assert.True(VALDENORShared.HasServiceType(line, new ServiceTypeSetting { Code = "LK12" }));
+        }
+
+        [Fact]
+        public void SkuNumberIsCopiedIntoTheLineExtraField()
+        {
+            clsLineItemMaster lim = new clsLineItemMaster();
+            clsLineItem withSku = new clsLineItem();
+            withSku.ExtraDataClass.ExtraFields.Add(new clsNameValue { Name = "SKUNumber", Value = "A1" });
+            clsLineItem stale = new clsLineItem();
+            stale.ExtraFields[10] = "OLD";
+            lim.LineItems.Add(withSku);
+            lim.LineItems.Add(stale);
+
+            VALDENORShared.SetSKUEntryExtraFields(lim);
+
+            Assert.Equal("A1", withSku.ExtraFields[10]);
+            Assert.Equal(string.Empty, stale.ExtraFields[10]);
+        }
+
+        [Fact]
+        public void SetupChargeTaxesComeFromTheQuoteAndTheClientTaxCode()
+        {
+            string appPath = Path.Combine(Path.GetTempPath(), "alvilin-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(appPath);
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AlviLinTests).Assembly.Location), "LocalDatabase.sql"), Path.Combine(appPath, "LocalDatabase.sql"));
+            File.WriteAllText(Path.Combine(appPath, ZALDETIA.ApplicationObject.clsApplicationObject.SETTINGS_FILE_NAME), "<configuration><appSettings /></configuration>");
+            ZALDETIA.ApplicationObject.clsApplicationObject app = new ZALDETIA.ApplicationObject.clsApplicationObject(appPath);
+            using (System.Data.SQLite.SQLiteConnection connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + app.LocalDataAccess.DatabaseFile))
+            {
+                connection.Open();
+                new System.Data.SQLite.SQLiteCommand("INSERT INTO ClientsTaxCodes (ClientTaxCodeID, Name, State, Tax1, Tax2) VALUES (4, 'OH', 'OH', 7.5, 2)", connection).ExecuteNonQuery();
+            }
+            clsQuotation quote = new clsQuotation { Tax3 = 5, Tax4 = 3 };
+            SetupCharge withoutCode = new SetupCharge { DealerTaxable = TaxCalculationTypes.Tax1 };
+            SetupCharge withCode = new SetupCharge { DealerTaxable = TaxCalculationTypes.BothTaxes };
+
+            VALDENORShared.UpdateSetupChargeTaxPrice(quote, withoutCode, app);
+            quote.ClientTaxCodeID = 4;
+            VALDENORShared.UpdateSetupChargeTaxPrice(quote, withCode, app);
+
+            Assert.Equal(5, withoutCode.DealerTax1);
+            Assert.Equal(0, withoutCode.DealerTax2);
+            Assert.Equal(7.5, withCode.DealerTax1);
+            Assert.Equal(2, withCode.DealerTax2);
+        }
+
+        [Fact]
         public void SkuExtraFieldIsParsed()
         {
             SKULineExtraField sku = VALDENORShared.RetrieveSKULineExtraField(

@@ -13,5 +13,12 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
         public double Savings { get; set; }
+        /// <summary>The promotion the savings come from.</summary>
+        public Guid PromotionID { get; set; }
+
+        public AppliedCustomerPromotion Copy()
+        {
+            return (AppliedCustomerPromotion)MemberwiseClone();
+        }
     }
 }

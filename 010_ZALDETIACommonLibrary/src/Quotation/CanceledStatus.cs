@@ -8,6 +8,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         False = 0,
         True = 1,
         /// <summary>The spelling the line-item list (026) uses for True.</summary>
-        Canceled = True
+        Canceled = True,
+        /// <summary>A part line of an add-on's unit (AlviLin stops reading a unit's service codes there).</summary>
+        Activated = 2
     }
 }

@@ -10,6 +10,12 @@ namespace ZALDETIA.CommonLibrary.Quotation
     /// </summary>
     public class ChargeList : List<Charge>
     {
+        /// <summary>Whether the line has any charge that is not deleted.</summary>
+        public bool HasCharges()
+        {
+            return Exists(c => !c.Deleted);
+        }
+
         public double CustomerExtendedPrice(clsLineItem lineItem, bool lessQuoteDiscount)
         {
             return Sum(c => c.CustomerExtendedPrice - (lessQuoteDiscount ? Convert.ToDouble(c.CustomerExtendedPriceQuoteDiscount) : 0), false);

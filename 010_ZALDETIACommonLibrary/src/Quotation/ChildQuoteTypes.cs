@@ -14,6 +14,10 @@ namespace ZALDETIA.CommonLibrary.Quotation
         Return,
         ContractAdjustment,
         CreditMemo,
-        Contract
+        Contract,
+        // the child kinds the quote-header add-on (036) checks
+        Advanced,
+        CompanionQuote,
+        DuplicateQuote
     }
 }

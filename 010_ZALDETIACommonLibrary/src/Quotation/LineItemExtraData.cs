@@ -8,5 +8,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
     public class LineItemExtraData
     {
         public ZALDETIA.CommonLibrary.NameValue.clsNameValueList ExtraFields { get; set; } = new ZALDETIA.CommonLibrary.NameValue.clsNameValueList();
+        /// <summary>The configurator's long description of the line (shown by the line-item list).</summary>
+        public string LongDescription { get; set; }
     }
 }

@@ -7,6 +7,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
     {
         Both,
         Percentage,
-        Division
+        Division,
+        /// <summary>The customer price is marked up from a custom dealer price (a customer custom price may be entered).</summary>
+        CustomerMarkupBasedOffCustomDealerPrice
     }
 }

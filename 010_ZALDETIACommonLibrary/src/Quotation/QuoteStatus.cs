@@ -30,6 +30,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         // the states the line-item list (026) checks
         Open = 20,
         Engineering = 21,
-        Closed = 22
+        Closed = 22,
+        // the state the quote-header add-on (036) checks
+        Submitted = 23
     }
 }

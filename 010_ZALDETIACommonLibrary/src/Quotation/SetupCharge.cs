@@ -16,6 +16,18 @@ namespace ZALDETIA.CommonLibrary.Quotation
             Quantity = 1;
         }
 
+        /// <summary>A charge taken from the catalogue charge: its name, description, product code, kind and prices.</summary>
+        public SetupCharge(CustomSetupCharge Source) : this()
+        {
+            CustomSetupChargeID = Source.CustomSetupChargeID;
+            Name = Source.Name ?? string.Empty;
+            Description = Source.Description;
+            ProductCode = Source.ProductCode;
+            CustomSetupChargeType = Source.CustomSetupChargeType;
+            ListPrice = Source.ListPrice;
+            DealerPrice = Source.DealerPrice;
+        }
+
         public Guid SetupChargeID { get; set; }
         public string Name { get; set; }
         public float Quantity { get; set; }
@@ -52,6 +64,11 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         /// <summary>A charge the user added (rules neither price nor remove it).</summary>
         public bool Custom { get; set; }
+
+        /// <summary>The catalogue charge this one was taken from (0 when none).</summary>
+        public int CustomSetupChargeID { get; set; }
+
+        public CustomSetupChargeType CustomSetupChargeType { get; set; }
 
         public double MarkupAmt { get; set; }
 

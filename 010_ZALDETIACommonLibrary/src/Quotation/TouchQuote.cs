@@ -15,6 +15,13 @@ namespace ZALDETIA.CommonLibrary.Quotation
         /// <summary>The product (item) the assessment chose; 0 when none.</summary>
         public int ProductId { get; set; }
 
+        #region Used by the line-item list (026)
+        public TabletQuoteType QuoteType { get; set; }
+        public TabletInformation TabletInformation { get; set; }
+        /// <summary>The PK version the assessment was taken with.</summary>
+        public int AssessmentProductKnowledgeVer { get; set; }
+        #endregion
+
         public bool HasAssessmentUnitConfiguration()
         {
             return !string.IsNullOrEmpty(AssessmentUnitConfiguration);

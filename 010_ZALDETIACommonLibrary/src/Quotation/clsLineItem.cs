@@ -235,6 +235,17 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         public bool OverrideDealerDiscount { get; set; }
 
+        /// <summary>The discounts on the line's list price that give its dealer price; one entered by hand is flagged Overridden.</summary>
+        public System.Collections.Generic.List<LineItemDiscount> Discounts { get; set; } = new System.Collections.Generic.List<LineItemDiscount>();
+
+        /// <summary>The customer markup of the line over its cost (amount per unit and fraction), set from the margin preferences.</summary>
+        public double MarkupAmt { get; set; }
+
+        public double MarkupPct { get; set; }
+
+        /// <summary>The line's warranties; the customer hooks fill and date them.</summary>
+        public System.Collections.Generic.List<string> Warranties { get; set; } = new System.Collections.Generic.List<string>();
+
         public bool IsLocked { get; set; }
 
         public bool CustomerPriceLocked { get; set; }
@@ -325,6 +336,9 @@ namespace ZALDETIA.CommonLibrary.Quotation
             copy.AppliedCustomerPromotions.AddRange(AppliedCustomerPromotions);
             copy.AdditionalDrawings = new LineItemDrawingList();
             copy.AdditionalDrawings.AddRange(AdditionalDrawings);
+            copy.Discounts = new System.Collections.Generic.List<LineItemDiscount>(Discounts);
+            copy.Warranties = new System.Collections.Generic.List<string>(Warranties);
+            copy.ExtraFields = new System.Collections.ArrayList(ExtraFields);
             if (!KeepIDs)
             {
                 copy.OriginalLineItemID = LineItemID;
@@ -341,6 +355,10 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         #region Used by the quote helpers (part 022), extra fields
         public LineItemExtraData ExtraDataClass { get; set; } = new LineItemExtraData();
+        /// <summary>Number of the line's extra fields (the add-ons read and write them by index, e.g. [10] the SKU number).</summary>
+        public const int EXTRA_FIELD_COUNT = 20;
+        /// <summary>The line's extra fields by index, each an empty string until set.</summary>
+        public System.Collections.ArrayList ExtraFields { get; set; } = new System.Collections.ArrayList(System.Collections.ArrayList.Repeat(string.Empty, EXTRA_FIELD_COUNT));
         /// <summary>The line's extra data as the configurator wrote it (XML: roheight, rowidth, longconfigdesc, ...).</summary>
         public string ExtraData { get; set; }
         #endregion
@@ -361,7 +379,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public bool IsRemake { get; set; }
         /// <summary>The order a remake line remakes.</summary>
         public string OriginalOrderNumber { get; set; }
-        public string LeadTimeDisplay { get; set; }
+        /// <summary>The lead time shown, in days; -1 when none is known.</summary>
+        public int LeadTimeDisplay { get; set; } = -1;
         /// <summary>The problem the configurator reported for the line, shown in the list's message column.</summary>
         public string LineItemControlErrorMessage { get; set; }
         /// <summary>The manufacturing state by number (ZALDETIA.CommonLibrary.Scheduling.ScheduledStatus).</summary>

@@ -288,7 +288,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public bool PreventPricingChanges { get; set; }
         public bool Rejected { get; set; }
         public string SKUIdentifier { get; set; }
-        public string LeadTimeDisplay { get; set; }
+        /// <summary>The lead time shown, in days; -1 when none is known.</summary>
+        public int LeadTimeDisplay { get; set; } = -1;
         /// <summary>The problem the configurator reported for the master, shown in the list's message column.</summary>
         public string LineItemControlErrorMessage { get; set; }
         /// <summary>The catalogue PK version number the master was priced with.</summary>

@@ -12,6 +12,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
     {
         /// <summary>The business segment (ID) the quote is priced for; 0 when none.</summary>
         public int BusinessSegment { get; set; }
+        /// <summary>The shipping zone the quote ships to (Guid.Empty when none is chosen).</summary>
+        public Guid ShippingZoneID { get; set; }
 
         public clsQuotation()
         {
@@ -729,6 +731,13 @@ namespace ZALDETIA.CommonLibrary.Quotation
             }
             return oDrawings;
         }
+        #endregion
+
+        #region Used by the line-item list (026)
+        /// <summary>The quote's tablet (touch quote) data; null when the quote was not made on a tablet.</summary>
+        public TouchQuote TouchQuote { get; set; }
+        /// <summary>The kind of service order (child quotes of type ServiceOrder).</summary>
+        public ServiceTypes ServiceType { get; set; }
         #endregion
     }
 }

@@ -16,5 +16,7 @@ namespace ZALDETIA.CommonLibrary
         public string IntegrationID { get; set; }
         public string IntegrationID2 { get; set; }
         public ClientGroupingList Groupings { get; set; }
+        /// <summary>Whether the client's screens ship apart from their units (read by the line ship dates).</summary>
+        public ScreenSetting ReleaseScreensOption { get; set; }
     }
 }

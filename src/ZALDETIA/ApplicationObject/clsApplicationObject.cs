@@ -104,6 +104,52 @@ namespace ZALDETIA.ApplicationObject
             return !this.User.Manufacturer && this.LocalDataAccess.UseCustomerListPriceCodes(ClientID);
         }
 
+        /// <summary>
+        /// Sets the customer prices of a master's lines from the quote's markup type and the lines'
+        /// markup (nothing when UpdateCustomerPrices is false). A promotion price item, given or
+        /// held by the quote for the master, prices the master's first line; with customer list
+        /// price codes a line's customer list price is its customer price.
+        /// </summary>
+        public void UpdateMarginFromQuote(ZALDETIA.CommonLibrary.Quotation.clsLineItemMaster LIM, ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote,
+            bool UpdateCustomerPrices, bool UseCustomerListPriceCodes, ZALDETIA.CommonLibrary.Quotation.CustomerPriceItem PriceItem = null)
+        {
+            if (!UpdateCustomerPrices)
+                return;
+            if (PriceItem == null && Quote.CustomerPriceItems != null && Quote.CustomerPriceItems.ContainsKey(LIM.LineItemMasterID))
+                PriceItem = Quote.CustomerPriceItems[LIM.LineItemMasterID];
+            bool bTwoStep = this.User.ValidateSecurity("TwoStepUser") || this.User.ValidateSecurity("TwoStep");
+            for (int i = 0; i < LIM.LineItems.Count; i++)
+            {
+                ZALDETIA.CommonLibrary.Quotation.clsLineItem oLine = LIM.LineItems[i];
+                if (UseCustomerListPriceCodes && oLine.CustomerListPrice > 0 && !oLine.CustomerPriceLocked)
+                {
+                    oLine.CustomerPrice = oLine.CustomerListPrice;
+                    continue;
+                }
+                Pricing.UpdateMargin(oLine, Quote.CustomerPriceItems, bTwoStep, bTwoStep, Quote.MarkupType, Quote.QuoteType,
+                    useCustomerListPrice: this.AppConfig.UseCustomerListPrice, customerPriceItem: i == 0 ? PriceItem : null,
+                    copyDealerPriceToCustomerPriceForManualLines: this.AppConfig.CopyDealerPriceToCustomerPriceForManualLines,
+                    twoStepCompanyMarkupPriceType: Quote.TwoStepCompanyMarkupPriceType, twoStepCompanyDiscounts: Quote.TwoStepCompanyDiscounts);
+            }
+        }
+
+        /// <summary>
+        /// Sets a setup charge's customer price from its markup and the quote's markup type
+        /// (nothing when UpdateCustomerPrices is false or KeepCustomerPrice is set). LIM is null
+        /// for the quote's own setup charges.
+        /// </summary>
+        public void UpdateMarginFromQuote(ZALDETIA.CommonLibrary.Quotation.clsLineItemMaster LIM, ZALDETIA.CommonLibrary.Quotation.SetupCharge Charge,
+            ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, bool UpdateCustomerPrices, bool KeepCustomerPrice, bool UseCustomerListPriceCodes)
+        {
+            if (!UpdateCustomerPrices)
+                return;
+            bool bTwoStep = this.User.ValidateSecurity("TwoStepUser") || this.User.ValidateSecurity("TwoStep");
+            Pricing.UpdateMargin(Charge, Quote.CustomerPriceItems, bTwoStep, bTwoStep, Quote.MarkupType, Quote.QuoteType,
+                useCustomerListPrice: this.AppConfig.UseCustomerListPrice, keepCustomerPrice: KeepCustomerPrice,
+                copyDealerPriceToCustomerPriceForManualLines: this.AppConfig.CopyDealerPriceToCustomerPriceForManualLines,
+                twoStepCompanyMarkupPriceType: Quote.TwoStepCompanyMarkupPriceType, twoStepCompanyDiscounts: Quote.TwoStepCompanyDiscounts);
+        }
+
         /// <summary>Records an operation's use with the performance recorder, when one is set.</summary>
         public void InsertPerformanceRecordOperationTotals(OperationType Operation, bool LocalOperation, ConfiguratorTypes ConfiguratorType, PreferenceTotalsInfoList PrefsList, bool IsConfiguratorData, string SubOperationData)
         {
@@ -199,6 +245,25 @@ namespace ZALDETIA.ApplicationObject
                 UseCustomerPrice = AppConfig.UseCustomerListPrice,
                 CopyDealerPriceToCustomerPriceForManualLines = AppConfig.CopyDealerPriceToCustomerPriceForManualLines
             };
+        }
+        #endregion
+
+        #region Used by the line-item list (026)
+        /// <summary>
+        /// The folder of the window and door configurator's pictures that a line master's drawing
+        /// reads (Configurators\PP\Images beside the program); a dealer vendor's master reads its
+        /// vendor's subfolder (named by the vendor ID) when there is one.
+        /// </summary>
+        public string GetWindowAndDoorConfiguratorImagesPathForLineItemMasterVendor(ZALDETIA.CommonLibrary.Quotation.clsLineItemMaster LineItemMaster)
+        {
+            string sPath = Path.Combine(this.AppPath, "Configurators", "PP", "Images");
+            if (LineItemMaster != null && LineItemMaster.IsDealerVendorLine)
+            {
+                string sVendorPath = Path.Combine(sPath, LineItemMaster.DealerVendor.VendorID.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                if (Directory.Exists(sVendorPath))
+                    return sVendorPath;
+            }
+            return sPath;
         }
         #endregion
     }

@@ -888,5 +888,41 @@ namespace ZALDETIA.IDataAccess
             throw NotInThisBuild("LockQuoteExclusive");
         }
         #endregion
+
+        #region Client look-ups of the quote header add-on (036)
+        /// <summary>The client tax code with its two rates; null when none is stored under the ID.</summary>
+        public virtual ClientTaxCode GetClientTaxCode(int ClientTaxCodeID)
+        {
+            using (SqlConnection connection = GetSqlConnection())
+            using (SqlCommand command = CreateCommand(connection, "SELECT ClientTaxCodeID, Name, Tax1, Tax2 FROM ClientsTaxCodes WHERE ClientTaxCodeID = @ClientTaxCodeID", CommandType.Text))
+            {
+                command.Parameters.AddWithValue("@ClientTaxCodeID", ClientTaxCodeID);
+                using (SqlDataReader reader = command.ExecuteReader())
+                {
+                    if (!reader.Read())
+                        return null;
+                    return new ClientTaxCode
+                    {
+                        ID = Convert.ToInt32(reader[0], CultureInfo.InvariantCulture),
+                        Name = reader[1] as string,
+                        Tax1 = reader.IsDBNull(2) ? 0 : Convert.ToDouble(reader[2], CultureInfo.InvariantCulture),
+                        Tax2 = reader.IsDBNull(3) ? 0 : Convert.ToDouble(reader[3], CultureInfo.InvariantCulture)
+                    };
+                }
+            }
+        }
+
+        /// <summary>The client's extra field by its number (1 based, column ExtraFieldN of Clients); empty when it is not set.</summary>
+        public virtual string GetClientExtraField(Guid ClientID, int ExtraField)
+        {
+            using (SqlConnection connection = GetSqlConnection())
+            using (SqlCommand command = CreateCommand(connection, "SELECT ExtraField" + ExtraField.ToString(CultureInfo.InvariantCulture) + " FROM Clients WHERE ClientID = @ClientID", CommandType.Text))
+            {
+                command.Parameters.AddWithValue("@ClientID", ClientID);
+                object value = command.ExecuteScalar();
+                return value == null || value == DBNull.Value ? string.Empty : value.ToString();
+            }
+        }
+        #endregion
     }
 }

@@ -33,5 +33,47 @@ namespace ZALDETIA.IDataAccess
 
         /// <summary>The disclaimer the user accepts when signing off a quote's attributes; empty when there is none.</summary>
         string GetAttributeSignOffDisclaimer();
+
+        /// <summary>The brands known here (the line-item list looks for their logos).</summary>
+        ZALDETIA.CommonLibrary.Brands.CPBrandList GetAllBrands(bool IncludeInactive);
+
+        /// <summary>The client tax code with its two rates; null when none is stored under the ID.</summary>
+        ZALDETIA.CommonLibrary.ClientTaxCode GetClientTaxCode(int ClientTaxCodeID);
+
+        /// <summary>The quote's preferences (with the user's own for the names the quote does not hold, when asked).</summary>
+        ZALDETIA.CommonLibrary.Preferences.clsPreferencesList GetQuotePreferences(Guid QuoteID, bool IncludeUserPreferences);
+
+        /// <summary>Reads an attachment's file into AttachmentData (listings leave it out); false when it is not stored.</summary>
+        bool FillQuoteAttachmentData(QuoteAttachmentBase Attachment);
+
+        /// <summary>The client's installation setting (0: the client does no installations).</summary>
+        int GetClientInstallation(Guid ClientID);
+
+        /// <summary>The client as the configurators see it (with its screen release setting); null when unknown.</summary>
+        ZALDETIA.CommonLibrary.ClientInfo GetConfiguratorClientInfo(Guid ClientID);
+
+        /// <summary>The markup type new quotes of the client take.</summary>
+        MarkupTypes GetClientMarkupType(Guid ClientID);
+
+        /// <summary>The user's two-step company for the client (its default one when none is tied to the client and ForceDefault); Guid.Empty when none.</summary>
+        Guid GetDefaultTwoStepCompanyID(Guid UserID, bool ForceDefault, Guid ClientID);
+
+        /// <summary>How a two-step company marks up.</summary>
+        ZALDETIA.CommonLibrary.TwoStepCompanyMarkupTypes GetTwoStepCompanyMarkupType(Guid TwoStepCompanyID);
+
+        /// <summary>The client's discounts (ID, name, percent) in effect on the date.</summary>
+        ZALDETIA.CommonLibrary.NameValue.clsNamefValueList GetDiscountsForClient(Guid ClientID, DateTime EffectiveDate);
+
+        /// <summary>The licence ID of a module (e.g. Workflow) that serves the client; 0 when none.</summary>
+        int GetLicenseIDForClient(Guid ClientID, string Module);
+
+        /// <summary>The workflow groups with the right that gives access to each.</summary>
+        System.Collections.Generic.List<ZALDETIA.CommonLibrary.WorkflowGroup> GetAllWorkflowGroups();
+
+        /// <summary>The days a workflow licence does not schedule tasks on.</summary>
+        System.Collections.Generic.List<DateTime> GetWorkflowUnavailableDates(int LicenseID);
+
+        /// <summary>The catalogue setup charges of the kinds given (inactive and deleted ones only when asked).</summary>
+        CustomSetupChargeList GetCustomSetupCharges(bool IncludeInactive, bool IncludeDeleted, System.Collections.Generic.List<CustomSetupChargeType> Types);
     }
 }

@@ -21,5 +21,12 @@ namespace ZALDETIA.ParadigmPlus
         public object LibraryObject { get; set; }
         public object paradigmPerformanceList { get; set; }
         public List<AWindow> Windows { get; set; }
+        /// <summary>The number of the quote line the group becomes.</summary>
+        public int LineNumber { get; set; }
+        /// <summary>The mull window groups mulled into this one.</summary>
+        public MullWindowGroupList Children { get; set; } = new MullWindowGroupList();
+        /// <summary>Lead time (days) of the unit, and of its purchased parts, as the PK library works them out.</summary>
+        public int LeadTime { get; set; }
+        public int PurchasingLeadTime { get; set; }
     }
 }

@@ -11,6 +11,8 @@ namespace ZALDETIA.ParadigmPlus
     public abstract class AVSACommon
     {
         public string GroupName { get; set; }
+        /// <summary>The kind of unit the PK library's common part describes.</summary>
+        public string UnitType { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
         public bool RemoteMode { get; set; }
         public object DebugMode { get; set; }

@@ -35,9 +35,13 @@ namespace ZALDETIA.ParadigmPlus
         public bool ChangingUnit { get; set; }
         public bool DrawMeUpdatesStartYs { get; set; }
         public object Context { get; set; }
-        public int Quantity { get; set; }
+        public float Quantity { get; set; }
         public bool GrowSize { get; set; }
         public MullingWorkflows MullingWorkflow { get; set; }
+        /// <summary>The base item number of the configured unit.</summary>
+        public string BaseNumber { get; set; }
+        /// <summary>The change of the quote's special-order approval this group asks for.</summary>
+        public QuoteSpecialOrderApprovalChanges ForceQuoteSpecialOrderApproval { get; set; }
         public object aMullWindowGroups { get; set; }
 
         /// <summary>The number of windows of all window sets of the group.</summary>
@@ -156,7 +160,7 @@ namespace ZALDETIA.ParadigmPlus
         /// </summary>
         public virtual string GetSerialization()
         {
-            System.Xml.Linq.XElement oRoot = new System.Xml.Linq.XElement("WindowGroup", new System.Xml.Linq.XAttribute("Quantity", Quantity));
+            System.Xml.Linq.XElement oRoot = new System.Xml.Linq.XElement("WindowGroup", new System.Xml.Linq.XAttribute("Quantity", Quantity.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             foreach (AWindowset oSet in WindowSets ?? new WindowSetList())
             {
                 System.Xml.Linq.XElement oSetNode = new System.Xml.Linq.XElement("WindowSet", new System.Xml.Linq.XAttribute("WSID", oSet.WSID));
@@ -199,7 +203,7 @@ namespace ZALDETIA.ParadigmPlus
         public void LoadSerialization(string UnitConfiguration, bool p1, bool p2, ZALDETIA.CommonLibrary.Preferences.clsPreferencesList Preferences)
         {
             System.Xml.Linq.XElement oRoot = System.Xml.Linq.XElement.Parse(UnitConfiguration);
-            Quantity = (int?)oRoot.Attribute("Quantity") ?? 1;
+            Quantity = (float?)oRoot.Attribute("Quantity") ?? 1;
             WindowSets = new WindowSetList();
             foreach (System.Xml.Linq.XElement oSetNode in oRoot.Elements("WindowSet"))
             {

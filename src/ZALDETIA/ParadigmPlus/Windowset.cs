@@ -9,6 +9,17 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class Windowset : AWindowset
     {
+        /// <summary>The window sets of a group as the performance records name them: "WSID:Name", comma separated.</summary>
+        public static string GetIdentifierForWindowSetList(WindowSetList WindowSets)
+        {
+            List<string> lNames = new List<string>();
+            foreach (AWindowset oSet in WindowSets)
+            {
+                lNames.Add(oSet.WSID + ":" + oSet.Name);
+            }
+            return string.Join(", ", lNames);
+        }
+
         public override void TrackDimensionChange(Dimension Dimension, double Value, AnsweredBy AnsweredBy)
         {
         }

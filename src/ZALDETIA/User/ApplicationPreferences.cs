@@ -19,5 +19,16 @@ namespace ZALDETIA.User
 
         public bool HideManufacturerPricing { get; set; }
         #endregion
+
+        #region Used by the line-item list (026)
+        /// <summary>The column widths of the full view.</summary>
+        public LineItemControlColumnList LineItemControlColumnsFull { get; set; } = new LineItemControlColumnList();
+
+        /// <summary>The column widths of the lite view.</summary>
+        public LineItemControlColumnList LineItemControlColumnsLite { get; set; } = new LineItemControlColumnList();
+
+        /// <summary>The size of the enlarged picture a line's tooltip shows.</summary>
+        public int ImageToolTipSize { get; set; } = 300;
+        #endregion
     }
 }
