@@ -1,4 +1,5 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
@@ -21,6 +22,19 @@ namespace ParadigmPlus.Tests
                 dir = dir.Parent;
             File.Copy(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql"), Path.Combine(folder, "LocalDatabase.sql"));
             return new clsApplicationObject(folder);
+        }
+
+        /// <summary>Runs SQL (values as @p0, @p1 ...) on the application's local database.</summary>
+        private static void Sql(clsApplicationObject appObject, string sql, params object[] values)
+        {
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + appObject.AppConfig.LocalBrabeRenDatabase))
+            using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
+            {
+                conn.Open();
+                for (int i = 0; i < values.Length; i++)
+                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                cmd.ExecuteNonQuery();
+            }
         }
 
         private static clsQuotation Quote(double listPrice)
@@ -87,6 +101,41 @@ namespace ParadigmPlus.Tests
             quote.LineItemMasters[0].MissingPK = true;
 
             Assert.NotNull(CopyQuoteHelper.QuoteCanBeCopiedReactive(quote, appObject, false));
+        }
+
+        [Fact]
+        public void PriceBookChangeRepricesWithTheClientsDiscountForTheBook()
+        {
+            clsApplicationObject appObject = AppObject();
+            Guid client = Guid.NewGuid();
+            Sql(appObject, "INSERT INTO ClientDiscounts VALUES (@p0, 4, 'Book 4', 10, '2020-01-01'), (@p0, 4, 'Book 4', 25, '2024-01-01'), (@p0, 5, 'Book 5', 40, '2024-01-01')", client.ToString());
+            clsQuotation quote = Quote(100);
+            quote.ClientID = client;
+            AProgrammingPoints points = ProgrammingPointsHelper.CreateProgrammingPoints(appObject.AppConfig, appObject.AppPath);
+
+            PricingHelper.UpdatePriceBookForQuote(quote, appObject, points, 4, client);
+
+            Assert.Equal(4, quote.PriceBook);
+            Assert.Equal(75, quote.LineItemMasters[0].LineItems[0].DealerPrice);
+        }
+
+        [Fact]
+        public void ShipDateSkipsTheScreensOfAClientThatReleasesThem()
+        {
+            clsApplicationObject appObject = AppObject();
+            Guid client = Guid.NewGuid();
+            Sql(appObject, "INSERT INTO Clients (ClientID, Name, ReleaseScreensOption) VALUES (@p0, 'Dealer', 1)", client.ToString());
+            clsQuotation quote = Quote(100);
+            quote.ClientID = client;
+            clsLineItem unit = quote.LineItemMasters[0].LineItems[0];
+            clsLineItem screen = new clsLineItem { IsScreen = true };
+            unit.LineItems.Add(screen);
+            DateTime date = new DateTime(2026, 3, 2);
+
+            LineItemHelper.SetLineItemShipDate(quote, quote.LineItemMasters[0], appObject, date);
+
+            Assert.Equal(date, unit.ShipDate);
+            Assert.NotEqual(date, screen.ShipDate);
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace ZALDETIA.GeneralUI
     /// </summary>
     public class FormSelectPaymentForRefund : Form
     {
-        private readonly ListView lvPayments = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = false };
+        private readonly ListView lvPayments = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true, MultiSelect = false };
 
         public FormSelectPaymentForRefund()
         {

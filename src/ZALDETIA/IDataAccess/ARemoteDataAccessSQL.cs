@@ -602,6 +602,19 @@ namespace ZALDETIA.IDataAccess
         {
             throw NotInThisBuild("AddContact");
         }
+        // the contact calls of clsContacts (part 013) for manufacturer users
+        public virtual DateTime GetContactLastUpdated(Guid ClientID)
+        {
+            throw NotInThisBuild("GetContactLastUpdated");
+        }
+        public virtual ClientsStruct GetContact(Guid ClientID)
+        {
+            throw NotInThisBuild("GetContact");
+        }
+        public virtual void DeleteContact(Guid ClientID)
+        {
+            throw NotInThisBuild("DeleteContact");
+        }
         public virtual bool AddCustomGroupToClientGroupings(Guid GroupID, string GroupBackendName, string GroupType, bool ExcludeFromVendorExport, int GroupHierarchyID, string IntegrationID, string IntegrationID2)
         {
             throw NotInThisBuild("AddCustomGroupToClientGroupings");

@@ -190,6 +190,18 @@ namespace ZALDETIA.ParadigmPlus
             return oRoot.ToString(System.Xml.Linq.SaveOptions.DisableFormatting);
         }
 
+        /// <summary>The answers of the group, for a group on another data access (ApplySnapshotForClone).</summary>
+        public WindowGroupCloneSnapshot GetSnapshotForClone()
+        {
+            return new WindowGroupCloneSnapshot { UnitConfiguration = GetSerialization() };
+        }
+
+        /// <summary>Loads the snapshot's window sets through this group's own data access, with the snapshot's answers.</summary>
+        public void ApplySnapshotForClone(WindowGroupCloneSnapshot Snapshot)
+        {
+            LoadSerialization(Snapshot.UnitConfiguration, false, true);
+        }
+
         public void LoadSerialization(string UnitConfiguration, bool p1, bool p2)
         {
             LoadSerialization(UnitConfiguration, p1, p2, null);
