@@ -25,6 +25,7 @@ using ZALDETIA.User;
 using System.Drawing.Printing;
 using System.Globalization;
 using ZALDETIA.UpdatePK;
+using ZALDETIA.CallOldParadigm;
 using Point = System.Drawing.Point;
 using System.Collections.Generic;
 using ImageList = ZALDETIA.ParadigmPlus.BraberenResources.ImageList;

@@ -32,6 +32,25 @@ namespace ZALDETIA.CallOldParadigm
             m_htConfigurators = Configurators;
         }
 
+        /// <summary>
+        /// Fills the application object's newest catalogue version of each configurator type from the local
+        /// database when it isn't set yet (it is cleared to have it read again).
+        /// </summary>
+        public static void EnsureAppObjectConfiguratorLatestVersionsSet(clsApplicationObject AppObject)
+        {
+            if (AppObject.ConfiguratorLatestVersions != null)
+                return;
+            ConfiguratorLatestVersionList oList = new ConfiguratorLatestVersionList();
+            foreach (ConfiguratorStruct oItem in AppObject.LocalDataAccess.GetAllConfigurators(true, true))
+            {
+                ConfiguratorTypes eType = (ConfiguratorTypes)oItem.ConfiguratorType;
+                int iVersion;
+                if (!oList.TryGetValue(eType, out iVersion) || oItem.PKVersion > iVersion)
+                    oList[eType] = oItem.PKVersion;
+            }
+            AppObject.ConfiguratorLatestVersions = oList;
+        }
+
         /// <summary>Window that owns the configurator's dialogs.</summary>
         public IntPtr ParentWindowHandle { get; set; }
         /// <summary>Configure against the newest catalogue version instead of the line's own.</summary>
