@@ -1,3 +1,5 @@
+using System;
+using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary.Quotation;
 
 namespace ZALDETIA.HelperClasses
@@ -20,6 +22,20 @@ namespace ZALDETIA.HelperClasses
             };
             ParentQuote.ChildQuotes.Add(oRelationship);
             return oRelationship;
+        }
+
+        /// <summary>
+        /// Gives a new quote of a two-step user the user's two-step company for the quote's client (the
+        /// user's default one when none is tied to the client). Quotes of other users keep none.
+        /// </summary>
+        public static void UpdateTwoStepDataForNewQuote(clsQuotation Quote, clsApplicationObject AppObject)
+        {
+            if (Quote == null)
+                return;
+            bool bTwoStep = AppObject.User.ValidateSecurity("TwoStepUser") || AppObject.User.ValidateSecurity("TwoStep");
+            if (!bTwoStep)
+                return;
+            Quote.TwoStepCompanyID = AppObject.DataAccess.GetDefaultTwoStepCompanyID(AppObject.User.UserID, true, Quote.ClientID);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Xml.Linq;
+using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary.Quotation;
 
 namespace ZALDETIA.HelperClasses
@@ -10,6 +11,15 @@ namespace ZALDETIA.HelperClasses
     /// </summary>
     public static class QuotePreferencesHelper
     {
+        /// <summary>
+        /// Sets a fresh quote's preferences (not a copy's): the preferences XML is made from the quote's
+        /// preference fields and the markup type it took from its client.
+        /// </summary>
+        public static void SetQuotePreferences(clsQuotation quote, clsApplicationObject appObject)
+        {
+            RegenerateQuotePreferencesXml(quote);
+        }
+
         /// <summary>
         /// Rebuilds quote.Preferences from the quote's preference fields, markup type and pricing
         /// profile. The tax rates are only held in the XML, so they are carried over from it.

@@ -803,6 +803,11 @@ namespace ZALDETIA.IDataAccess
         {
             throw NotInThisBuild("ClientNoteCount");
         }
+        /// <summary>The texts of the client's notes of a type.</summary>
+        public virtual List<string> GetClientNotes(Guid ClientID, ClientNoteTypes NoteType)
+        {
+            throw NotInThisBuild("GetClientNotes");
+        }
         public virtual bool ClientRelationshipExists(Guid clientID, bool checkForParent, bool checkForChildren)
         {
             throw NotInThisBuild("ClientRelationshipExists");

@@ -52,6 +52,20 @@ namespace ZALDETIA.ParadigmPlus
         }
 
         /// <summary>
+        /// Keeps the contact's pricing profile only while it is in force (today within its start and end
+        /// dates); a profile out of its dates is dropped, so new quotes are priced without it.
+        /// </summary>
+        public static void UpdateContactPricingProfile(ClientsStruct Contact, ZALDETIA.IDataAccess.IDataAccess DataAccess)
+        {
+            PricingProfile oProfile = Contact.PricingProfile;
+            if (oProfile == null)
+                return;
+            DateTime dtToday = DateTime.Today;
+            if (dtToday < oProfile.StartDate.Date || dtToday > oProfile.EndDate.Date)
+                Contact.PricingProfile = null;
+        }
+
+        /// <summary>
         /// Gives a line the quote's margin preferences (held to the client's limits) and marks
         /// them set. With UseQuotePreferences false the line's own markup is only held to the limits.
         /// </summary>
