@@ -58,6 +58,48 @@ namespace ZALDETIA.ParadigmPlus
         private bool bLockMullType;
         private bool bCalculateDPRatings;
         public bool AllowChangeBrandOnEdit { get; set; }
+
+        /// <summary>
+        /// The key PKInfo.dat is read with. It is not part of this source, so it stays empty and
+        /// no SQLite password is recovered from that file.
+        /// </summary>
+        private static readonly byte[] m_btPKDatKey = new byte[0];
+
+        /// <summary>
+        /// Hooks a new data access up to the A/B test framework right after it is created. This
+        /// configurator is the evaluator state; no test or action code handler is held here, so
+        /// the data access treats every test code as inactive.
+        /// </summary>
+        private void InitializeABTestFramework(IAppDataAccess IDA)
+        {
+            (IDA as global::ZALDETIA.ParadigmPlus.Data.LocalDataAccess)?.SetABTestCodeEvaluator(this, null, null);
+        }
+
+        /// <summary>
+        /// Brings a stock unit up to the current product knowledge through the same path a new
+        /// line from a stock unit takes. Each line then gets the hash code of the refreshed unit
+        /// configuration, and an empty list of price overrides (none are held here). oLIM may be
+        /// replaced; Changes is left as passed.
+        /// </summary>
+        public bool UpdateStockUnitProductKnowledge(ref clsLineItemMaster oLIM, ref string Changes, bool IgnoreChangedPKData, bool p4,
+            out ZALDETIA.CommonLibrary.StockUnits.StockUnitHashCodeList HashCodes, out ZALDETIA.CommonLibrary.NameValue.clsNameValueVisibleList[] OverridePriceModsPerLine)
+        {
+            bool bRet = NewLineItemMasterFromStockUnit(ref oLIM);
+            HashCodes = new ZALDETIA.CommonLibrary.StockUnits.StockUnitHashCodeList();
+            OverridePriceModsPerLine = null;
+            if (oLIM == null)
+                return bRet;
+
+            LineItemList lLines = oLIM.LineItems ?? new LineItemList();
+            OverridePriceModsPerLine = new ZALDETIA.CommonLibrary.NameValue.clsNameValueVisibleList[lLines.Count];
+            string sHash = Hash.CalculateBoneyardHashCode(oLIM.UnitConfiguration);
+            for (int i = 0; i < lLines.Count; i++)
+            {
+                HashCodes[lLines[i].LineItemID] = sHash;
+                OverridePriceModsPerLine[i] = new ZALDETIA.CommonLibrary.NameValue.clsNameValueVisibleList();
+            }
+            return bRet;
+        }
         public bool RemoveConfiguratorDirectoryFromPrivateBinPaths { get; set; }
         /// <summary>How numbers (sizes) are shown in the session.</summary>
         public BusinessLogic.NumericDisplayParameters NumericDisplayParameters { get; set; } = new BusinessLogic.NumericDisplayParameters();

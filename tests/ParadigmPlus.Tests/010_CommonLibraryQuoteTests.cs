@@ -454,5 +454,43 @@ namespace ParadigmPlus.Tests
         }
 
         #endregion
+
+        #region Quote binary serialization
+
+        [Fact]
+        public void QuoteRoundTripsInBinaryWithItsMastersAndLines()
+        {
+            var line = Line(2, 100, 60);
+            line.Description = "Casement";
+            line.LineItems.Add(new clsLineItem { Number = 2, ListPrice = 7.5 });
+            var quote = Quote(line);
+            quote.QuoteNumber = "Q-17";
+            quote.Status = QuoteStatus.Order;
+            quote.TotalCustomerPrice = 215.5;
+            var master = (clsLineItemMaster)quote.LineItemMasters[0];
+            master.Number = 3;
+            master.UnitConfiguration = "<Unit/>";
+
+            var copy = new clsQuotation();
+            copy.LoadBinarySerialization(quote.GetBinarySerialization());
+
+            Assert.Equal(quote.QuotationID, copy.QuotationID);
+            Assert.Equal("Q-17", copy.QuoteNumber);
+            Assert.Null(copy.ProjectName);
+            Assert.Equal(QuoteStatus.Order, copy.Status);
+            Assert.Equal(215.5, copy.TotalCustomerPrice);
+            var copyMaster = (clsLineItemMaster)copy.LineItemMasters[0];
+            Assert.Equal(master.LineItemMasterID, copyMaster.LineItemMasterID);
+            Assert.Equal(3, copyMaster.Number);
+            Assert.Equal("<Unit/>", copyMaster.UnitConfiguration);
+            clsLineItem copyLine = copyMaster.LineItems[0];
+            Assert.Equal(line.LineItemID, copyLine.LineItemID);
+            Assert.Equal("Casement", copyLine.Description);
+            Assert.Equal(2f, copyLine.Quantity);
+            Assert.Equal(100, copyLine.CustomerPrice);
+            Assert.Equal(7.5, copyLine.LineItems[0].ListPrice);
+        }
+
+        #endregion
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using ZALDETIA.ParadigmPlus.WebCommon;
 
 namespace ZALDETIA.CommonLibrary.Quotation
 {
@@ -7,7 +8,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
     /// Quantity. Value-add sub line items carry a quantity per unit of their parent, and the
     /// "IncludingValueAdds" prices add them in.
     /// </summary>
-    public class clsLineItem : IPriceFields
+    public class clsLineItem : AWTSBinarySerialization, IPriceFields
     {
         public clsLineItem()
         {
@@ -391,6 +392,77 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public bool QuantityCanHaveDecimal { get; set; }
         public bool SentToBackendSystem { get; set; }
         public StopTypeEnum StopType { get; set; } = StopTypeEnum.None;
+        #endregion
+
+        #region Binary Serialization
+        private const short m_iBinarySerializeVersion = 1; // If you change the serialization methods, INCREMENT THIS!
+
+        /// <summary>
+        /// The line's identity, state, description and prices, then its sub line items; the field
+        /// order here must match LoadBinarySerialization exactly.
+        /// </summary>
+        protected override byte[] GetBinarySerialization(SerializationWriter writer, bool CalledFromParent)
+        {
+            writer.WriteOptimized(m_iBinarySerializeVersion);
+            writer.Write(LineItemID);
+            writer.WriteOptimized(Number);
+            writer.Write(Quantity);
+            writer.WriteOptimized((int)Canceled);
+            writer.Write(Deleted);
+            writer.WriteOptimized((int)ConfiguratorType);
+            writer.Write(SpecialOrderUnit);
+            writer.WriteOptimized(Description);
+            writer.WriteOptimized(LINotes);
+            writer.WriteOptimized(Room);
+            writer.WriteOptimized(ProductCode);
+            writer.Write(LineItemQuantity);
+            writer.Write(ShipDate);
+            writer.Write(CustomerPrice);
+            writer.Write(DealerPrice);
+            writer.Write(TwoStepPrice);
+            writer.Write(ListPrice);
+            writer.Write(CustomerListPrice);
+            writer.Write(ManufacturerPrice);
+            writer.WriteOptimized(LineItems.Count);
+            foreach (clsLineItem li in LineItems)
+                li.GetBinarySerialization(writer);
+            return SerializationWriter.ReturnData(writer, CalledFromParent);
+        }
+
+        protected override void LoadBinarySerialization(SerializationReader reader, bool CalledFromParent)
+        {
+            if (reader.ReadOptimizedInt16() != m_iBinarySerializeVersion)
+                throw new Exception(SerializationReader.GetVersionMismatchMessage());
+            LineItemID = reader.ReadGuid();
+            Number = reader.ReadOptimizedInt32();
+            Quantity = reader.ReadSingle();
+            Canceled = (CanceledStatus)reader.ReadOptimizedInt32();
+            Deleted = reader.ReadBoolean();
+            ConfiguratorType = (ConfiguratorTypes)reader.ReadOptimizedInt32();
+            SpecialOrderUnit = reader.ReadBoolean();
+            Description = reader.ReadOptimizedString();
+            LINotes = reader.ReadOptimizedString();
+            Room = reader.ReadOptimizedString();
+            ProductCode = reader.ReadOptimizedString();
+            LineItemQuantity = reader.ReadSingle();
+            ShipDate = reader.ReadDateTime();
+            CustomerPrice = reader.ReadDouble();
+            DealerPrice = reader.ReadDouble();
+            TwoStepPrice = reader.ReadDouble();
+            ListPrice = reader.ReadDouble();
+            CustomerListPrice = reader.ReadDouble();
+            ManufacturerPrice = reader.ReadDouble();
+            LineItems = new LineItemList();
+            int iCount = reader.ReadOptimizedInt32();
+            for (int i = 0; i < iCount; i++)
+            {
+                clsLineItem li = new clsLineItem();
+                li.LoadBinarySerialization(reader);
+                LineItems.Add(li);
+            }
+            if (!CalledFromParent)
+                reader.Close();
+        }
         #endregion
     }
 }

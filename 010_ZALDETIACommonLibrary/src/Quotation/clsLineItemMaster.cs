@@ -1,12 +1,13 @@
 using System;
 using System.Collections;
+using ZALDETIA.ParadigmPlus.WebCommon;
 
 namespace ZALDETIA.CommonLibrary.Quotation
 {
     /// <summary>
     /// A numbered group of line items on a quote. Enumerating a master walks its line items.
     /// </summary>
-    public class clsLineItemMaster : IEnumerable
+    public class clsLineItemMaster : AWTSBinarySerialization, IEnumerable
     {
         public clsLineItemMaster()
         {
@@ -386,6 +387,71 @@ namespace ZALDETIA.CommonLibrary.Quotation
             LineItemMasterName = value("LineItemMasterName") ?? LineItemMasterName;
             Description = value("Description") ?? Description;
             UnitConfiguration = value("UnitConfiguration") ?? UnitConfiguration;
+        }
+        #endregion
+
+        #region Binary Serialization
+        private const short m_iBinarySerializeVersion = 1; // If you change the serialization methods, INCREMENT THIS!
+
+        /// <summary>
+        /// The master's identity, unit configuration, brand, quantity and description, then its
+        /// line items; the field order here must match LoadBinarySerialization exactly.
+        /// </summary>
+        protected override byte[] GetBinarySerialization(SerializationWriter writer, bool CalledFromParent)
+        {
+            writer.WriteOptimized(m_iBinarySerializeVersion);
+            writer.Write(LineItemMasterID);
+            writer.WriteOptimized(Number);
+            writer.WriteOptimized(NumberForDisplay);
+            writer.Write(ConfiguratorID);
+            writer.Write(ConfiguratorVersion);
+            writer.WriteOptimized(ProductKnowledgeVer);
+            writer.WriteOptimized(BrandID);
+            writer.WriteOptimized(ItemID);
+            writer.Write(Quantity);
+            writer.Write(Deleted);
+            writer.WriteOptimized(Room);
+            writer.WriteOptimized(LineItemMasterName);
+            writer.WriteOptimized(Description);
+            writer.WriteOptimized(UnitConfiguration);
+            writer.WriteOptimized(UnitConfigurationHashCode);
+            writer.WriteOptimized(UnitConfigurationHashCheckDigit);
+            writer.WriteOptimized(LineItems.Count);
+            foreach (clsLineItem li in LineItems)
+                li.GetBinarySerialization(writer);
+            return SerializationWriter.ReturnData(writer, CalledFromParent);
+        }
+
+        protected override void LoadBinarySerialization(SerializationReader reader, bool CalledFromParent)
+        {
+            if (reader.ReadOptimizedInt16() != m_iBinarySerializeVersion)
+                throw new Exception(SerializationReader.GetVersionMismatchMessage());
+            LineItemMasterID = reader.ReadGuid();
+            Number = reader.ReadOptimizedInt32();
+            NumberForDisplay = reader.ReadOptimizedInt32();
+            ConfiguratorID = reader.ReadGuid();
+            ConfiguratorVersion = reader.ReadGuid();
+            ProductKnowledgeVer = reader.ReadOptimizedInt32();
+            BrandID = reader.ReadOptimizedInt32();
+            ItemID = reader.ReadOptimizedInt32();
+            Quantity = reader.ReadSingle();
+            Deleted = reader.ReadBoolean();
+            Room = reader.ReadOptimizedString();
+            LineItemMasterName = reader.ReadOptimizedString();
+            Description = reader.ReadOptimizedString();
+            UnitConfiguration = reader.ReadOptimizedString();
+            UnitConfigurationHashCode = reader.ReadOptimizedString();
+            UnitConfigurationHashCheckDigit = reader.ReadOptimizedInt32();
+            LineItems = new LineItemList();
+            int iCount = reader.ReadOptimizedInt32();
+            for (int i = 0; i < iCount; i++)
+            {
+                clsLineItem li = new clsLineItem();
+                li.LoadBinarySerialization(reader);
+                LineItems.Add(li);
+            }
+            if (!CalledFromParent)
+                reader.Close();
         }
         #endregion
     }

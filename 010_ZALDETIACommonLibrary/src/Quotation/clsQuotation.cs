@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using ZALDETIA.ParadigmPlus.WebCommon;
 
 namespace ZALDETIA.CommonLibrary.Quotation
 {
@@ -8,7 +9,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
     /// A quote: its line item masters, quote discounts, setup and insurance charges, payments and
     /// the totals that pricing writes back. Enumerating a quote walks its line item masters.
     /// </summary>
-    public class clsQuotation : IEnumerable
+    public class clsQuotation : AWTSBinarySerialization, IEnumerable
     {
         /// <summary>The business segment (ID) the quote is priced for; 0 when none.</summary>
         public int BusinessSegment { get; set; }
@@ -738,6 +739,118 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public TouchQuote TouchQuote { get; set; }
         /// <summary>The kind of service order (child quotes of type ServiceOrder).</summary>
         public ServiceTypes ServiceType { get; set; }
+        #endregion
+
+        #region Binary Serialization
+        private const short m_iBinarySerializeVersion = 1; // If you change the serialization methods, INCREMENT THIS!
+
+        /// <summary>
+        /// The quote's identity, dates, state, pricing settings and totals, then its line item
+        /// masters (each with its line items); the field order here must match
+        /// LoadBinarySerialization exactly.
+        /// </summary>
+        protected override byte[] GetBinarySerialization(SerializationWriter writer, bool CalledFromParent)
+        {
+            writer.WriteOptimized(m_iBinarySerializeVersion);
+            writer.Write(QuotationID);
+            writer.WriteOptimized(QuoteNumber);
+            writer.WriteOptimized(UserQuoteNumber);
+            writer.WriteOptimized(QuotationName);
+            writer.WriteOptimized(ProjectName);
+            writer.WriteOptimized(DealerPONumber);
+            writer.WriteOptimized(PONumber);
+            writer.WriteOptimized(Notes);
+            writer.WriteOptimized(Preferences);
+            writer.Write(ClientID);
+            writer.Write(ParentClientID);
+            writer.WriteOptimized(ClientIntegrationID);
+            writer.Write(ShippingZoneID);
+            writer.Write(CreationDate);
+            writer.Write(OrderDate);
+            writer.Write(FirstOrderDate);
+            writer.Write(ExpirationDate);
+            writer.Write(DateRequested);
+            writer.Write(ShipDate);
+            writer.WriteOptimized((int)Status);
+            writer.WriteOptimized((int)Cancled);
+            writer.WriteOptimized((int)ChildType);
+            writer.WriteOptimized((int)QuoteType);
+            writer.WriteOptimized((int)MarkupType);
+            writer.WriteOptimized(BusinessSegment);
+            writer.WriteOptimized(ProjectID);
+            writer.WriteOptimized(CurrencyID);
+            writer.WriteOptimized(PriceBook);
+            writer.WriteOptimized(ShippingBranchID);
+            writer.WriteOptimized(NextItemID);
+            writer.Write(ReadOnly);
+            writer.Write(IsAlternateQuote);
+            writer.Write(SpecialOrderQuote);
+            writer.Write(TotalCustomerPrice);
+            writer.Write(TotalDealerPrice);
+            writer.Write(TotalSalesTax);
+            writer.Write(TotalFreightCharges);
+            writer.Write(Tax3);
+            writer.Write(Tax4);
+            writer.WriteOptimized(LineItemMasters.Count);
+            foreach (clsLineItemMaster lim in LineItemMasters)
+                lim.GetBinarySerialization(writer);
+            return SerializationWriter.ReturnData(writer, CalledFromParent);
+        }
+
+        protected override void LoadBinarySerialization(SerializationReader reader, bool CalledFromParent)
+        {
+            if (reader.ReadOptimizedInt16() != m_iBinarySerializeVersion)
+                throw new Exception(SerializationReader.GetVersionMismatchMessage());
+            QuotationID = reader.ReadGuid();
+            QuoteNumber = reader.ReadOptimizedString();
+            UserQuoteNumber = reader.ReadOptimizedString();
+            QuotationName = reader.ReadOptimizedString();
+            ProjectName = reader.ReadOptimizedString();
+            DealerPONumber = reader.ReadOptimizedString();
+            PONumber = reader.ReadOptimizedString();
+            Notes = reader.ReadOptimizedString();
+            Preferences = reader.ReadOptimizedString();
+            ClientID = reader.ReadGuid();
+            ParentClientID = reader.ReadGuid();
+            ClientIntegrationID = reader.ReadOptimizedString();
+            ShippingZoneID = reader.ReadGuid();
+            CreationDate = reader.ReadDateTime();
+            OrderDate = reader.ReadDateTime();
+            FirstOrderDate = reader.ReadDateTime();
+            ExpirationDate = reader.ReadDateTime();
+            DateRequested = reader.ReadDateTime();
+            ShipDate = reader.ReadDateTime();
+            Status = (QuoteStatus)reader.ReadOptimizedInt32();
+            Cancled = (CanceledStatus)reader.ReadOptimizedInt32();
+            ChildType = (ChildQuoteTypes)reader.ReadOptimizedInt32();
+            QuoteType = (QuoteTypes)reader.ReadOptimizedInt32();
+            MarkupType = (MarkupTypes)reader.ReadOptimizedInt32();
+            BusinessSegment = reader.ReadOptimizedInt32();
+            ProjectID = reader.ReadOptimizedInt32();
+            CurrencyID = reader.ReadOptimizedInt32();
+            PriceBook = reader.ReadOptimizedInt32();
+            ShippingBranchID = reader.ReadOptimizedInt32();
+            NextItemID = reader.ReadOptimizedInt32();
+            ReadOnly = reader.ReadBoolean();
+            IsAlternateQuote = reader.ReadBoolean();
+            SpecialOrderQuote = reader.ReadBoolean();
+            TotalCustomerPrice = reader.ReadDouble();
+            TotalDealerPrice = reader.ReadDouble();
+            TotalSalesTax = reader.ReadDouble();
+            TotalFreightCharges = reader.ReadDouble();
+            Tax3 = reader.ReadDouble();
+            Tax4 = reader.ReadDouble();
+            LineItemMasters = new LineItemMasterList();
+            int iCount = reader.ReadOptimizedInt32();
+            for (int i = 0; i < iCount; i++)
+            {
+                clsLineItemMaster lim = new clsLineItemMaster();
+                lim.LoadBinarySerialization(reader);
+                LineItemMasters.Add(lim);
+            }
+            if (!CalledFromParent)
+                reader.Close();
+        }
         #endregion
     }
 }

@@ -188,6 +188,13 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
         /// </summary>
         private static bool IsTerminalSession_Private()
         {
+            // Terminal services and the Windows APIs below exist on Windows only: elsewhere (Mono on
+            // Linux) there is no terminal session.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                return false;
+            }
+
             // We emphatically do NOT use System.Windows.Forms.SystemInformation.TerminalServerSession - it is a buggy abomination
             // and fails to detect some types of terminal session. (thanks microsoft!)
 

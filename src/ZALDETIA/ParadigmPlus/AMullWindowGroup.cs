@@ -28,5 +28,19 @@ namespace ZALDETIA.ParadigmPlus
         /// <summary>Lead time (days) of the unit, and of its purchased parts, as the PK library works them out.</summary>
         public int LeadTime { get; set; }
         public int PurchasingLeadTime { get; set; }
+
+        /// <summary>
+        /// The drawing primes of the mulled group, for a drawing section or the whole unit. The PK
+        /// library's group draws them; the base group draws none.
+        /// </summary>
+        public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers(ZALDETIA.ParadigmPlus.BusinessLogic.DrawingSection Section)
+        {
+            return new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+        }
+
+        public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers()
+        {
+            return GetPrimeContainers(null);
+        }
     }
 }

@@ -155,6 +155,40 @@ namespace ZALDETIA.ParadigmPlus
         }
 
         /// <summary>
+        /// The unit configuration at a boneyard matching level (the configurator hashes it). The
+        /// base group writes its full configuration at every level; a PK library's group narrows it.
+        /// </summary>
+        public virtual string GetSerialization(bool p1, int PKVersion, bool p3, bool p4, bool p5, int BoneyardMatchLevel, bool BoneyardMatchIncludeMulls)
+        {
+            return GetSerialization();
+        }
+
+        /// <summary>The drawing sections the PK library offers for this group; the base group has none (null).</summary>
+        public virtual ZALDETIA.ParadigmPlus.BusinessLogic.DrawingSectionList GetAvailableDrawings()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The drawing primes of the group for a drawing section (by number or by section) or for
+        /// the whole unit. The PK library's group draws them; the base group draws none.
+        /// </summary>
+        public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers(int DrawSection)
+        {
+            return new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+        }
+
+        public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers(ZALDETIA.ParadigmPlus.BusinessLogic.DrawingSection Section)
+        {
+            return new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+        }
+
+        public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers(bool p1)
+        {
+            return new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+        }
+
+        /// <summary>
         /// The unit configuration of the group as the quote line stores it: its quantity, and for each
         /// window set its catalogue ID, the values of its dimensions and the answer of each window's questions.
         /// </summary>
