@@ -76,6 +76,128 @@ namespace ZALDETIA.ParadigmPlus
         }
 
         /// <summary>
+        /// A product change: the line's group has its product selection changed by the global
+        /// changes and, when they succeed with side effects, the line is rewritten from the
+        /// changed group. Exceptions become one catastrophic result and return false.
+        /// </summary>
+        protected virtual bool DoGlobalChangeToSimilarProduct(BusinessLogic.GlobalChangesParameters parameters)
+        {
+            clsLineItemMaster lim = parameters.LIM;
+            try
+            {
+                BusinessLogic.Convertor convertor = GetConvertor();
+                BusinessLogic.ConvertLIMToWGParams conversionParameters = GetConversionParametersForGlobalChange(parameters);
+                AWindowGroup wndGrp = convertor.ConvertLIMToWG(lim, conversionParameters);
+                parameters.PKUpdateMessages = conversionParameters.PKUpdateMessages;
+
+                AWindowGroup configuredGroup = null;
+                int? baseItemId = lim.TouchQuote != null ? (int?)lim.TouchQuote.ProductId : null;
+                BusinessLogic.ApplyGlobalChangesToProductSelectionResult result = BusinessLogic.BusinessLogicGlobalChanges.ApplyGlobalChangesToProductSelection(
+                    wndGrp, parameters.GlobalChanges, parameters.Results, false, ref configuredGroup, m_dctDataAccess, wndGrp.ParadigmPlusAppConfig,
+                    this.ApplicationObject, m_ConfigAppObject, baseItemId);
+
+                parameters.WasSuccessful = result.Success;
+                parameters.MadeAnyChanges = result.AppliedChanges;
+                if (result.Success && parameters.DoSideEffects && result.AppliedChanges)
+                {
+                    AWindowGroup useGroup = configuredGroup ?? wndGrp;
+                    parameters.LIM = ConvertWGToLIMForExistingLine(lim, useGroup, false, true, false, true, parameters.DoUpdateLinesLogic,
+                        parameters.DoUpdateLinesLogic, true, InitialConfigurationMethods.Unknown, false, configuredGroup != null ? wndGrp : null, false);
+                }
+                return result.Success;
+            }
+            catch (Exception ex)
+            {
+                if (parameters.Results != null)
+                {
+                    parameters.Results.AddGlobalChangeResult(string.Empty, string.Empty, GlobalChangeResult.Error, "There was a catastrophic error while applying global changes.\r\n\r\n" + ex.Message, null, false);
+                }
+                parameters.WasSuccessful = false;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// A global series change of one line: the question the configurator's series definition
+        /// names (GlobalChangesSeries) gets the new series (Change) as a product change on every
+        /// line. With no change the line is only converted through the current catalogue. The
+        /// changed line, the messages and the results are put back into the parameters.
+        /// </summary>
+        public bool ApplyGlobalChangesSeries(GlobalChangesSeriesParameters parameters)
+        {
+            if (parameters.LIM == null)
+            {
+                parameters.ErrorMessage = "No line item was passed.";
+                return false;
+            }
+
+            ZALDETIA.CommonLibrary.GlobalChangeList changes = new ZALDETIA.CommonLibrary.GlobalChangeList();
+            if (!string.IsNullOrEmpty(parameters.Change))
+            {
+                changes.Add(new ZALDETIA.CommonLibrary.GlobalChange { Name = parameters.GlobalChangesSeries, ReplacementValue = parameters.Change, IsProductSelection = true, BrandID = parameters.LIM.BrandID });
+            }
+
+            List<Guid> lineIDs = new List<Guid>();
+            foreach (clsLineItem oLine in parameters.LIM.LineItems ?? new LineItemList())
+            {
+                lineIDs.Add(oLine.LineItemID);
+            }
+
+            BusinessLogic.GlobalChangesParameters gcp = new BusinessLogic.GlobalChangesParameters
+            {
+                LIM = parameters.LIM,
+                GlobalChanges = changes,
+                LineIDs = lineIDs,
+                DoSideEffects = true,
+                DoUpdateLinesLogic = parameters.DoUpdateLinesLogic,
+                IsProductChange = changes.Count > 0,
+                Results = new GlobalChangesResultInfoList()
+            };
+
+            bool bResult = ApplyGlobalChanges(gcp);
+            parameters.LIM = gcp.LIM;
+            parameters.PKUpdateMessages = gcp.PKUpdateMessages ?? string.Empty;
+
+            System.Xml.Linq.XElement oResults = new System.Xml.Linq.XElement("Results");
+            foreach (GlobalChangesResultInfo oInfo in gcp.Results)
+            {
+                oResults.Add(new System.Xml.Linq.XElement("Result", new System.Xml.Linq.XAttribute("Name", oInfo.Name ?? string.Empty),
+                    new System.Xml.Linq.XAttribute("ReplacementValue", oInfo.ReplacementValue ?? string.Empty),
+                    new System.Xml.Linq.XAttribute("ResultCode", oInfo.ResultCode), new System.Xml.Linq.XAttribute("Message", oInfo.Message ?? string.Empty)));
+                if (oInfo.ResultCode == GlobalChangeResult.Error && string.IsNullOrEmpty(parameters.ErrorMessage))
+                {
+                    parameters.ErrorMessage = oInfo.Message;
+                }
+            }
+            parameters.ResultXml = gcp.Results.Count > 0 ? oResults.ToString() : string.Empty;
+            return bResult;
+        }
+
+        /// <summary>
+        /// Opens a configuration session: an existing line is loaded into its window group, else
+        /// a new group starts from the base line. The session's new lines start from a copy of
+        /// the base line (or the edited line), so each built line is its own object.
+        /// </summary>
+        private BusinessLogic.ConfigurationSession StartEditSession(clsLineItemMaster LineItemMaster, object p1, clsLineItemMaster BaseLIMObjectForNewLine, bool p3, bool p4, object p5)
+        {
+            AWindowGroup oGroup = LineItemMaster != null && !string.IsNullOrEmpty(LineItemMaster.UnitConfiguration)
+                ? ConvertExistingLIMToWG(LineItemMaster, false, TQWinAssessmentTypes.NotSpecified, true)
+                : GetNewWindowGroup(BaseLIMObjectForNewLine ?? LineItemMaster);
+            clsLineItemMaster oStart = BaseLIMObjectForNewLine ?? LineItemMaster;
+            string sStart = oStart != null ? oStart.GetSerialization() : null;
+            return new BusinessLogic.ConfigurationSession(oGroup, oWG =>
+            {
+                clsLineItemMaster oCopy = null;
+                if (sStart != null)
+                {
+                    oCopy = new clsLineItemMaster();
+                    oCopy.LoadSerialization(sStart);
+                }
+                return ConvertWGToLIMForNewLine(oCopy, oWG);
+            });
+        }
+
+        /// <summary>
         /// Brings a stock unit up to the current product knowledge through the same path a new
         /// line from a stock unit takes. Each line then gets the hash code of the refreshed unit
         /// configuration, and an empty list of price overrides (none are held here). oLIM may be
