@@ -12,6 +12,10 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemQBMSIntegration;
+        private System.Windows.Forms.ToolStripMenuItem mnuManageStockUnits;
+        private System.Windows.Forms.ToolStripMenuItem mnuBacklogReport;
+        private System.Windows.Forms.ToolStripMenuItem mnuExport;
+        private System.Windows.Forms.ToolStripMenuItem mnuCashDeposits;
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuAbout;
         private System.Windows.Forms.ToolStrip toolBarMain;
@@ -43,6 +47,10 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemQBMSIntegration = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuManageStockUnits = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuBacklogReport = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuExport = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuCashDeposits = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuAbout = new System.Windows.Forms.ToolStripMenuItem();
             this.toolBarMain = new System.Windows.Forms.ToolStrip();
@@ -102,7 +110,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             // 
             // mnuTools
             // 
-            this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.toolStripMenuItemQBMSIntegration });
+            this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.toolStripMenuItemQBMSIntegration, this.mnuManageStockUnits, this.mnuBacklogReport, this.mnuExport, this.mnuCashDeposits });
             this.mnuTools.Name = "mnuTools";
             this.mnuTools.Text = "&Tools";
             // 
@@ -111,6 +119,30 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             this.toolStripMenuItemQBMSIntegration.Name = "toolStripMenuItemQBMSIntegration";
             this.toolStripMenuItemQBMSIntegration.Text = "QBMS Integration...";
             this.toolStripMenuItemQBMSIntegration.Click += new System.EventHandler(this.toolStripMenuItemQBMSIntegration_Click);
+            // 
+            // mnuManageStockUnits
+            // 
+            this.mnuManageStockUnits.Name = "mnuManageStockUnits";
+            this.mnuManageStockUnits.Text = "Manage Stock Units...";
+            this.mnuManageStockUnits.Click += new System.EventHandler(this.mnuManageStockUnits_Click);
+            // 
+            // mnuBacklogReport
+            // 
+            this.mnuBacklogReport.Name = "mnuBacklogReport";
+            this.mnuBacklogReport.Text = "Backlog Report...";
+            this.mnuBacklogReport.Click += new System.EventHandler(this.mnuBacklogReport_Click);
+            // 
+            // mnuExport
+            // 
+            this.mnuExport.Name = "mnuExport";
+            this.mnuExport.Text = "Export...";
+            this.mnuExport.Click += new System.EventHandler(this.mnuExport_Click);
+            // 
+            // mnuCashDeposits
+            // 
+            this.mnuCashDeposits.Name = "mnuCashDeposits";
+            this.mnuCashDeposits.Text = "Cash Deposits...";
+            this.mnuCashDeposits.Click += new System.EventHandler(this.mnuCashDeposits_Click);
             // 
             // mnuHelp
             // 

@@ -197,6 +197,51 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             this.Close();
         }
 
+        /// <summary>Tools - Manage Stock Units: the stock units on the server database.</summary>
+        private void mnuManageStockUnits_Click(object sender, EventArgs e)
+        {
+            if (AppObject.RemoteDataAccessSQL == null)
+                AppObject.CreateRemoteDataAccessSQL();
+            using (ZALDETIA.StockUnitManagement.frmManageStockUnits frmStockUnits = new ZALDETIA.StockUnitManagement.frmManageStockUnits(AppObject))
+            {
+                frmStockUnits.ShowDialog(this);
+            }
+        }
+
+        /// <summary>Tools - Backlog Report: the scheduler's backlog from the server database.</summary>
+        private void mnuBacklogReport_Click(object sender, EventArgs e)
+        {
+            ZALDETIA.SchedulerNET.BaseDataAccess oDA = new ZALDETIA.SchedulerNET.BaseDataAccess(new ZALDETIA.SchedulerNET.SchedulerConfiguration { FENMEROConnectionString = AppObject.AppConfig.SQLServerConnectionString });
+            using (ZALDETIA.SchedulerNET.FormBacklogReport frmBacklog = new ZALDETIA.SchedulerNET.FormBacklogReport(oDA, this.Icon, AppObject))
+            {
+                frmBacklog.ShowDialog(this);
+            }
+        }
+
+        /// <summary>Tools - Export: the export window with the QuickBooks panel.</summary>
+        private void mnuExport_Click(object sender, EventArgs e)
+        {
+            ZALDETIA.ParadigmPlus.ExportManager oExportManager = new ZALDETIA.ParadigmPlus.ExportManager();
+            oExportManager.ExportObjects.Add(new ZALDETIA.ParadigmPlus.Export { AppObject = AppObject, DisplayName = "QuickBooks", ObjectType = ZALDETIA.ParadigmPlus.ExportObjectType.Data });
+            using (ZALDETIA.ParadigmPlus.FormExportMain frmExport = new ZALDETIA.ParadigmPlus.FormExportMain(this.Icon, oExportManager))
+            {
+                frmExport.ShowDialog(this);
+            }
+        }
+
+        /// <summary>Tools - Cash Deposits: the payments of the quote in front; nothing without an open quote.</summary>
+        private void mnuCashDeposits_Click(object sender, EventArgs e)
+        {
+            clsQuotation oQuote = m_oQuoteControl.SelectedQuote;
+            if (oQuote == null)
+                return;
+            using (ZALDETIA.ParadigmPlus.CashDeposits frmDeposits = new ZALDETIA.ParadigmPlus.CashDeposits(this.Icon, oQuote.QuotePayments, AppObject, oQuote))
+            {
+                if (frmDeposits.ShowDialog(this) == DialogResult.OK)
+                    oQuote.OnSetQuoteDirty(true, oQuote);
+            }
+        }
+
         /// <summary>Help - About: the versions, with the licence text button.</summary>
         private void mnuAbout_Click(object sender, EventArgs e)
         {

@@ -30,5 +30,17 @@ namespace ZALDETIA.CommonLibrary
                 e.Handled = true;
             }
         }
+
+        /// <summary>
+        /// The themed style of the parent's styles, keyed "Target_Name" (e.g. "Button_Finish"); null when the
+        /// parent has no styles or none under that key (the element keeps its default look).
+        /// </summary>
+        public static System.Windows.Style GetStyle(StyleTarget Target, string Name, System.Windows.ResourceDictionary Styles)
+        {
+            if (Styles == null)
+                return null;
+            string sKey = Target + "_" + Name;
+            return Styles.Contains(sKey) ? Styles[sKey] as System.Windows.Style : null;
+        }
     }
 }

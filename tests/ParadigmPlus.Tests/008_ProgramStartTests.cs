@@ -12,7 +12,7 @@ using ZALDETIA.ParadigmPlus.ClientApplication;
 namespace ParadigmPlus.Tests
 {
     // The program's start as Program joins it: login (local database), main window, New Quote,
-    // Find Quote, Quick Find, Help - About. WinForms under Mono: run with xvfb-run -a. Dialogs are
+    // Find Quote, Quick Find, Tools - Export, Help - About. WinForms under Mono: run with xvfb-run -a. Dialogs are
     // answered by a timer on the UI thread (it ticks inside their modal loops).
     public class ProgramStartTests : IDisposable
     {
@@ -194,6 +194,23 @@ namespace ParadigmPlus.Tests
 
             Assert.Equal(main.AppObject.LocalDataAccess.GetMID().ToString(), machineId);
             Assert.Contains("EULA.txt", license);
+        }
+
+        [Fact]
+        public void Export_OpensTheExportWindowWithTheQuickBooksTab()
+        {
+            Form1 main = Login("demo", "demo");
+            main.Show();
+            string tabs = null;
+            WithDialogs(f =>
+            {
+                if (f.GetType().Name != "FormExportMain") return false;
+                tabs = string.Join(",", ((TabControl)Find(f, "tabControl1")).TabPages.Cast<TabPage>().Select(p => p.Text));
+                f.Close();
+                return true;
+            }, () => Menu(main, "mnuExport"));
+
+            Assert.Equal("QuickBooks", tabs);
         }
     }
 }

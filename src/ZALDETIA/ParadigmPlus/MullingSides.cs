@@ -10,6 +10,9 @@ namespace ZALDETIA.ParadigmPlus
         Interior,
         Exterior,
         LEFT,
-        RIGHT
+        RIGHT,
+        // sides of a mulling site in a window group's drawing (029)
+        Left,
+        Bottom
     }
 }

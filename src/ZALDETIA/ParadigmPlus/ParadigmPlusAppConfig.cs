@@ -183,5 +183,12 @@ namespace ZALDETIA.ParadigmPlus
         public bool FilterQuickCodesByBrand { get; set; }
         public bool ExpandProductTree { get; set; }
         public bool CompressTreeOnCustomItems { get; set; }
+        // Drawing colours the configurators' drawings are rendered with (the mull joinery configurator of 029).
+        public Color NonConfiguratorDrawingHighlightColor { get; set; }
+        public Color DrawingWindowFillInnerColor { get; set; }
+        public Color DrawingWindowFillOuterColor { get; set; }
+        public ZALDETIA.Controls.RenderControl.WindowFillOptions DrawingWindowFillOption { get; set; }
+        public Color DrawingBackgroundColor { get; set; }
+        public Color DrawingLineColorInsteadOfWhite { get; set; }
     }
 }
