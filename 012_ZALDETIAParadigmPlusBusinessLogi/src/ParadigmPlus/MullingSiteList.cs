@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using ZALDETIA.CommonLibrary;
+using ZALDETIA.Controls.RenderControl.Primes;
 using ZALDETIA.ParadigmPlus.Data;
 
 namespace ZALDETIA.ParadigmPlus
@@ -9,6 +10,29 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>Mulling sites.</summary>
     public class MullingSiteList : List<MullingSite>
     {
+        public MullingSiteList()
+        {
+        }
 
+        public MullingSiteList(int Capacity) : base(Capacity)
+        {
+        }
+
+        /// <summary>The site of the ID (that of its drawing), or null.</summary>
+        public MullingSite FindByID(Guid ID)
+        {
+            return Find(oSite => oSite.ID == ID);
+        }
+
+        /// <summary>The drawings of all the sites.</summary>
+        public PrimeContainerList GetPrimeContainers(bool Highlight, ParadigmPlusAppConfig AppConfig)
+        {
+            PrimeContainerList lPrimes = new PrimeContainerList();
+            foreach (MullingSite oSite in this)
+            {
+                lPrimes.Add(oSite.GetPrimeContainer(Highlight, AppConfig));
+            }
+            return lPrimes;
+        }
     }
 }

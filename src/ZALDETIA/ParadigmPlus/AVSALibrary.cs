@@ -85,6 +85,12 @@ namespace ZALDETIA.ParadigmPlus
             }
         }
 
+        /// <summary>Hook of the PK library: sets the geometry of the window group's mulling sites (the base makes them one unit thick).</summary>
+        public virtual void GetMullingSiteSettings(GenerateMullingSitesParameters Parameters)
+        {
+            Parameters.SiteThickness = 1f;
+        }
+
         /// <summary>Hook of the PK library: updates the dimensions the nomenclature could not apply (the base leaves them).</summary>
         public virtual void UpdateNomenclatureDimensions(UpdateNomenclatureDimensionsParameters Parameters)
         {

@@ -15,6 +15,14 @@ namespace ZALDETIA.ParadigmPlus
         public DetachedAnswerList DetachedAnswers { get; set; }
         public AWindowset ParentWindowset { get; set; }
         public WindowList SubUnits { get; set; }
+
+        /// <summary>
+        /// The drawing primes of the window. The PK library's window draws them; the base window draws none.
+        /// </summary>
+        public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers()
+        {
+            return new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+        }
         public AGrilleApp Grilleapp { get; set; }
         public AGrilleEngine GrilleEngine { get; set; }
         public GrilleAppList AllGrilleApps { get; set; }

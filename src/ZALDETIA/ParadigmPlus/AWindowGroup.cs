@@ -19,6 +19,10 @@ namespace ZALDETIA.ParadigmPlus
         public object PropertyBag { get; set; }
         public object MarkupDate { get; set; }
         public AVSALibrary LibraryObject { get; set; }
+        /// <summary>Set by a module that changed the mulls (029) so that the configurator recalculates the start Ys on its refresh.</summary>
+        public bool ForceCalculateStartYs { get; set; }
+        /// <summary>The mulls between the group's units (the PK library fills them).</summary>
+        public MullList mulls { get; set; } = new MullList();
         public PricingVersions PricingVersion { get; set; }
         public ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote { get; set; }
         public WebConfiguratorContext WebContext { get; set; }

@@ -59,5 +59,13 @@ namespace ZALDETIA.ParadigmPlus
 
         public string DefaultAnswer { get; set; }
         public Answer CurrentAnswer { get; set; }
+
+        private string m_sCurrentStringValue = string.Empty;
+        /// <summary>The value of a text question (empty when unanswered).</summary>
+        public string CurrentStringValue
+        {
+            get { return m_sCurrentStringValue; }
+            set { m_sCurrentStringValue = value ?? string.Empty; }
+        }
     }
 }

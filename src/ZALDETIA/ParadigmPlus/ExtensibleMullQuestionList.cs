@@ -8,5 +8,14 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class ExtensibleMullQuestionList : List<ExtensibleMullQuestion>
     {
+        /// <summary>The question of the name (backend or display name), or null.</summary>
+        public ExtensibleMullQuestion this[string Name]
+        {
+            get
+            {
+                return Find(q => string.Equals(q.BackendName, Name, StringComparison.OrdinalIgnoreCase))
+                    ?? Find(q => string.Equals(q.DisplayName, Name, StringComparison.OrdinalIgnoreCase));
+            }
+        }
     }
 }

@@ -44,6 +44,39 @@ namespace ZALDETIA.ParadigmPlus
         {
             return MemberwiseClone();
         }
+        /// <summary>The mull's drawing (set when the PK library draws the window group).</summary>
+        public ZALDETIA.Controls.RenderControl.Primes.PrimeContainer oPC { get; set; }
+        public float Width { get { return Math.Abs(EndX - StartX); } }
+        public float Height { get { return Math.Abs(EndY - StartY); } }
+
+        /// <summary>
+        /// The questions of the mull option the mull is answered with (the option whose name is the current
+        /// answer's); all the questions when the mull has no answer or options.
+        /// </summary>
+        public ExtensibleMullQuestionList QuestionsForSelectedOption
+        {
+            get
+            {
+                ExtensibleMullQuestionList lQuestions = new ExtensibleMullQuestionList();
+                if (Questions == null)
+                    return lQuestions;
+                MullOption oOption = null;
+                if (CurrentAnswer != null && MullOptions != null)
+                {
+                    oOption = MullOptions.Find(o => string.Equals(o.BackendName, CurrentAnswer.BackendName, StringComparison.OrdinalIgnoreCase));
+                }
+                if (oOption == null)
+                {
+                    lQuestions.AddRange(Questions);
+                }
+                else
+                {
+                    lQuestions.AddRange(Questions.FindAll(q => q.MullOptionID == oOption.MullID));
+                }
+                return lQuestions;
+            }
+        }
+
         public float StartX { get; set; }
         public float EndX { get; set; }
         public float StartY { get; set; }

@@ -17,6 +17,26 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
+        /// <summary>Adds the mulls of Other that this list does not hold yet.</summary>
+        public void AddRangeUnique(IEnumerable<Mull> Other)
+        {
+            foreach (Mull oMull in Other)
+            {
+                if (!Contains(oMull))
+                {
+                    Add(oMull);
+                }
+            }
+        }
+
+        /// <summary>The mulls of this list with the orientation.</summary>
+        public MullList FilterByOrientation(MullOrientations Orientation)
+        {
+            MullList lResult = new MullList();
+            lResult.AddRange(FindAll(oMull => oMull.MullOrientation == Orientation));
+            return lResult;
+        }
+
         /// <summary>The mulls of this list that are also in Other.</summary>
         public MullList SetIntersection(MullList Other)
         {
