@@ -52,6 +52,8 @@ namespace ZALDETIA.CommonLibrary
         Custom,
         UserDefinedConfigurator,
         ThirdParty,
-        Generic
+        Generic,
+        // the service lines of a service order (038's delayed-release wizard)
+        ServiceBom
     }
 }

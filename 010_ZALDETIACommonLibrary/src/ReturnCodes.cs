@@ -17,6 +17,8 @@ namespace ZALDETIA.ParadigmPlus.WebCommon
         EXCEPTION,
         // answers of the merchant-service integration (021): done, and the session ticket is missing or stale
         Good,
-        BadXMLSchema
+        BadXMLSchema,
+        // the line item masters' hash codes were read in full (038)
+        Complete
     }
 }

@@ -21,5 +21,17 @@ namespace ZALDETIA.HelperClasses
             }
             return true;
         }
+
+        /// <summary>
+        /// A new, empty line item master for the quote, numbered after the quote's last one; added to the
+        /// quote's masters only when AddToQuote is set (038 adds it itself).
+        /// </summary>
+        public static clsLineItemMaster CreateLIMObjectForNewLine(clsQuotation Quote, bool AddToQuote, ZALDETIA.ApplicationObject.clsApplicationObject AppObject)
+        {
+            clsLineItemMaster oLIM = new clsLineItemMaster(Quote.NextLineItemNumber);
+            if (AddToQuote)
+                Quote.LineItemMasters.Add(oLIM);
+            return oLIM;
+        }
     }
 }

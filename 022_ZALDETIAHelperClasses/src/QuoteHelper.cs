@@ -25,6 +25,18 @@ namespace ZALDETIA.HelperClasses
         }
 
         /// <summary>
+        /// Saves a child quote made from ParentQuote (e.g. a service order): records it among the parent's child
+        /// quotes (once) and saves the child. Throws when the save fails.
+        /// </summary>
+        public static void SaveChildQuote(clsQuotation ParentQuote, clsQuotation ChildQuote, clsApplicationObject AppObject, ZALDETIA.ParadigmPlus.SimpleQuoteOperations SimpleQuoteOperations, ZALDETIA.ParadigmPlus.ProgrammingPoints.AProgrammingPoints ProgrammingPoints)
+        {
+            if (!ParentQuote.ChildQuotes.Exists(r => r.ChildID == ChildQuote.QuotationID))
+                CreateQuoteRelationship(ParentQuote, ChildQuote, null);
+            if (!SimpleQuoteOperations.SaveQuote(ChildQuote, true, true, true))
+                throw new Exception(SimpleQuoteOperations.LastErrorMessage);
+        }
+
+        /// <summary>
         /// Gives a new quote of a two-step user the user's two-step company for the quote's client (the
         /// user's default one when none is tied to the client). Quotes of other users keep none.
         /// </summary>

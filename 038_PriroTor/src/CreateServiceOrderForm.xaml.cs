@@ -16,7 +16,7 @@ using System.Windows.Threading;
 using System.Xml;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.NotesHelper;
+using static ZALDETIA.CommonLibrary.NotesHelper;
 using ZALDETIA.CommonLibrary.DealerVendor;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.CommonLibrary.Quotation.QuoteLineItem;
@@ -36,7 +36,7 @@ namespace PriroTor
     /// <summary>
     /// Interaction logic for CreateServiceOrderForm.xaml
     /// </summary>
-    public partial class CreateServiceOrderForm : Window
+    public partial class CreateServiceOrderForm : System.Windows.Window
     {
         #region Constants
 
@@ -513,7 +513,7 @@ namespace PriroTor
                         int vndNum = lim.DealerVendor.VendorID;
                         if (vndNum > 0)
                         {
-                            DealerVendor dlVendor = m_oAppObject.VendorDefinitionList.GetVendor(vndNum);
+                            DealerVendorDefinition dlVendor = m_oAppObject.VendorDefinitionList.GetVendor(vndNum);
                             if (dlVendor.Type == DealerVendorType.Other)
                             {
                                 lim.DMSServicePlaceholder = true;

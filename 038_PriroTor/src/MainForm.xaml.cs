@@ -12,7 +12,7 @@ using TelreRex;
 
 namespace PriroTor
 {
-    public partial class MainForm : Window
+    public partial class MainForm : System.Windows.Window
     {
         #region Attributes
 

@@ -64,7 +64,7 @@ namespace PriroTor
                                                  m_oAppObject.AppConfig.QuoteNoteConfigs[0].MaxCharactersForGeneralNotes));
                 // This hardcodes 7 instead of using NotesDisplayIndex, so both must be kept in
                 // step with the Notes column position.
-                Microsoft.Windows.Controls.DataGridTextColumn notesColumn = (Microsoft.Windows.Controls.DataGridTextColumn)dgResults.ColumnFromDisplayIndex(7);
+                System.Windows.Controls.DataGridTextColumn notesColumn = (System.Windows.Controls.DataGridTextColumn)dgResults.ColumnFromDisplayIndex(7);
                 notesColumn.EditingElementStyle = oStyle;
             }
 
@@ -314,7 +314,7 @@ namespace PriroTor
             }
         }
 
-        void dgResults_BeginningEdit(object sender, Microsoft.Windows.Controls.DataGridBeginningEditEventArgs e)
+        void dgResults_BeginningEdit(object sender, System.Windows.Controls.DataGridBeginningEditEventArgs e)
         {
             // Date Requested and Notes can only be edited on rows that are already selected. This
             // test compares display indexes, so reordering the columns in the XAML means both

@@ -5,6 +5,8 @@ namespace ZALDETIA.CommonLibrary.DealerVendor
     /// </summary>
     public enum DealerVendorType
     {
-        DMS
+        DMS,
+        // a vendor that is not a dealer-management system (038 reads it on the quote's vendors)
+        Other
     }
 }

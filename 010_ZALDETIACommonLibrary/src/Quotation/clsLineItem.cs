@@ -247,6 +247,9 @@ namespace ZALDETIA.CommonLibrary.Quotation
         /// <summary>The line's warranties; the customer hooks fill and date them.</summary>
         public System.Collections.Generic.List<string> Warranties { get; set; } = new System.Collections.Generic.List<string>();
 
+        /// <summary>The line's labour (touch time) entries; the service order lines get theirs from the delayed-release wizard (038).</summary>
+        public System.Collections.Generic.List<LineItemTouchTime> TouchTimes { get; set; } = new System.Collections.Generic.List<LineItemTouchTime>();
+
         public bool IsLocked { get; set; }
 
         public bool CustomerPriceLocked { get; set; }

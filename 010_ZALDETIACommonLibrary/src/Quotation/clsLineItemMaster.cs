@@ -61,6 +61,11 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         #region Used by the server data layer (part 048)
         public string UnitConfigurationHashCode { get; set; }
+
+        /// <summary>The hash codes of the line item master this one was copied from (a service order keeps its source's).</summary>
+        public string OriginalHashCode { get; set; }
+
+        public string OriginalUnitConfigurationHashCode { get; set; }
         public int UnitConfigurationHashCheckDigit { get; set; }
 
         /// <summary>Whether the unit configuration is held in memory.</summary>

@@ -567,6 +567,12 @@ namespace ZALDETIA.CommonLibrary.Quotation
             return copy;
         }
 
+        /// <summary>A full copy of the quote (every master, its line numbers, charges, discounts and attachments).</summary>
+        public clsQuotation SmartClone(bool NewIDs)
+        {
+            return SmartClone(NewIDs, true, null, null, true, false, true, true);
+        }
+
         /// <summary>Copies the masters deleted from this quote into the target quote's list of masters to delete.</summary>
         public void CloneDeletedLines(clsQuotation Target, bool NewIDs)
         {

@@ -126,6 +126,14 @@ namespace ZALDETIA.ApplicationConfiguration
         public bool AllowReverseContactCreation { get; set; }
         public bool DiscountCodesVisible { get; set; }
         public bool ShowPromotionalCustomerPricing { get; set; }
+        // service orders made by the delayed-release wizard (038): their quote expiry, notes and PK update
+        public bool AllowOverrideForQuoteExpirationDateDuringOrdering { get; set; }
+        public int QuoteExpirationDaysInFutureForOrder { get; set; }
+        public ZALDETIA.CommonLibrary.NoteStructureVersion NoteStructure { get; set; }
+        public bool EditServiceLinesWithOriginalPK { get; set; }
+        public bool ServiceOrdersSkipPKUpdate { get; set; }
+        /// <summary>The quote note tabs' settings, by tab (index 0 is tab 1).</summary>
+        public System.Collections.Generic.List<QuoteNoteConfig> QuoteNoteConfigs { get; } = new System.Collections.Generic.List<QuoteNoteConfig>();
         public bool UsePreferenceGroups { get; set; }
         public bool OnlyFilterPreferenceGroupsByUserSecurity { get; set; }
         public bool EnableGCCustomerTaxes { get; set; }

@@ -905,6 +905,19 @@ namespace ZALDETIA.IDataAccess
         {
             throw NotInThisBuild("LockQuoteExclusive");
         }
+        public virtual bool UnlockQuote(Guid QuoteID, Guid UserID)
+        {
+            throw NotInThisBuild("UnlockQuote");
+        }
+        public virtual NameGUIDList GetClientsForUser(Guid UserID, bool Manufacturer, bool IncludeInactive)
+        {
+            throw NotInThisBuild("GetClientsForUser");
+        }
+        /// <summary>The server's reason codes of the kinds asked for (038 asks for the touch-time ones).</summary>
+        public virtual List<ReasonCode> GetReasonCodes(bool TouchTime, bool Credit, bool Return, bool Cancel, bool Discount, bool IncludeInactive)
+        {
+            throw NotInThisBuild("GetReasonCodes");
+        }
         #endregion
 
         #region Client look-ups of the quote header add-on (036)

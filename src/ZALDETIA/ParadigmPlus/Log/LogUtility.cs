@@ -49,6 +49,12 @@ namespace ZALDETIA.ParadigmPlus.Log
             PostMessage(Error == null ? string.Empty : Error.ToString());
         }
 
+        /// <summary>Logs an error's message with its source and stack trace.</summary>
+        public void PostMessage(string Message, string Source, string StackTrace)
+        {
+            PostMessage(Message + Environment.NewLine + "Source: " + Source + Environment.NewLine + StackTrace);
+        }
+
         public void PostMessage(string Message)
         {
             lock (m_oLock)

@@ -127,6 +127,11 @@ namespace ZALDETIA.ParadigmPlus.ProgrammingPoints
             return true;
         }
 
+        /// <summary>Called after a service order (child quote) is saved; nothing by default.</summary>
+        public virtual void AfterServiceOrderSave(CreateServiceOrderInfo Param)
+        {
+        }
+
         public virtual bool BeforeTemplateOptionSave(ContractAdjustmentInfo Param)
         {
             return true;
