@@ -8,7 +8,7 @@ using ZALDETIA.StockUnitDataAccess;
 namespace ZALDETIA.StockUnitManagement
 {
     /// <summary>
-    /// Edits one line item master stock unit's fields; Save stores it (a new one when its SKUID is -1).
+    /// Edits one stock unit's fields (a line item master's, or a line item's through frmEditLineItemStockUnit); Save stores it (a new one when its SKUID is -1).
     /// </summary>
     public class frmEditLineItemMasterStockUnit : Form
     {

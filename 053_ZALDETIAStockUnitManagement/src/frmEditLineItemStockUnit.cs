@@ -1,48 +1,17 @@
-using System;
-using System.Windows.Forms;
 using ZALDETIA.ApplicationObject;
-using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.StockUnits;
 using ZALDETIA.StockUnitDataAccess;
 
 namespace ZALDETIA.StockUnitManagement
 {
     /// <summary>
-    /// Edits one line item stock unit's fields; Save stores it (a new one when its SKUID is -1).
+    /// Edits one line item stock unit's fields; the editing and saving are those of the line item master
+    /// stock unit form (a new one is stored when its SKUID is -1).
     /// </summary>
-    public class frmEditLineItemStockUnit : Form
+    public class frmEditLineItemStockUnit : frmEditLineItemMasterStockUnit
     {
-        private readonly SKURemoteDataAccessSQL m_oSKURDASQL;
-        private readonly PropertyGrid pgStockUnit = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false };
-        private StockUnit m_oStockUnit;
-
         public frmEditLineItemStockUnit(SKURemoteDataAccessSQL SKURDASQL, clsApplicationObject AppObject)
+            : base(SKURDASQL, AppObject)
         {
-            m_oSKURDASQL = SKURDASQL;
-            Text = AppObject.AppConfig.SystemNameStockUnit.ToTitleCase();
-            Width = 460;
-            Height = 520;
-            StartPosition = FormStartPosition.CenterParent;
-            FlowLayoutPanel pnlButtons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            Button btnSave = new Button { Text = "&Save" };
-            btnSave.Click += new EventHandler(btnSave_Click);
-            pnlButtons.Controls.AddRange(new Control[] { btnCancel, btnSave });
-            Controls.Add(pgStockUnit);
-            Controls.Add(pnlButtons);
-            CancelButton = btnCancel;
-        }
-
-        public void initialize(StockUnit oStockUnit)
-        {
-            m_oStockUnit = oStockUnit;
-            pgStockUnit.SelectedObject = oStockUnit;
-        }
-
-        private void btnSave_Click(object sender, EventArgs e)
-        {
-            m_oSKURDASQL.SaveStockUnit(m_oStockUnit);
-            DialogResult = DialogResult.OK;
         }
     }
 }
