@@ -36,6 +36,7 @@ CREATE TABLE PKVersions (
     Valid INTEGER NOT NULL DEFAULT 1,
     PKVersionXML TEXT,
     Preferences TEXT,
+    VersionID TEXT,
     PRIMARY KEY (ConfiguratorID, PKVersion)
 );
 CREATE TABLE PKDependencies (
@@ -85,7 +86,8 @@ CREATE TABLE Quotes (
     QuoteNumber INTEGER,
     CreateDate TEXT,
     LastModified TEXT,
-    QuoteXML TEXT
+    QuoteXML TEXT,
+    DirtyBit INTEGER NOT NULL DEFAULT 0
 );
 -- Shipping branches and zones, business segments, client ship addresses and sales reps: read by the
 -- customer add-ons (TelreRex, WelviVex) through clsDataAccess.Shipping.cs.
@@ -94,6 +96,13 @@ CREATE TABLE ShippingBranch (ShippingBranchID TEXT PRIMARY KEY, Name TEXT, Addre
 CREATE TABLE BusinessSegments (BusinessSegmentID INTEGER PRIMARY KEY, Name TEXT, Code TEXT);
 CREATE TABLE ClientsShipAddresses (ClientID TEXT, DefaultShipAddress INTEGER, ShippingBranchID TEXT, ShipZone TEXT);
 CREATE TABLE SalesRep (SalesRepID TEXT PRIMARY KEY, UserID TEXT);
+-- Pay terms, days nothing ships and touch times (service minutes and their prices): read by the customer
+-- programming points (PeldaRo, 041) through clsDataAccess.Customer.cs.
+CREATE TABLE PayTerms (PayTermsID TEXT PRIMARY KEY, PayTermsCode TEXT, Abbrev TEXT, Terms TEXT);
+CREATE TABLE ExcludedDates (ExcludedDay TEXT);
+CREATE TABLE TouchTimes (TouchTimeID INTEGER PRIMARY KEY, Time INTEGER);
+CREATE TABLE TouchTimeRelationships (TouchTimeID INTEGER, ComponentID INTEGER, ServiceID INTEGER, ProblemID INTEGER, BrandID INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE TouchTimePricing (CrewSize INTEGER, RateType INTEGER, LicenseID INTEGER, Rate REAL, Interval REAL, MinChargeFactor REAL, MinChargeCutoff INTEGER);
 -- Client tax codes and quote/user preferences: read by clsDataAccess.Pricing.cs (setup-charge pricing).
 CREATE TABLE ClientsTaxCodes (ClientTaxCodeID INTEGER PRIMARY KEY, Name TEXT, State TEXT, Tax1 REAL, Tax2 REAL);
 CREATE TABLE QuotePreferences (QuoteID TEXT, Name TEXT, QuestionAnswerValue TEXT);
@@ -110,6 +119,11 @@ CREATE TABLE WorkflowUnavailableDates (LicenseID INTEGER, UnavailableDate TEXT);
 -- Client extra fields (by number, 1 based) and the catalogue setup charges: read by the quote header add-on (036).
 CREATE TABLE ClientExtraFields (ClientID TEXT, FieldNumber INTEGER, Value TEXT, PRIMARY KEY (ClientID, FieldNumber));
 CREATE TABLE CustomSetupCharges (CustomSetupChargeID INTEGER PRIMARY KEY, Name TEXT, Description TEXT, ProductCode TEXT, ChargeType INTEGER NOT NULL DEFAULT 0, Active INTEGER NOT NULL DEFAULT 1, Deleted INTEGER NOT NULL DEFAULT 0, ListPrice REAL, DealerPrice REAL);
+-- The payments (cash deposits) of quotes and their refunds: written and read by clsDataAccess.Quotes.cs (part 021's dialog).
+CREATE TABLE QuotePayments (PaymentID INTEGER PRIMARY KEY, QuoteID TEXT NOT NULL, ClientID TEXT, Amount REAL, Description TEXT, PaymentDate TEXT,
+    PaymentType INTEGER, PaymentStatus INTEGER, VoidStatus INTEGER, ErrorMessage TEXT, PaymentXMLData TEXT, IsRefund INTEGER, HasRefund INTEGER,
+    RefundDate TEXT, RefundXMLData TEXT, RefundedPaymentID INTEGER, RefundedPaymentQuoteID TEXT, AmountRemainingForRefund REAL,
+    CreditCardNumber TEXT, CreditCardExpirationDate TEXT, NameOnCard TEXT, CreditCardStreetAddress TEXT, CreditCardZipCode TEXT);
 INSERT INTO MachineInfo (MID, ReportsVersion) VALUES (lower(hex(randomblob(4)) || '-' || hex(randomblob(2)) || '-4' || substr(hex(randomblob(2)),2) || '-8' || substr(hex(randomblob(2)),2) || '-' || hex(randomblob(6))), 1);
 -- demo / demo : Salt 16 bytes, HashedPassword = PBKDF2-SHA1(password, salt, 1000 iterations, 32 bytes)
 INSERT INTO Users (UserID, UserName, Salt, HashedPassword, PasswordExpirationDate, LastOnlineLogin, SecurityXML)

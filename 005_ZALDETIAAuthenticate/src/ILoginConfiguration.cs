@@ -22,5 +22,8 @@ namespace ZALDETIA.Authenticate
 		string PasswordExpiredMessage { get; }
 		/// <summary>The sign-in service's address (a setting; the stand-in never reaches it).</summary>
 		string RemoteServer1 { get; }
+		/// <summary>The update service's path under RemoteServer1, which the login's update check uses.</summary>
+		string AutoloaderService { get; }
+		bool SkipAutoLoaderUpdate { get; }
 	}
 }

@@ -46,6 +46,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             this.statusUser.Text = AppObject.User.UserName + (AppObject.User.LocalMode ? " (offline)" : string.Empty);
             this.oDataAccess = AppObject.DataAccess;
             this.projectControl1.Initialize(AppObject, this.m_oQuoteControl);
+            this.m_oQuoteControl.ProgrammingPoints = ProgrammingPoints;
         }
 
         /// <summary>The open quotes' projects pane.</summary>

@@ -9,15 +9,15 @@ using System.Windows.Forms;
 
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.CallConfigurator;
+// using ZALDETIA.CommonLibrary.CallConfigurator;  (a namespace no part of the program holds; this class uses nothing from it)
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.CommonLibrary.CountryTerritory;
-using ZALDETIA.CommonLibrary.Parsing;
-using ZALDETIA.CommonLibrary.LogError;
+// using ZALDETIA.CommonLibrary.CountryTerritory;  (a namespace no part of the program holds; this class uses nothing from it)
+// using ZALDETIA.CommonLibrary.Parsing;  (a namespace no part of the program holds; this class uses nothing from it)
+// using ZALDETIA.CommonLibrary.LogError;  (a namespace no part of the program holds; this class uses nothing from it)
 
 using ZALDETIA.CallOldParadigm;
 using ZALDETIA.Controls.LineItemControl;
-using ZALDETIA.ICustomContactSearch;
+// using ZALDETIA.ICustomContactSearch;  (a namespace no part of the program holds; this class uses nothing from it)
 using ZALDETIA.ApplicationConfiguration;
 using ZALDETIA.IDataAccess;
 using ZALDETIA.User;

@@ -54,6 +54,17 @@ namespace ZALDETIA.CommonLibrary
         ThirdParty,
         Generic,
         // the service lines of a service order (038's delayed-release wizard)
-        ServiceBom
+        ServiceBom,
+        // a custom line entered in the program (009's quote screen checks the permission to edit it)
+        CustomInternal,
+        // the configurator of the machine's own PK (the load-test wrapper, 031, reads its version)
+        Machine,
+        ItemConfigurator,
+        ScopeOfSupply,
+        CashGame,
+        GenericPartConfigurator,
+        // named by the WPF configurator controls (016)
+        LabelingEngine,
+        ParadigmPlus
     }
 }

@@ -23,5 +23,14 @@ namespace ZALDETIA.CommonLibrary
                 return sb.ToString();
             }
         }
+
+        /// <summary>
+        /// The hash of a line's unit configuration as the quote service compares it (the load-test
+        /// wrapper, 031): the same text hash as the boneyard's, whatever the type and version.
+        /// </summary>
+        public static string CalculateQuoteHashAsText(string UnitConfiguration, QuoteHashCodeType HashCodeType, int HashCodeTypeVersion)
+        {
+            return CalculateBoneyardHashCode(UnitConfiguration);
+        }
     }
 }

@@ -5,6 +5,7 @@ namespace ZALDETIA.CommonLibrary
     /// </summary>
     public enum LicensedModules
     {
-        Workflow
+        Workflow,
+        Labor
     }
 }

@@ -7,5 +7,7 @@ namespace ZALDETIA.CommonLibrary
     /// <summary>A PK test case.</summary>
     public class PKTest
     {
+        /// <summary>The case's name ("Quote: number ..." for a case made from a quote).</summary>
+        public string Name { get; set; }
     }
 }

@@ -5,5 +5,7 @@ namespace ZALDETIA.CommonLibrary
     /// </summary>
     public enum QuestionTypes
     {
+        Float,
+        String
     }
 }

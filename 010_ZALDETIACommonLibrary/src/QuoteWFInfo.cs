@@ -110,13 +110,15 @@ namespace ZALDETIA.CommonLibrary
             }
         }
 
+        /// <summary>
+        /// Takes the link off the workflow and off its parent task; the child task keeps it, so
+        /// that its status is still judged by the parent (a finished parent makes it ready).
+        /// </summary>
         public void RemoveLink(QuoteWFLink Link)
         {
             TaskLinks.Remove(Link);
             if (Link.ParentTask != null)
                 Link.ParentTask.ChildLinks.Remove(Link);
-            if (Link.ChildTask != null)
-                Link.ChildTask.ParentLinks.Remove(Link);
         }
 
         /// <summary>Takes the custom process tasks of the line (and their links) off the workflow.</summary>
@@ -127,7 +129,10 @@ namespace ZALDETIA.CommonLibrary
             foreach (QuoteTask oTask in Workflow.Tasks.FindAll(t => t.LineItemID == LineItemID))
             {
                 foreach (QuoteWFLink oLink in Workflow.TaskLinks.FindAll(l => l.ParentTask == oTask || l.ChildTask == oTask))
+                {
                     Workflow.RemoveLink(oLink);
+                    oLink.ChildTask?.ParentLinks.Remove(oLink);
+                }
                 Workflow.Notifications.RemoveNotificationsForTask(oTask);
                 Workflow.Tasks.Remove(oTask);
             }

@@ -19,6 +19,8 @@ namespace ZALDETIA.ParadigmPlus.WebCommon
         Good,
         BadXMLSchema,
         // the line item masters' hash codes were read in full (038)
-        Complete
+        Complete,
+        // a call the client could not make (the load-test wrapper, 031)
+        ProgrammingError
     }
 }

@@ -9,6 +9,7 @@ namespace ZALDETIA.CommonLibrary
         Information,
         Question,
         Warning,
-        Error
+        Error,
+        Exclamation
     }
 }

@@ -23,6 +23,9 @@ namespace ZALDETIA.CommonLibrary
         /// <summary>Warnings that prevent certification.</summary>
         CertificationWarning,
         /// <summary>Warnings that prevent ordering.</summary>
-        OrderingWarning
+        OrderingWarning,
+        // named by the WPF configurator controls (016)
+        HardStop,
+        MandatoryWithNoOpposingWarning
     }
 }

@@ -91,6 +91,12 @@ namespace ZALDETIA.ParadigmPlus
             Line.UnitConfiguration = WindowGroup.GetSerialization();
             Line.Quantity = WindowGroup.Quantity;
             Line.BrandID = m_iCurrentBrandID;
+            if (Line.LineItems.Count == 0)
+            {
+                // a new line gets one line item for each mull window group, named after it
+                foreach (AMullWindowGroup oMWG in WindowGroup.GetMullWindowGroups(true))
+                    Line.LineItems.Add(new clsLineItem { LineItemID = oMWG.ID, Quantity = Line.Quantity });
+            }
             GetConvertor().TranslateLineDescriptions(Line, WindowGroup);
             return Line;
         }

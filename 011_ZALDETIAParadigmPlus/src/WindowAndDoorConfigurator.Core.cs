@@ -66,13 +66,39 @@ namespace ZALDETIA.ParadigmPlus
         private static readonly byte[] m_btPKDatKey = new byte[0];
 
         /// <summary>
+        /// What the host hands in before InitializeNoDomain: the configurator folder (PKPath, holding
+        /// PK[version]) and the private path it is relative to, the catalogue version with its PK
+        /// libraries and how their data is read, the brand to configure (-1: none), the user, the
+        /// client and the product token.
+        /// </summary>
+        public void Set(string PKPath, string PrivatePath, int PKVersion, CommonLibrary.PKDLLInfoByVersionList PKDLLList, PKDataMethods PKDataMethod,
+            int BrandID, ZALDETIA.User.clsUser User, ClientInfo Client, string Token)
+        {
+            ePKDataMethod = PKDataMethod;
+            spkpath = PKPath;
+            sprivatepath = PrivatePath ?? string.Empty;
+            pkversionnum = PKVersion;
+            m_alPKDLLList = PKDLLList;
+            m_iCurrentBrandID = BrandID;
+            m_oUser = User;
+            oClientInfo = Client;
+            m_sToken = Token;
+            m_ConfigAppObject = m_ConfigAppObject ?? new BusinessLogic.ConfiguratorAppObject();
+        }
+
+        /// <summary>The A/B test codes of the order being configured (handed in by the host).</summary>
+        public CommonLibrary.ABTesting.ABTestCodeCollection ABTestCodes { get; set; }
+
+        /// <summary>
         /// Hooks a new data access up to the A/B test framework right after it is created. This
-        /// configurator is the evaluator state; no test or action code handler is held here, so
-        /// the data access treats every test code as inactive.
+        /// configurator is the evaluator state: a test code, or an action code, is active when the
+        /// order's codes put it in the treatment group.
         /// </summary>
         private void InitializeABTestFramework(IAppDataAccess IDA)
         {
-            (IDA as global::ZALDETIA.ParadigmPlus.Data.LocalDataAccess)?.SetABTestCodeEvaluator(this, null, null);
+            (IDA as global::ZALDETIA.ParadigmPlus.Data.LocalDataAccess)?.SetABTestCodeEvaluator(this,
+                (State, Windowset, Window, TestCode) => ((WindowAndDoorConfigurator)State).ABTestCodes?.IsInTreatmentGroup(TestCode) == true,
+                (State, Windowset, Window, ActionCode) => ((WindowAndDoorConfigurator)State).ABTestCodes?.GetTestCodeGroupForActionCode(ActionCode) == ABTestLib.ABTestGroup.Treatment);
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ using ZALDETIA.ParadigmPlus.Data;
 namespace ZALDETIA.ParadigmPlus.BusinessLogic
 {
     /// <summary>Business logic of the add-line form: product tree images, mulling and stacking.</summary>
-    public class AddFormBusinessLogic
+    public partial class AddFormBusinessLogic
     {
         public AddFormBusinessLogic(MultiBrandDataAccess AllDataAccess, ConfiguratorAppObject AppObject, bool p2)
         {
@@ -34,6 +34,11 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 oWindowSet.ParentWindowGroup = WindowGroup;
             }
             return oWindowSet;
+        }
+
+        public AWindowset RetrieveChosenWindowsetObject(int WSID, int BrandID, AWindowGroup WindowGroup)
+        {
+            return RetrieveChosenWindowsetObject(WSID, BrandID, WindowGroup, false, false);
         }
 
         public AWindowset RetrieveChosenWindowsetObject(WindowSetImages Image, AWindowGroup WindowGroup, bool GatherWindowSetIDOnly, bool FilterByNeighboringWindowset)

@@ -48,6 +48,11 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             return !string.IsNullOrEmpty(Convert.ToString(HelpDescriptionRespectingOverrides));
         }
 
+        public bool InfoLinkDefinedRespectingOverrides()
+        {
+            return !string.IsNullOrEmpty(InfoLinkURLRespectingOverrides);
+        }
+
         public bool MarketingTextDefinedRespectingOverrides()
         {
             return MarketingTextRespectingOverrides != null && MarketingTextRespectingOverrides.Count > 0;

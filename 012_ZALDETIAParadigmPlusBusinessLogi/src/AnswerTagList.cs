@@ -10,6 +10,17 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     /// <summary>Answers as shown to the user.</summary>
     public class AnswerTagList : List<AnswerTag>
     {
+        /// <summary>Any answer of the list shows marketing text (the tiles then leave room for it).</summary>
+        public bool HasMarketingText()
+        {
+            foreach (AnswerTag oAnswer in this)
+            {
+                if (oAnswer.MarketingTextDefinedRespectingOverrides())
+                    return true;
+            }
+            return false;
+        }
+
         public AnswerTagList()
         {
         }

@@ -6,7 +6,7 @@ using ZALDETIA.CommonLibrary;
 
 namespace ZALDETIA.ParadigmPlus.BusinessLogic
 {
-    public static class BusinessLogicDEC
+    public static partial class BusinessLogicDEC
     {
         /// <summary>Copies what the user set on the unit being changed to its new window set.</summary>
         public delegate void ChangeWorkflowDelegate(ref AWindowset NewWindowset, AWindowset SourceWindowset);

@@ -8,6 +8,18 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     /// <summary>Parsing of free numeric answers (decimals, fractions and mixed numbers such as "35 1/2").</summary>
     public static class CommonFunctions
     {
+        /// <summary>The fraction tolerance of a display setting: how close a value must be to a fraction to be shown as it (0: no conversion).</summary>
+        public static float GetTolerance(MeasurementTypesFractionTolerance Tolerance)
+        {
+            switch (Tolerance)
+            {
+                case MeasurementTypesFractionTolerance.Hundredths:
+                    return 0.01f;
+                default:
+                    return 0f;
+            }
+        }
+
         public static bool TryParseFreeNumeric(out float Value, string Text, bool ConvertUOM, bool ConvertMeasurementValues, ManufacturerMeasurementTypes UserMeasurementType, ManufacturerMeasurementTypes BackendMeasurementType)
         {
             Value = 0;

@@ -20,6 +20,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public string AppPath { get; set; }
         /// <summary>Performance records are written for the session's operations.</summary>
         public bool RecordPerformanceData { get; set; }
+        /// <summary>The customer-pricing programming point's cache, kept for the configurator session.</summary>
+        public object CustomerPricingPPTCache { get; set; }
         public Guid ConfiguratorSessionID { get; set; } = Guid.NewGuid();
     }
 }

@@ -13,6 +13,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess { get; set; }
         public ConfiguratorTypes ParentConfiguratorType { get; set; }
         public bool ScreensRequired { get; set; }
+        /// <summary>What the converted window group is opened for.</summary>
+        public WindowGroupContexts Context { get; set; }
         /// <summary>Work the whole group out again (start Ys, mulls, drawing, grilles, limitations) after the conversion.</summary>
         public bool UpdateTheWorld { get; set; }
         /// <summary>Which assessment of a touch-quote line is loaded with it.</summary>

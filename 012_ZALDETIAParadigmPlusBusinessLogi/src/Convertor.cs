@@ -21,7 +21,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         /// <summary>A new, empty window group of the brand for the line (with the line's quantity when it has one).</summary>
         public static AWindowGroup GetNewWindowGroup(clsLineItemMaster StartingLine, IAppDataAccess DataAccess, bool ScreensRequired, object Context, bool p4)
         {
-            AWindowGroup oGroup = (AWindowGroup)DataAccess.GetWindowGroup();
+            AWindowGroup oGroup = (AWindowGroup)DataAccess.GetWindowGroupStandardObject();
             if (StartingLine != null && StartingLine.Quantity > 0)
             {
                 oGroup.Quantity = StartingLine.Quantity;
@@ -57,6 +57,24 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             }
             Params.PKUpdateMessages = string.Empty;
             return oGroup;
+        }
+
+        /// <summary>
+        /// A quote line for pricing a window group (a product match): the group's brand, quantity, unit configuration
+        /// and description. Null when the pricing run was cancelled.
+        /// </summary>
+        public clsLineItemMaster ConvertWGToLIMForPrice(AWindowGroup WindowGroup, System.ComponentModel.BackgroundWorker Worker)
+        {
+            if (WindowGroup == null || (Worker != null && Worker.CancellationPending))
+            {
+                return null;
+            }
+            clsLineItemMaster oLine = new clsLineItemMaster(1);
+            oLine.BrandID = WindowGroup.DataAccess == null ? 0 : WindowGroup.DataAccess.CurrentBrandID;
+            oLine.Quantity = WindowGroup.Quantity > 0 ? WindowGroup.Quantity : 1;
+            oLine.UnitConfiguration = WindowGroup.GetSerialization();
+            TranslateLineDescriptions(oLine, WindowGroup);
+            return oLine;
         }
 
         /// <summary>

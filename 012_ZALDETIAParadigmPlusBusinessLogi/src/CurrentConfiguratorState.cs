@@ -16,6 +16,19 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         NomenclatureSelection,
         ProductSelectionForChange,
         ProductSelectionForMulledUnit,
-        ProductSelectionForNewLine
+        ProductSelectionForNewLine,
+        // states the WPF configurator controls (016) name
+        ProductSelection,
+        AdditionalQAs,
+        BrowsingInitialQuestions,
+        ChangeLine,
+        DisplayingCurrentConfig,
+        EditForm,
+        MullQAs,
+        MullingWithoutNewSize,
+        Nomenclature,
+        NomenclatureMode,
+        PRQAs,
+        ViewingProductSelectionQuestions
     }
 }

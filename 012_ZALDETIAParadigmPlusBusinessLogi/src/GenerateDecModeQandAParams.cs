@@ -18,21 +18,21 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             bool returnAllQuestionsIfDoorTypeAndQuestionDisabled, bool returnAnswerIDsInRecordIDFormat, bool deferLoad, bool forNomenclature = false)
         {
             SelectedWindowIDs = selectedWindowIDs;
-            SelectedWindowsCommon = selectedWindowsCommon;
+            SelectedWindows = selectedWindowsCommon;
             WindowGroup = windowGroup;
             DimensionPreferences = dimensionPreferences;
             NonDimensionPreferences = nonDimensionPreferences;
             WindowGroupTipToTipDimensionIDs = windowGroupTipToTipDimensionIDs;
             InSelectedUnitMode = inSelectedUnitMode;
-            SelectedWindowSetIDsCommon = selectedWindowSetIDsCommon;
+            SelectedWindowSetIDs = selectedWindowSetIDsCommon;
             WindowSetStaticPropIDs = windowSetStaticPropIDs;
             NumericDisplayParameters = numericDisplayParameters;
             WindowSetDimensionCache = windowSetDimensionCache;
             ForceDiffersBreakoutsForQuestions = forceDiffersBreakoutsForQuestions;
             WindowVisualIndicators = windowVisualIndicators;
             MullVisualIndicators = mullVisualIndicators;
-            VerticalMullsCommon = verticalMullsCommon;
-            HorizontalMullsCommon = horizontalMullsCommon;
+            SelectedVerticalMulls = verticalMullsCommon;
+            SelectedHorizontalMulls = horizontalMullsCommon;
             HorizontalMullExtensibleQuestionsCache = horizontalMullExtensibleQuestionsCache;
             VerticalMullExtensibleQuestionsCache = verticalMullExtensibleQuestionsCache;
             WrappingIndex = wrappingIndex;
@@ -48,21 +48,21 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         }
 
         public List<Guid> SelectedWindowIDs { get; set; }
-        public WindowList SelectedWindowsCommon { get; set; }
+        public WindowList SelectedWindows { get; set; }
         public AWindowGroup WindowGroup { get; set; }
         public object DimensionPreferences { get; set; }
         public object NonDimensionPreferences { get; set; }
         public Dictionary<int, Guid> WindowGroupTipToTipDimensionIDs { get; set; }
         public bool InSelectedUnitMode { get; set; }
-        public List<Guid> SelectedWindowSetIDsCommon { get; set; }
+        public List<Guid> SelectedWindowSetIDs { get; set; }
         public Dictionary<Guid, Dictionary<int, Guid>> WindowSetStaticPropIDs { get; set; }
         public NumericDisplayParameters NumericDisplayParameters { get; set; }
         public Dictionary<Guid, Dictionary<Guid, Guid>> WindowSetDimensionCache { get; set; }
         public object ForceDiffersBreakoutsForQuestions { get; set; }
         public object WindowVisualIndicators { get; set; }
         public object MullVisualIndicators { get; set; }
-        public MullList VerticalMullsCommon { get; set; }
-        public MullList HorizontalMullsCommon { get; set; }
+        public MullList SelectedVerticalMulls { get; set; }
+        public MullList SelectedHorizontalMulls { get; set; }
         public Dictionary<int, Guid> HorizontalMullExtensibleQuestionsCache { get; set; }
         public Dictionary<int, Guid> VerticalMullExtensibleQuestionsCache { get; set; }
         public int WrappingIndex { get; set; }

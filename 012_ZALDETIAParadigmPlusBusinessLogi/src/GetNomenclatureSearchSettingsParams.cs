@@ -14,5 +14,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     {
 
         public bool ValidateAgainstDefaultLayoutOnly { get; set; }
+        /// <summary>The search needs the unit's dimensions (results are then validated against a sized window group).</summary>
+        public bool DimensionsRequiredForSearch { get; set; }
     }
 }

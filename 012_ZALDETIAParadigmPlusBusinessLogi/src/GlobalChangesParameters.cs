@@ -18,6 +18,21 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         {
         }
 
+        /// <summary>The changes to make on the lines of LIM (all of its lines when LineIDs is empty).</summary>
+        public GlobalChangesParameters(ZALDETIA.CommonLibrary.Quotation.clsLineItemMaster LIM, GlobalChangeList GlobalChanges, List<Guid> LineIDs, StopTypeEnum UnansweredStopType,
+            bool DoSideEffects, bool DoUpdateLinesLogic, bool ForAssessment, int WindowSetID, int BrandID, int LCID, bool IsProductChange)
+            : this()
+        {
+            this.LIM = LIM;
+            this.GlobalChanges = GlobalChanges;
+            this.LineIDs = LineIDs;
+            this.UnansweredStopType = UnansweredStopType;
+            this.DoSideEffects = DoSideEffects;
+            this.DoUpdateLinesLogic = DoUpdateLinesLogic;
+            this.ForAssessment = ForAssessment;
+            this.IsProductChange = IsProductChange;
+        }
+
         public GlobalChangesParameters(string Serialization)
         {
             LoadSerialization(Serialization);

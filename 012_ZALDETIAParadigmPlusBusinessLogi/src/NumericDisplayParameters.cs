@@ -12,6 +12,18 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
     /// <summary>How numeric answers are shown.</summary>
     public class NumericDisplayParameters
     {
+        public NumericDisplayParameters()
+        {
+        }
+
+        /// <summary>Values shown in the display measurement type; converted when it differs from the back end's.</summary>
+        public NumericDisplayParameters(ManufacturerMeasurementTypes DisplayMeasurementType, ManufacturerMeasurementTypes BackendMeasurementType, float FractionTolerance)
+        {
+            this.DisplayMeasurementType = DisplayMeasurementType;
+            this.BackendMeasurementType = BackendMeasurementType;
+            this.FractionTolerance = FractionTolerance;
+            this.ConvertMeasurementValues = DisplayMeasurementType != BackendMeasurementType;
+        }
 
         public bool ConvertMeasurementValues { get; set; }
         public ManufacturerMeasurementTypes BackendMeasurementType { get; set; }

@@ -46,6 +46,18 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         WindowSetStartYOverride,
         WindowSetTipToTipMeasurementEntryType,
         WindowTreeNode,
-        WrappingQuestion
+        WrappingQuestion,
+        // named by the WPF configurator controls (016)
+        AK_Call_Dimensions,
+        BrandType,
+        ModelNumber,
+        Nomenclature_Brand,
+        ProductSeries,
+        ProductType,
+        QC_Window_Dimensions_Call,
+        WindowGroupDimension,
+        WindowGroupGapDimension,
+        // named by the WPF configurator controls (016)
+        MullingSiteSelector
     }
 }

@@ -47,6 +47,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         public CommonMirrorAnswer CurrentMullMirror { get; set; }
         public ExtensibleMullQuestion ExtensibleMullQuestion { get; set; }
         public bool IsLocked { get; set; }
+        /// <summary>The IDs of the windows the question was asked for.</summary>
+        public List<Guid> SourceWindowGuids { get; set; }
         public Guid UniqueIdentifier { get; set; }
         public StopTypeEnum StopType { get; set; }
         public TreeNode TreeNode { get; set; }
@@ -64,5 +66,24 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             return string.IsNullOrEmpty(AnswerText) && AnswerIntID == 0;
         }
         public List<QuestionInformation> SubQuestions { get; set; }
+
+        /// <summary>The question is asked per unit: its sub-questions are the units' breakouts.</summary>
+        public bool HasDiffersBreakoutQuestions
+        {
+            get { return SubQuestions != null && SubQuestions.Exists(q => q.IsDiffersBreakoutQuestion); }
+        }
+
+        /// <summary>The label of the unit a breakout question stands for (as the drawing marks the unit).</summary>
+        public string DiffersVisualIndicator { get; set; }
+
+        /// <summary>The ID of the catalogue record the question shows: its dimension, else its question, else its extensible mull question (null: none).</summary>
+        public string GetQuestionRecordID()
+        {
+            if (Dimension != null)
+                return Dimension.DimensionID.ToString();
+            if (Question != null)
+                return Question.QuestionID.ToString();
+            return ExtensibleMullQuestion != null && ExtensibleMullQuestion.IntQuestionID.HasValue ? ExtensibleMullQuestion.IntQuestionID.Value.ToString() : null;
+        }
     }
 }

@@ -20,6 +20,17 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             return Windowset != null && FindCallSizeDimension(Windowset, CustomDimensionNameHeight, MeasurementTypes.CallHeight) != null;
         }
 
+        /// <summary>As below; a copied unit (mull and copy) also takes the source's number wide when SyncNumberWide.</summary>
+        public static void SyncWindowSetData(AWindowGroup WindowGroup, AWindowset Source, ref AWindowset Target, bool OnlyDimensions,
+            string CustomDimensionNameWidth, string CustomDimensionNameHeight, bool SyncByCallWidth, bool SyncByCallHeight, SynchronizationContext Context, bool SyncNumberWide)
+        {
+            SyncWindowSetData(WindowGroup, Source, ref Target, OnlyDimensions, CustomDimensionNameWidth, CustomDimensionNameHeight, SyncByCallWidth, SyncByCallHeight, Context);
+            if (SyncNumberWide && Source != null && Target != null)
+            {
+                Target.NumberWide = Source.NumberWide;
+            }
+        }
+
         /// <summary>
         /// Copies the source's dimension values (by name; the call sizes only when syncing by call size) and
         /// the answers of its windows' questions (by question name and answer name) to the target.

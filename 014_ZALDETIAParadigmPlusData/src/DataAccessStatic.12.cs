@@ -153,7 +153,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         #endregion
 
         /// <summary>
-        /// Recursively removes non-window nodes that end up with no children. Window nodes are
+        /// Recursively removes non-window-set nodes that end up with no children. Window set nodes are
         /// always kept.
         /// </summary>
         internal static void TrimTreeNodesWithoutWindowSetNodes(IList Tree)
@@ -164,7 +164,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             {
                 TreeNode tn = (TreeNode)Tree[i];
 
-                if (tn.NodeType != TreeNodeType.Window)
+                if (tn.NodeType != TreeNodeType.Windowset)
                 {
                     // Every non-window node must be a NormalTreeNode, or this cast throws
                     // InvalidCastException.

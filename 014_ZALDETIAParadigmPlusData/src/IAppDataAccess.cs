@@ -75,6 +75,11 @@ namespace ZALDETIA.ParadigmPlus.Data
         void GetAllGrilleAppAndGrillePatternQuestionDisplayNames(List<string> AllGrilleAppQuestions, List<string> AllGrillePatternQuestions);
         Template GetSeriesFamily(int seriesFamilyID);
         WindowSetImagesList GetWindowSetImages(int TreeID);
+        // read by the WPF configurator controls (016): product-match pictures, the catalogue's publish version, preferences
+        byte[] GetWindowSetImage(int WSID);
+        string GetSeriesImage(int iWindowsetID, out int iSeriesID);
+        int GetPublishVersion();
+        ZALDETIA.CommonLibrary.Preferences.clsPreferencesList GetPreferences(List<int> Brands);
         // The calls of the configurator engine (011).
         ParadigmPlusAppConfig ParadigmPlusAppConfig { get; }
         System.Globalization.CultureInfo ReportsCulture { get; set; }

@@ -616,7 +616,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         }
 
         // Finds the version of the instance of PKBuilder installed on the machine the app is running on
-        private PKDataMethods DeterminePKVersionAccess()
+        protected override PKDataMethods DeterminePKVersionAccess()
         {
             // The result depends on sBasePath, which must point at the local installation being
             // checked.

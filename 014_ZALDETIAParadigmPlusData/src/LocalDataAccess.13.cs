@@ -909,7 +909,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             get { return m_ePricingVersion; }
         }
 
-        public int CurrentBrandID {
+        public override int CurrentBrandID {
             get { return m_iCurrentBrandID; }
         }
 

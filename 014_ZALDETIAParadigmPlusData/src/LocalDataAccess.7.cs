@@ -684,7 +684,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// determine whether a DimPricing column exists in earlier schema versions.
         /// </summary>
         /// <returns>System.Boolean.</returns>
-        private bool DimPricingTotalWidthAndHeightColumnExists()
+        protected override bool DimPricingTotalWidthAndHeightColumnExists()
         {
             bool bExists = true;
             // From Schema_1_2_2 on, the column is taken to exist without checking. For older

@@ -22,7 +22,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// <summary>   
         /// Helper method to clean up all managed and unmanaged resources.
         /// </summary>   
-        protected virtual void Dispose(bool disposing)
+        protected override void Dispose(bool disposing)
         {
             if (disposing)
             {

@@ -9,7 +9,6 @@ namespace ZALDETIA.ParadigmPlus.Data
     {
         Database,
         DB,
-        DIRECTDB,
         BackEnd,
         External,
         Host,
@@ -18,22 +17,26 @@ namespace ZALDETIA.ParadigmPlus.Data
         LocalDatabase,
         PCCN,
         PKDriven,
-        PKGENERATEDCODE,
         PKGenClass,
-        PKGenerated,
-        PK_VERSION_1,
-        PK_VERSION_2,
         PlusPakDB,
         RaptorDB,
         Resource,
         SP,
         SQL,
-        Tables,
         UseLegacyMethod,
         XML,
         eDatabaseQueries,
         ePowerKeyDriven,
-        // the PK data is read from the catalogue database (the configurator's DB-driven option, 011)
-        FromDB
+        // One way of reading the PK data has several spellings in the data layer (the local catalogue
+        // tests GetWindow, GetWindowSet and GetWindowGroup each under its own), so they share one value:
+        // read from the catalogue database (DB-driven; the default, and PK_VERSION_1 when no Inject.dat
+        // is found), or from the code the PK library was generated with (PK-driven, PK_VERSION_2).
+        FromDB = Database,
+        DIRECTDB = Database,
+        Tables = Database,
+        PK_VERSION_1 = Database,
+        PKGENERATEDCODE = PKGenClass,
+        PKGenerated = PKGenClass,
+        PK_VERSION_2 = PKGenClass
     }
 }

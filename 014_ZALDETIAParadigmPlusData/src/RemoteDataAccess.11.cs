@@ -201,7 +201,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 			return SQLHelper.MakeSQLStatementSafeQuotesAllowed(instr);
 		}
 
-		private PKDataMethods DeterminePKVersionAccess()
+		protected override PKDataMethods DeterminePKVersionAccess()
 		{
 			return DataAccessStatic.DeterminePKVersionAccess(sBasePath); 
 		}
@@ -229,7 +229,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 		/// Schemas at or after the TotalWidthHeight version are assumed to have the column without
 		/// querying.
 		/// </summary>
-		private bool DimPricingTotalWidthAndHeightColumnExists()
+		protected override bool DimPricingTotalWidthAndHeightColumnExists()
 		{
 			bool bExist = true;
 			if(m_eCurrentSchemaVersion < DBSchemaVersions.SchemaVersion20070221_TotalWidthHeight)

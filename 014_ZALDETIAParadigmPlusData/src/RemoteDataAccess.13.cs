@@ -421,7 +421,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// <summary>
         /// Gets the CurrentBrandID used to build this instance of RDA.
         /// </summary>
-        public int CurrentBrandID
+        public override int CurrentBrandID
         {
             get
             {
@@ -648,7 +648,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             return myGroup;
         }
 
-        private SqlConnection GetSQLConnection()
+        protected override SqlConnection GetSQLConnection()
         {
             return GetSQLConnection(SQLConnectionTypes.ParadigmPlus);
         }

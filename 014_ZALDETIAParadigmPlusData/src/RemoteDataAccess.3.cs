@@ -475,6 +475,24 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// </summary>
         /// <param name="WSID">The WindowSet ID</param>
         /// <returns></returns>
+        /// <summary>The picture of the windowset's series (its path) and the series ID.</summary>
+        public string GetSeriesImage(int iWindowsetID, out int iSeriesID)
+        {
+            using (SqlConnection conn = GetSQLConnection())
+            {
+                return DataAccessStatic.GetSeriesImage(conn, iWindowsetID, out iSeriesID, m_eCurrentSchemaVersion);
+            }
+        }
+
+        /// <summary>The version the catalogue was published as.</summary>
+        public int GetPublishVersion()
+        {
+            using (SqlConnection conn = GetSQLConnection())
+            {
+                return DataAccessStatic.GetPublishVersion(m_eCurrentSchemaVersion, conn);
+            }
+        }
+
         public byte[] GetWindowSetImage(int WSID)
         {
             // Runs without the instance lock, unlike the other readers in this class.

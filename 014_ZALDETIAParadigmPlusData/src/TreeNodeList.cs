@@ -64,6 +64,10 @@ namespace ZALDETIA.ParadigmPlus.Data
         {
         }
 
+        public TreeNodeList(IEnumerable<TreeNode> Nodes) : base(Nodes)
+        {
+        }
+
         public TreeNodeList(int Capacity) : base(Capacity)
         {
         }

@@ -108,6 +108,9 @@ namespace ZALDETIA.ParadigmPlus.Data
         PartCategoryAnswer = PartTreeNode,
         Token = TreeID,
         Branch = Category,
+        // named by the WPF configurator controls (016)
+        Model,
+        CategoryBrand
     }
     
     /// <summary>
@@ -150,6 +153,9 @@ namespace ZALDETIA.ParadigmPlus.Data
         WindowSetImage = WindowSet,
         QuickcodeImage = QuickCode,
         NoProductTreeNode = TreeNode,
+        // named by the WPF configurator controls (016)
+        QuickCodeGroup,
+        Undefined
     }
     
     /// <summary>

@@ -86,6 +86,23 @@ namespace ZALDETIA.LocalDataAccess
             return o == null ? 0 : Convert.ToInt32(o);
         }
 
+        /// <summary>The ID of the configurator's newest valid catalogue version; Guid.Empty when none.</summary>
+        public Guid GetCurrentVersionID(Guid ConfiguratorID)
+        {
+            object o = ExecuteScalar("SELECT VersionID FROM PKVersions WHERE ConfiguratorID = @p0 AND Valid = 1 AND VersionID IS NOT NULL ORDER BY PKVersion DESC LIMIT 1", ConfiguratorID);
+            return o == null ? Guid.Empty : new Guid((string)o);
+        }
+
+        /// <summary>The configurator and catalogue version of a version ID; null when it is not installed.</summary>
+        public ConfiguratorStruct GetVersionInfo(Guid VersionID)
+        {
+            List<ConfiguratorStruct> oList = ReadConfigurators("SELECT c.ConfiguratorID, c.ConfiguratorName, c.ConfiguratorType, c.AssemblyName, c.ClassName, v.PKVersion, v.Preferences FROM Configurators c JOIN PKVersions v ON v.ConfiguratorID = c.ConfiguratorID WHERE v.VersionID = @p0", VersionID);
+            if (oList.Count == 0)
+                return null;
+            oList[0].Version = VersionID;
+            return oList[0];
+        }
+
         public string GetPKVersionXML(int ConfiguratorType, int PKVersion)
         {
             return (string)ExecuteScalar("SELECT v.PKVersionXML FROM PKVersions v JOIN Configurators c ON c.ConfiguratorID = v.ConfiguratorID WHERE c.ConfiguratorType = @p0 AND v.PKVersion = @p1", ConfiguratorType, PKVersion);

@@ -81,6 +81,13 @@ namespace ZALDETIA.LocalDataAccess
             return cmd;
         }
 
+        /// <summary>A program-wide setting of the local database by name (null when it is not set).</summary>
+        public string GetGlobalSetting(string Name)
+        {
+            object o = ExecuteScalar("SELECT Value FROM GlobalSettings WHERE Name = @p0", Name);
+            return o == null ? null : o.ToString();
+        }
+
         internal object ExecuteScalar(string sql, params object[] values)
         {
             lock (m_oLockObject)

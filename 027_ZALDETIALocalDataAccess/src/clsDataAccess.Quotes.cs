@@ -17,7 +17,7 @@ namespace ZALDETIA.LocalDataAccess
             lock (m_oLockObject)
             {
                 using (DbConnection conn = GetDBConnection())
-                using (DbCommand cmd = CreateCommand(conn, "SELECT ProjectName, QuoteName, ClientID, UserID FROM Quotes WHERE QuoteID = @p0", Quote.QuotationID))
+                using (DbCommand cmd = CreateCommand(conn, "SELECT ProjectName, QuoteName, ClientID, UserID, QuoteNumber FROM Quotes WHERE QuoteID = @p0", Quote.QuotationID))
                 using (DbDataReader r = cmd.ExecuteReader())
                 {
                     if (!r.Read())
@@ -30,8 +30,10 @@ namespace ZALDETIA.LocalDataAccess
                     PersonalInfoTag pit = Quote.PIT;
                     pit.gUserID = r.IsDBNull(3) ? Guid.Empty : new Guid(r.GetString(3));
                     Quote.PIT = pit;
+                    Quote.QuoteNumber = r.IsDBNull(4) ? string.Empty : r.GetInt64(4).ToString(CultureInfo.InvariantCulture);
                 }
             }
+            Quote.QuotePayments = GetQuotePayments(Quote.QuotationID);
             if (Quote.ClientID != Guid.Empty)
             {
                 ClientsStruct oContact = new ClientsStruct();
@@ -55,6 +57,76 @@ namespace ZALDETIA.LocalDataAccess
                 ExecuteNonQuery("INSERT INTO Quotes (QuoteID, UserID, ClientID, ProjectName, QuoteName, QuoteNumber, CreateDate, LastModified) VALUES (@p0, @p1, @p2, @p3, @p4, (SELECT IFNULL(MAX(QuoteNumber), 0) + 1 FROM Quotes), @p5, @p5)",
                     Quote.QuotationID, Quote.PIT.gUserID, Quote.ClientID == Guid.Empty ? null : (object)Quote.ClientID, Quote.ProjectName, Quote.QuotationName, sNow);
             }
+        }
+
+        private const string PAYMENT_COLUMNS = "PaymentID, QuoteID, ClientID, Amount, Description, PaymentDate, PaymentType, PaymentStatus, VoidStatus, ErrorMessage, PaymentXMLData, " +
+            "IsRefund, HasRefund, RefundDate, RefundXMLData, RefundedPaymentID, RefundedPaymentQuoteID, AmountRemainingForRefund, " +
+            "CreditCardNumber, CreditCardExpirationDate, NameOnCard, CreditCardStreetAddress, CreditCardZipCode";
+
+        /// <summary>
+        /// Stores a payment (cash deposit or refund) of the quote: a new one (PaymentID 0) gets the
+        /// next number, a numbered one is written over. Answers the payment's number.
+        /// </summary>
+        public int SaveQuotePayment(Guid QuoteID, QuotePayment Payment)
+        {
+            lock (m_oLockObject)
+            {
+                using (DbConnection conn = GetDBConnection())
+                using (DbCommand cmd = CreateCommand(conn, "INSERT OR REPLACE INTO QuotePayments (" + PAYMENT_COLUMNS + ") VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19, @p20, @p21, @p22); SELECT last_insert_rowid()",
+                    Payment.PaymentID == 0 ? null : (object)Payment.PaymentID, QuoteID, Payment.ClientID, (double)Payment.Amount, Payment.Description,
+                    Payment.Date.ToString("s", CultureInfo.InvariantCulture), (int)Payment.PaymentType, (int)Payment.PaymentStatus, (int)Payment.VoidStatus,
+                    Payment.ErrorMessage, Payment.PaymentXMLData, Payment.IsRefund ? 1 : 0, Payment.HasRefund ? 1 : 0, Payment.RefundDate.ToString("s", CultureInfo.InvariantCulture),
+                    Payment.RefundXMLData, Payment.RefundedPaymentID, Payment.RefundedPaymentQuoteID, (double)Payment.AmountRemainingForRefund,
+                    Payment.CreditCardNumber, Payment.CreditCardExpirationDate, Payment.NameOnCard, Payment.CreditCardStreetAddress, Payment.CreditCardZipCode))
+                {
+                    return Convert.ToInt32(cmd.ExecuteScalar());
+                }
+            }
+        }
+
+        /// <summary>The stored payments of the quote, in the order they were first saved.</summary>
+        public QuotePaymentList GetQuotePayments(Guid QuoteID)
+        {
+            QuotePaymentList oList = new QuotePaymentList();
+            lock (m_oLockObject)
+            {
+                using (DbConnection conn = GetDBConnection())
+                using (DbCommand cmd = CreateCommand(conn, "SELECT " + PAYMENT_COLUMNS + " FROM QuotePayments WHERE QuoteID = @p0 ORDER BY PaymentID", QuoteID))
+                using (DbDataReader r = cmd.ExecuteReader())
+                {
+                    Func<int, string> text = i => r.IsDBNull(i) ? null : r.GetString(i);
+                    while (r.Read())
+                    {
+                        oList.Add(new QuotePayment
+                        {
+                            PaymentID = (int)r.GetInt64(0),
+                            QuoteID = new Guid(r.GetString(1)),
+                            ClientID = new Guid(r.GetString(2)),
+                            Amount = (decimal)r.GetDouble(3),
+                            Description = text(4),
+                            Date = DateTime.Parse(r.GetString(5), CultureInfo.InvariantCulture),
+                            PaymentType = (PaymentTypes)r.GetInt64(6),
+                            PaymentStatus = (TransactionStatuses)r.GetInt64(7),
+                            VoidStatus = (TransactionStatuses)r.GetInt64(8),
+                            ErrorMessage = text(9),
+                            PaymentXMLData = text(10),
+                            IsRefund = r.GetInt64(11) != 0,
+                            HasRefund = r.GetInt64(12) != 0,
+                            RefundDate = DateTime.Parse(r.GetString(13), CultureInfo.InvariantCulture),
+                            RefundXMLData = text(14),
+                            RefundedPaymentID = (int)r.GetInt64(15),
+                            RefundedPaymentQuoteID = new Guid(r.GetString(16)),
+                            AmountRemainingForRefund = (decimal)r.GetDouble(17),
+                            CreditCardNumber = text(18),
+                            CreditCardExpirationDate = text(19),
+                            NameOnCard = text(20),
+                            CreditCardStreetAddress = text(21),
+                            CreditCardZipCode = text(22)
+                        });
+                    }
+                }
+            }
+            return oList;
         }
 
         /// <summary>
@@ -86,6 +158,37 @@ namespace ZALDETIA.LocalDataAccess
                 }
             }
             return oList;
+        }
+
+        /// <summary>The ID of the stored quote with the number; Guid.Empty when there is none.</summary>
+        public Guid GetQuoteID(string QuoteNumber)
+        {
+            long lNumber;
+            if (!long.TryParse(QuoteNumber, NumberStyles.Integer, CultureInfo.InvariantCulture, out lNumber))
+                return Guid.Empty;
+            object o = ExecuteScalar("SELECT QuoteID FROM Quotes WHERE QuoteNumber = @p0", lNumber);
+            return o == null ? Guid.Empty : new Guid((string)o);
+        }
+
+        /// <summary>Quotes are locked on the server; the local database keeps no locks to give up.</summary>
+        public bool UnlockQuote(Guid QuoteID, Guid UserID)
+        {
+            return true;
+        }
+
+        /// <summary>Marks whether the stored quote has changes the server has not received (Clean: it has them all).</summary>
+        public void UpdateQuoteDirtyBit(Guid QuoteID, LocalQuoteDirtyBit DirtyBit)
+        {
+            ExecuteNonQuery("UPDATE Quotes SET DirtyBit = @p1 WHERE QuoteID = @p0", QuoteID, (int)DirtyBit);
+        }
+
+        /// <summary>Quotes are downloaded from the server for every user of the client, not only the user's open ones (the ImportAllQuotes right).</summary>
+        public bool ViewAllQuotesForClient { get; set; }
+
+        /// <summary>Keeps the local files (favorites' drawings) under another folder (the load-test wrapper's).</summary>
+        public void OverridePathForLoadTesting(string Path)
+        {
+            m_sSavePath = Path;
         }
 
         /// <summary>Client rights are kept by the server; the local database has none.</summary>

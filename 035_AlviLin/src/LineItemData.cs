@@ -10,7 +10,7 @@ namespace AlviLin
     {
         public Guid LineItemID { get; set; }
         public Guid ClientID { get; set; }
-        public int Quantity { get; set; }
+        public float Quantity { get; set; }
         public string SKU { get; set; }
         public bool IsAlternateQuote { get; set; }
         public bool IsServiceOrder { get; set; }

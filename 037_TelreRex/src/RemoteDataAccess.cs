@@ -577,6 +577,16 @@ namespace TelreRex
             return list;
         }
 
+        /// <summary>
+        /// The service quotes of the resource-scheduling search with the customer's columns (TradeDay,
+        /// ServiceCommunity). Its query is not part of this source.
+        /// </summary>
+        public DataTable GetServiceQuoteSearchResults(ZALDETIA.ResourceSchedulingClassLibrary.ResourceSchedulingConfiguration resourceSchedulingConfig,
+            Dictionary<string, object> filters, Dictionary<string, object> customFilters)
+        {
+            throw new NotSupportedException("GetServiceQuoteSearchResults: the service quote search query is not part of this source.");
+        }
+
         public void DeleteAllUserAssociationsToShippingBranch(string connectionString, Guid shippingBranchID)
         {
             ExecuteNonQuery(connectionString, "DELETE FROM VALDENOR_UserToShippingBranch WHERE ShippingBranchID = @ShippingBranchID", "@ShippingBranchID", shippingBranchID);

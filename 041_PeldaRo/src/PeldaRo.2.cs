@@ -8,10 +8,10 @@ using System.Text.RegularExpressions;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 using ZALDETIA.CommonLibrary.Quotation;
 using AlviLin;
-using ZALDETIA.CommonLibrary.Configurator;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Preferences;
+using ZALDETIA.CommonLibrary.Quotation.QuoteLineItem;
 using SollaLio;
 
 
@@ -165,7 +165,7 @@ namespace PeldaRo
 			if (quote.ShippingZoneID != Guid.Empty)
             {
                 double dFreightCharge = 0;
-                ZALDETIA.CommonLibrary.Scheduling.ShippingZone shippingZone = GetShippingZone(quote, appObject);
+                ZALDETIA.CommonLibrary.ShippingZone shippingZone = GetShippingZone(quote, appObject);
 
                 // Zone names are compared case-insensitively.
                 if (!string.IsNullOrEmpty(shippingZone.Name) && shippingZone.Name.ToLower() == "non-standard")
@@ -563,7 +563,7 @@ namespace PeldaRo
 				else
 					dInternalFreightRate = new TelreRex.LocalDataAccess().GetLockoutChargeRate(appObject.AppConfig, quote.BusinessSegment, sLockoutStatus, quote.ShippingZoneID);
 
-                ZALDETIA.CommonLibrary.Scheduling.ShippingZone shippingZone = GetShippingZone(quote, appObject);
+                ZALDETIA.CommonLibrary.ShippingZone shippingZone = GetShippingZone(quote, appObject);
                 if (!string.IsNullOrEmpty(shippingZone.Name) && shippingZone.Name.ToLower() != "non-standard")
                 {
                     if (m_FreightCharge == null)
@@ -615,10 +615,10 @@ namespace PeldaRo
 				quote.ExtraFields[4] = Convert.ToString(dFreightCharge);
 		}
 		
-        private ZALDETIA.CommonLibrary.Scheduling.ShippingZone GetShippingZone(ZALDETIA.CommonLibrary.Quotation.clsQuotation quote,clsApplicationObject appObject)
+        private ZALDETIA.CommonLibrary.ShippingZone GetShippingZone(ZALDETIA.CommonLibrary.Quotation.clsQuotation quote,clsApplicationObject appObject)
         {
             // The local lookup returns null when no zone has this ID.
-            ZALDETIA.CommonLibrary.Scheduling.ShippingZone shippingZone = new ZALDETIA.CommonLibrary.Scheduling.ShippingZone();
+            ZALDETIA.CommonLibrary.ShippingZone shippingZone = new ZALDETIA.CommonLibrary.ShippingZone();
             if (appObject.User.Manufacturer)
                 shippingZone = appObject.RemoteDataAccessSQL.GetShippingZone(quote.ShippingZoneID);
             else

@@ -5,7 +5,6 @@ using System.Xml;
 using ZALDETIA.ApplicationConfiguration;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.UPK;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 using AlviLin;

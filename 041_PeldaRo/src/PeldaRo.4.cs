@@ -118,7 +118,7 @@ namespace PeldaRo
                     // The zone and branch are read back from the rebuilt combos, because the
                     // control updates may have preselected an item. A null or empty selection is
                     // stored as Guid.Empty.
-                    ZALDETIA.CommonLibrary.Scheduling.ShippingZone oZone = oShippingZone.SelectedItem as ZALDETIA.CommonLibrary.Scheduling.ShippingZone;
+                    ZALDETIA.CommonLibrary.ShippingZone oZone = oShippingZone.SelectedItem as ZALDETIA.CommonLibrary.ShippingZone;
 
                     // A business segment ID of 0 means no segment.
                     BusinessSegment oBusinessSegmentLocal = oBusinessSegment.SelectedItem as BusinessSegment;
@@ -157,7 +157,7 @@ namespace PeldaRo
                     #region Shipping Zone Changed
                     // The zone header field stores the zone Name, but ShippingZoneID stores the
                     // Guid. Code that reads "shippingzone" gets a name, not an ID.
-                    ZALDETIA.CommonLibrary.Scheduling.ShippingZone oZone = oShippingZone.SelectedItem as ZALDETIA.CommonLibrary.Scheduling.ShippingZone;
+                    ZALDETIA.CommonLibrary.ShippingZone oZone = oShippingZone.SelectedItem as ZALDETIA.CommonLibrary.ShippingZone;
 
                     // save the shipping zone id
                     AlviLin.VALDENORShared.UpdateQuoteHeaderFieldValue(oParam.Quote, "shippingzone", (null == oZone) ? "" : oZone.Name);

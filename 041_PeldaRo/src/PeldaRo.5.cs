@@ -11,12 +11,12 @@ using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.CommonLibrary.Scheduling;
 using ZALDETIA.Controls.ZALDETIACalendarControl;
-using ZALDETIA.ParadigmPlus.baseMainControl;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 using NorlaNex;
 using AlviLin;
 using TelreRex;
 using ExcludedDates = ZALDETIA.Controls.ZALDETIACalendarControl.ExcludedDates;
+using ShippingBranch = ZALDETIA.ParadigmPlus.baseMainControl.ShippingBranch;
 
 namespace PeldaRo
 {
@@ -172,14 +172,14 @@ namespace PeldaRo
 		{
 			if (newQuote.ClientID != originalQuote.ClientID || newQuote.BusinessSegment != originalQuote.BusinessSegment)
 			{
-				UpdatePKandRecalculateSetupCharges(appObject, newQuote, bDelete: true);
+				UpdatePKandRecalculateSetupCharges(appObject, newQuote, true);
 			}
 			else
 			{
 				LineItemsOutOfDateInfo lineItemsOutOfDateInfo = new LineItemsOutOfDateInfo(isAlternate: false, newQuote, checkAllLineItems: true, appObject, UpdateLocations.None);
 				if (LineItemsOutOfDate(lineItemsOutOfDateInfo) && (lineItemsOutOfDateInfo.OutOfDateReason & OutOfDateReasons.PricingOutOfDate) == OutOfDateReasons.PricingOutOfDate)
 				{
-					UpdatePKandRecalculateSetupCharges(appObject, newQuote, bDelete: true);
+					UpdatePKandRecalculateSetupCharges(appObject, newQuote, true);
 				}
 			}
 		}

@@ -1,12 +1,9 @@
 using ZALDETIA.ApplicationObject;
 
-using ZALDETIA.BaseQuoteHeader;
 
 using ZALDETIA.CommonLibrary;
 
-using ZALDETIA.CommonLibrary.Integration;
 
-using ZALDETIA.CommonLibrary.Licensing;
 
 using ZALDETIA.CommonLibrary.NameValue;
 
@@ -20,7 +17,6 @@ using AlviLin;
 
 using TelreRex;
 
-using PelriTix.PriroTorWebService;
 
 using System;
 

@@ -4,16 +4,10 @@ using System.Data;
 using System.Windows.Forms;
 using System.Linq;
 
-using ZALDETIA.ProgrammingPoints.Common;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.Exceptions;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
-using ZALDETIA.ParadigmPlus.ProgrammingPoints.Common;
-using VALDENOR;
-using ZALDETIA.LockOut;
-using ZALDETIA.DataAccess.Common;
 using System.ServiceModel;
 using PelriTix;
 using TelreRex;

@@ -2,17 +2,10 @@ namespace PeldaRo
 {
     using ZALDETIA.ApplicationObject;
     using ZALDETIA.CommonLibrary;
-    using ZALDETIA.CommonLibrary.Addresses;
-    using ZALDETIA.CommonLibrary.AttributeRelation;
-    using ZALDETIA.CommonLibrary.Configurator;
     using ZALDETIA.CommonLibrary.Quotation;
     using ZALDETIA.CommonLibrary.Quotation.Tax;
-    using ZALDETIA.CommonLibrary.SellingPrices;
-    using ZALDETIA.ParadigmPlus.Configuration;
     using ZALDETIA.ParadigmPlus.ProgrammingPoints;
     using ZALDETIA.ParadigmPlus.WebCommon;
-    using ZALDETIA.UtilsWCF;
-    using ZALDETIACalendarControl;
     using AlviLin;
     using TelreRex;
     using PelriTix;
@@ -126,7 +119,7 @@ namespace PeldaRo
 
             if (appObject.User.Manufacturer)
             {
-                PelriTix.IPGCWebService wsVALDENOR = this.CreateCustomCPServicesWCF(appObject);
+                PelriTix.IPGCWebService wsVALDENOR = CreateCustomCPServicesWCF(appObject);
                 
                 var parameter = new IsExistingDiscountParameters();
                 parameter.IntegrationID = integrationID;

@@ -49,5 +49,23 @@ namespace ZALDETIA.RemoteDataAccess
         ReturnCodes GetAllWorkflows(ref WorkflowList Workflows, bool ActiveOnly);
         /// <summary>Stores the quote on the server; HashCodes: the lines as last stored, so only changed ones are sent.</summary>
         ReturnCodes SaveQuote(ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string DBError, LineItemMasterHashCodeList HashCodes, bool Booking);
+        // Ordering a quote (the delayed-release wizard of 038 and the load tests of 031).
+        /// <summary>The hash codes the server holds for the quote's line item masters (Complete when read in full).</summary>
+        ReturnCodes DoGetHashCodesForLineItemMasters(ref LineItemMasterHashCodeList HashCodes, Guid MachineID, Guid UserID, Guid QuoteID);
+        /// <summary>Orders the quote; ResponseXML: the server's answer, whose root's first attribute is the order state (orderpending).</summary>
+        ReturnCodes DoOrder(ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string ResponseXML, LineItemMasterHashCodeList HashCodes, Guid OnBehalfOfUserID, bool Manufacturer);
+        // Booking, quote locks and report mails (the load tests of 031).
+        /// <summary>Books the quote on the server; ResponseXML: the server's answer.</summary>
+        ReturnCodes DoBooking(ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string ResponseXML, LineItemMasterHashCodeList HashCodes, bool Manufacturer);
+        /// <summary>Why the server holds the quote locked (a LockReason as a number).</summary>
+        ReturnCodes IsQuoteLocked(Guid QuoteID, ref int LockReason);
+        /// <summary>Puts a mail with the quote's report on the server's mail queue.</summary>
+        ReturnCodes SendReportEmail(Guid QuoteID, string Subject, string ToAddress, string FromAddress, string Body, string ReportName, string ReportParameters, Guid UserID, ref string ErrorMessage);
+        // The names of a machine, client, shipping method, shipping zone and two-step company (the quote history of 009).
+        ReturnCodes GetMachineName(Guid MachineID, out string MachineName);
+        ReturnCodes GetClientName(Guid ClientID, out string ClientName);
+        ReturnCodes GetShippingMethodName(Guid ShippingMethodID, out string Name);
+        ReturnCodes GetShippingZoneName(Guid ShippingZoneID, out string Name);
+        ReturnCodes GetTwoStepCompanyName(Guid CompanyID, out string Name);
     }
 }

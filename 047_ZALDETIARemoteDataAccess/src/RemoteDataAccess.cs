@@ -164,5 +164,63 @@ namespace ZALDETIA.RemoteDataAccess
             DBError = "The server cannot be reached.";
             return ReturnCodes.RemoteCallFailed;
         }
+
+        public ReturnCodes DoGetHashCodesForLineItemMasters(ref LineItemMasterHashCodeList HashCodes, Guid MachineID, Guid UserID, Guid QuoteID)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes DoOrder(ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string ResponseXML, LineItemMasterHashCodeList HashCodes, Guid OnBehalfOfUserID, bool Manufacturer)
+        {
+            ResponseXML = string.Empty;
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes DoBooking(ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string ResponseXML, LineItemMasterHashCodeList HashCodes, bool Manufacturer)
+        {
+            ResponseXML = string.Empty;
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes IsQuoteLocked(Guid QuoteID, ref int LockReason)
+        {
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes SendReportEmail(Guid QuoteID, string Subject, string ToAddress, string FromAddress, string Body, string ReportName, string ReportParameters, Guid UserID, ref string ErrorMessage)
+        {
+            ErrorMessage = "The server cannot be reached.";
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetMachineName(Guid MachineID, out string MachineName)
+        {
+            MachineName = string.Empty;
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetClientName(Guid ClientID, out string ClientName)
+        {
+            ClientName = string.Empty;
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetShippingMethodName(Guid ShippingMethodID, out string Name)
+        {
+            Name = string.Empty;
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetShippingZoneName(Guid ShippingZoneID, out string Name)
+        {
+            Name = string.Empty;
+            return ReturnCodes.RemoteCallFailed;
+        }
+
+        public ReturnCodes GetTwoStepCompanyName(Guid CompanyID, out string Name)
+        {
+            Name = string.Empty;
+            return ReturnCodes.RemoteCallFailed;
+        }
     }
 }

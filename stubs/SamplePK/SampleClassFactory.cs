@@ -80,7 +80,7 @@ namespace SamplePK
 
         private static Question CreateQuestion(string Name, params string[] Answers)
         {
-            Question oQuestion = new Question(Name, ZALDETIA.ParadigmPlus.QuestionTypes.ListAnswer, true, true, true) { QuestionID = Guid.NewGuid(), BackendName = Name.ToUpperInvariant() };
+            Question oQuestion = new Question(Name, ZALDETIA.ParadigmPlus.QuestionTypes.List, true, true, true) { QuestionID = Guid.NewGuid(), BackendName = Name.ToUpperInvariant() };
             foreach (string sAnswer in Answers)
             {
                 oQuestion.Answers.Add(new Answer(sAnswer, true, 0) { ID = Guid.NewGuid(), BackendName = sAnswer.ToUpperInvariant() });

@@ -1,6 +1,7 @@
 // Stand-in for a manufacturer's PK library (outside code): the library's window group, which groups the
-// windows of each window set into a mull group and has a grille engine.
+// windows of each window set into a mull group (wrapped, without wrapping questions) and has a grille engine.
 using System;
+using ZALDETIA.CommonLibrary;
 using ZALDETIA.ParadigmPlus;
 
 namespace SamplePK
@@ -21,7 +22,7 @@ namespace SamplePK
             mullWindowGroups = new MullWindowGroupList();
             foreach (AWindowset oSet in WindowSets)
             {
-                mullWindowGroups.Add(new SampleMullWindowGroup { ID = oSet.ID, Windows = oSet.Windows });
+                mullWindowGroups.Add(new SampleMullWindowGroup { ID = oSet.ID, Windows = oSet.Windows, WrappingDLL = new VSAWrapping { QuestionGroups = new QuestionGroupList() }, CommonDLL = new VSACommon() });
             }
         }
     }

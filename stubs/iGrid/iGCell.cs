@@ -13,12 +13,31 @@ namespace TenTec.Windows.iGridLib
             ImageIndex = -1;
         }
 
-        internal iGRow Row { get; private set; }
+        public iGRow Row { get; private set; }
         internal iGCol Col { get; set; }
 
         public int RowIndex { get { return Row.Index; } }
-        public int ColIndex { get { return Col.Index; } }
+        public int ColIndex { get { return Col == null ? -1 : Col.Index; } }
         public string ColKey { get { return Col.Key; } }
+        public string RowKey { get { return Row.Key; } }
+
+        /// <summary>The cell's own drop-down list (else the row's or column's style's).</summary>
+        public iGDropDownList DropDownControl { get; set; }
+
+        internal iGDropDownList EffectiveDropDownControl
+        {
+            get
+            {
+                if (DropDownControl != null)
+                    return DropDownControl;
+                foreach (iGCellStyle oStyle in new[] { m_oStyle, Row.CellStyle, Col.CellStyle })
+                {
+                    if (oStyle != null && oStyle.DropDownControl != null)
+                        return oStyle.DropDownControl;
+                }
+                return null;
+            }
+        }
 
         public object Value
         {

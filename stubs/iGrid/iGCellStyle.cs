@@ -22,5 +22,9 @@ namespace TenTec.Windows.iGridLib
         public iGBool SingleClickEdit { get; set; }
         public iGBool ReadOnly { get; set; }
         public Type ValueType { get; set; }
+        public iGDropDownList DropDownControl { get; set; }
+        public iGCellTypeFlags TypeFlags { get; set; }
+        public iGBool Selectable { get; set; }
+        public iGCustomDrawFlags CustomDrawFlags { get; set; }
     }
 }

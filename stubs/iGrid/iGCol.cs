@@ -22,6 +22,20 @@ namespace TenTec.Windows.iGridLib
         public string Key { get; set; }
         public object Tag { get; set; }
         public iGColHdrStyle ColHdrStyle { get; set; }
+        public iGSortType SortType { get; set; }
+
+        public int MinWidth
+        {
+            get { return m_iMinWidth; }
+            set { m_iMinWidth = value; if (m_iWidth < value) Width = value; else Grid?.ApplyCol(this); }
+        }
+        private int m_iMinWidth;
+
+        /// <summary>Sizes the column to its header and cells (never below MinWidth).</summary>
+        public void AutoWidth()
+        {
+            Grid?.AutoWidthCol(this);
+        }
 
         /// <summary>The header text.</summary>
         public object Text

@@ -44,14 +44,32 @@ namespace TenTec.Windows.iGridLib
         /// <summary>A new row at the end, with a cell for each column.</summary>
         public iGRow Add()
         {
+            return Insert(m_alRows.Count, null);
+        }
+
+        public iGRow Add(iGRowPattern Pattern)
+        {
+            return Insert(m_alRows.Count, Pattern);
+        }
+
+        /// <summary>A new row at Index, made after Pattern (when given).</summary>
+        public iGRow Insert(int Index, iGRowPattern Pattern)
+        {
             iGRow oRow = new iGRow(m_oGrid);
             foreach (iGCol oCol in m_oGrid.Cols)
             {
                 oRow.CellList.Add(new iGCell(oRow, oCol));
             }
-            m_alRows.Add(oRow);
-            m_oGrid.SyncRows();
+            if (Pattern != null)
+                oRow.ApplyPattern(Pattern);
+            m_alRows.Insert(Index, oRow);
+            m_oGrid.SyncRows(Index < m_alRows.Count - 1);
             return oRow;
+        }
+
+        public void RemoveAt(int Index)
+        {
+            RemoveRange(Index, 1);
         }
 
         public void RemoveRange(int Index, int Count)
@@ -109,6 +127,35 @@ namespace TenTec.Windows.iGridLib
         public iGCol Add()
         {
             return Add(new iGCol(m_oGrid) { CellStyle = m_oGrid.DefaultCol.CellStyle, ColHdrStyle = m_oGrid.DefaultCol.ColHdrStyle });
+        }
+
+        public iGCol Add(string Key)
+        {
+            return Add(Key, string.Empty);
+        }
+
+        /// <summary>A new column with its own cell style (taking the default column's look).</summary>
+        public iGCol Add(string Key, object Text)
+        {
+            iGCellStyle oDefault = m_oGrid.DefaultCol.CellStyle;
+            iGCellStyle oStyle = new iGCellStyle();
+            if (oDefault != null)
+            {
+                oStyle.BackColor = oDefault.BackColor;
+                oStyle.Font = oDefault.Font;
+                oStyle.TextAlign = oDefault.TextAlign;
+            }
+            iGCol oCol = new iGCol(null) { Key = Key, Text = Text, CellStyle = oStyle, ColHdrStyle = m_oGrid.DefaultCol.ColHdrStyle };
+            oCol.Grid = m_oGrid;
+            return Add(oCol);
+        }
+
+        public void AutoWidth()
+        {
+            foreach (iGCol oCol in m_alCols)
+            {
+                oCol.AutoWidth();
+            }
         }
 
         public void AddRange(iGColPattern[] Patterns)
@@ -219,6 +266,22 @@ namespace TenTec.Windows.iGridLib
         {
             get { return m_iRowCount; }
             set { m_iRowCount = value; m_oGrid.SyncRows(); }
+        }
+    }
+
+    public class iGRowHeader
+    {
+        private readonly iGrid m_oGrid;
+
+        internal iGRowHeader(iGrid Grid)
+        {
+            m_oGrid = Grid;
+        }
+
+        public bool Visible
+        {
+            get { return m_oGrid.View.RowHeadersVisible; }
+            set { m_oGrid.View.RowHeadersVisible = value; }
         }
     }
 }

@@ -24,6 +24,46 @@ namespace TenTec.Windows.iGridLib
         public string Key { get; set; }
         public object Tag { get; set; }
         public iGRowCellCollection Cells { get; private set; }
+        public int Level { get; set; }
+        public iGTreeButtonState TreeButton { get; set; }
+        public iGRowType Type { get; set; }
+        public bool Selectable { get; set; } = true;
+
+        /// <summary>The text of a group row, shown across its first cell.</summary>
+        public iGCell RowTextCell
+        {
+            get { return m_oRowTextCell ?? (m_oRowTextCell = new iGCell(this, null)); }
+        }
+        private iGCell m_oRowTextCell;
+
+        /// <summary>Whether the rows below it of a deeper level show.</summary>
+        public bool Expanded
+        {
+            get { return (TreeButton & iGTreeButtonState.Expanded) != 0; }
+            set
+            {
+                TreeButton = value ? TreeButton | iGTreeButtonState.Expanded : TreeButton & ~iGTreeButtonState.Expanded;
+                if (Grid == null)
+                    return;
+                for (int i = Index + 1; i < Grid.Rows.Count && Grid.Rows[i].Level > Level; i++)
+                {
+                    Grid.Rows[i].Visible = value;
+                }
+            }
+        }
+
+        internal void ApplyPattern(iGRowPattern Pattern)
+        {
+            Key = Pattern.Key;
+            Level = Pattern.Level;
+            TreeButton = Pattern.TreeButton;
+            Type = Pattern.Type;
+            Selectable = Pattern.Selectable;
+            if (Pattern.CellStyle != null)
+                m_oCellStyle = Pattern.CellStyle;
+            if (Pattern.Height >= 0)
+                m_iHeight = Pattern.Height;
+        }
 
         public bool Visible
         {

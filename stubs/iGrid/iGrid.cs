@@ -1,6 +1,8 @@
 // Stand-in for 10Tec's iGrid (TenTec.Windows.iGridLib.iGrid), the bought-in grid control that no registry
 // serves. Own code: the grid keeps its rows, columns and cells itself and shows them through a
-// WinForms DataGridView in virtual mode; only the members the attribute display form (034) calls.
+// WinForms DataGridView in virtual mode; only the members the attribute display form (034) and the SKU entry
+// form (041) call. Group rows show their row text in the first cell; a cell's drop-down list is offered as the
+// suggestions of its text box.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -13,6 +15,11 @@ namespace TenTec.Windows.iGridLib
     public class iGrid : UserControl, ISupportInitialize
     {
         private bool m_bSyncing;
+        private int m_iUpdateCount;
+        private iGCell m_oRequestCurCell;
+        private bool m_bInCurCellRequest;
+        private Point m_oHotCell = new Point(-1, -1);
+        private const int LevelIndent = 12;
 
         public iGrid()
         {
@@ -46,6 +53,127 @@ namespace TenTec.Windows.iGridLib
             View.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) CellDoubleClick?.Invoke(this, new iGCellDoubleClickEventArgs(e.RowIndex, e.ColumnIndex)); };
             View.CellMouseEnter += (s, e) => { if (e.RowIndex >= 0) CellMouseEnter?.Invoke(this, new iGCellMouseEnterLeaveEventArgs(e.RowIndex, e.ColumnIndex)); };
             View.ColumnDisplayIndexChanged += (s, e) => { if (!m_bSyncing) ColOrderChanged?.Invoke(this, new iGColOrderChangedEventArgs(e.Column.Index)); };
+            View.CellPainting += View_CellPaintingCustom;
+            View.CellMouseEnter += (s, e) => m_oHotCell = new Point(e.ColumnIndex, e.RowIndex);
+            View.CellMouseLeave += (s, e) =>
+            {
+                m_oHotCell = new Point(-1, -1);
+                if (e.RowIndex >= 0 && e.ColumnIndex >= 0)
+                    CellMouseLeave?.Invoke(this, new iGCellMouseEnterLeaveEventArgs(e.RowIndex, e.ColumnIndex, View.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false)));
+            };
+            View.RowHeaderMouseClick += (s, e) => RowHdrClick?.Invoke(this, new iGRowHdrClickEventArgs(e.RowIndex));
+            View.CellEnter += View_CellEnter;
+            View.EditingControlShowing += View_EditingControlShowing;
+            View.KeyDown += (s, e) => OnKeyDown(e);
+            DefaultRow = new iGRowPattern { Height = DefaultRowHeight };
+            RowHeader = new iGRowHeader(this);
+        }
+
+        public iGRowPattern DefaultRow { get; private set; }
+        public iGRowHeader RowHeader { get; private set; }
+
+        /// <summary>The current cell (while CurCellChangeRequest runs, the one being left); null when there is none.</summary>
+        public iGCell CurCell
+        {
+            get
+            {
+                if (m_bInCurCellRequest)
+                    return m_oRequestCurCell;
+                Point p = View.CurrentCellAddress;
+                return p.Y >= 0 && p.Y < Rows.Count && p.X >= 0 && p.X < Cols.Count ? this[p.Y, p.X] : null;
+            }
+            set
+            {
+                if (value == null)
+                    View.CurrentCell = null;
+                else
+                    SetCurCell(value.RowIndex, value.ColIndex);
+            }
+        }
+
+        /// <summary>The text box of the cell being edited (an empty one when no cell is).</summary>
+        public TextBox TextBox
+        {
+            get { return View.EditingControl as TextBox ?? m_oNoTextBox; }
+        }
+        private readonly TextBox m_oNoTextBox = new TextBox();
+
+        public ReadOnlyCollection<iGRow> SelectedRows
+        {
+            get
+            {
+                List<iGRow> alRows = new List<iGRow>();
+                foreach (DataGridViewRow oRow in View.SelectedRows)
+                {
+                    if (oRow.Index < Rows.Count)
+                        alRows.Add(Rows[oRow.Index]);
+                }
+                return alRows.AsReadOnly();
+            }
+        }
+
+        public event iGBeforeCommitEditEventHandler BeforeCommitEdit;
+        public event iGRequestEditEventHandler RequestEdit;
+        public event iGCurCellChangeRequestEventHandler CurCellChangeRequest;
+        public event EventHandler CurCellChanged;
+        public event iGRequestAutoCompleteControlEventHandler RequestAutoCompleteControl;
+        public event iGTextBoxKeyPressEventHandler TextBoxKeyPress;
+        public event iGTextBoxFilterCharEventHandler TextBoxFilterChar;
+        public event iGRowHdrClickEventHandler RowHdrClick;
+        public event iGCellMouseEnterLeaveEventHandler CellMouseLeave;
+        public event iGCustomDrawCellEventHandler CustomDrawCellForeground;
+        public event iGCustomDrawRowHdrForegroundEventHandler CustomDrawRowHdrForeground;
+        public event iGCustomDrawLevelIndentPartEventHandler CustomDrawLevelIndentPart;
+
+        /// <summary>Stores the value being typed into the current cell.</summary>
+        public void CommitEditCurCell()
+        {
+            View.EndEdit();
+        }
+
+        /// <summary>MoveRight moves to the next shown column; CancelEditOrSelection drops the edit and the selection.</summary>
+        public void PerformAction(iGActions Action)
+        {
+            if ((Action & iGActions.CancelEditOrSelection) != 0)
+            {
+                View.CancelEdit();
+                View.ClearSelection();
+            }
+            if ((Action & iGActions.MoveRight) != 0 && CurCell != null)
+            {
+                int iRow = CurCell.RowIndex;
+                for (int c = CurCell.ColIndex + 1; c < Cols.Count; c++)
+                {
+                    if (Cols[c].Visible)
+                    {
+                        SetCurCell(iRow, c);
+                        break;
+                    }
+                }
+            }
+        }
+
+        /// <summary>Rows added between BeginUpdate and EndUpdate are shown at EndUpdate.</summary>
+        public void BeginUpdate()
+        {
+            m_iUpdateCount++;
+        }
+
+        public void EndUpdate()
+        {
+            if (m_iUpdateCount > 0 && --m_iUpdateCount == 0)
+                SyncRows(true);
+        }
+
+        /// <summary>Draws a row header glyph (the error sign) into the given area.</summary>
+        public void DrawRowHdrGlyph(Graphics Graphics, iGRowHdrGlyph Glyph, int X, int Y, int Width, int Height)
+        {
+            int iSize = Math.Min(Math.Min(Width, Height), 16);
+            Rectangle oArea = new Rectangle(X + (Width - iSize) / 2, Y + (Height - iSize) / 2, iSize, iSize);
+            if (Glyph == iGRowHdrGlyph.Error || Glyph == iGRowHdrGlyph.ErrorCurCell)
+                Graphics.DrawIcon(SystemIcons.Error, oArea);
+            if (Glyph == iGRowHdrGlyph.CurCell || Glyph == iGRowHdrGlyph.ErrorCurCell)
+                Graphics.DrawRectangle(Pens.Black, X, Y, Width - 1, Height - 1);
         }
 
         /// <summary>The DataGridView that draws the grid.</summary>
@@ -87,6 +215,9 @@ namespace TenTec.Windows.iGridLib
         {
             get
             {
+                iGCell oCell = CurCell;
+                if (oCell != null)
+                    return oCell.Row;
                 int iRow = View.CurrentCellAddress.Y;
                 return iRow >= 0 && iRow < Rows.Count ? Rows[iRow] : null;
             }
@@ -146,14 +277,14 @@ namespace TenTec.Windows.iGridLib
         }
 
         /// <summary>Gives the view as many rows as the grid (none while there are no columns).</summary>
-        internal void SyncRows()
+        internal void SyncRows(bool All = false)
         {
-            if (View.Columns.Count == 0)
+            if (View.Columns.Count == 0 || m_iUpdateCount > 0)
                 return;
             int iShown = View.RowCount;
             View.RowCount = Rows.Count;
             // a row added at the end is the only one to set up; otherwise all are
-            for (int i = Rows.Count == iShown + 1 ? iShown : 0; i < Rows.Count; i++)
+            for (int i = !All && Rows.Count == iShown + 1 ? iShown : 0; i < Rows.Count; i++)
             {
                 ApplyRow(Rows[i]);
             }
@@ -170,6 +301,7 @@ namespace TenTec.Windows.iGridLib
                 return;
             DataGridViewColumn oViewCol = View.Columns[i];
             oViewCol.HeaderText = Col.Text.ToString();
+            oViewCol.MinimumWidth = Math.Max(2, Col.MinWidth);
             oViewCol.Width = Math.Max(oViewCol.MinimumWidth, Col.Width);
             oViewCol.Visible = Col.Visible;
         }
@@ -218,6 +350,15 @@ namespace TenTec.Windows.iGridLib
                 View.InvalidateCell(c, r);
         }
 
+        internal void AutoWidthCol(iGCol Col)
+        {
+            int i = Col.Index;
+            if (i < 0 || i >= View.Columns.Count)
+                return;
+            View.AutoResizeColumn(i, DataGridViewAutoSizeColumnMode.AllCells);
+            Col.Width = Math.Max(View.Columns[i].Width, Col.MinWidth);
+        }
+
         internal void InvalidateView()
         {
             View.Invalidate();
@@ -252,19 +393,157 @@ namespace TenTec.Windows.iGridLib
             if (e.RowIndex >= Rows.Count || e.ColumnIndex >= Cols.Count)
                 return;
             iGCell oCell = this[e.RowIndex, e.ColumnIndex];
+            if (e.ColumnIndex == 0 && oCell.Row.Type == iGRowType.ManualGroupRow)
+            {
+                e.Value = oCell.Row.RowTextCell.Value;
+                return;
+            }
             e.Value = oCell.Type == iGCellType.CheckBox ? (object)(oCell.Value is bool && (bool)oCell.Value) : oCell.Value;
         }
 
         private void View_CellValuePushed(object sender, DataGridViewCellValueEventArgs e)
         {
             iGCell oCell = this[e.RowIndex, e.ColumnIndex];
-            oCell.Value = e.Value;
+            iGBeforeCommitEditEventArgs oBefore = new iGBeforeCommitEditEventArgs(e.RowIndex, e.ColumnIndex, e.Value);
+            BeforeCommitEdit?.Invoke(this, oBefore);
+            if (oBefore.Result == iGEditResult.Cancel)
+                return;
+            oCell.Value = ToValueType(oBefore.NewValue, oCell);
             AfterCommitEdit?.Invoke(this, new iGAfterCommitEditEventArgs(e.RowIndex, e.ColumnIndex));
         }
 
         private void View_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
             e.Cancel = ReadOnly || this[e.RowIndex, e.ColumnIndex].IsReadOnly;
+            if (!e.Cancel && RequestEdit != null)
+            {
+                iGRequestEditEventArgs oArgs = new iGRequestEditEventArgs(e.RowIndex, e.ColumnIndex);
+                RequestEdit(this, oArgs);
+                e.Cancel = !oArgs.DoDefault;
+            }
+        }
+
+        /// <summary>A typed text in the column's value type (the text as it is when it does not convert).</summary>
+        private static object ToValueType(object Value, iGCell Cell)
+        {
+            Type oType = Cell.Col.CellStyle == null ? null : Cell.Col.CellStyle.ValueType;
+            if (oType == null || Value == null || oType.IsInstanceOfType(Value))
+                return Value;
+            try
+            {
+                return Convert.ChangeType(Value, oType, System.Globalization.CultureInfo.CurrentCulture);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+            {
+                return Value;
+            }
+        }
+
+        /// <summary>Asks the form before the current cell moves (CurCell is still the one left), then tells it the cell moved.</summary>
+        private void View_CellEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.RowIndex >= Rows.Count || e.ColumnIndex >= Cols.Count)
+                return;
+            if (CurCellChangeRequest != null)
+            {
+                m_bInCurCellRequest = true;
+                try
+                {
+                    CurCellChangeRequest(this, new iGCurCellChangeRequestEventArgs(e.RowIndex, e.ColumnIndex));
+                }
+                finally
+                {
+                    m_bInCurCellRequest = false;
+                }
+            }
+            m_oRequestCurCell = this[e.RowIndex, e.ColumnIndex];
+            CurCellChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Hands the typed keys of the cell's text box to the form and offers its drop-down list's items.</summary>
+        private void View_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            TextBox oTextBox = e.Control as TextBox;
+            Point p = View.CurrentCellAddress;
+            if (oTextBox == null || p.Y < 0 || p.Y >= Rows.Count || p.X >= Cols.Count)
+                return;
+            oTextBox.KeyPress -= TextBox_KeyPress;
+            oTextBox.KeyPress += TextBox_KeyPress;
+            iGCell oCell = this[p.Y, p.X];
+            iGRequestAutoCompleteControlEventArgs oArgs = new iGRequestAutoCompleteControlEventArgs(p.Y, p.X) { Control = oCell.EffectiveDropDownControl };
+            RequestAutoCompleteControl?.Invoke(this, oArgs);
+            oTextBox.AutoCompleteMode = AutoCompleteMode.None;
+            if (oArgs.Control != null)
+            {
+                AutoCompleteStringCollection oItems = new AutoCompleteStringCollection();
+                foreach (object oItem in oArgs.Control.Items)
+                {
+                    if (oItem != null && oItem.ToString().Trim().Length > 0)
+                        oItems.Add(oItem.ToString());
+                }
+                oTextBox.AutoCompleteCustomSource = oItems;
+                oTextBox.AutoCompleteSource = AutoCompleteSource.CustomSource;
+                oTextBox.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            }
+        }
+
+        private void TextBox_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            iGCell oCell = CurCell;
+            if (oCell == null)
+                return;
+            iGTextBoxKeyPressEventArgs oArgs = new iGTextBoxKeyPressEventArgs(oCell.RowIndex, oCell.ColIndex, e.KeyChar);
+            TextBoxKeyPress?.Invoke(this, oArgs);
+            e.Handled = oArgs.Handled;
+            if (!e.Handled && !char.IsControl(e.KeyChar) && TextBoxFilterChar != null)
+            {
+                iGTextBoxFilterCharEventArgs oFilter = new iGTextBoxFilterCharEventArgs(oCell.RowIndex, oCell.ColIndex, e.KeyChar);
+                TextBoxFilterChar(this, oFilter);
+                if (oFilter.Char == '\0')
+                    e.Handled = true;
+                else
+                    e.KeyChar = oFilter.Char;
+            }
+        }
+
+        /// <summary>Lets the form draw the row headers, the level indents of child rows and the cells it asked to draw.</summary>
+        private void View_CellPaintingCustom(object sender, DataGridViewCellPaintingEventArgs e)
+        {
+            if (e.Handled || e.RowIndex < 0 || e.RowIndex >= Rows.Count || e.ColumnIndex >= Cols.Count)
+                return;
+            iGRow oRow = Rows[e.RowIndex];
+            if (e.ColumnIndex < 0)
+            {
+                if (CustomDrawRowHdrForeground == null)
+                    return;
+                e.Paint(e.ClipBounds, DataGridViewPaintParts.All & ~DataGridViewPaintParts.ContentForeground);
+                iGCustomDrawRowHdrForegroundEventArgs oArgs = new iGCustomDrawRowHdrForegroundEventArgs(e.Graphics, e.RowIndex, e.CellBounds);
+                CustomDrawRowHdrForeground(this, oArgs);
+                if (oArgs.DoDefault)
+                    e.Paint(e.ClipBounds, DataGridViewPaintParts.ContentForeground);
+                e.Handled = true;
+                return;
+            }
+            iGCell oCell = this[e.RowIndex, e.ColumnIndex];
+            iGCellStyle oColStyle = oCell.Col.CellStyle;
+            if (oColStyle != null && (oColStyle.CustomDrawFlags & iGCustomDrawFlags.Foreground) != 0 && CustomDrawCellForeground != null)
+            {
+                e.Paint(e.ClipBounds, DataGridViewPaintParts.All & ~DataGridViewPaintParts.ContentForeground);
+                iGControlState eState = m_oHotCell == new Point(e.ColumnIndex, e.RowIndex)
+                    ? (Control.MouseButtons == MouseButtons.Left ? iGControlState.Pressed : iGControlState.Hot) : iGControlState.Normal;
+                CustomDrawCellForeground(this, new iGCustomDrawCellEventArgs(e.Graphics, e.RowIndex, e.ColumnIndex, e.CellBounds, eState));
+                e.Handled = true;
+            }
+            else if (e.ColumnIndex == 0 && oRow.Level > 0 && CustomDrawLevelIndentPart != null)
+            {
+                e.Paint(e.ClipBounds, DataGridViewPaintParts.All);
+                for (int i = 0; i < oRow.Level; i++)
+                {
+                    Rectangle oPart = new Rectangle(e.CellBounds.X + i * LevelIndent, e.CellBounds.Y, LevelIndent, e.CellBounds.Height);
+                    CustomDrawLevelIndentPart(this, new iGCustomDrawLevelIndentPartEventArgs(e.Graphics, e.RowIndex, i, oPart));
+                }
+                e.Handled = true;
+            }
         }
 
         /// <summary>A check box edit is stored at once, as in the real grid.</summary>

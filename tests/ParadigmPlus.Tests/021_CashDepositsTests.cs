@@ -83,6 +83,8 @@ namespace ParadigmPlus.Tests
         private static CashDeposits Open(clsApplicationObject appObject, clsQuotation quote)
         {
             appObject.AppConfig.ProcessCashDepositsAsPayments = true;
+            // the quote's tab stores a new quote in the local database (QuoteControl.AddQuoteTab)
+            appObject.DataAccess.SaveQuote(quote);
             var form = new CashDeposits(System.Drawing.SystemIcons.Application, quote.QuotePayments, appObject, quote);
             form.Show();
             return form;
@@ -108,11 +110,20 @@ namespace ParadigmPlus.Tests
             return FormTesting.Field<ListView>(form, "listView1");
         }
 
+        /// <summary>The quote as the program opens it again from the local database.</summary>
+        private static clsQuotation Reload(clsApplicationObject appObject, clsQuotation quote)
+        {
+            var stored = new clsQuotation { QuotationID = quote.QuotationID };
+            Assert.True(appObject.DataAccess.LoadQuote(ref stored));
+            return stored;
+        }
+
         [Fact]
         public void AnAddedCashDepositIsCompletedAndListed()
         {
+            var appObject = FormTesting.AppObject();
             var quote = new clsQuotation { QuotationID = Guid.NewGuid() };
-            using (var form = Open(FormTesting.AppObject(), quote))
+            using (var form = Open(appObject, quote))
             using (new DialogAnswerer(Enter("100", PaymentTypes.Cash), form))
             {
                 FormTesting.Call(form, "butAdd_Click");
@@ -123,6 +134,18 @@ namespace ParadigmPlus.Tests
                 Assert.Equal("Complete", List(form).Items[0].SubItems[4].Text);
                 Assert.Equal(100d, quote.CashDepositsTotal(false));
             }
+
+            // stored in the local database with its number, and listed when the quote is opened again
+            clsQuotation stored = Reload(appObject, quote);
+            QuotePayment saved = Assert.Single(stored.QuotePayments);
+            Assert.True(saved.PaymentID > 0);
+            Assert.Equal(quote.QuotePayments[0].PaymentID, saved.PaymentID);
+            Assert.Equal(100m, saved.Amount);
+            Assert.Equal(PaymentTypes.Cash, saved.PaymentType);
+            using (var reopened = Open(appObject, stored))
+            {
+                Assert.Equal("Complete", List(reopened).Items[0].SubItems[4].Text);
+            }
         }
 
         [Fact]
@@ -130,7 +153,8 @@ namespace ParadigmPlus.Tests
         {
             var quote = new clsQuotation { QuotationID = Guid.NewGuid() };
             quote.QuotePayments.Add(new QuotePayment { PaymentID = 3, Amount = 10m, PaymentType = PaymentTypes.Check });
-            using (var form = Open(FormTesting.AppObject(), quote))
+            var appObject = FormTesting.AppObject();
+            using (var form = Open(appObject, quote))
             using (new DialogAnswerer(Enter("250", PaymentTypes.Check), form))
             {
                 List(form).Items[0].Selected = true;
@@ -140,6 +164,11 @@ namespace ParadigmPlus.Tests
                 Assert.Equal(250m, payment.Amount);
                 Assert.Equal(TransactionStatuses.Completed, payment.PaymentStatus);
             }
+
+            QuotePayment saved = Assert.Single(Reload(appObject, quote).QuotePayments);
+            Assert.Equal(3, saved.PaymentID);
+            Assert.Equal(250m, saved.Amount);
+            Assert.Equal(TransactionStatuses.Completed, saved.PaymentStatus);
         }
 
         [Fact]
@@ -147,7 +176,8 @@ namespace ParadigmPlus.Tests
         {
             var quote = new clsQuotation { QuotationID = Guid.NewGuid() };
             quote.QuotePayments.Add(new QuotePayment { PaymentID = 7, Amount = 50m, PaymentType = PaymentTypes.Cash, PaymentStatus = TransactionStatuses.Completed });
-            using (var form = Open(FormTesting.AppObject(), quote))
+            var appObject = FormTesting.AppObject();
+            using (var form = Open(appObject, quote))
             using (new DialogAnswerer(f => false, form))
             {
                 List(form).Items[0].Selected = true;
@@ -158,6 +188,8 @@ namespace ParadigmPlus.Tests
                 FormTesting.Field<CheckBox>(form, "chbxShowVoids").Checked = true;
                 Assert.Equal("Voided", List(form).Items[0].SubItems[4].Text);
             }
+
+            Assert.Equal(TransactionStatuses.Completed, Assert.Single(Reload(appObject, quote).QuotePayments).VoidStatus);
         }
 
         [Fact]
@@ -166,7 +198,8 @@ namespace ParadigmPlus.Tests
             var quote = new clsQuotation { QuotationID = Guid.NewGuid() };
             var payment = new QuotePayment { PaymentID = 5, QuoteID = quote.QuotationID, Amount = 100m, AmountRemainingForRefund = 100m, PaymentType = PaymentTypes.Check, PaymentStatus = TransactionStatuses.Completed };
             quote.QuotePayments.Add(payment);
-            using (var form = Open(FormTesting.AppObject(), quote))
+            var appObject = FormTesting.AppObject();
+            using (var form = Open(appObject, quote))
             using (new DialogAnswerer(f =>
             {
                 if (f is ZALDETIA.GeneralUI.FormSelectPaymentForRefund)
@@ -189,6 +222,15 @@ namespace ParadigmPlus.Tests
                 Assert.Equal(60m, payment.AmountRemainingForRefund);
                 Assert.Equal(60d, quote.CashDepositsTotal(false));
             }
+
+            // the refund and the refunded payment's remaining amount are stored
+            clsQuotation stored = Reload(appObject, quote);
+            Assert.Equal(2, stored.QuotePayments.Count);
+            QuotePayment storedRefund = stored.QuotePayments.Single(p => p.IsRefund);
+            Assert.Equal(5, storedRefund.RefundedPaymentID);
+            Assert.Equal(TransactionStatuses.Completed, storedRefund.PaymentStatus);
+            Assert.Equal(60m, stored.QuotePayments.Single(p => p.PaymentID == 5).AmountRemainingForRefund);
+            Assert.Equal(60d, stored.CashDepositsTotal(false));
         }
 
         // The card payment goes to QuickBooks Merchant Services: the user is asked for a session
@@ -218,6 +260,7 @@ namespace ParadigmPlus.Tests
                 Assert.False(string.IsNullOrEmpty(payment.ErrorMessage));
                 Assert.Contains(answerer.MessageTexts, t => t.Contains(payment.ErrorMessage));
                 Assert.Equal("Error", List(form).Items[0].SubItems[4].Text);
+                Assert.Equal(payment.ErrorMessage, Assert.Single(Reload(appObject, quote).QuotePayments).ErrorMessage);
             }
         }
     }

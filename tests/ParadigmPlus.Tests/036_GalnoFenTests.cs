@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.BaseQuoteHeaderCustomControl;
 using ZALDETIA.CommonLibrary;
@@ -12,17 +13,32 @@ namespace ParadigmPlus.Tests
     public class GalnoFenTests
     {
         /// <summary>A program folder whose settings carry the custom quote header configuration.</summary>
-        private static clsApplicationObject AppObject(string fields)
+        private static clsApplicationObject AppObject(string fields, string settings = "")
         {
             string appPath = Path.Combine(Path.GetTempPath(), "galnofen-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(appPath);
             // the local database is made from the schema the program ships beside it
             File.Copy(Path.Combine(Path.GetDirectoryName(typeof(GalnoFenTests).Assembly.Location), "LocalDatabase.sql"), Path.Combine(appPath, "LocalDatabase.sql"));
             File.WriteAllText(Path.Combine(appPath, clsApplicationObject.SETTINGS_FILE_NAME),
-                "<configuration><appSettings /><CustomConfiguration><CustomQuoteHeader><Fields>" + fields + "</Fields>" +
+                "<configuration><appSettings>" + settings + "</appSettings><CustomConfiguration><CustomQuoteHeader><Fields>" + fields + "</Fields>" +
                 "<LockoutOptions><Option Name=\"Full\" /><Option Name=\"Partial\" /></LockoutOptions>" +
                 "<ShipToJobsiteOptions><Option Name=\"No\" /><Option Name=\"Yes\" /></ShipToJobsiteOptions></CustomQuoteHeader></CustomConfiguration></configuration>");
             return new clsApplicationObject(appPath);
+        }
+
+        [Fact]
+        public void TheQuoteTabCreatesTheHeaderControlTheSettingsName()
+        {
+            clsApplicationObject app = AppObject(string.Empty,
+                "<add key=\"QuoteHeaderCustomControl\" value=\"" + typeof(GalnoFenControl).Assembly.Location + "|ZALDETIA.BaseQuoteHeaderCustomControl.GalnoFenControl\" />");
+            clsQuotation quote = new clsQuotation { QuotationID = Guid.NewGuid(), QuotationName = "Kitchen" };
+            var quotes = new ZALDETIA.ParadigmPlus.ClientApplication.UserControls.QuoteControl();
+
+            quotes.AddQuoteTab(quote, app, false, string.Empty, true, null);
+
+            GalnoFenControl control = (GalnoFenControl)quotes.Controls.Find("GalnoFenControl", true).Single();
+            Assert.Same(control.Parent, control.ParentQuoteHeader);
+            Assert.StartsWith("<CustomQuoteHeader>", control.QuoteHeaderXML);
         }
 
         [Fact]

@@ -5,7 +5,6 @@ using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus;
-using ZALDETIA.WebServicesCommon;
 using Xunit;
 
 namespace ParadigmPlus.Tests
@@ -19,6 +18,9 @@ namespace ParadigmPlus.Tests
             Directory.CreateDirectory(appPath);
             // the local database is made from the schema the program ships beside it
             File.Copy(Path.Combine(Path.GetDirectoryName(typeof(WelviVexTests).Assembly.Location), "LocalDatabase.sql"), Path.Combine(appPath, "LocalDatabase.sql"));
+            // the settings name the customer's invoice creator
+            File.WriteAllText(Path.Combine(appPath, clsApplicationObject.SETTINGS_FILE_NAME), "<configuration><appSettings><add key=\"InvoiceCreator\" value=\"" +
+                typeof(WelviVex).Assembly.Location + "|ZALDETIA.ParadigmPlus.WelviVex\" /></appSettings></configuration>");
             clsApplicationObject appObject = new clsApplicationObject(appPath);
             Guid creatorID = Guid.NewGuid();
             using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + appObject.AppConfig.LocalBrabeRenDatabase))
@@ -35,7 +37,7 @@ namespace ParadigmPlus.Tests
             clsQuotation quote = new clsQuotation(pit);
             quote.QuoteHeader = new clsQuoteHeader();
 
-            WelviVex creator = (WelviVex)BaseInvoiceCreator.Create(typeof(WelviVex).Assembly.Location + "|ZALDETIA.ParadigmPlus.WelviVex", appObject.AppConfig, appObject);
+            WelviVex creator = Assert.IsType<WelviVex>(appObject.CreateInvoiceCreator());
             creator.ShippingBranchObject = new ShippingBranch { Name = "North", City = "Halifax", State = "NS" };
             creator.SetupInvoiceCreator(quote, appObject.User, appObject.DataAccess);
 

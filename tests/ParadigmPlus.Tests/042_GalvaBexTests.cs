@@ -1,21 +1,36 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ResourceScheduling.CustomUI;
 using Xunit;
+using ZALDETIA.ApplicationConfiguration;
+using ZALDETIA.CustomUIFramework;
 using ZALDETIA.CustomUIFramework.Regions;
+using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 using ZALDETIA.ParadigmPlus.RequiredDataEdit.CustomUI;
 
 namespace ParadigmPlus.Tests
 {
-    /// <summary>The customer's bootstrapper (041's TelneLia.CustomBootstrapper) places GalvaBex's modules (042) in their regions.</summary>
+    /// <summary>
+    /// The customisation the settings name (PeldaRo, 041), loaded as the program's start loads it, hands out its UI framework
+    /// (TelneLia.CustomBootstrapper), which places GalvaBex's modules (042) in their regions.
+    /// </summary>
     public class GalvaBexTests
     {
-        private static TelneLia.CustomBootstrapper Start()
+        private static ABootstrapper Start()
         {
-            var bootstrapper = new TelneLia.CustomBootstrapper();
-            bootstrapper.Initialize();
-            return bootstrapper;
+            // the settings of a program folder name the customisation assembly and the folder that holds it
+            string folder = Path.Combine(Path.GetTempPath(), "pp042_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string settings = Path.Combine(folder, "ParadigmPlus.settings.xml");
+            File.WriteAllText(settings, "<configuration><appSettings><add key=\"ProgrammingPointsAssembly\" value=\"PeldaRo.dll\" />" +
+                "<add key=\"CustomizationPath\" value=\"" + Path.GetDirectoryName(typeof(GalvaBexTests).Assembly.Location) + "\" /></appSettings></configuration>");
+            clsApplicationConfiguration config = new clsApplicationConfiguration(settings);
+
+            AProgrammingPoints points = ProgrammingPointsHelper.CreateProgrammingPoints(config, config.CustomizationPath);
+            Assert.Equal("PeldaRo", points.GetType().Assembly.GetName().Name);
+            return points.GetCustomUIFrameworkInstance();
         }
 
         [Fact]

@@ -51,6 +51,16 @@ namespace ParadigmPlus.Tests
             public bool QuoteTaskHasAppointments(int Instance) { return false; }
             public ReturnCodes GetAllWorkflows(ref WorkflowList Workflows, bool ActiveOnly) { return ReturnCodes.RemoteCallFailed; }
             public ReturnCodes SaveQuote(ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote, ref string DBError, LineItemMasterHashCodeList HashCodes, bool Booking) { DBError = "The server cannot be reached."; return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes DoGetHashCodesForLineItemMasters(ref LineItemMasterHashCodeList HashCodes, Guid MachineID, Guid UserID, Guid QuoteID) { return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes DoOrder(clsQuotation Quote, ref string ResponseXML, LineItemMasterHashCodeList HashCodes, Guid OnBehalfOfUserID, bool Manufacturer) { return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes DoBooking(clsQuotation Quote, ref string ResponseXML, LineItemMasterHashCodeList HashCodes, bool Manufacturer) { return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes IsQuoteLocked(Guid QuoteID, ref int LockReason) { return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes SendReportEmail(Guid QuoteID, string Subject, string ToAddress, string FromAddress, string Body, string ReportName, string ReportParameters, Guid UserID, ref string ErrorMessage) { return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes GetMachineName(Guid MachineID, out string MachineName) { MachineName = string.Empty; return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes GetClientName(Guid ClientID, out string ClientName) { ClientName = string.Empty; return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes GetShippingMethodName(Guid ShippingMethodID, out string Name) { Name = string.Empty; return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes GetShippingZoneName(Guid ShippingZoneID, out string Name) { Name = string.Empty; return ReturnCodes.RemoteCallFailed; }
+            public ReturnCodes GetTwoStepCompanyName(Guid CompanyID, out string Name) { Name = string.Empty; return ReturnCodes.RemoteCallFailed; }
         }
 
         private static FormExportMain OpenExportWindow(out Export panel)

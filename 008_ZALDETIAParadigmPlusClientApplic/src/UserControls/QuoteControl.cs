@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using ZALDETIA.ApplicationObject;
+using ZALDETIA.BaseQuoteHeaderCustomControl;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 
@@ -17,6 +18,10 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
     public class QuoteControl : UserControl
     {
         private readonly TabControl tabQuotes = new TabControl { Dock = DockStyle.Fill, Name = "tabQuotes" };
+        private const string WPF_HOST_TYPE = "System.Windows.Forms.Integration.ElementHost, WindowsFormsIntegration, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35";
+
+        /// <summary>The programming points the quote screens of the tabs call.</summary>
+        public ZALDETIA.ParadigmPlus.ProgrammingPoints.AProgrammingPoints ProgrammingPoints { get; set; }
 
         public QuoteControl()
         {
@@ -49,6 +54,12 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
                 }
                 TabPage oPage = new TabPage(Quote.QuotationName) { Tag = Quote, Name = Quote.QuotationID.ToString() };
                 oPage.Controls.Add(CreateHeader(Quote, AppObject));
+                // The quote's lines show in the quote screen (009), whose line-item list is WPF; where
+                // WPF's Windows Forms host is not there (Mono) the tab shows the header only.
+                if (Type.GetType(WPF_HOST_TYPE) != null)
+                {
+                    AddQuoteScreen(oPage, Quote, AppObject);
+                }
                 tabQuotes.TabPages.Add(oPage);
                 tabQuotes.SelectedTab = oPage;
             }
@@ -59,6 +70,16 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
                     StatusThread.TerminateByDelegateOnly();
                 }
             }
+        }
+
+        /// <summary>Opens the quote in a quote screen (its line items and PO grid) under the header.</summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void AddQuoteScreen(TabPage Page, clsQuotation Quote, clsApplicationObject AppObject)
+        {
+            ZALDETIA.ParadigmPlus.MasterControlQoute oScreen = new ZALDETIA.ParadigmPlus.MasterControlQoute { Dock = DockStyle.Fill, Name = "masterControlQoute" };
+            Page.Controls.Add(oScreen);
+            oScreen.BringToFront();
+            oScreen.Initialize(AppObject, ProgrammingPoints, Quote, null);
         }
 
         /// <summary>Shows or hides the quote's Create Contact box.</summary>
@@ -94,6 +115,16 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
             row(AppObject.AppConfig.SystemNameContactSingular + ":", oContact.Name ?? oContact.ShipName);
             row("Address:", string.Join(" ", new[] { oContact.Addr1 ?? oContact.ShipAddr1, oContact.City ?? oContact.ShipCity, oContact.State ?? oContact.ShipState, oContact.Zip ?? oContact.ShipZip }.Where(v => !string.IsNullOrEmpty(v))));
             pnl.Controls.Add(new CheckBox { Name = "chkCreateContact", Text = "Create " + AppObject.AppConfig.SystemNameContactSingular, AutoSize = true, Visible = false });
+            // The customer's panel of extra header fields that the settings name, after the standard fields.
+            ABaseQuoteHeaderCustomControl oCustom = ABaseQuoteHeaderCustomControl.Create(AppObject.AppConfig.QuoteHeaderCustomControl, AppObject.AppPath);
+            if (oCustom != null)
+            {
+                oCustom.appObject = AppObject;
+                oCustom.Quote = Quote;
+                oCustom.ParentQuoteHeader = pnl;
+                oCustom.QuoteSetDirty += (s, e) => Quote.OnSetQuoteDirty(true, Quote);
+                pnl.Controls.Add(oCustom);
+            }
             return pnl;
         }
     }

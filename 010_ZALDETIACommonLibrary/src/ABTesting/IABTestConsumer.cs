@@ -8,6 +8,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
     /// <summary>A part that uses A/B tests.</summary>
     public interface IABTestConsumer
     {
-
+        /// <summary>The A/B test codes (with their control or treatment group) of the order the part works on.</summary>
+        ABTestCodeCollection ABTestCodes { get; set; }
     }
 }

@@ -11,6 +11,8 @@ namespace ZALDETIA.CommonLibrary.PerformanceData
         GlobalFriendly,
         DECApplyLineDefaults,
         DECDontApplyLineDefaults,
-        OverlayImageInfoLinkButtonClick
+        OverlayImageInfoLinkButtonClick,
+        // the info link dialog opened from a configurator answer (016)
+        OpenInfoLinkDlg
     }
 }

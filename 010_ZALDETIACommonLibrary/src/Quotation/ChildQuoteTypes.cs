@@ -18,6 +18,9 @@ namespace ZALDETIA.CommonLibrary.Quotation
         // the child kinds the quote-header add-on (036) checks
         Advanced,
         CompanionQuote,
-        DuplicateQuote
+        DuplicateQuote,
+        Alternate = Alternative,
+        Service = ServiceOrder,
+        BusinessOnly
     }
 }

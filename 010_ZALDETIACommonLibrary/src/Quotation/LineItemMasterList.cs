@@ -32,5 +32,11 @@ namespace ZALDETIA.CommonLibrary.Quotation
             foreach (clsLineItemMaster lim in this)
                 yield return lim;
         }
-    }
+    
+        /// <summary>Whether a master with this ID is in the list.</summary>
+        public bool ContainsID(Guid LineItemMasterID)
+        {
+            return GetLineItemMaster(LineItemMasterID) != null;
+        }
+}
 }

@@ -9,6 +9,9 @@ namespace ZALDETIA.CommonLibrary.Quotation
         Percentage,
         Division,
         /// <summary>The customer price is marked up from a custom dealer price (a customer custom price may be entered).</summary>
-        CustomerMarkupBasedOffCustomDealerPrice
+        CustomerMarkupBasedOffCustomDealerPrice,
+        Percent = Percentage,
+        CostPlus,
+        PercentageFromDealer
     }
 }

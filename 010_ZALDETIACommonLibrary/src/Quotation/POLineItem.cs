@@ -6,5 +6,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
     public class POLineItem
     {
         public float OrderQty { get; set; }
+
+        public System.Guid POLineItemID { get; set; }
     }
 }

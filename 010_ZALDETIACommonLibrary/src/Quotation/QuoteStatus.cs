@@ -32,6 +32,15 @@ namespace ZALDETIA.CommonLibrary.Quotation
         Engineering = 21,
         Closed = 22,
         // the state the quote-header add-on (036) checks
-        Submitted = 23
+        Submitted = 23,
+        // the spellings and the hold state the quote screen (009's MasterControlQoute) checks
+        IsQuote = Quote,
+        Received = OrderReceived,
+        Invoiced = OrderInvoiced,
+        ParadigmHold = 24,
+        // the state the load-test wrapper (031) contracts a quote to
+        Contracted = 25,
+        Lockout = 26,
+        Lost = 27
     }
 }

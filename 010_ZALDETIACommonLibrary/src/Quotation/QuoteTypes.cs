@@ -6,6 +6,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
     public enum QuoteTypes
     {
         Standard = 0,
-        TwoStep = 1
+        TwoStep = 1,
+        // the kind the quote screen (009) names
+        Special = 2
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using ZALDETIA.ParadigmPlus.WebCommon;
 
 namespace ZALDETIA.CommonLibrary.Quotation
@@ -228,6 +229,26 @@ namespace ZALDETIA.CommonLibrary.Quotation
             return false;
         }
 
+        /// <summary>The master's lines with all their sub-lines, each before its sub-lines.</summary>
+        public List<clsLineItem> GetAllLineItems()
+        {
+            List<clsLineItem> lstAll = new List<clsLineItem>();
+            AddWithSubLines(LineItems, lstAll);
+            return lstAll;
+        }
+
+        private static void AddWithSubLines(LineItemList Lines, List<clsLineItem> All)
+        {
+            foreach (clsLineItem li in Lines)
+            {
+                All.Add(li);
+                AddWithSubLines(li.LineItems, All);
+            }
+        }
+
+        /// <summary>Where the lines' unit configurations are stored (the local or the server database).</summary>
+        public static UnitConfigurationDataAccess UnitConfigurationDataAccess { get; set; }
+
         public void RemoveZeroQuantityLineItems()
         {
             LineItems.RemoveAll(li => li.Quantity == 0);
@@ -261,9 +282,15 @@ namespace ZALDETIA.CommonLibrary.Quotation
         }
 
         /// <summary>
-        /// A copy of the master with the given number; its line items are copied too. With
-        /// KeepIDs false the copy and its lines get new IDs and remember the old ones.
+        /// A copy of the master with the given number; its line items are copied too. The copy
+        /// and its lines get new IDs and remember the old ones.
         /// </summary>
+        public clsLineItemMaster SmartClone(int Number)
+        {
+            return SmartClone(Number, false);
+        }
+
+        /// <summary>As SmartClone(Number): with KeepIDs the copy keeps the IDs.</summary>
         public clsLineItemMaster SmartClone(int Number, bool KeepIDs)
         {
             clsLineItemMaster copy = (clsLineItemMaster)MemberwiseClone();
@@ -459,5 +486,26 @@ namespace ZALDETIA.CommonLibrary.Quotation
                 reader.Close();
         }
         #endregion
-    }
+    
+        #region Read by the customer programming points (PeldaRo, part 041)
+        /// <summary>The master's lead time in days.</summary>
+        public int LeadTime { get; set; }
+        /// <summary>Where a part line's unit of measure comes from.</summary>
+        public string PartUnitOfMeasureSource { get; set; }
+        /// <summary>Whether a quantity change runs the configurator again.</summary>
+        public bool CallConfiguratorOnQtyChange { get; set; }
+        /// <summary>Whether the master keeps its number when the quote's masters are renumbered.</summary>
+        public bool NumberLocked { get; set; }
+
+        /// <summary>
+        /// A copy with the given number (see SmartClone(int, bool)); KeepIDs keeps the IDs, so the
+        /// copy can later replace the master it was made from. The first two flags are not used by
+        /// this copy.
+        /// </summary>
+        public clsLineItemMaster SmartClone(int Number, bool Reserved1, bool Reserved2, bool KeepIDs)
+        {
+            return SmartClone(Number, KeepIDs);
+        }
+        #endregion
+}
 }

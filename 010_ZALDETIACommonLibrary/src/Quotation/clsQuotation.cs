@@ -250,7 +250,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
 
         public QuoteVerificationStatuses QuoteVerificationStatus { get; set; }
 
-        public int ShippingBranchID { get; set; }
+        public Guid ShippingBranchID { get; set; }
 
         public int ClientDisclaimerID { get; set; }
 
@@ -273,8 +273,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         /// <summary>The next free item ID of the quote's lines.</summary>
         public int NextItemID { get; set; }
 
-        /// <summary>The workflow of the quote; null while none was started.</summary>
-        public QuoteWFInfo QuoteWFInfo { get; set; }
+        /// <summary>The workflow of the quote; one with an empty QuoteID while none was started.</summary>
+        public QuoteWFInfo QuoteWFInfo { get; set; } = new QuoteWFInfo();
 
         /// <summary>Masters deleted from the quote and not yet deleted from the database.</summary>
         public LineItemMasterList LineItemMasterListToDelete { get; set; } = new LineItemMasterList();
@@ -346,7 +346,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
             }
         }
 
-        /// <summary>The number the next new line item master gets.</summary>
+        /// <summary>The number the next new line item master gets: LineNumberStart for the first, else the highest plus LineNumberSeed.</summary>
         public int NextLineItemNumber
         {
             get
@@ -357,9 +357,28 @@ namespace ZALDETIA.CommonLibrary.Quotation
                     if (lim.Number > iMax)
                         iMax = lim.Number;
                 }
-                return iMax + 1;
+                return iMax == 0 ? LineNumberStart : iMax + LineNumberSeed;
             }
         }
+
+        /// <summary>The number the next new line item master gets (the name the load-test wrapper, 031, and 041 read).</summary>
+        public int NextLineItemMasterNumber
+        {
+            get { return NextLineItemNumber; }
+        }
+
+        // The program's line numbering settings (the load-test wrapper, 031, sets them from the settings).
+        /// <summary>The step between line numbers.</summary>
+        public static int LineNumberSeed { get; set; } = 1;
+        /// <summary>The number of a quote's first line.</summary>
+        public static int LineNumberStart { get; set; } = 1;
+        /// <summary>Sub-line numbers are unique in the quote.</summary>
+        public static bool UniqueMinorLineNumber { get; set; }
+        /// <summary>Lines carry their purchase order side.</summary>
+        public static bool EnablePOFunctionality { get; set; }
+
+        /// <summary>When the server last stored the quote.</summary>
+        public DateTime LastServerUpdate { get; set; }
 
         /// <summary>Changes with every save so that a stale copy of the quote is noticed.</summary>
         public Guid QuoteToken { get; private set; }
@@ -394,9 +413,10 @@ namespace ZALDETIA.CommonLibrary.Quotation
         }
 
         /// <summary>Takes the master off the quote; it is kept to be deleted when the quote is saved.</summary>
+        /// <summary>Takes the master off the quote (found by its ID, so a copy of it takes the original off too).</summary>
         public void DeleteLineItemMaster(clsLineItemMaster oLIM)
         {
-            LineItemMasters.Remove(oLIM);
+            LineItemMasters.Remove(LineItemMasters.GetLineItemMaster(oLIM.LineItemMasterID) ?? oLIM);
             oLIM.Deleted = true;
             LineItemMasterListToDelete.Add(oLIM);
         }
@@ -487,6 +507,18 @@ namespace ZALDETIA.CommonLibrary.Quotation
             return dMasters;
         }
 
+        /// <summary>The masters of one brand that are priced together (the tiered promotions of the quote screen, 009); deleted ones left out.</summary>
+        public LineItemMasterList GetLineItemMastersToReprice(int BrandID)
+        {
+            LineItemMasterList oList = new LineItemMasterList();
+            foreach (clsLineItemMaster lim in LineItemMasters)
+            {
+                if (lim.BrandID == BrandID && !lim.Deleted)
+                    oList.Add(lim);
+            }
+            return oList;
+        }
+
         /// <summary>The totals of the quote's lines of one brand (canceled and deleted lines left out).</summary>
         public BrandTotal GetBrandTotal(int BrandID)
         {
@@ -550,6 +582,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
                 copy.ResetLineItemMasterNumber();
             copy.ExtraFields = ExtraFields == null ? null : new ArrayList(ExtraFields);
             copy.ChildQuotes = new List<QuoteRelationShip>();
+            copy.m_dSpecialHeaderData = new Dictionary<string, string>(m_dSpecialHeaderData, StringComparer.OrdinalIgnoreCase);
             if (!Shallow)
             {
                 copy.SetupCharges = new SetupChargeList();
@@ -573,6 +606,27 @@ namespace ZALDETIA.CommonLibrary.Quotation
             return SmartClone(NewIDs, true, null, null, true, false, true, true);
         }
 
+        /// <summary>
+        /// A child quote made from this one (a service order, a return ...): a full copy with new IDs whose
+        /// masters point back at this quote's masters (SourceLineItemMaster), reset as a new quote and of the
+        /// child type given; its lines point back at theirs (SourceLineItem). Its special order units need approval again; SetSpecialOrderPricesToNoCosting
+        /// (vendor-independent pricing, see ResetLIMFieldsForCopy) clears their set prices.
+        /// </summary>
+        public clsQuotation CreateChildQuote(ChildQuoteTypes ChildType, bool SetSpecialOrderPricesToNoCosting)
+        {
+            clsQuotation child = SmartClone(true, false, null, null, true, false, true, true);
+            child.ResetFieldsForCopy(false, false, null, false, false);
+            child.ResetLIMFieldsForCopy(true, false, SetSpecialOrderPricesToNoCosting, false);
+            foreach (clsLineItemMaster lim in child.LineItemMasters)
+            {
+                foreach (clsLineItem li in lim.LineItems)
+                    li.SourceLineItem = li.OriginalLineItemID;
+            }
+            child.ChildType = ChildType;
+            child.IsAlternateQuote = false;
+            return child;
+        }
+
         /// <summary>Copies the masters deleted from this quote into the target quote's list of masters to delete.</summary>
         public void CloneDeletedLines(clsQuotation Target, bool NewIDs)
         {
@@ -580,6 +634,12 @@ namespace ZALDETIA.CommonLibrary.Quotation
             {
                 Target.LineItemMasterListToDelete.Add(lim.SmartClone(lim.Number, !NewIDs));
             }
+        }
+
+        /// <summary>Clears what a copy must not take from its source (a copy of the whole quote, 031).</summary>
+        public void ResetFieldsForCopy()
+        {
+            ResetFieldsForCopy(false, false, null, false, true);
         }
 
         /// <summary>
@@ -599,7 +659,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
             WasBooked = false;
             WasCertified = false;
             ReadOnly = false;
-            QuoteWFInfo = null;
+            QuoteWFInfo = new QuoteWFInfo();
             ChildQuotes = new List<QuoteRelationShip>();
             if (ResetShipDate)
                 ShipDate = DateTime.MinValue;
@@ -644,6 +704,38 @@ namespace ZALDETIA.CommonLibrary.Quotation
         }
         #endregion
     
+
+        #region Special header data and ordering (the customer add-ons 038 and 041)
+        private Dictionary<string, string> m_dSpecialHeaderData = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>A value kept on the quote's header by name (compared without regard to case); empty when none is set.</summary>
+        public string GetSpecialHeaderData(string Name)
+        {
+            string sValue;
+            return m_dSpecialHeaderData.TryGetValue(Name, out sValue) ? sValue : string.Empty;
+        }
+
+        /// <summary>The value of that name read as true or false; false when none is set or it is no boolean.</summary>
+        public bool GetSpecialHeaderDataBool(string Name)
+        {
+            bool bValue;
+            return bool.TryParse(GetSpecialHeaderData(Name), out bValue) && bValue;
+        }
+
+        public void SetSpecialHeaderData(string Name, string Value)
+        {
+            m_dSpecialHeaderData[Name] = Value ?? string.Empty;
+        }
+
+        /// <summary>Keeps a date under that name, written in the invariant culture.</summary>
+        public void SetSpecialHeaderDataDate(string Name, DateTime Value)
+        {
+            SetSpecialHeaderData(Name, Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>The signed quote-status certificate sent with an order (SubmitOrderHelper.GenerateXMLCertificate).</summary>
+        public string XMLCertificate { get; set; }
+        #endregion
 
         #region Used by the quote helpers (part 022), lists
         /// <summary>The brands the quote may hold lines of.</summary>
@@ -786,7 +878,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
             writer.WriteOptimized(ProjectID);
             writer.WriteOptimized(CurrencyID);
             writer.WriteOptimized(PriceBook);
-            writer.WriteOptimized(ShippingBranchID);
+            writer.Write(ShippingBranchID);
             writer.WriteOptimized(NextItemID);
             writer.Write(ReadOnly);
             writer.Write(IsAlternateQuote);
@@ -835,7 +927,7 @@ namespace ZALDETIA.CommonLibrary.Quotation
             ProjectID = reader.ReadOptimizedInt32();
             CurrencyID = reader.ReadOptimizedInt32();
             PriceBook = reader.ReadOptimizedInt32();
-            ShippingBranchID = reader.ReadOptimizedInt32();
+            ShippingBranchID = reader.ReadGuid();
             NextItemID = reader.ReadOptimizedInt32();
             ReadOnly = reader.ReadBoolean();
             IsAlternateQuote = reader.ReadBoolean();
@@ -858,5 +950,53 @@ namespace ZALDETIA.CommonLibrary.Quotation
                 reader.Close();
         }
         #endregion
-    }
+    
+        #region Read by the customer programming points (PeldaRo, part 041)
+        /// <summary>The code of the quote's payment terms.</summary>
+        public string PayTermsCode { get; set; }
+        /// <summary>The error found on the quote and its message (QuoteErrors.NoError when none).</summary>
+        public QuoteErrors QuoteError { get; set; }
+        public string QuoteErrorMessage { get; set; }
+        /// <summary>The ship date may not be changed by the user.</summary>
+        public bool ShipDateLocked { get; set; }
+        /// <summary>The quotes this one was made from (QuoteRelationShip items).</summary>
+        public ArrayList ParentQuotes { get; set; } = new ArrayList();
+        public DateTime CustomerDeliveryDate { get; set; }
+        public Guid ShippingMethodID { get; set; }
+
+        /// <summary>The completed cash deposits (refunds subtracted).</summary>
+        public decimal CashDepositsTotal()
+        {
+            return (decimal)CashDepositsTotal(false);
+        }
+
+        /// <summary>The longest lead time (days) of the quote's line items; 0 when it has none.</summary>
+        public int GetLongestLineItemLeadTime()
+        {
+            int iLongest = 0;
+            foreach (clsLineItemMaster oLIM in LineItemMasters)
+            {
+                foreach (clsLineItem oLI in oLIM.LineItems)
+                {
+                    iLongest = Math.Max(iLongest, oLI.LeadTime);
+                }
+            }
+            return iLongest;
+        }
+
+        /// <summary>Whether every line item has its lead time (a quote with no lines has them all).</summary>
+        public bool LeadTimesComplete()
+        {
+            foreach (clsLineItemMaster oLIM in LineItemMasters)
+            {
+                foreach (clsLineItem oLI in oLIM.LineItems)
+                {
+                    if (oLI.LeadTime <= 0)
+                        return false;
+                }
+            }
+            return true;
+        }
+        #endregion
+}
 }

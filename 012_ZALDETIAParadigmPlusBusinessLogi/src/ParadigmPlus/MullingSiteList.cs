@@ -14,6 +14,22 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
+        /// <summary>What may be mulled at the sites: for each site, its side of the existing windowset.</summary>
+        public StackingInclusionFilterList GetInclusionFilters()
+        {
+            StackingInclusionFilterList oFilters = new StackingInclusionFilterList();
+            foreach (MullingSite oSite in this)
+            {
+                oFilters.Add(new StackingInclusionFilter
+                {
+                    Side = oSite.Side,
+                    ExistingWSID = oSite.WindowSet == null ? 0 : oSite.WindowSet.WSID,
+                    UseStandardInclusionsTable = true
+                });
+            }
+            return oFilters;
+        }
+
         public MullingSiteList(int Capacity) : base(Capacity)
         {
         }

@@ -8,5 +8,14 @@ namespace ZALDETIA.CommonLibrary
     [Serializable]
     public class ParadigmPerformanceList
     {
+        private readonly System.Collections.Generic.List<ParadigmPerformance> m_lCounters = new System.Collections.Generic.List<ParadigmPerformance>();
+
+        /// <summary>Adds a named timing counter to the list (the debug performance view lists them).</summary>
+        public ParadigmPerformance AddCounter(string Name, string Description)
+        {
+            ParadigmPerformance oCounter = new ParadigmPerformance(Name, Description);
+            m_lCounters.Add(oCounter);
+            return oCounter;
+        }
     }
 }

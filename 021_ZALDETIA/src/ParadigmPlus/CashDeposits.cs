@@ -945,11 +945,16 @@ namespace ZALDETIA.ParadigmPlus
     {
       int paymentID;
 
-      // Manufacturer users save through the SQL path, others through the remote data access.
+      // Manufacturer users save through the SQL path, others through the remote data access,
+      // or the local data access while the server cannot be reached.
       // Either way the returned ID replaces PaymentID, which is how a new payment gets its ID.
       if (m_oAppObject.User.Manufacturer)
       {
         paymentID = m_oAppObject.RemoteDataAccessSQL.SaveQuotePayment(m_oQuote.QuotationID, oPayment);
+      }
+      else if (!m_oAppObject.NetworkIsAvailable)
+      {
+        paymentID = m_oAppObject.LocalDataAccess.SaveQuotePayment(m_oQuote.QuotationID, oPayment);
       }
       else
       {

@@ -188,5 +188,15 @@ namespace ZALDETIA.HelperClasses.Resources
         {
             get { return ResourceManager.GetString("YouCanNotCreateAnAlternateOfAContractAdjustmentOrContractAdjustedQuote", Culture); }
         }
+
+        public static string PermissionDenied
+        {
+            get { return ResourceManager.GetString("PermissionDenied", Culture); }
+        }
+
+        public static string PermissionDeniedYouDoNotHaveThisPKVersion
+        {
+            get { return ResourceManager.GetString("PermissionDeniedYouDoNotHaveThisPKVersion", Culture); }
+        }
     }
 }

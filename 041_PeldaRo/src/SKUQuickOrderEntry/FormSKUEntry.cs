@@ -14,6 +14,7 @@ using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
+using ZALDETIA.ParadigmPlus.BusinessLogic;
 using AlviLin;
 using TelreRex;
 using TenTec.Windows.iGridLib;
@@ -843,7 +844,7 @@ namespace PeldaRo.SKUQuickOrderEntry
                             }
                             // -1 marks a LIM created by this form, which takes the quote's next
                             // number before it is added.
-                            if (oSKUEntry.LIM.Number == PeldaRo.SKUQuickOrderEntry.FormSKUEntry.DefaultLineNumber)
+                            if (oSKUEntry.LIM.Number == global::PeldaRo.SKUQuickOrderEntry.FormSKUEntry.DefaultLineNumber)
                             {
                                 oSKUEntry.LIM.Number = m_oQuote.NextLineItemMasterNumber;
                             }

@@ -87,6 +87,9 @@ namespace ZALDETIA.ApplicationConfiguration
         public string PasswordExpirationApproachingMessage { get; set; } = "Your password will expire in {0}.";
         public string PasswordExpiredMessage { get; set; } = "Your password has expired.";
         public string RemoteServer1 { get; set; }
+        /// <summary>The update service's path under RemoteServer1 (the autoloader downloads from there).</summary>
+        public string AutoloaderService { get; set; }
+        public bool SkipAutoLoaderUpdate { get; set; }
         /// <summary>Where SylaTro mails the connectivity test report.</summary>
         public string ConnectivityTestCompanyEmail { get; set; }
         public bool RunInRetailMode { get; set; }
@@ -99,6 +102,8 @@ namespace ZALDETIA.ApplicationConfiguration
         /// <summary>The name and folder image of the favorites node of the product tree.</summary>
         public string MyFavoritesName { get; set; } = "My Favorites";
         public string MyFavoritesFolderIcon { get; set; }
+        /// <summary>The name of one favourite as users see it.</summary>
+        public string MyFavoritesNameSingular { get; set; } = "My Favorite";
         /// <summary>The name of a quote as users see it (singular, capitalised).</summary>
         public string SystemNameRetailQuoteSingularCaps { get; set; } = "Quote";
         /// <summary>Where files a terminal server session writes go when the program folder is shared.</summary>
@@ -154,6 +159,20 @@ namespace ZALDETIA.ApplicationConfiguration
         public bool DiscountUserEnteredParts { get; set; }
         public bool UseCustomerListPrice { get; set; }
         public bool CopyDealerPriceToCustomerPriceForManualLines { get; set; }
+        /// <summary>The message when an order lacks its cash deposit ({0}: the percent); the built-in one when null.</summary>
+        public string CashDepositRequiredText { get; set; }
+        /// <summary>The question added for users who may order without the deposit; the built-in one when null.</summary>
+        public string CashDepositRequiredOrderConfirmText { get; set; }
+        /// <summary>The ship date may not be earlier than the quote's lead time allows.</summary>
+        public bool ShipDateRestrictionOnLeadTimes { get; set; }
+        /// <summary>How many days ahead of today a ship date may be chosen.</summary>
+        public int ShipDateRestrictionMaxShipDateFromTodayDays { get; set; } = 365;
+        /// <summary>The quote web service's file, after RemoteServer1 (e.g. "QuoteService.svc").</summary>
+        public string QuoteService { get; set; }
+        /// <summary>What a global change does with a question the line has not answered.</summary>
+        public ZALDETIA.CommonLibrary.StopTypeEnum UnansweredGlobalStopType { get; set; }
+        /// <summary>A change of a line's quantity runs its configurator again.</summary>
+        public bool CallConfiguratorOnQtyChange { get; set; }
 
         /// <summary>
         /// A connection (not opened) to a customer database file (.db3, SQLite) kept beside the local
@@ -305,6 +324,13 @@ namespace ZALDETIA.ApplicationConfiguration
         #region Used by the quote helpers (part 022), header fields
         public BaseQuoteHeaderConfiguration baseQuoteHeaderConfiguration { get; set; } = new BaseQuoteHeaderConfiguration();
         #endregion
+
+        #region Customer add-ons the program creates (036, 040), each named "assembly file|type name"
+        /// <summary>The quote header's panel of extra fields (ABaseQuoteHeaderCustomControl.Create); none when empty.</summary>
+        public string QuoteHeaderCustomControl { get; set; }
+        /// <summary>The invoice creator (BaseInvoiceCreator.Create); the base creator when empty.</summary>
+        public string InvoiceCreator { get; set; }
+        #endregion
     
 
         #region Used by the attribute display (034)
@@ -325,6 +351,29 @@ namespace ZALDETIA.ApplicationConfiguration
         public bool UseSharedAppFolderForTerminalServices { get; set; }
         public ZALDETIA.ParadigmPlus.ParadigmPlusAppConfigSettings.SharedDatabasesForTerminalServicesOptions SharedDatabasesForTerminalServices { get; set; }
         public int TerminalServicesSharedPKDatabaseMinimumPKVersion { get; set; }
+        #endregion
+
+        #region Read by the quote screen (009's MasterControlQoute)
+        public bool RejectLines { get; set; }
+        public bool ShowRemakeIcon { get; set; }
+        public ZALDETIA.CommonLibrary.SpecialOrderBeforePricingSetDisplayTBD SpecialOrderBeforePricingSetDisplayTBD { get; set; }
+        public bool UseWireFrameForCartLineImages { get; set; }
+        public ProductBuilderConfiguration ProductBuilderConfiguration { get; set; } = new ProductBuilderConfiguration();
+        public bool EnableLineItemCancelButton { get; set; }
+        public bool AllowVendorIndependentCancellations { get; set; }
+        public bool EnableLineItemInfo { get; set; }
+        public bool ShowDealerCustomTax { get; set; }
+        public bool ShowDealerCustomFreight { get; set; }
+        public bool ShowDealerCustomMisc { get; set; }
+        public bool ShowPricingTotalsOnLineItemsTab { get; set; }
+        /// <summary>A PO grid that replaces the standard one: its assembly (file name), class and folder.</summary>
+        public string POLineControlAssembly { get; set; }
+        public string POLineControlClass { get; set; }
+        public string POLineControlAssemblyPath { get; set; }
+        public bool ColorUserEnteredParts { get; set; }
+        /// <summary>The colour (a name) of the quantity of the line-item list.</summary>
+        public string QtyColor { get; set; } = "Black";
+        public bool ShowLineItemExtraIcons { get; set; }
         #endregion
 
         #region Used by the line-item list (026)
@@ -357,6 +406,41 @@ namespace ZALDETIA.ApplicationConfiguration
         public string TerminalServerMissingPKInstruction { get; set; }
         /// <summary>The highest line number a user may give a line master; 0 for no limit.</summary>
         public int MaximumMasterLineNumber { get; set; }
+        #endregion
+
+        #region Line numbering and the local unit configurations (the load-test wrapper, 031)
+        /// <summary>The step between line numbers.</summary>
+        public int LineNumberSeed { get; set; } = 1;
+        /// <summary>The number of a quote's first line.</summary>
+        public int LineItemStartNumber { get; set; } = 1;
+
+        private string m_sLocalUserDatabase;
+
+        /// <summary>The local database of the user's quote lines; the local database unless set.</summary>
+        public string LocalUserDatabase
+        {
+            get { return string.IsNullOrEmpty(m_sLocalUserDatabase) ? LocalBrabeRenDatabase : m_sLocalUserDatabase; }
+            set { m_sLocalUserDatabase = value; }
+        }
+
+        /// <summary>The settings as the settings file writes them (appSettings keys of the settings that are set).</summary>
+        public string GetSerialization()
+        {
+            XmlDocument oDoc = new XmlDocument();
+            XmlElement oSettings = (XmlElement)oDoc.AppendChild(oDoc.CreateElement("configuration")).AppendChild(oDoc.CreateElement("appSettings"));
+            foreach (PropertyInfo oProp in GetType().GetProperties())
+            {
+                TypeConverter oConverter = TypeDescriptor.GetConverter(oProp.PropertyType);
+                object oValue = oProp.CanWrite && oProp.GetIndexParameters().Length == 0 ? oProp.GetValue(this) : null;
+                if (oValue != null && oConverter.CanConvertFrom(typeof(string)) && !(oValue is Icon))
+                {
+                    XmlElement oAdd = (XmlElement)oSettings.AppendChild(oDoc.CreateElement("add"));
+                    oAdd.SetAttribute("key", oProp.Name);
+                    oAdd.SetAttribute("value", oConverter.ConvertToInvariantString(oValue));
+                }
+            }
+            return oDoc.OuterXml;
+        }
         #endregion
     }
 }

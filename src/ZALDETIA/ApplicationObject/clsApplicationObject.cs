@@ -57,11 +57,33 @@ namespace ZALDETIA.ApplicationObject
 
         public IRemoteDataAccess RemoteDataAccess { get; private set; }
 
-        /// <summary>The quote data the program works with: the local database.</summary>
+        private ZALDETIA.IDataAccess.IDataAccess m_oDataAccess;
+
+        /// <summary>The quote data the program works with: the local database unless set (the server's, for a manufacturer's user).</summary>
         public ZALDETIA.IDataAccess.IDataAccess DataAccess
         {
-            get { return this.LocalDataAccess; }
+            get { return m_oDataAccess ?? this.LocalDataAccess; }
+            set { m_oDataAccess = value; }
         }
+
+        private clsDataAccess m_oThreadDataAccess;
+
+        /// <summary>A second connection to the local database, for work on another thread (the messaging of 031).</summary>
+        public clsDataAccess ThreadDataAccess
+        {
+            get
+            {
+                if (m_oThreadDataAccess == null)
+                {
+                    m_oThreadDataAccess = new clsDataAccess(ClientTaxCodeLocations.None, this.AppPath, BrandFilterType.None, null);
+                    m_oThreadDataAccess.Initialize(this.AppConfig.LocalBrabeRenDatabase, null);
+                }
+                return m_oThreadDataAccess;
+            }
+        }
+
+        /// <summary>The catalogue version of the machine's configurator when the configurators run in the program's domain.</summary>
+        public Guid VersionIDNoAppDomain { get; set; }
 
         /// <summary>
         /// The server's database, used directly by manufacturer users only; none in a program
@@ -157,6 +179,12 @@ namespace ZALDETIA.ApplicationObject
             {
                 AddPerformanceDataStatic.AddPerformanceDataObject.InsertPerformanceRecordOperationTotals(Operation, LocalOperation, ConfiguratorType, PrefsList, IsConfiguratorData, SubOperationData);
             }
+        }
+
+        /// <summary>The invoice creator the settings name (InvoiceCreator), set up with this program's settings and state.</summary>
+        public ZALDETIA.WebServicesCommon.BaseInvoiceCreator CreateInvoiceCreator()
+        {
+            return ZALDETIA.WebServicesCommon.BaseInvoiceCreator.Create(this.AppConfig.InvoiceCreator, this.AppConfig, this);
         }
 
         /// <summary>
@@ -266,5 +294,11 @@ namespace ZALDETIA.ApplicationObject
             return sPath;
         }
         #endregion
-    }
+    
+        /// <summary>The licence the signed-in user holds for the module (its ID; 0 when none).</summary>
+        public int GetUserLicense(string Module)
+        {
+            return User == null ? 0 : DataAccess.GetLicenseIDForClient(User.UserID, Module);
+        }
+}
 }

@@ -32,6 +32,12 @@ namespace ZALDETIA.CallOldParadigm
             m_htConfigurators = Configurators;
         }
 
+        /// <summary>A configurator call without programming points (the load-test wrapper, 031).</summary>
+        public CallConfigurator(ConfiguratorStruct ConfiguratorStruct, clsApplicationObject AppObject, clsQuotation Quote, Hashtable Configurators)
+            : this(ConfiguratorStruct, AppObject, null, Quote, Configurators)
+        {
+        }
+
         /// <summary>
         /// Fills the application object's newest catalogue version of each configurator type from the local
         /// database when it isn't set yet (it is cleared to have it read again).
@@ -102,6 +108,87 @@ namespace ZALDETIA.CallOldParadigm
             PKUpdateMessages = oParams.PKUpdateMessages ?? string.Empty;
             if (bResult)
                 LIM = oParams.LIM;
+            return bResult;
+        }
+
+        /// <summary>
+        /// Prices the line anew from its catalogue: the configurator runs it with no change; the
+        /// dealer prices (part and previous prices) and the customer prices are kept unless asked
+        /// to be updated. The priced line replaces LIM when the configurator succeeded.
+        /// </summary>
+        public bool UpdatePrice(ref clsLineItemMaster LIM, bool UpdatePartPrices, bool UpdatePreviousPrices, bool UpdateCustomerPrices, ref string ErrorMessage, bool ShowAdditionalInfo)
+        {
+            string sResultXml;
+            string sPKMessages;
+            return ApplyGlobalChangesSeries(ref LIM, string.Empty, m_oConfiguratorStruct.GlobalChangesSeries, ref ErrorMessage,
+                !(UpdatePartPrices || UpdatePreviousPrices), !UpdateCustomerPrices, out sResultXml, false, -1, false, out sPKMessages, ShowAdditionalInfo);
+        }
+
+        /// <summary>
+        /// Brings a copied line up to the current catalogue through the window and door
+        /// configurator's copy update; false for a configurator that has none.
+        /// </summary>
+        public bool UpdateLIMForCopy(CallConfiguratorCopyParams Params)
+        {
+            ZALDETIA.WindowAndDoorConfiguratorInterface.IWindowAndDoorConfigurator oConfigurator = Configurator as ZALDETIA.WindowAndDoorConfiguratorInterface.IWindowAndDoorConfigurator;
+            if (oConfigurator == null)
+                return false;
+            clsLineItemMaster oLIM = Params.LineItemMaster;
+            bool bResult = oConfigurator.NewLineItemMasterFromStockUnit(ref oLIM);
+            Params.LineItemMaster = oLIM;
+            return bResult;
+        }
+
+        /// <summary>
+        /// Applies the global changes of the parameters to their line through the window and door
+        /// configurator; the changed line and the results are in Params afterwards. False for a
+        /// configurator that has no global changes, or when the changes failed.
+        /// </summary>
+        public bool ApplyGlobalChanges(ZALDETIA.ParadigmPlus.BusinessLogic.GlobalChangesParameters Params, bool KeepCustomDealerPricing, bool KeepCustomCustomerPricing)
+        {
+            ZALDETIA.WindowAndDoorConfiguratorInterface.IWindowAndDoorConfigurator oConfigurator = Configurator as ZALDETIA.WindowAndDoorConfiguratorInterface.IWindowAndDoorConfigurator;
+            if (oConfigurator == null)
+                return false;
+            string sParams = Params.GetSerialization();
+            bool bResult = oConfigurator.ApplyGlobalChanges(ref sParams);
+            Params.LoadSerialization(sParams);
+            return bResult && Params.WasSuccessful;
+        }
+
+        /// <summary>
+        /// Opens the configurator's edit of the line. The configurators of this program have no edit
+        /// window to open from here, so the line stays as it is and false is returned.
+        /// </summary>
+        public bool CallConfiguratorEditLineItemMaster(CallConfiguratorEditParams Params)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Configures a new line from a window set of the catalogue. The configurators of this program
+        /// have no such call, so the new line stays unconfigured and false is returned.
+        /// </summary>
+        public bool NewLineItemMasterFromWindowSetID(CallConfiguratorNewParams Params)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// UpdatePKToLatest on one line (the form the quote screen, 009, calls): Errors gets the
+        /// update's message XML and LIM the updated line.
+        /// </summary>
+        public bool UpdatePKToLatest(ref clsLineItemMaster LIM, ref string Errors, bool KeepPrices, bool KeepCustomerPrices, bool IgnoreChangedPKData, bool ShowAdditionalInfo, int SpecificWSID)
+        {
+            CallConfiguratorUpdatePKToLatestParams oParams = new CallConfiguratorUpdatePKToLatestParams
+            {
+                LineItemMaster = LIM,
+                KeepPrices = KeepPrices,
+                KeepCustomerPrices = KeepCustomerPrices,
+                IgnoreChangedPKData = IgnoreChangedPKData
+            };
+            bool bResult = UpdatePKToLatest(oParams);
+            LIM = oParams.LineItemMaster;
+            Errors = oParams.ChangesXml ?? string.Empty;
             return bResult;
         }
 

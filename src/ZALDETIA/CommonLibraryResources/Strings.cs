@@ -29,5 +29,10 @@ namespace ZALDETIA.CommonLibraryResources
         {
             get { return ResourceManager.GetString("NextButton", Culture); }
         }
+
+        public static string ServerMachineName
+        {
+            get { return ResourceManager.GetString("ServerMachineName", Culture); }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using ZALDETIA.CustomUIFramework.Events;
@@ -75,10 +76,14 @@ namespace ZALDETIA.CustomUIFramework
             return oRegion;
         }
 
-        /// <summary>Loads the module's assembly by name and creates its class (public or not).</summary>
+        /// <summary>
+        /// Loads the module's assembly by name (from beside the customer's bootstrapper when it is there, as the
+        /// customisation folder of the settings may be another than the program's) and creates its class.
+        /// </summary>
         protected virtual IModule CreateModule(ModuleInfo Info)
         {
-            Assembly oAssembly = Assembly.Load(Info.AssemblyName);
+            string sFile = Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), Info.AssemblyName + ".dll");
+            Assembly oAssembly = File.Exists(sFile) ? Assembly.LoadFrom(sFile) : Assembly.Load(Info.AssemblyName);
             Type oType = oAssembly.GetType(Info.ClassName, true);
             return (IModule)Activator.CreateInstance(oType, true);
         }

@@ -22,7 +22,7 @@ using ZALDETIA.StockUnitDataAccess;
 
 namespace ZALDETIA.IDataAccess
 {
-    public abstract class ARemoteDataAccessSQL
+    public abstract class ARemoteDataAccessSQL : IDataAccess
     {
         protected string sDataBaseLocation;
         protected clsApplicationConfiguration m_oAppConfig;
@@ -218,6 +218,27 @@ namespace ZALDETIA.IDataAccess
         }
 
         #region Calls whose SQL is not part of this source tree
+        // the program's quote data (IDataAccess) when a manufacturer's user works on the server's database (031)
+        public virtual void SaveQuote(clsQuotation Quote) { throw NotInThisBuild("SaveQuote"); }
+        public virtual string GetClientSecurityXML(Guid ParentClientID, Guid ClientID) { throw NotInThisBuild("GetClientSecurityXML"); }
+        public virtual CustomerPriceItemDictionary GetQuoteCustomerPriceItems(Guid ClientID, Guid QuoteID) { throw NotInThisBuild("GetQuoteCustomerPriceItems"); }
+        public virtual List<int> GetBrandsAllowed(BrandFilterType BrandFilter, Guid UserID, Guid? ClientID, bool IncludeInactive) { throw NotInThisBuild("GetBrandsAllowed"); }
+        public virtual string GetAttributeSignOffDisclaimer() { throw NotInThisBuild("GetAttributeSignOffDisclaimer"); }
+        public virtual ZALDETIA.CommonLibrary.Favorite GetUserFavorite(int favoriteID, bool LoadUnitConfiguration) { throw NotInThisBuild("GetUserFavorite"); }
+        public virtual string GetGlobalSetting(string Name) { throw NotInThisBuild("GetGlobalSetting"); }
+        public virtual CPBrandList GetAllBrands(bool IncludeInactive) { throw NotInThisBuild("GetAllBrands"); }
+        public virtual clsPreferencesList GetQuotePreferences(Guid QuoteID, bool IncludeUserPreferences) { throw NotInThisBuild("GetQuotePreferences"); }
+        public virtual int GetClientInstallation(Guid ClientID) { throw NotInThisBuild("GetClientInstallation"); }
+        public virtual ClientInfo GetConfiguratorClientInfo(Guid ClientID) { throw NotInThisBuild("GetConfiguratorClientInfo"); }
+        public virtual MarkupTypes GetClientMarkupType(Guid ClientID) { throw NotInThisBuild("GetClientMarkupType"); }
+        public virtual TwoStepCompanyMarkupTypes GetTwoStepCompanyMarkupType(Guid TwoStepCompanyID) { throw NotInThisBuild("GetTwoStepCompanyMarkupType"); }
+        public virtual clsNamefValueList GetDiscountsForClient(Guid ClientID, DateTime EffectiveDate) { throw NotInThisBuild("GetDiscountsForClient"); }
+        public virtual int GetLicenseIDForClient(Guid ClientID, string Module) { throw NotInThisBuild("GetLicenseIDForClient"); }
+        public virtual List<WorkflowGroup> GetAllWorkflowGroups() { throw NotInThisBuild("GetAllWorkflowGroups"); }
+        public virtual List<DateTime> GetWorkflowUnavailableDates(int LicenseID) { throw NotInThisBuild("GetWorkflowUnavailableDates"); }
+        public virtual CustomSetupChargeList GetCustomSetupCharges(bool IncludeInactive, bool IncludeDeleted, List<CustomSetupChargeType> Types) { throw NotInThisBuild("GetCustomSetupCharges"); }
+        /// <summary>The quotes the search finds (the load-test wrapper, 031).</summary>
+        public virtual ZALDETIA.CommonLibrary.AdvancedSearch.QuoteSearchResultList SearchForQuote(ZALDETIA.CommonLibrary.AdvancedSearch.SqlSearchParameters SearchParameters) { throw NotInThisBuild("SearchForQuote"); }
         // the quote workflow, special orders and engineering of the quote helpers (part 022)
         public virtual Workflow FindWorkflow(QuoteWFInfo QuoteWorkflow)
         {
@@ -306,6 +327,30 @@ namespace ZALDETIA.IDataAccess
         public virtual ClientData GetClientData(Guid ClientID)
         {
             throw NotInThisBuild("GetClientData");
+        }
+        // The names the quote history (009's QuoteHistoryLookupCache) shows, read through the lookups of the records.
+        public virtual string GetClientName(Guid ClientID)
+        {
+            ClientData oClient = GetClientData(ClientID);
+            return oClient == null ? string.Empty : oClient.ClientName;
+        }
+        public virtual string GetShippingMethodName(Guid ShippingMethodID)
+        {
+            ShippingMethod oMethod = GetShippingMethod(ShippingMethodID);
+            return oMethod == null ? string.Empty : oMethod.Name;
+        }
+        public virtual string GetShippingZoneName(Guid ShippingZoneID)
+        {
+            ShippingZone oZone = GetShippingZone(ShippingZoneID);
+            return oZone == null ? string.Empty : oZone.Name;
+        }
+        public virtual string GetMachineName(Guid MachineID)
+        {
+            throw NotInThisBuild("GetMachineName");
+        }
+        public virtual string GetTwoStepCompanyName(Guid CompanyID)
+        {
+            throw NotInThisBuild("GetTwoStepCompanyName");
         }
         /// <summary>Saves a payment (cash deposit) of the quote; answers its PaymentID.</summary>
         public virtual int SaveQuotePayment(Guid QuoteID, QuotePayment Payment)
@@ -443,7 +488,7 @@ namespace ZALDETIA.IDataAccess
         }
 
         /// <summary>The ID of the installed configurator of a kind (Guid.Empty when none is installed).</summary>
-        protected Guid GetConfiguratorID(ConfiguratorTypes ConfiguratorType)
+        public Guid GetConfiguratorID(ConfiguratorTypes ConfiguratorType)
         {
             using (SqlConnection connection = GetSqlConnection())
             using (SqlCommand command = CreateCommand(connection, "SELECT ConfiguratorID FROM Configurators WHERE ConfiguratorType = @ConfiguratorType", CommandType.Text))
@@ -955,5 +1000,52 @@ namespace ZALDETIA.IDataAccess
             }
         }
         #endregion
-    }
+    
+        #region Read by the customer programming points (PeldaRo, part 041)
+        public ConfiguratorStruct GetNewestVersion(Guid ConfiguratorID)
+        {
+            return GetNewestVersion(ConfiguratorID, null);
+        }
+        public virtual bool LoadQuoteWithoutLineInformation(ref clsQuotation Quote)
+        {
+            throw NotInThisBuild("LoadQuoteWithoutLineInformation");
+        }
+        public virtual string GetClientIntegrationID(Guid ClientID)
+        {
+            throw NotInThisBuild("GetClientIntegrationID");
+        }
+        public virtual DataSet GetClientShippingDefault(Guid ClientID)
+        {
+            throw NotInThisBuild("GetClientShippingDefault");
+        }
+        public virtual ExcludedDatesList GetAllExcludedDates()
+        {
+            throw NotInThisBuild("GetAllExcludedDates");
+        }
+        public virtual ZALDETIA.CommonLibrary.Quotation.QuoteLineItem.TouchTimeRelationshipList GetTouchTimeRelationships(int ComponentID, int ServiceID, int ProblemID, int BrandID)
+        {
+            throw NotInThisBuild("GetTouchTimeRelationships");
+        }
+        public virtual ZALDETIA.CommonLibrary.Quotation.QuoteLineItem.TouchTimePricingList GetTouchTimePricing(int? CrewSize, int RateType, int LicenseID)
+        {
+            throw NotInThisBuild("GetTouchTimePricing");
+        }
+        public virtual ZALDETIA.CommonLibrary.Quotation.QuoteLineItem.TouchTime GetTouchTime(int TouchTimeID)
+        {
+            throw NotInThisBuild("GetTouchTime");
+        }
+        public virtual PayTerms GetPayTermByCode(string PayTermsCode)
+        {
+            throw NotInThisBuild("GetPayTermByCode");
+        }
+        public virtual BusinessSegmentList GetBusinessSegments(string Code)
+        {
+            throw NotInThisBuild("GetBusinessSegments");
+        }
+        public virtual SalesRepList GetSalesPeople(Guid ClientID)
+        {
+            throw NotInThisBuild("GetSalesPeople");
+        }
+        #endregion
+}
 }

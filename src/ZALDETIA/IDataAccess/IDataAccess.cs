@@ -58,6 +58,12 @@ namespace ZALDETIA.IDataAccess
         /// <summary>The user's two-step company for the client (its default one when none is tied to the client and ForceDefault); Guid.Empty when none.</summary>
         Guid GetDefaultTwoStepCompanyID(Guid UserID, bool ForceDefault, Guid ClientID);
 
+        /// <summary>The user's favourite (with its unit configuration when asked); an empty favourite when none is stored under the ID. Read by 016's configurator.</summary>
+        ZALDETIA.CommonLibrary.Favorite GetUserFavorite(int favoriteID, bool LoadUnitConfiguration);
+
+        /// <summary>A program-wide setting by name (null when it is not set). Read by 016's configurator.</summary>
+        string GetGlobalSetting(string Name);
+
         /// <summary>How a two-step company marks up.</summary>
         ZALDETIA.CommonLibrary.TwoStepCompanyMarkupTypes GetTwoStepCompanyMarkupType(Guid TwoStepCompanyID);
 
@@ -73,7 +79,40 @@ namespace ZALDETIA.IDataAccess
         /// <summary>The days a workflow licence does not schedule tasks on.</summary>
         System.Collections.Generic.List<DateTime> GetWorkflowUnavailableDates(int LicenseID);
 
+        /// <summary>The ID of the quote with the number; Guid.Empty when there is none.</summary>
+        Guid GetQuoteID(string QuoteNumber);
+
+        /// <summary>Gives up the user's lock on the quote.</summary>
+        bool UnlockQuote(Guid QuoteID, Guid UserID);
+
+        /// <summary>The signed-in user the data is read for.</summary>
+        Guid UserID { get; }
+
         /// <summary>The catalogue setup charges of the kinds given (inactive and deleted ones only when asked).</summary>
         CustomSetupChargeList GetCustomSetupCharges(bool IncludeInactive, bool IncludeDeleted, System.Collections.Generic.List<CustomSetupChargeType> Types);
+
+        /// <summary>The newest version of the configurator.</summary>
+        ZALDETIA.CommonLibrary.ConfiguratorStruct GetNewestVersion(Guid ConfiguratorID);
+
+        /// <summary>The quote's header (no lines) into Quote, found by its QuotationID; false when there is none.</summary>
+        bool LoadQuoteWithoutLineInformation(ref clsQuotation Quote);
+
+        /// <summary>The client's key in the customer's own systems.</summary>
+        string GetClientIntegrationID(Guid ClientID);
+
+        /// <summary>The client's default ship address (one table; ShippingBranchID among its columns).</summary>
+        System.Data.DataSet GetClientShippingDefault(Guid ClientID);
+
+        /// <summary>Every day on which nothing ships.</summary>
+        ZALDETIA.CommonLibrary.ExcludedDatesList GetAllExcludedDates();
+
+        /// <summary>The touch times of a component, service and problem (BrandID 0: any brand).</summary>
+        ZALDETIA.CommonLibrary.Quotation.QuoteLineItem.TouchTimeRelationshipList GetTouchTimeRelationships(int ComponentID, int ServiceID, int ProblemID, int BrandID);
+
+        /// <summary>The prices of touch times for the crew size (null: any) and rate type under the labor licence.</summary>
+        ZALDETIA.CommonLibrary.Quotation.QuoteLineItem.TouchTimePricingList GetTouchTimePricing(int? CrewSize, int RateType, int LicenseID);
+
+        /// <summary>The touch time; null when there is none.</summary>
+        ZALDETIA.CommonLibrary.Quotation.QuoteLineItem.TouchTime GetTouchTime(int TouchTimeID);
     }
 }

@@ -36,5 +36,8 @@ namespace ZALDETIA.PKTesting
             this.KeepDealerPriceOverrides = oRoot.GetAttribute("KeepDealerPriceOverrides") == "true";
             this.KeepCustomerPriceOverrides = oRoot.GetAttribute("KeepCustomerPriceOverrides") == "true";
         }
-    }
+    
+        /// <summary>The quote the cases run on (not part of the serialized settings).</summary>
+        public ZALDETIA.CommonLibrary.Quotation.clsQuotation Quote { get; set; }
+}
 }

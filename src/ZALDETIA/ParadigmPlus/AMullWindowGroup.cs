@@ -30,12 +30,17 @@ namespace ZALDETIA.ParadigmPlus
         public int PurchasingLeadTime { get; set; }
 
         /// <summary>
-        /// The drawing primes of the mulled group, for a drawing section or the whole unit. The PK
-        /// library's group draws them; the base group draws none.
+        /// The drawing primes of the mulled group, for a drawing section or the whole unit: those
+        /// of its windows (each window of the PK library draws itself).
         /// </summary>
         public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers(ZALDETIA.ParadigmPlus.BusinessLogic.DrawingSection Section)
         {
-            return new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+            ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList lPrimes = new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+            foreach (AWindow oWindow in Windows ?? new List<AWindow>())
+            {
+                lPrimes.AddRange(oWindow.GetPrimeContainers());
+            }
+            return lPrimes;
         }
 
         public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers()

@@ -11,6 +11,9 @@ namespace ZALDETIA.ParadigmPlus
     public abstract class AVSACommon
     {
         public string GroupName { get; set; }
+        /// <summary>The unit is made as a custom process (set when an empty window group is finished as custom).</summary>
+        public bool CustomProcess { get; set; }
+        public bool UserSelectedCustomProcess { get; set; }
         /// <summary>The kind of unit the PK library's common part describes.</summary>
         public string UnitType { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }

@@ -76,6 +76,33 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
+        public virtual void FromTakeoffAfterProductSelection(FromTakeoffAfterProductSelectionParameters Parameters)
+        {
+        }
+
+        /// <summary>Hook of the PK library: its own rules for an answer the user picked (the base has none).</summary>
+        public virtual void AnswerSelected(AnswerSelectedParameters Parameters)
+        {
+        }
+
+        /// <summary>Hooks of the PK library around mulling a copy of a windowset or window (the base adds nothing to the copy).</summary>
+        public virtual void MullCopyWindowsetSetup(MullCopyWindowsetParameters Parameters)
+        {
+        }
+
+        public virtual void MullCopyWindowSetup(MullCopyWindowParameters Parameters)
+        {
+        }
+
+        /// <summary>Hook of the PK library: the windowset a copied window is mulled as (the base takes the window's own windowset).</summary>
+        public virtual void GetWindowsetIDForCopyAndMullSingleUnit(GetWindowsetIDForCopyAndMullSingleUnitParams Parameters)
+        {
+            if (Parameters.SelectedWindow != null && Parameters.SelectedWindow.ParentWindowset != null)
+            {
+                Parameters.WindowsetIDToUse = Parameters.SelectedWindow.ParentWindowset.WSID;
+            }
+        }
+
         /// <summary>Hook of the PK library: picks the nomenclature questions of the class (the base takes them all).</summary>
         public virtual void ClassifyNomenclatureQuestions(ClassifyNomenclatureQuestionsParams Parameters)
         {

@@ -36,6 +36,10 @@ namespace ZALDETIA.ParadigmPlus
         public WrappingQAGroup WrappingQAGroup { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
         public int SeriesID { get; set; }
+        /// <summary>The templates (series) the window is built from now.</summary>
+        public WindowTemplates CurrentTemplates { get; set; } = new WindowTemplates();
+        /// <summary>The rules the PK scripts applied to the window's answers, in order (the "Q and A history").</summary>
+        public List<string> QAHistoryLog { get; } = new List<string>();
         public int ProductTypeID { get; set; }
         public int ShapeID { get; set; }
         public int BaseProductTypeID { get; set; }

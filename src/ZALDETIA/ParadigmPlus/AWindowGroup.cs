@@ -37,13 +37,16 @@ namespace ZALDETIA.ParadigmPlus
         public AGrilleEngine GrilleEngine { get; set; }
         public MullWindowGroupList mullWindowGroups { get; set; }
         public bool ChangingUnit { get; set; }
+        /// <summary>A unit is being stacked or mulled onto the group in a subconfigurator.</summary>
+        public bool StackingInProgress { get; set; }
+        public bool DeletingUnit { get; set; }
         public bool DrawMeUpdatesStartYs { get; set; }
         public object Context { get; set; }
         public float Quantity { get; set; }
         public bool GrowSize { get; set; }
         public MullingWorkflows MullingWorkflow { get; set; }
         /// <summary>The base item number of the configured unit.</summary>
-        public string BaseNumber { get; set; }
+        public int BaseNumber { get; set; }
         /// <summary>The change of the quote's special-order approval this group asks for.</summary>
         public QuoteSpecialOrderApprovalChanges ForceQuoteSpecialOrderApproval { get; set; }
         public object aMullWindowGroups { get; set; }
@@ -174,34 +177,41 @@ namespace ZALDETIA.ParadigmPlus
         }
 
         /// <summary>
-        /// The drawing primes of the group for a drawing section (by number or by section) or for
-        /// the whole unit. The PK library's group draws them; the base group draws none.
+        /// The group's own drawing primes for a drawing section (by number or by section) or for
+        /// the whole unit: the mulls the PK library drew between its units (the units are drawn by
+        /// the mull window groups).
         /// </summary>
         public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers(int DrawSection)
         {
-            return new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+            return GetPrimeContainers(false);
         }
 
         public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers(ZALDETIA.ParadigmPlus.BusinessLogic.DrawingSection Section)
         {
-            return new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+            return GetPrimeContainers(false);
         }
 
         public virtual ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList GetPrimeContainers(bool p1)
         {
-            return new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+            ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList lPrimes = new ZALDETIA.Controls.RenderControl.Primes.PrimeContainerList();
+            foreach (Mull oMull in mulls ?? new MullList())
+            {
+                if (oMull.oPC != null)
+                    lPrimes.Add(oMull.oPC);
+            }
+            return lPrimes;
         }
 
         /// <summary>
         /// The unit configuration of the group as the quote line stores it: its quantity, and for each
-        /// window set its catalogue ID, the values of its dimensions and the answer of each window's questions.
+        /// window set its catalogue ID and its own ID (kept, as the line items are named after it), the values of its dimensions and the answer of each window's questions.
         /// </summary>
         public virtual string GetSerialization()
         {
             System.Xml.Linq.XElement oRoot = new System.Xml.Linq.XElement("WindowGroup", new System.Xml.Linq.XAttribute("Quantity", Quantity.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             foreach (AWindowset oSet in WindowSets ?? new WindowSetList())
             {
-                System.Xml.Linq.XElement oSetNode = new System.Xml.Linq.XElement("WindowSet", new System.Xml.Linq.XAttribute("WSID", oSet.WSID));
+                System.Xml.Linq.XElement oSetNode = new System.Xml.Linq.XElement("WindowSet", new System.Xml.Linq.XAttribute("WSID", oSet.WSID), new System.Xml.Linq.XAttribute("ID", oSet.ID));
                 foreach (Dimension oDimension in oSet.Dimensions ?? new DimensionList())
                 {
                     oSetNode.Add(new System.Xml.Linq.XElement("Dimension", new System.Xml.Linq.XAttribute("Name", oDimension.BackendName ?? string.Empty),
@@ -258,6 +268,7 @@ namespace ZALDETIA.ParadigmPlus
             foreach (System.Xml.Linq.XElement oSetNode in oRoot.Elements("WindowSet"))
             {
                 AWindowset oSet = (AWindowset)DataAccess.GetWindowSet((int)oSetNode.Attribute("WSID"));
+                oSet.ID = (Guid?)oSetNode.Attribute("ID") ?? oSet.ID;
                 foreach (System.Xml.Linq.XElement oDimensionNode in oSetNode.Elements("Dimension"))
                 {
                     Dimension oDimension = (oSet.Dimensions ?? new DimensionList()).Find(d => d.BackendName == (string)oDimensionNode.Attribute("Name"));

@@ -86,6 +86,24 @@ namespace ZALDETIA.ParadigmPlus
         public StackingTypes StackingType { get; set; }
         public bool CenterStacked { get; set; }
         public bool ShowLayoutQuestions { get; set; }
+        /// <summary>How many units wide the windowset is.</summary>
+        public int NumberWide { get; set; } = 1;
+        /// <summary>Which assessment the windowset came from (a mulled order window, ...).</summary>
+        public TQWinAssessmentTypes SourceAssessment { get; set; }
+
+        /// <summary>How many layout questions the user is shown (the number-wide one only when asked for).</summary>
+        public int VisibleLayoutQuestions(bool IncludeNumberWide)
+        {
+            if (LayoutQuestions == null)
+                return 0;
+            int iCount = 0;
+            foreach (Question oQuestion in LayoutQuestions.VisibleQuestions)
+            {
+                if (IncludeNumberWide || oQuestion.LayoutQuestionType != LayoutQuestionTypes.NumberWide)
+                    iCount++;
+            }
+            return iCount;
+        }
         public ProductListSelectionParameters ProductListSelections { get; set; }
 
         /// <summary>PK library logic: builds the wrapping of the window set's units.</summary>

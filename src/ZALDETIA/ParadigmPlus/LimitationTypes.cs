@@ -10,6 +10,8 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>Limitation types.</summary>
     public enum LimitationTypes
     {
-        LayoutCorner
+        LayoutCorner,
+        // named by the WPF configurator controls (016)
+        Invalid
     }
 }

@@ -6,7 +6,7 @@ namespace ZALDETIA.ParadigmPlus
 {
     /// <summary>Mulled window groups.</summary>
     [Serializable]
-    public class MullWindowGroups
+    public class MullWindowGroups : AMullWindowGroup
     {
     }
 }

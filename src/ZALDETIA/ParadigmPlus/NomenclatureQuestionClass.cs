@@ -15,6 +15,8 @@ namespace ZALDETIA.ParadigmPlus
         Product,
         ProductSearchApplied,
         ProductSelectionDefault,
-        ReverseMapped
+        ReverseMapped,
+        // named by the WPF configurator controls (016)
+        ManualEntry
     }
 }

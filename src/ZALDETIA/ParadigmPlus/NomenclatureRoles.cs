@@ -14,6 +14,10 @@ namespace ZALDETIA.ParadigmPlus
         Assessment,
         GuidedProductSelection,
         ProductSelectionDefaults,
-        Source
+        Source,
+        // named by the WPF configurator controls (016)
+        NotSet,
+        Search,
+        Target
     }
 }

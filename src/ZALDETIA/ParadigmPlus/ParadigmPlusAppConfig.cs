@@ -190,5 +190,25 @@ namespace ZALDETIA.ParadigmPlus
         public ZALDETIA.Controls.RenderControl.WindowFillOptions DrawingWindowFillOption { get; set; }
         public Color DrawingBackgroundColor { get; set; }
         public Color DrawingLineColorInsteadOfWhite { get; set; }
+        // settings read by the WPF configurator controls of part 016
+        public bool ViewBOM { get; set; }
+        public bool ViewSizingCalculations { get; set; }
+        public bool HideImportExportButton { get; set; }
+        public bool ImportUnit { get; set; }
+        public bool AllowGrilleBarTruncation { get; set; }
+        public bool ShowMoreButton { get; set; }
+        public bool EnableGrilleCopyMirror { get; set; }
+        public bool EmptyWindowGroupsAreCustomProcess { get; set; }
+        public bool ShowConflictNotificationMessages { get; set; }
+        public bool TimeBusinessLogicOnlyForPerformanceData { get; set; }
+        public bool? AutoAdvanceToAnyProperty { get; set; }
+        public bool? UseSimplifiedDefaultFocus { get; set; }
+        public int MaxNomenclatureSearchResults { get; set; }
+        public double CustomerPricingMinValue { get; set; }
+        public double CustomerPricingMaxValue { get; set; } = double.MaxValue;
+        public ProductSearchImageDisplayTypes ProductSearchImageDisplayType { get; set; }
+        public int ProductTreeImageSize { get; set; }
+        public int StepProductImageSize { get; set; }
+        public int StepAnswerImageSmallSize { get; set; }
     }
 }

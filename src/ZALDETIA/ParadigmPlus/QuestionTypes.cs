@@ -23,7 +23,8 @@ namespace ZALDETIA.ParadigmPlus
         FreeFormText,
         FreeNumeric,
         List,
-        ListAnswer,
+        // the global changes (012) name the list question so
+        ListAnswer = List,
         MultiSelectList,
         SingleSelectList,
         Standard,

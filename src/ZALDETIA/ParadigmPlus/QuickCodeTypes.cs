@@ -14,6 +14,8 @@ namespace ZALDETIA.ParadigmPlus
         WindowSetVariableStandard,
         FullyConfigured,
         FullyConfiguredQuickCode,
-        FullyConfiguredUnit
+        FullyConfiguredUnit,
+        // named by the WPF configurator controls (016)
+        Normal = QuickCode
     }
 }

@@ -60,6 +60,16 @@ namespace ZALDETIA.ParadigmPlus
             }
         }
 
+        /// <summary>Brings the margins of the quote's lines up to date from the quote's settings, when the quote is not stored here (the load-test wrapper, 031).</summary>
+        public static void UpdatePricesBeforeSave(clsQuotation Quote, clsApplicationObject AppObject)
+        {
+            bool bUseCustomerListPriceCodes = AppObject.UseCustomerListPriceCodes(Quote.ClientID);
+            foreach (clsLineItemMaster oLIM in Quote.LineItemMasters)
+            {
+                AppObject.UpdateMarginFromQuote(oLIM, Quote, true, bUseCustomerListPriceCodes);
+            }
+        }
+
         /// <summary>Stores the parent quote again, so the child quotes recorded on it are kept.</summary>
         public void UpdateChildQuoteFlag(clsQuotation ParentQuote)
         {

@@ -17,6 +17,19 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
+        /// <summary>The group holds no unit (no windowset, or windowsets without windows).</summary>
+        public static bool IsWindowGroupEmpty(AWindowGroup WindowGroup)
+        {
+            if (WindowGroup == null || WindowGroup.WindowSets == null)
+                return true;
+            foreach (AWindowset oWindowset in WindowGroup.WindowSets)
+            {
+                if (oWindowset.Windows != null && oWindowset.Windows.Count > 0)
+                    return false;
+            }
+            return true;
+        }
+
         public override void InitDatabaseObjects()
         {
         }

@@ -30,5 +30,8 @@ namespace ZALDETIA.User
         /// <summary>The size of the enlarged picture a line's tooltip shows.</summary>
         public int ImageToolTipSize { get; set; } = 300;
         #endregion
+
+        /// <summary>The configurator (its ID) a new line of the quote screen (009) opens; Guid.Empty: the first installed.</summary>
+        public System.Guid DefaultConfiguratorChoice { get; set; }
     }
 }

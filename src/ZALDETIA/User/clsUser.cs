@@ -32,6 +32,7 @@ namespace ZALDETIA.User
         /// <summary>The rights of the quote's client, set while a quote opens.</summary>
         public string ConfiguratorSecurityXML { get; set; }
         public Guid MachineID { get; set; }
+        public clsSessionCookie SessionCookie { get; set; } = new clsSessionCookie();
         public List<int> BrandIDs { get; set; }
         public ApplicationPreferences ApplicationPreferences { get; set; } = new ApplicationPreferences();
 

@@ -8,6 +8,10 @@ namespace ZALDETIA.WindowAndDoorConfiguratorInterface
     /// <summary>The window and door configurator's own calls.</summary>
     public interface IWindowAndDoorConfigurator
     {
+        /// <summary>Runs a line through the update used for copying a line item (CallConfigurator.UpdateLIMForCopy).</summary>
+        bool NewLineItemMasterFromStockUnit(ref ZALDETIA.CommonLibrary.Quotation.clsLineItemMaster oLIM);
 
+        /// <summary>Applies global changes to one line (a serialized GlobalChangesParameters, returned with its results).</summary>
+        bool ApplyGlobalChanges(ref string Params);
     }
 }

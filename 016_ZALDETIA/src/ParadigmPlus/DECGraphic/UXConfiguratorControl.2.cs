@@ -1,17 +1,7 @@
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlus.DECGraphic.Common;
-using ZALDETIA.ParadigmPlus.DECGraphic.ExportData_UI;
-using ZALDETIA.ParadigmPlus.DECGraphic.Framework;
-using ZALDETIA.ParadigmPlus.DECGraphic.SavePricingRules;
-using ZALDETIA.ParadigmPlus.DEC;
-using ZALDETIA.ParadigmPlus.DecGraphic.Dialogs;
-using ZALDETIA.ParadigmPlus.DecGraphic.SelectProductFamily;
-using ZALDETIA.ParadigmPlus.Shared.Helpers;
 using ZALDETIA.ParadigmPlus.UI;
-using DecGraphic.Properties;
-using PropControlLibrary;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -92,7 +82,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
               false, forMullAssessment, Configuration.Quote,
               Configuration.BraberenApplicationObject, true, allowedActions, CurrentStyles);
             frmMullOptions.CanMullUnitCheckEvent += CanMullThisUnit;
-            frmMullOptions.Owner = Window.GetWindow(this);
+            frmMullOptions.Owner = System.Windows.Window.GetWindow(this);
             bool? dialogResult = frmMullOptions.ShowDialog();
             subconfiguratorContext.MullingSites = frmMullOptions.SelectedSites;
             if (dialogResult.HasValue && dialogResult.Value)

@@ -17,45 +17,21 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 
-using Encoder = System.Windows.Media.Imaging.Encoder;
 
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.CommonLibrary.DataManipulation;
-using ZALDETIA.CommonLibrary.Orders;
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.EILS.Division15;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
-using ZALDETIA.ParadigmPlus.CustomContent;
-using ZALDETIA.ParadigmPlus.CustomContent.ContentItems;
-using ZALDETIA.ParadigmPlus.DataAccessInterface;
-using ZALDETIA.ParadigmPlus.ErrorHandling;
-using ZALDETIA.ParadigmPlus.FileHandling;
-using ZALDETIA.ParadigmPlus.GeneralUI;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
-using ZALDETIA.ParadigmPlus.Security;
-using ZALDETIA.ParadigmPlus.Wrap;
-using ZALDETIA.ParadigmPlus.Wrap.Extensions;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlus.User;
-using ZALDETIA.DECLibrary;
-using ZALDETIA.ConfiguratorPostProcess.Interface.BusinessLogic;
-using ZALDETIA.ParadigmPlus.LimitationControl;
 using ZALDETIA.ParadigmPlus.UI;
-using ZALDETIA.ParadigmPlus.IConfiguratorInterface;
-using TenTec.Windows.iGridLib;
 
 using Cursors = System.Windows.Input.Cursors;
 using System.Windows.Media.Animation;
-using ZALDETIA.CommonLibrary.Imaging;
-using ZALDETIA.ParadigmPlus.PartsDataAccess;
 
 using MouseEventHandler = System.Windows.Input.MouseEventHandler;
 using Rectangle = System.Drawing.Rectangle;
 using Point = System.Windows.Point;
-using ZALDETIA.ParadigmPlus.LimitationControl.LimitationEvents;
-using ZALDETIA.ConfiguratorPostProcess.BusinessLogic;
 
-using ZALDETIA.ParadigmPlus.CommonUI;
 
 namespace ZALDETIA.ParadigmPlus.DECGraphic
 {
@@ -744,7 +720,7 @@ public partial class UXConfiguratorControl
 							{
 								// This assumes the validated group has a window set with at least
 								// one window.
-								ZALDETIA.CommonLibrary.Window oWindow = windowGroup.WindowSets[0].Windows[0];
+								AWindow oWindow = windowGroup.WindowSets[0].Windows[0];
 								// The key joins brand and series, for example brand 3 and series
 								// 12 give "3-12". The same series ID under two brands stays
 								// separate.

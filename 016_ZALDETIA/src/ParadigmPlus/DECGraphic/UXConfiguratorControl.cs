@@ -11,23 +11,13 @@ using System.Reflection;
 using System.Runtime.InteropServices.ComTypes;
 using System.Threading;
 using System.Windows.Ink;
-using ZALDETIA.Common.PDAI.PartsClassLibrary;
-using ZALDETIA.CommonLibrary.PerformanceData.AddPerformanceDataStatic;
+using static ZALDETIA.CommonLibrary.PerformanceData.AddPerformanceDataStatic;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlus.DataAccess;
-using ZALDETIA.ParadigmPlus.DataAccessInterface;
-using ZALDETIA.ParadigmPlus.PartsDataAccess;
-using ZALDETIA.ParadigmPlus.PartsDataAccessInterface;
 using ZALDETIA.ParadigmPlus.UI;
-using ErrorHandler;
-using Interface;
-using Limitations;
-using ParadigmPlusAppConfig;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using TenTec.Windows.iGridLib;
 using System.Drawing.Drawing2D;
 
 namespace ZALDETIA.ParadigmPlus.DECGraphic

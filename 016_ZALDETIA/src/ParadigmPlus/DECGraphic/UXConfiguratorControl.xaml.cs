@@ -7,20 +7,13 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using ZALDETIA.CommonLibrary;
-using ZALDETIA.ConfiguratorPostProcess;
-using ZALDETIA.ErrorHandler;
-using ZALDETIA.IConfigurator.Wrap;
-using ZALDETIA.LimitationControl;
 using ZALDETIA.PartsConfigurator;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
-using ZALDETIA.ParadigmPlus.Client.CDC.LLEWrap;
 using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.ParadigmPlus.DECGraphic.DecGraphicResources;
 using ZALDETIA.ParadigmPlus.UI;
-using ZALDETIA.PartsDataAccessInterface;
-using ZALDETIA.PartsClassLibrary;
 using ZALDETIA.CommonLibrary.PerformanceData;
-using ConfigGenerated;
+using QuestionClasses = ZALDETIA.ParadigmPlus.BusinessLogic.QuestionClass;
 
 namespace ZALDETIA.ParadigmPlus.DECGraphic
 {

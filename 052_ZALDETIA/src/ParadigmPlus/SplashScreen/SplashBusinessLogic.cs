@@ -3,6 +3,7 @@ using System.IO;
 
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.Authenticate;
+using ZALDETIA.AutoloaderMgr;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.LocalDataAccess;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
@@ -35,6 +36,8 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
         private readonly string m_rootDirectory;
         private readonly clsApplicationObject m_oAppObject;
         private readonly AProgrammingPoints m_oProgrammingPoints;
+        private readonly bool bLogOffApplcation;
+        private readonly bool m_SkipAutoLoaderDueToTerminalServices;
 
         public SplashBusinessLogic(clsUser user, clsDataAccess lda, IRemoteDataAccess rda, ILoginConfiguration config, bool logoff,
             bool skipAutoLoaderDueToTerminalServices, AuthApplications appl, bool skipNetworkCheck, bool skipProject, object authControl,
@@ -47,6 +50,8 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
             m_RDA = rda;
             appConfig = config;
             m_eAppl = appl;
+            bLogOffApplcation = logoff;
+            m_SkipAutoLoaderDueToTerminalServices = skipAutoLoaderDueToTerminalServices;
             authControl1 = authControl as IAuthControl;
             oProxy = proxy;
             bDisableLocalLogin = preventLocalMode;
@@ -106,6 +111,53 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
             {
                 oThreadBox.Invoke(new ZALDETIAThreadBox2.UpdateStatusMessageDelegate(oThreadBox.SetTextByDelegateOnly), Message);
             }
+        }
+
+        /// <summary>
+        /// Checks for updates from the server (the autoloader); MessageToDisplayInThreadedDialog gets
+        /// the message to show when the updates are skipped or aborted.
+        /// </summary>
+        private LoginState DoCheckForUpdates(ZALDETIAThreadBox2 callback, ref string MessageToDisplayInThreadedDialog)
+        {
+            LoginState eReturnLS = t_eLS;
+            // A missing autoloader service setting throws, so LoginThread ends as Failed.
+            if (string.IsNullOrEmpty(appConfig.AutoloaderService))
+                throw new ApplicationException("Missing the AutoloaderService configuration setting");
+
+            bool anyUpdatesFound = false;
+            bool customDBUpdate = false;
+            AutoloaderAction resetAutoloaderResult = AutoloaderManager.CheckForUpdates(
+                callback, m_rootDirectory, oUser.SessionCookie.SessionID, appConfig.RemoteServer1.TrimEnd('/'), appConfig.AutoloaderService,
+                appConfig.SecureService, oUser.UserID, false, m_eAppl == AuthApplications.FormulaIMS ? "Masterpoint" : null,
+                appConfig.SkipAutoLoaderUpdate, callback != null, ref anyUpdatesFound, ref customDBUpdate, oUser.SessionCookie,
+                oUser.UserName, oUser.Password);
+
+            if (anyUpdatesFound)
+            {
+                switch (resetAutoloaderResult)
+                {
+                    case AutoloaderAction.ThinClientSuccessfullyResetTo30:
+                        eReturnLS = LoginState.Success;
+                        break;
+                    case AutoloaderAction.ThinClientFileExceeded:
+                        m_bCustomDBUpdate = customDBUpdate;
+                        eReturnLS = LoginState.CallAutoloader;
+                        break;
+                    case AutoloaderAction.ThinClientFailedToResetTo30:
+                        eReturnLS = LoginState.StopAndWaitAndAbandon;
+                        break;
+                    case AutoloaderAction.UpdateAborted:
+                        MessageToDisplayInThreadedDialog = SplashResources.Strings.LoginLocallyAndSkipUpdates;
+                        eReturnLS = LoginState.Success;
+                        break;
+                }
+            }
+            else
+            {
+                eReturnLS = LoginState.Success;
+                MessageToDisplayInThreadedDialog = SplashResources.Strings.LoginLocallyAndSkipUpdates;
+            }
+            return eReturnLS;
         }
 
         /// <summary>
@@ -196,6 +248,23 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
                 {
                     t_eLS = LoginState.AutoLoginFailed;
                     return;
+                }
+
+                // Update check after an online sign-in of the applications that update (not in local mode).
+                bool bDoUpdatesCheck = !oUser.LocalMode && (m_eAppl == AuthApplications.BrabeRen || m_eAppl == AuthApplications.FormulaIMS
+                    || (m_eAppl != AuthApplications.UserManagement && m_eAppl != AuthApplications.DBUtility && m_LDA != null));
+                if (eStatus == LoginStatus.SuccessOnline && bDoUpdatesCheck)
+                {
+                    DisplayProgress(oThreadBox, "Checking for updates");
+                    string sSkipMessage = null;
+                    if (m_SkipAutoLoaderDueToTerminalServices)
+                        sSkipMessage = SplashResources.Strings.SkippingAutoloaderUpdatesDueToTerminalServices;
+                    else if (bLogOffApplcation)
+                        sSkipMessage = SplashResources.Strings.LoginAgainAndSkipUpdates;
+                    else
+                        t_eLS = DoCheckForUpdates(oThreadBox, ref sSkipMessage);
+                    if (sSkipMessage != null)
+                        DisplayProgress(oThreadBox, sSkipMessage);
                 }
 
                 // Version check: versions the server does not support stop the login.

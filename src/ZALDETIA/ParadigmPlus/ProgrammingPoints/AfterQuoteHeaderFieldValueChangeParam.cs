@@ -1,5 +1,8 @@
 // Missing type written from its callers (the quote header custom control, part 036).
+using System.Collections.Generic;
 using System.Windows.Forms;
+using ZALDETIA.ApplicationObject;
+using ZALDETIA.CommonLibrary.Quotation;
 
 namespace ZALDETIA.ParadigmPlus.ProgrammingPoints
 {
@@ -11,5 +14,13 @@ namespace ZALDETIA.ParadigmPlus.ProgrammingPoints
     {
         public Control FieldChanged { get; set; }
         public string ExtraField { get; set; }
+        public clsApplicationObject AppObject { get; set; }
+        public clsQuotation Quote { get; set; }
+        /// <summary>The header's fields by control name.</summary>
+        public Dictionary<string, Control> Fields { get; set; } = new Dictionary<string, Control>();
+        /// <summary>True while the header fills its fields from the quote.</summary>
+        public bool IsLoading { get; set; }
+        /// <summary>Set by a handler to have the quote marked changed.</summary>
+        public bool SetQuoteDirty { get; set; }
     }
 }

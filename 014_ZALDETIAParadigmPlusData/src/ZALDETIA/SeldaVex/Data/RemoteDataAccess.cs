@@ -33,6 +33,15 @@ namespace ZALDETIA.ParadigmPlus.Data
 	/// </summary>
 	public partial class RemoteDataAccess : IAppDataAccess, IDataAccess, ICloneable, IDisposable
     {
+    }
+
+    /// <summary>
+    /// The fields, construction, settings and disposal that the catalogue data access on the server
+    /// (RemoteDataAccess) and on the local catalogue (LocalDataAccess) share; TDataAccess is the kind
+    /// each keeps per brand, TConnection the connection it opens.
+    /// </summary>
+    public abstract partial class ACatalogueDataAccess<TDataAccess, TConnection> where TConnection : IDbConnection
+    {
         #region Variables and constructor
 
         /// <summary>
@@ -43,173 +52,173 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// <summary>
         /// Threading lock.
         /// </summary>
-        private readonly Object m_sLocker = new Object ();
+        internal readonly Object m_sLocker = new Object ();
 
         /// <summary>
         /// Base path for images
         /// </summary>
-        private string sBasePath = "";
+        internal string sBasePath = "";
 
         /// <summary>
         /// Private path for images.
         /// </summary>
-        private string privatepath = "";
+        internal string privatepath = "";
 
-        private Dictionary<int, List<List<string>>> m_QuestionFilteringLookupTable;
+        internal Dictionary<int, List<List<string>>> m_QuestionFilteringLookupTable;
 
         /// <summary>
         /// This cache handles information about window sets and zero-height
         /// windows.
         /// </summary>
-        private ZALDETIA.ParadigmPlus.ZALDETIACache oCache;
+        internal ZALDETIA.ParadigmPlus.ZALDETIACache oCache;
 
         /// <summary>
         /// The parametric cache keeps track of information that deals with
         /// parametric windows.
         /// </summary>
-        private ZALDETIA.ParadigmPlus.ZALDETIACache oParametricCache;
+        internal ZALDETIA.ParadigmPlus.ZALDETIACache oParametricCache;
 
         //NFRC Cache
-        private ZALDETIA.ParadigmPlus.ZALDETIACacheGeneric<NFRCQuestionSet, Tuple<NFRCCacheResults, List<NFRCAnswerValues>>> NFRC_Cache;
+        internal ZALDETIA.ParadigmPlus.ZALDETIACacheGeneric<NFRCQuestionSet, Tuple<NFRCCacheResults, List<NFRCAnswerValues>>> NFRC_Cache;
 
         /// <summary>
         /// An instance of AVSALibrary in the Masterpoint database.  This pointer
         /// exists so that an AVSALibrary can be constructed at the beginning of the
         /// call and reused throughout for acceleration.
         /// </summary>
-        private AVSALibrary libraryobject = null;
+        internal AVSALibrary libraryobject = null;
 
         /// <summary>
         /// The markup date for the program
         /// </summary>
-        private DateTime m_dtMarkupDate;
+        internal DateTime m_dtMarkupDate;
 
         /// <summary>
         /// This is the effective date of things; could be the markup date, the
         /// last modified date, or something else entirely.
         /// </summary>
-        private DateTime dtEffectiveDate;
+        internal DateTime dtEffectiveDate;
 
         /// <summary>
         /// A place to cache the user interface type
         /// </summary>
-        private ManufacturerMeasurementTypes m_eUserType;
+        internal ManufacturerMeasurementTypes m_eUserType;
 
         /// <summary>
         /// A place to cache the backend interface type
         /// </summary>
-	    private ManufacturerMeasurementTypes m_eBackendType;
+	    internal ManufacturerMeasurementTypes m_eBackendType;
 
         /// <summary>
         /// Debug mode is used when the software is in development.
         /// </summary>
-        private bool debugmode = false;
+        internal bool debugmode = false;
 
-        private ManufacturerMeasurementTypes UserType = ManufacturerMeasurementTypes.DecimalInches;
+        internal ManufacturerMeasurementTypes UserType = ManufacturerMeasurementTypes.DecimalInches;
 
         /// <summary>
         /// This is the Database location as found in the WindowTestSuite
         /// connections.xml file.
         /// </summary>
-        private string sDataBaseLocation;
+        internal string sDataBaseLocation;
 
         /// <summary>
         /// This is the BrabeRen database for the storing of BrabeRen
         /// H&T products.
         /// </summary>
-        private string m_sBrabeRenDB;
+        internal string m_sBrabeRenDB;
 
         /// <summary>
         /// The configurator context that this data access object represents.
         /// </summary>
-        private ZALDETIA.CommonLibrary.WebConfiguratorContext m_eWebContext;
+        internal ZALDETIA.CommonLibrary.WebConfiguratorContext m_eWebContext;
 
         /// <summary>
         /// Whether this PK version uses the new dimension pricing tables.
         /// </summary>
-        private bool m_bNewDimPricingTable = false;
+        internal bool m_bNewDimPricingTable = false;
 
         /// <summary>
         /// A nullable property that represents whether this remote data
         /// access represents a masterpoint environment or not.
         /// </summary>
-        private bool? m_IsMasterpointEnvironment = null;
+        internal bool? m_IsMasterpointEnvironment = null;
 
         /// <summary>
         /// A nullable property that caches whether the database is a PK vendor database.
         /// </summary>
-        private bool? m_IsPKVendorDB;
+        internal bool? m_IsPKVendorDB;
 
         /// <summary>
         /// An nullable property to determine if the environment has already been determined
         /// if it is a nomenclature brand or not.
         /// </summary>
-        private bool? m_bIsNomenclatureBrand = null;
+        internal bool? m_bIsNomenclatureBrand = null;
 
         /// <summary>
         /// The security XML is what tells the software whether the user is an admin or not.
         /// </summary>
-        private string sSecurityXML;
+        internal string sSecurityXML;
 
         /// <summary>
         /// The application path is needed when several calls to the remote
         /// object are needed without a reset of the data access classes.
         /// </summary>
-        private string sAppPath;
+        internal string sAppPath;
 
-        private string m_sAppPath;
-        private string m_sAppMDBPath;
-        private string m_sConfiguratorPath;
-        private string m_sAppImagesPath;
-        private string m_sConfiguratorImagesPath;
-        private string m_sPKPath;
-        private string m_sPKMDBPath;
+        internal string m_sAppPath;
+        internal string m_sAppMDBPath;
+        internal string m_sConfiguratorPath;
+        internal string m_sAppImagesPath;
+        internal string m_sConfiguratorImagesPath;
+        internal string m_sPKPath;
+        internal string m_sPKMDBPath;
         private string m_sConfiguratorImagesRelativePath;
 
         /// <summary>
         /// The custom setup charge is the name of the setup charge for a custom unit.
         /// Typically this is read as CUSTOM, but there can be substitutions for this.
         /// </summary>
-        private string m_sPKCustomSetupChargeName;
+        internal string m_sPKCustomSetupChargeName;
 
         /// <summary>
         /// The way the PK data is accessed.
         /// </summary>
-        private PKDataMethods ePKDataMethod;
+        internal PKDataMethods ePKDataMethod;
 
         /// <summary>
         /// The performance list for timing information.
         /// </summary>
-        private ZALDETIA.CommonLibrary.ParadigmPerformanceList ppl;
+        internal ZALDETIA.CommonLibrary.ParadigmPerformanceList ppl;
 
         /// <summary>
         /// A cache member variable for the ClientInfo associated with the
         /// running configurator.
         /// </summary>
-        private ClientInfo oClientInfo;
+        internal ClientInfo oClientInfo;
 
         /// <summary>
         /// A collection of all contract and non-contract (but available) discounts in
         /// ascending order of applicability.
         /// </summary>
-        private DiscountInfoList m_oAvailableDiscounts;
+        internal DiscountInfoList m_oAvailableDiscounts;
 
         /// <summary>
         /// A collection of all available promotions in
         /// ascending order of applicability.
         /// </summary>
-        private PromotionList m_oAvailablePromotions;
+        internal PromotionList m_oAvailablePromotions;
 
         /// <summary>
         /// A collection of all applied promotions in
         /// ascending order of applicability.
         /// </summary>
-        private AppliedPromotionList m_oAppliedPromotions;
+        internal AppliedPromotionList m_oAppliedPromotions;
 
         /// <summary>
         /// A collection of all warranties available to this configurator instance.
         /// </summary>
-        private WarrantyList m_oWarrantiesAvailable;
+        internal WarrantyList m_oWarrantiesAvailable;
 
         /// <summary>
         /// The business segment code; this may be the actual business segment
@@ -221,101 +230,101 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// different as a BizSegment than vinyl, even though both might share
         /// the same quote engine.
         /// </summary>
-        private string m_sBizSegmentCode;
+        internal string m_sBizSegmentCode;
 
         /// <summary>
         /// Property bags contain extra objects that can be tied to a
         /// remote object call.
         /// </summary>
-        private System.Collections.Hashtable m_ahPropertyBag;
+        internal System.Collections.Hashtable m_ahPropertyBag;
 
         /// <summary>
         /// Either IIS or an EXE on the client (usually)
         /// </summary>
-        private IASIClassFactory moClassFactory;
+        internal IASIClassFactory moClassFactory;
 
         /// <summary>
         /// The user object is where all of the Active Directory logic is housed.
         /// </summary>
-        private ZALDETIA.User.clsUser oUser;
+        internal ZALDETIA.User.clsUser oUser;
 
         /// <summary>
         /// Production version (only).  This is the version of the PK DLLs
         /// that will be called for the Pricing and Quote object calls.
         /// </summary>
-        private int m_iPKVersion;
+        internal int m_iPKVersion;
 
         /// <summary>
         /// Data access objects per brand, keyed by brand ID. They are disposed along with this
         /// object.
         /// </summary>
-        private Dictionary<int, RemoteDataAccess> m_dicBrandToDA;
+        internal Dictionary<int, TDataAccess> m_dicBrandToDA;
         /// <summary>
         /// Brand setup entries taken as given from Initialize. A null list is stored as null.
         /// </summary>
-        private List<BrandDataAccessInitialization> m_oBrandInitList;
-        private List<int> m_oReferencedBrandIDs;
+        internal List<BrandDataAccessInitialization> m_oBrandInitList;
+        internal List<int> m_oReferencedBrandIDs;
 
         /// <summary>
         /// The quote that this data access object works for.
         /// </summary>
-        private clsQuotation m_oQuote;
+        internal clsQuotation m_oQuote;
 
         /// <summary>
         /// The index to an externalized list of configuration strings that have
         /// been divorced from the database for performance reasons.
         /// </summary>
-        private ConfigNameValue cnvList;
+        internal ConfigNameValue cnvList;
 
         /// <summary>
         /// The preferences list is used for holding the user's default settings
         /// - such as which price resolution to use.
         /// </summary>
-        private clsPreferencesList preferences;
+        internal clsPreferencesList preferences;
 
-        private PricingVersions m_ePricingVersion;
-        private Dictionary<string, string> m_oDimAttrBestFitCache = new Dictionary<string, string>();
-        private Dictionary<string, string> m_oDimAttrSingleCache = new Dictionary<string, string>();
-        private Dictionary<string, Guid> m_oDimAttrSingleIDCache = new Dictionary<string, Guid>();
-        private DimensionGroup m_oCachedWindowDimensionGroup;
-        private WrappingQAGroup m_oCachedWrappingQAGroup;
-        private GrilleQuestionGroup m_oCachedGrilleGroup;
-        private DataAccessCacheTimeToLiveSettings m_oCacheSettings;
+        internal PricingVersions m_ePricingVersion;
+        internal Dictionary<string, string> m_oDimAttrBestFitCache = new Dictionary<string, string>();
+        internal Dictionary<string, string> m_oDimAttrSingleCache = new Dictionary<string, string>();
+        internal Dictionary<string, Guid> m_oDimAttrSingleIDCache = new Dictionary<string, Guid>();
+        internal DimensionGroup m_oCachedWindowDimensionGroup;
+        internal WrappingQAGroup m_oCachedWrappingQAGroup;
+        internal GrilleQuestionGroup m_oCachedGrilleGroup;
+        internal DataAccessCacheTimeToLiveSettings m_oCacheSettings;
 
         /// <summary>
         /// The schema version of the database in use.
         /// </summary>
-        private DBSchemaVersions m_eCurrentSchemaVersion;
+        internal DBSchemaVersions m_eCurrentSchemaVersion;
 
-        private HashSet<int> m_FilteredWindowSetsCache;
-        private Hashtable m_ProductGroups;
-        private bool? m_UsedProductGroupDatesForProductGroupLoading;
-        private IDictionary<string, clsProductGroup> m_ProductGroupsByName;
-        private LinkedObjectsForProductGroupsFlags m_UsedProductGroupObjectFilterTypes;
-        private int m_iWSID;
-        private Hashtable m_oTreeNodeAltDescriptions;
-        private Hashtable m_oWSAltDescriptions;
+        internal HashSet<int> m_FilteredWindowSetsCache;
+        internal Hashtable m_ProductGroups;
+        internal bool? m_UsedProductGroupDatesForProductGroupLoading;
+        internal IDictionary<string, clsProductGroup> m_ProductGroupsByName;
+        internal LinkedObjectsForProductGroupsFlags m_UsedProductGroupObjectFilterTypes;
+        internal int m_iWSID;
+        internal Hashtable m_oTreeNodeAltDescriptions;
+        internal Hashtable m_oWSAltDescriptions;
         private bool m_bInSunRoomConfigurator = false;
 
-        private ZALDETIACacheGeneric<string, AWindow> m_TemplatedWindowCache = new ZALDETIACacheGeneric<string, AWindow>();
-        private ZALDETIACacheGeneric<string, LimitationValueList> m_LimValCache = new ZALDETIACacheGeneric<string, LimitationValueList>();
-        private ZALDETIACacheGeneric<string, CallWidthToCallHeightList> m_CallSizeCache = new ZALDETIACacheGeneric<string, CallWidthToCallHeightList>();
-        private ZALDETIACacheGeneric<string, CallWidthToCallHeightList> m_WindowsetCallSizeCache = new ZALDETIACacheGeneric<string, CallWidthToCallHeightList>();
-        private ZALDETIACacheGeneric<string, DimensionAnswerTargetValueList> m_ExtraCallSizeCache = new ZALDETIACacheGeneric<string, DimensionAnswerTargetValueList>();
-        private ZALDETIACacheGeneric<string, DrawingOffsetList> m_OffsetCache = new ZALDETIACacheGeneric<string, DrawingOffsetList>();
-        private ZALDETIACacheGeneric<int, Mull> m_VMullCache = new ZALDETIACacheGeneric<int, Mull>();
-        private ZALDETIACacheGeneric<int, Mull> m_HMullCache = new ZALDETIACacheGeneric<int, Mull>();
-        private ZALDETIACacheGeneric<int, QuestionGroupList> m_WrapQACache;
-        private ZALDETIACacheGeneric<int, AWindowset> m_WindowSetCache;
+        internal ZALDETIACacheGeneric<string, AWindow> m_TemplatedWindowCache = new ZALDETIACacheGeneric<string, AWindow>();
+        internal ZALDETIACacheGeneric<string, LimitationValueList> m_LimValCache = new ZALDETIACacheGeneric<string, LimitationValueList>();
+        internal ZALDETIACacheGeneric<string, CallWidthToCallHeightList> m_CallSizeCache = new ZALDETIACacheGeneric<string, CallWidthToCallHeightList>();
+        internal ZALDETIACacheGeneric<string, CallWidthToCallHeightList> m_WindowsetCallSizeCache = new ZALDETIACacheGeneric<string, CallWidthToCallHeightList>();
+        internal ZALDETIACacheGeneric<string, DimensionAnswerTargetValueList> m_ExtraCallSizeCache = new ZALDETIACacheGeneric<string, DimensionAnswerTargetValueList>();
+        internal ZALDETIACacheGeneric<string, DrawingOffsetList> m_OffsetCache = new ZALDETIACacheGeneric<string, DrawingOffsetList>();
+        internal ZALDETIACacheGeneric<int, Mull> m_VMullCache = new ZALDETIACacheGeneric<int, Mull>();
+        internal ZALDETIACacheGeneric<int, Mull> m_HMullCache = new ZALDETIACacheGeneric<int, Mull>();
+        internal ZALDETIACacheGeneric<int, QuestionGroupList> m_WrapQACache;
+        internal ZALDETIACacheGeneric<int, AWindowset> m_WindowSetCache;
 
-        private Translator m_oTranslator;
-        private bool m_bEnableTranslator;
+        internal Translator m_oTranslator;
+        internal bool m_bEnableTranslator;
 
         /// <summary>
         /// The brands available to this data access object.
         /// </summary>
-        private BrandList m_lBrands = new BrandList();
-        private int m_iCurrentBrandID = 0;
+        internal BrandList m_lBrands = new BrandList();
+        internal int m_iCurrentBrandID = 0;
         #endregion
 
         #region Constructor
@@ -325,7 +334,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// The constructor creates the locations of the programmable objects
         /// and reads in all of the default localized settings.
         /// </summary>
-        public RemoteDataAccess ()
+        protected ACatalogueDataAccess ()
 			: base()
 		{
 			oCache = new ZALDETIA.ParadigmPlus.ZALDETIACache();
@@ -353,7 +362,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// <summary>
         /// The product group helper house all available product group information.
         /// </summary>
-        private clsProductGroupsHelper m_oProductGroupHelper;
+        internal clsProductGroupsHelper m_oProductGroupHelper;
 
         /// <summary>
         /// Reading this can open a SQL connection and load the product groups. See
@@ -416,7 +425,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             }
         }
 
-        private CentralizedProductFilterRuleSet CentralizedProductFilterRules { get; set; }
+        internal CentralizedProductFilterRuleSet CentralizedProductFilterRules { get; set; }
 
         /// <summary>
         /// Returns 0 when there is no rule set or the set is empty, so an empty set reads the same
@@ -461,7 +470,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// This file holds version-independant information about many files
         /// that are going to be connected to using the software.
         /// </summary>
-        private ParadigmPlusAppConfig m_oAppConfig = null;
+        internal ParadigmPlusAppConfig m_oAppConfig = null;
 		
         public ParadigmPlusAppConfig ParadigmPlusAppConfig
         {
@@ -471,7 +480,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// <summary>
         /// Whether or not PKDLLs are allowed (or otherwise could be found)
         /// </summary>
-        private bool m_NoPkDLLs = false;
+        internal bool m_NoPkDLLs = false;
 		
         public bool NoPkDLLs
         {
@@ -497,7 +506,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// This is the client identifier.  The client identifier is a
         /// globally unique identifier.
         /// </summary>
-        private Guid m_gClientID = System.Guid.Empty;
+        internal Guid m_gClientID = System.Guid.Empty;
         #endregion
 
 		/// <summary>
@@ -548,7 +557,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 
         #region Disposing Methods
 
-        private Cache.FENMEROObjectCache m_oCache;
+        internal Cache.FENMEROObjectCache m_oCache;
         /// <summary>
         /// Clean up and resource deallocation
         /// </summary>
@@ -557,7 +566,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             Dispose(true);
 
         }
-        private PKDataCache m_oPKDataCache = null;
+        internal PKDataCache m_oPKDataCache = null;
 
         /// <summary>
         /// Assign a PKDataCache object reference to the RemoteDataAccess
@@ -572,8 +581,37 @@ namespace ZALDETIA.ParadigmPlus.Data
 
         public bool CreatingPKCache { get; set; }
 
+
+        /// <summary>A new open connection to the catalogue database; the caller disposes it.</summary>
+        protected abstract TConnection GetSQLConnection();
+
+        /// <summary>Releases what the data access holds (Dispose).</summary>
+        protected abstract void Dispose(bool disposing);
+
+        /// <summary>
+        /// Initialize's reading of the database (not on a clone): the schema version (unless given),
+        /// the backend measurement type, the quote's business segment code and the alt descriptions.
+        /// </summary>
+        protected abstract void ReadDatabaseSettings(DBSchemaVersions? SchemaVersion, ManufacturerMeasurementTypes BackendType);
+
+        /// <summary>Sets m_IsPKVendorDB from the database's Published setting (schemas 37 and up).</summary>
+        protected abstract void ReadIsPKVendorDatabase();
+
+        /// <summary>The brand the data access works for (IsNomenclatureBrand).</summary>
+        public abstract int CurrentBrandID { get; }
+
+        /// <summary>How the PK data is read when Initialize is given no method.</summary>
+        protected abstract PKDataMethods DeterminePKVersionAccess();
+
+        /// <summary>Whether the database has the new dimension pricing tables (Initialize).</summary>
+        protected abstract bool DimPricingTotalWidthAndHeightColumnExists();
+    }
+
+    /// <summary>RemoteDataAccess reads the catalogue database on the server (SQL Server).</summary>
+    public partial class RemoteDataAccess : ACatalogueDataAccess<RemoteDataAccess, SqlConnection>
+    {
         // IDisposable
-        protected virtual void Dispose(bool disposing)
+        protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
@@ -701,6 +739,91 @@ namespace ZALDETIA.ParadigmPlus.Data
         }
         #endregion
 
+        protected override void ReadDatabaseSettings(DBSchemaVersions? SchemaVersion, ManufacturerMeasurementTypes BackendType)
+        {
+            using (SqlConnection oConnection = GetSQLConnection())
+            {
+                if (SchemaVersion.HasValue)
+                {
+                    m_eCurrentSchemaVersion = SchemaVersion.Value;
+                }
+                else
+                {
+                    m_eCurrentSchemaVersion = GetDBSchema(oConnection);
+                }
+
+                // Schemas 42 and up store the measurement type in the database. The
+                // caller's BackendType is used only when that lookup returns false, or on
+                // older schemas.
+                if ((int)m_eCurrentSchemaVersion >= 42)
+                {
+                    if (!LoadMeasurementType(ref m_eBackendType, oConnection))
+                    {
+                        m_eBackendType = BackendType;
+                    }
+                }
+                else
+                {
+                    m_eBackendType = BackendType;
+                }
+
+                // A business segment of 0 or less gives an empty code rather than null.
+                if (m_oQuote != null && m_oQuote.BusinessSegment > 0)
+                {
+                    m_sBizSegmentCode = GetBusinessSegmentCode(m_oQuote.BusinessSegment, oConnection);
+                }
+                else
+                {
+                    m_sBizSegmentCode = "";
+                }
+
+                // Both alt description tables are always created, even with no client, so
+                // later lookups find an empty table instead of null.
+                m_oTreeNodeAltDescriptions = new Hashtable();
+                m_oWSAltDescriptions = new Hashtable();
+                if (oClientInfo != null)
+                {
+                    GetAltDescriptions(oClientInfo.ClientID, m_oTreeNodeAltDescriptions, m_oWSAltDescriptions, oConnection);
+                }
+            }
+        }
+
+        protected override void ReadIsPKVendorDatabase()
+        {
+            using (SqlConnection oConnection = GetSQLConnection())
+            {
+                // Schema 44 and up asks a stored procedure, passing the setting name
+                // and reading a bit output parameter. If @RESULT comes back as DBNull,
+                // the cast throws and nothing is cached.
+                if ((int)m_eCurrentSchemaVersion >= 44)
+                {
+                    SqlCommand oCommand = new SqlCommand("IsPKVendorDatabase", oConnection) { CommandType = CommandType.StoredProcedure };
+                    SqlParameter oName = new SqlParameter("@NAME", SqlDbType.NVarChar, 255);
+                    oName.Direction = ParameterDirection.Input;
+                    oName.Value = "Published";
+                    SqlParameter oResult = new SqlParameter("@RESULT", SqlDbType.Bit);
+                    oResult.Direction = ParameterDirection.Output;
+                    oCommand.Parameters.Add(oName);
+                    oCommand.Parameters.Add(oResult);
+                    oCommand.ExecuteNonQuery();
+                    m_IsPKVendorDB = (bool)oResult.Value;
+                }
+                else
+                {
+                    // Older schemas read the TemplateSettings row directly. Only a
+                    // value whose text is exactly "1" counts as true, and a missing
+                    // row gives false. NOLOCK reads without shared locks, so the value
+                    // may be uncommitted.
+                    object oValue = new SqlCommand("select [Value] from TemplateSettings with (NOLOCK) where [Name] = 'Published'", oConnection).ExecuteScalar();
+                    m_IsPKVendorDB = (oValue != null && oValue.ToString() == "1");
+                }
+            }
+        }
+    }
+
+    public abstract partial class ACatalogueDataAccess<TDataAccess, TConnection>
+    {
+
         #region IAppDataAccess Members
 
         /// <summary>
@@ -725,7 +848,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// <summary>
         /// Whether this object is a clone of another data access object.
         /// </summary>
-        private bool IsClone { get; set; }
+        internal bool IsClone { get; set; }
 
         public WebConfiguratorContext WebContext
         {
@@ -812,51 +935,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                 }
                 else
                 {
-                    using (SqlConnection oConnection = GetSQLConnection())
-                    {
-                        if (SchemaVersion.HasValue)
-                        {
-                            m_eCurrentSchemaVersion = SchemaVersion.Value;
-                        }
-                        else
-                        {
-                            m_eCurrentSchemaVersion = GetDBSchema(oConnection);
-                        }
-
-                        // Schemas 42 and up store the measurement type in the database. The
-                        // caller's BackendType is used only when that lookup returns false, or on
-                        // older schemas.
-                        if ((int)m_eCurrentSchemaVersion >= 42)
-                        {
-                            if (!LoadMeasurementType(ref m_eBackendType, oConnection))
-                            {
-                                m_eBackendType = BackendType;
-                            }
-                        }
-                        else
-                        {
-                            m_eBackendType = BackendType;
-                        }
-
-                        // A business segment of 0 or less gives an empty code rather than null.
-                        if (m_oQuote != null && m_oQuote.BusinessSegment > 0)
-                        {
-                            m_sBizSegmentCode = GetBusinessSegmentCode(m_oQuote.BusinessSegment, oConnection);
-                        }
-                        else
-                        {
-                            m_sBizSegmentCode = "";
-                        }
-
-                        // Both alt description tables are always created, even with no client, so
-                        // later lookups find an empty table instead of null.
-                        m_oTreeNodeAltDescriptions = new Hashtable();
-                        m_oWSAltDescriptions = new Hashtable();
-                        if (oClientInfo != null)
-                        {
-                            GetAltDescriptions(oClientInfo.ClientID, m_oTreeNodeAltDescriptions, m_oWSAltDescriptions, oConnection);
-                        }
-                    }
+                    ReadDatabaseSettings(SchemaVersion, BackendType);
 
                     // The translator needs schema 9 or later. With an older schema the
                     // EnableTranslator argument has no effect and m_oTranslator stays null.
@@ -917,7 +996,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             get { return m_dtMarkupDate; }
         }
 
-        private string DatabasePath
+        internal string DatabasePath
         {
             get { return m_sDatabasePath; }
             set { m_sDatabasePath = value; }
@@ -967,34 +1046,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                     }
                     else
                     {
-                        using (SqlConnection oConnection = GetSQLConnection())
-                        {
-                            // Schema 44 and up asks a stored procedure, passing the setting name
-                            // and reading a bit output parameter. If @RESULT comes back as DBNull,
-                            // the cast throws and nothing is cached.
-                            if ((int)m_eCurrentSchemaVersion >= 44)
-                            {
-                                SqlCommand oCommand = new SqlCommand("IsPKVendorDatabase", oConnection) { CommandType = CommandType.StoredProcedure };
-                                SqlParameter oName = new SqlParameter("@NAME", SqlDbType.NVarChar, 255);
-                                oName.Direction = ParameterDirection.Input;
-                                oName.Value = "Published";
-                                SqlParameter oResult = new SqlParameter("@RESULT", SqlDbType.Bit);
-                                oResult.Direction = ParameterDirection.Output;
-                                oCommand.Parameters.Add(oName);
-                                oCommand.Parameters.Add(oResult);
-                                oCommand.ExecuteNonQuery();
-                                m_IsPKVendorDB = (bool)oResult.Value;
-                            }
-                            else
-                            {
-                                // Older schemas read the TemplateSettings row directly. Only a
-                                // value whose text is exactly "1" counts as true, and a missing
-                                // row gives false. NOLOCK reads without shared locks, so the value
-                                // may be uncommitted.
-                                object oValue = new SqlCommand("select [Value] from TemplateSettings with (NOLOCK) where [Name] = 'Published'", oConnection).ExecuteScalar();
-                                m_IsPKVendorDB = (oValue != null && oValue.ToString() == "1");
-                            }
-                        }
+                        ReadIsPKVendorDatabase();
                     }
                 }
                 return m_IsPKVendorDB.Value;
@@ -1025,57 +1077,57 @@ namespace ZALDETIA.ParadigmPlus.Data
 
         // Bug #21849 - NFRC calculations
         // create one object per enviroment, only want to do these calculations once
-        private Dictionary<NFRCWindow, Dictionary<int, NFRCValue2>> _NFRCValueLookupCache = new Dictionary<NFRCWindow, Dictionary<int, NFRCValue2>>();
-        private Dictionary<NFRCWindow, List<NFRCGroup2>> _NFRCGroupCache = new Dictionary<NFRCWindow, List<NFRCGroup2>>();
-        private NFRCRatingsDynamicTableColumnMappings m_oNFRCRatingsDynamicTableColumnList = null;
+        internal Dictionary<NFRCWindow, Dictionary<int, NFRCValue2>> _NFRCValueLookupCache = new Dictionary<NFRCWindow, Dictionary<int, NFRCValue2>>();
+        internal Dictionary<NFRCWindow, List<NFRCGroup2>> _NFRCGroupCache = new Dictionary<NFRCWindow, List<NFRCGroup2>>();
+        internal NFRCRatingsDynamicTableColumnMappings m_oNFRCRatingsDynamicTableColumnList = null;
         #endregion
 
         #region Data and Property Related
-        private NomenclatureVersionList m_oEffectiveNomenclatureVersions = null;
+        internal NomenclatureVersionList m_oEffectiveNomenclatureVersions = null;
         #endregion
 
-        private Dictionary<int, List<string>> m_oWindowSetToNomenclatures = null;
-        private NomenclatureMappingRuleList m_oCachedMappingRules = null;
-        private int m_iCachedMappingRuleVersionID = 0;
-        private Dictionary<QAPair, NomenclatureMappingRuleList> m_oCachedMappingRulesPerAnswer = null;
-        private NameID m_oCachedNomenclatureVersionID = null;
-        private Dictionary<int, bool> m_oPKClientGroupingCache;
+        internal Dictionary<int, List<string>> m_oWindowSetToNomenclatures = null;
+        internal NomenclatureMappingRuleList m_oCachedMappingRules = null;
+        internal int m_iCachedMappingRuleVersionID = 0;
+        internal Dictionary<QAPair, NomenclatureMappingRuleList> m_oCachedMappingRulesPerAnswer = null;
+        internal NameID m_oCachedNomenclatureVersionID = null;
+        internal Dictionary<int, bool> m_oPKClientGroupingCache;
         #endregion
 
         #region "Database Methods"
 
-        private List<DeferredConversionData> m_lDeferredConversionData = null;
+        internal List<DeferredConversionData> m_lDeferredConversionData = null;
 
-        private Dictionary<string, List<GpsWindowSetMapping>> m_oGpsBackendNameToMappingCache = null;
+        internal Dictionary<string, List<GpsWindowSetMapping>> m_oGpsBackendNameToMappingCache = null;
         /// <summary>
         /// A place to cache the series families
         /// </summary>
-        private Dictionary<int, Template> m_oSeriesFamilyCache = null;
+        internal Dictionary<int, Template> m_oSeriesFamilyCache = null;
         #endregion
 
         #region "New_Services For WindowConfiguration"
-        private Dictionary<string, string> m_oConfiguratorSettingsCache = null;
+        internal Dictionary<string, string> m_oConfiguratorSettingsCache = null;
         #endregion
 
         /// <summary>
         /// The product category mapping(s) of this query
         /// </summary>
-        private Dictionary<int, List<RetailProductCategoryMapping>> m_oRetailProductCategoryCache = null;
+        internal Dictionary<int, List<RetailProductCategoryMapping>> m_oRetailProductCategoryCache = null;
 
         #region RaptorDB Configuration Lookup Information
 		/// <summary>
 		/// Copied from the app config in Initialize. Stays false when no config is given.
 		/// </summary>
-		private bool m_bUseRaptorDB = false;
+		internal bool m_bUseRaptorDB = false;
 
-		private bool m_bLookedUpRaptorTwoKeyDBInfo = false;
-		private bool m_bLookedUpRaptorThreeKeyDBInfo = false;
-		private RaptorDBAttributeSchemaVersion m_eRaptorAttributeSchemaVersion = RaptorDBAttributeSchemaVersion.Unknown;
+		internal bool m_bLookedUpRaptorTwoKeyDBInfo = false;
+		internal bool m_bLookedUpRaptorThreeKeyDBInfo = false;
+		internal RaptorDBAttributeSchemaVersion m_eRaptorAttributeSchemaVersion = RaptorDBAttributeSchemaVersion.Unknown;
 		/// <summary>
 		/// Disposed and set to null in Dispose.
 		/// </summary>
-		private ARaptorDBString m_oAttributeTableThreeAttrKey = null;
-		private ARaptorDBString m_oAttributeTableTwoAttrKey = null;
+		internal ARaptorDBString m_oAttributeTableThreeAttrKey = null;
+		internal ARaptorDBString m_oAttributeTableTwoAttrKey = null;
 		private LRUCache<float> m_oGlobalAttributeCache = null;
         #endregion
 
@@ -1083,21 +1135,21 @@ namespace ZALDETIA.ParadigmPlus.Data
 		/// <summary>
 		/// Stores the list of PK DLLs available
 		/// </summary>
-		private PKDLLInfoByVersionList m_oPKDLLList = null;
+		internal PKDLLInfoByVersionList m_oPKDLLList = null;
 		public PKDLLInfoByVersionList DLLList { get { return m_oPKDLLList; } set { m_oPKDLLList = value; } }
 		#endregion
 
         #region Entry Door
 
-        private Dictionary<int, List<QuestionToQuestionGroup>> m_oEntryDoorQuestionsPerGroup = new Dictionary<int, List<QuestionToQuestionGroup>>();
+        internal Dictionary<int, List<QuestionToQuestionGroup>> m_oEntryDoorQuestionsPerGroup = new Dictionary<int, List<QuestionToQuestionGroup>>();
         private Dictionary<Guid, List<QuestionToQuestionGroup>> m_dicWindowEntryDoorQuestions = new Dictionary<Guid, List<QuestionToQuestionGroup>>();
-        private Dictionary<string, QuestionList> m_dicEntryDoorQuestions;
-        private Dictionary<string, Question> m_dicEntryDoorMainGlassQuestions = new Dictionary<string, Question>();
-        private Dictionary<string, bool> m_dicEntryDoorQuestionsAnswersLoaded = new Dictionary<string, bool>();
-        private Dictionary<string, EntryDoorGlassDefinition> m_dicEntryDoorGlassDefinitions = new Dictionary<string, EntryDoorGlassDefinition>();
-        private Dictionary<string, EntryDoorSlabDefinition> m_dicEntryDoorSlabDefinitions = new Dictionary<string, EntryDoorSlabDefinition>();
-        private Dictionary<string, EntryDoorSlabGlassOffsetGroup> m_dicEntryDoorSlabGlassOffsetGroups = new Dictionary<string, EntryDoorSlabGlassOffsetGroup>();
-        private Dictionary<string, Dictionary<Guid, List<EntryDoorGlassDefinition>>> m_dicMainGlassAnswersToEntryDoorGlassDefinitions = new Dictionary<string, Dictionary<Guid, List<EntryDoorGlassDefinition>>>();
+        internal Dictionary<string, QuestionList> m_dicEntryDoorQuestions;
+        internal Dictionary<string, Question> m_dicEntryDoorMainGlassQuestions = new Dictionary<string, Question>();
+        internal Dictionary<string, bool> m_dicEntryDoorQuestionsAnswersLoaded = new Dictionary<string, bool>();
+        internal Dictionary<string, EntryDoorGlassDefinition> m_dicEntryDoorGlassDefinitions = new Dictionary<string, EntryDoorGlassDefinition>();
+        internal Dictionary<string, EntryDoorSlabDefinition> m_dicEntryDoorSlabDefinitions = new Dictionary<string, EntryDoorSlabDefinition>();
+        internal Dictionary<string, EntryDoorSlabGlassOffsetGroup> m_dicEntryDoorSlabGlassOffsetGroups = new Dictionary<string, EntryDoorSlabGlassOffsetGroup>();
+        internal Dictionary<string, Dictionary<Guid, List<EntryDoorGlassDefinition>>> m_dicMainGlassAnswersToEntryDoorGlassDefinitions = new Dictionary<string, Dictionary<Guid, List<EntryDoorGlassDefinition>>>();
 
         #endregion
 

@@ -39,6 +39,46 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.DecGraphicResources
             }
         }
 
+        internal static string InvalidCode
+        {
+            get
+            {
+                return ResourceManager.GetString("InvalidCode", resourceCulture);
+            }
+        }
+
+        internal static string Close
+        {
+            get
+            {
+                return ResourceManager.GetString("Close", resourceCulture);
+            }
+        }
+
+        internal static string CustomAlignment
+        {
+            get
+            {
+                return ResourceManager.GetString("CustomAlignment", resourceCulture);
+            }
+        }
+
+        internal static string Finish
+        {
+            get
+            {
+                return ResourceManager.GetString("Finish", resourceCulture);
+            }
+        }
+
+        internal static string QuickCode
+        {
+            get
+            {
+                return ResourceManager.GetString("QuickCode", resourceCulture);
+            }
+        }
+
         internal static string Error
         {
             get

@@ -6,10 +6,7 @@ using System.Windows.Input;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.ParadigmPlusRulesHelpers;
 using ZALDETIA.ParadigmPlus.UI;
-using ZALDETIA.CommonLibrary.Enumerations;
-using ZALDETIA.CommonLibrary.IntegrationObjects;
 using ZALDETIA.CommonLibrary.PerformanceData;
 
 namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps

@@ -5,33 +5,17 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Collections;
-using ZALDETIA.ConfigurationSessionAuditTrailLibrary;
 using ZALDETIA.ParadigmPlus.Data;
-using ZALDETIA.UI;
-using ZALDETIA.ParadigmPlus.Nomenclature;
-using ZALDETIA.BusinessTrace;
+using ZALDETIA.ParadigmPlus.UI;
+using ZALDETIA.ParadigmPlus.DECGraphic.Steps.Questions;
+using ZALDETIA.SeldaVex.DECGraphic.Steps.Questions;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CustomUIFramework;
-using ZALDETIA.DataAccess;
-using ZALDETIA.ErrorHandler;
 using ZALDETIA.ParadigmPlus.BusinessLogic;
-using ZALDETIA.ParadigmPlus.DECGraphic.DynamicImages;
-using ZALDETIA.ParadigmPlus.DECGraphic.Limitations;
-using ZALDETIA.ParadigmPlus.DECGraphic.Steps.Questions;
-using ZALDETIA.ParadigmPlus.Print;
-using ZALDETIA.ParadigmPlus.RenderControl;
-using ZALDETIA.ParadigmPlus.RenderControl.Tooltip;
-using ZALDETIA.UI.LimitationControl;
-using ConfiguratorPostProcess;
-using DEC;
 using static ZALDETIA.ParadigmPlus.DECGraphic.Wrap.WrapConfiguratorControlStaticHelper;
-using GeneralUI.Rectangle_Counter;
-using ZALDETIA.Services;
-using ZALDETIA.UI.LimitationControl.ViewModel;
-using ZALDETIA.FormsDefinition;
 using static ZALDETIA.ParadigmPlus.BusinessLogic.BusinessLogicQandA;
-using MullList = System.Collections.Generic.List<Paradigm_Plus.Mull>;
-using WindowList = System.Collections.Generic.List<Paradigm_Plus.Window>;
+using MullList = System.Collections.Generic.List<ZALDETIA.ParadigmPlus.Mull>;
+using WindowList = System.Collections.Generic.List<ZALDETIA.ParadigmPlus.Window>;
 
 namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps
 {

@@ -169,6 +169,21 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen.SplashResources
             get { return ResourceManager.GetString("UnableToLogInVerifyThatTheUsernameAndPasswordAreCorrectAndTryToLogInAgainIfThisProblemPersistsContactYourSystemAdministrator", Culture); }
         }
 
+        public static string LoginAgainAndSkipUpdates
+        {
+            get { return ResourceManager.GetString("LoginAgainAndSkipUpdates", Culture); }
+        }
+
+        public static string LoginLocallyAndSkipUpdates
+        {
+            get { return ResourceManager.GetString("LoginLocallyAndSkipUpdates", Culture); }
+        }
+
+        public static string SkippingAutoloaderUpdatesDueToTerminalServices
+        {
+            get { return ResourceManager.GetString("SkippingAutoloaderUpdatesDueToTerminalServices", Culture); }
+        }
+
         public static string UnhandledExceptionError
         {
             get { return ResourceManager.GetString("UnhandledExceptionError", Culture); }

@@ -8,10 +8,14 @@ using System.Windows.Input;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.PerformanceData;
 using ZALDETIA.CommonLibrary.Quotation;
-using ZALDETIA.SeldaVex.BusinessLogic;
-using ZALDETIA.SeldaVex.Data;
+using ZALDETIA.ParadigmPlus.BusinessLogic;
+using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.SeldaVex.UI;
-using DecGraphic.ClassLibrary;
+using ZALDETIA.ParadigmPlus;
+using Window = System.Windows.Window;
+using ZALDETIA.ParadigmPlus.UI;
+using ZALDETIA.ParadigmPlus.DECGraphic;
+using ZALDETIA.ParadigmPlus.DECGraphic.Steps.Questions;
 
 namespace ZALDETIA.SeldaVex.DECGraphic.Steps.Questions
 {

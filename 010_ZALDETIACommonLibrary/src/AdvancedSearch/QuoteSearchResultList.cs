@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace ZALDETIA.CommonLibrary.AdvancedSearch
+{
+    public class QuoteSearchResultList : List<QuoteSearchResult>
+    {
+    }
+}
