@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -45,6 +46,8 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
         {
             AProgrammingPoints programmingPoints = ProgrammingPointsHelper.CreateProgrammingPoints(appObject.AppConfig,
                 string.IsNullOrEmpty(appObject.AppConfig.CustomizationPath) ? appObject.AppPath : appObject.AppConfig.CustomizationPath);
+            string[] commandLine = Environment.GetCommandLineArgs();
+            programmingPoints.BeforeLaunchBraberen(new BeforeLaunchBraberenInfo(appObject, commandLine.Length > 0 ? commandLine.Skip(1).ToArray() : commandLine));
             using (ZALDETIA.ParadigmPlus.SplashScreen.SplashScreen splash = new ZALDETIA.ParadigmPlus.SplashScreen.SplashScreen(
                 appObject, appObject.AppConfig.ApplicationIconActual, false, TerminalServer.IsTerminalSession(),
                 AuthApplications.ParadigmPlus, programmingPoints, false))

@@ -103,6 +103,8 @@ namespace ZALDETIA.ParadigmPlus.Data
                              this.m_oAvailableDiscounts, this.m_oAvailablePromotions, this.m_oAppliedPromotions, this.m_oWarrantiesAvailable,
                              this.m_oProductGroupHelper.CompareDate,
                              m_oBrandInitList, this.m_sDBPassword, cpfrsRules, this.m_eWebContext);
+            // A clone's Initialize reads nothing from the database: the local copy opens its own connection.
+            clona.OpenLocalConnection();
             clona.DLLList = this.DLLList;
             clona.DebugMode = this.DebugMode;
             clona.OperatingPath = this.OperatingPath;

@@ -1,7 +1,7 @@
 // Stand-in for a manufacturer's product-knowledge (PK) library and the class factory that loads its
 // classes (outside code, not served by any registry). It makes the product objects the data layer asks
 // for by class name: a window group, and a window set of one window with its call sizes (width, height)
-// and option questions with answers, so that a window can be configured (SampleWindow takes the answers).
+// and option questions with answers (with the library's fixed IDs), so that a window can be configured (SampleWindow takes the answers).
 using System;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.ParadigmPlus;
@@ -58,7 +58,7 @@ namespace SamplePK
         /// <summary>A window set of one window: call width and height, colour and glass.</summary>
         public static AWindowset CreateWindowset(int WSID)
         {
-            Windowset oSet = new Windowset { WSID = WSID, ID = Guid.NewGuid(), Name = "Sample double hung", DisplayName = "Sample double hung" };
+            Windowset oSet = new Windowset { WSID = WSID, ID = Guid.NewGuid(), Name = "Sample double hung", DisplayName = "Sample double hung", SubUnits = new WindowList() };
             oSet.Dimensions = new DimensionList
             {
                 CreateDimension("Width", MeasurementTypes.CallWidth, 24, 36, 48),
@@ -72,18 +72,27 @@ namespace SamplePK
 
         private static AWindow CreateWindow()
         {
-            QuestionGroup oGroup = new QuestionGroup("Options") { ID = Guid.NewGuid(), BackendName = "OPTIONS", GroupOrder = 1 };
+            QuestionGroup oGroup = new QuestionGroup("Options") { ID = IdOf("OPTIONS"), BackendName = "OPTIONS", GroupOrder = 1 };
             oGroup.Questions.Add(CreateQuestion("Color", "White", "Tan", "Bronze"));
             oGroup.Questions.Add(CreateQuestion("Glass", "Clear", "Low-E"));
             return new SampleWindow { ID = Guid.NewGuid(), QuestionGroups = new QuestionGroupList { oGroup }, SubUnits = new WindowList() };
         }
 
+        /// <summary>The library's fixed ID of a question group, question, answer or dimension, named by its names.</summary>
+        private static Guid IdOf(params string[] Names)
+        {
+            using (System.Security.Cryptography.MD5 oHash = System.Security.Cryptography.MD5.Create())
+            {
+                return new Guid(oHash.ComputeHash(System.Text.Encoding.UTF8.GetBytes(string.Join("/", Names))));
+            }
+        }
+
         private static Question CreateQuestion(string Name, params string[] Answers)
         {
-            Question oQuestion = new Question(Name, ZALDETIA.ParadigmPlus.QuestionTypes.List, true, true, true) { QuestionID = Guid.NewGuid(), BackendName = Name.ToUpperInvariant() };
+            Question oQuestion = new Question(Name, ZALDETIA.ParadigmPlus.QuestionTypes.List, true, true, true) { QuestionID = IdOf(Name), BackendName = Name.ToUpperInvariant() };
             foreach (string sAnswer in Answers)
             {
-                oQuestion.Answers.Add(new Answer(sAnswer, true, 0) { ID = Guid.NewGuid(), BackendName = sAnswer.ToUpperInvariant() });
+                oQuestion.Answers.Add(new Answer(sAnswer, true, 0) { ID = IdOf(Name, sAnswer), BackendName = sAnswer.ToUpperInvariant() });
             }
             oQuestion.CurrentAnswer = oQuestion.Answers[0];
             return oQuestion;
@@ -91,10 +100,10 @@ namespace SamplePK
 
         private static Dimension CreateDimension(string Name, MeasurementTypes Kind, params float[] CallSizes)
         {
-            Dimension oDimension = new Dimension { DimensionID = Guid.NewGuid(), DisplayName = Name, BackendName = Name.ToUpperInvariant(), MeasurementKind = Kind, Visible = true, Answers = new AnswerList() };
+            Dimension oDimension = new Dimension { DimensionID = IdOf(Name), DisplayName = Name, BackendName = Name.ToUpperInvariant(), MeasurementKind = Kind, Visible = true, Answers = new AnswerList() };
             foreach (float fSize in CallSizes)
             {
-                oDimension.Answers.Add(new Answer(fSize.ToString(System.Globalization.CultureInfo.InvariantCulture), true, fSize) { ID = Guid.NewGuid(), BackendName = Name.ToUpperInvariant() + fSize });
+                oDimension.Answers.Add(new Answer(fSize.ToString(System.Globalization.CultureInfo.InvariantCulture), true, fSize) { ID = IdOf(Name, fSize.ToString(System.Globalization.CultureInfo.InvariantCulture)), BackendName = Name.ToUpperInvariant() + fSize });
             }
             oDimension.CurrentAnswer = oDimension.Answers[0];
             oDimension.Value = CallSizes[0];

@@ -185,17 +185,48 @@ namespace ParadigmPlus.Tests
         {
             using (ConfiguratorCatalogue oCatalogue = new ConfiguratorCatalogue())
             {
-                clsLineItemMaster oLine = NewStockUnitLine();
-                ZALDETIA.CallOldParadigm.CallConfigurator oCall = new ZALDETIA.CallOldParadigm.CallConfigurator(new ConfiguratorStruct(), null, null, new clsQuotation(), new System.Collections.Hashtable())
+                // the program folder holds the catalogue under the record's working path, and the brand's PK library list
+                string sBin = Path.GetDirectoryName(typeof(WindowAndDoorConfigurator).Assembly.Location);
+                File.Copy(Path.Combine(sBin, "LocalDatabase.sql"), Path.Combine(oCatalogue.Root, "LocalDatabase.sql"));
+                ZALDETIA.ApplicationObject.clsApplicationObject oApp = new ZALDETIA.ApplicationObject.clsApplicationObject(oCatalogue.Root);
+                ZALDETIA.ParadigmPlus.WebCommon.SerializationWriter oDLLs = new ZALDETIA.ParadigmPlus.WebCommon.SerializationWriter();
+                oDLLs.WriteOptimized((short)1); oDLLs.WriteOptimized(1); oDLLs.WriteOptimized(0); oDLLs.WriteOptimized("SamplePK"); oDLLs.WriteOptimized(0); oDLLs.WriteOptimized(0); oDLLs.WriteOptimized(0);
+                File.WriteAllBytes(oCatalogue.Root + "/c\\PP1\\PK1\\PK_DLLList_0.dat", oDLLs.ToArray());
+                ConfiguratorStruct oRecord = new ConfiguratorStruct { AssemblyName = "CommonLibrary", ClassName = typeof(WindowAndDoorConfigurator).FullName, PKVersion = 1, WorkingPath = "c\\PP1" };
+                ZALDETIA.CallOldParadigm.CallConfigurator oCall = new ZALDETIA.CallOldParadigm.CallConfigurator(oRecord, oApp, null, new clsQuotation(), new System.Collections.Hashtable())
                 {
-                    Configurator = oCatalogue.Configurator
+                    BrabeRenOverridePath = sBin
                 };
-                ZALDETIA.CallOldParadigm.CallConfiguratorUpdatePKToLatestParams oParams = new ZALDETIA.CallOldParadigm.CallConfiguratorUpdatePKToLatestParams { LineItemMaster = oLine };
+                ZALDETIA.CallOldParadigm.CallConfiguratorUpdatePKToLatestParams oParams = new ZALDETIA.CallOldParadigm.CallConfiguratorUpdatePKToLatestParams { LineItemMaster = NewStockUnitLine() };
 
                 Assert.True(oCall.UpdatePKToLatest(oParams));
                 Assert.Equal("<messages></messages>", oParams.ChangesXml);
                 Assert.Contains("Question=\"COLOR\" Value=\"BRONZE\"", oParams.LineItemMaster.UnitConfiguration);
                 Assert.Equal("Sample double hung, Color: Bronze, Glass: Clear", oParams.LineItemMaster.Description);
+            }
+        }
+
+        // Job: a new line from a window set (CallConfigurator.NewLineItemMasterFromWindowSetID, the quote screen's New
+        // Line). The configurator window is WPF, which Mono does not run: the session it opens is started here, and its
+        // Finish (AddOutputLine) builds the line from the window set on a copy of the starting line.
+        [Fact]
+        public void ANewLinesSessionHoldsTheWindowSetAndFinishesIntoALine()
+        {
+            using (ConfiguratorCatalogue oCatalogue = new ConfiguratorCatalogue())
+            {
+                clsLineItemMaster oStart = new clsLineItemMaster(4);
+                var oParams = new ZALDETIA.WindowAndDoorConfiguratorInterface.ConfiguratorLineItemMasterParams { BaseLIMObjectForNewLine = oStart };
+                var oAddForm = new ZALDETIA.ParadigmPlus.BusinessLogic.AddFormBusinessLogic((ZALDETIA.ParadigmPlus.BusinessLogic.MultiBrandDataAccess)typeof(WindowAndDoorConfigurator)
+                    .GetField("m_dctDataAccess", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oCatalogue.Configurator), null, false);
+                var oSession = (ZALDETIA.ParadigmPlus.BusinessLogic.ConfigurationSession)typeof(WindowAndDoorConfigurator).GetMethod("StartLineSession", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(oCatalogue.Configurator, new object[] { oParams, 7, oAddForm });
+
+                Assert.Equal("Sample double hung", Assert.Single(oSession.WindowGroup.WindowSets).DisplayName);
+                clsLineItemMaster oLine = oSession.AddOutputLine();
+                Assert.NotSame(oStart, oLine);
+                Assert.Equal(4, oLine.Number);
+                Assert.StartsWith("Sample double hung", oLine.Description);
+                Assert.Single(oLine.LineItems);
             }
         }
 

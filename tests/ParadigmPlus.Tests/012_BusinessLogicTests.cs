@@ -89,45 +89,60 @@ namespace ParadigmPlus.Tests
             }
         }
 
+        /// <summary>Runs the statements on the catalogue, with the values bound as @0, @1, ...</summary>
+        private static void RunOnCatalogue(string Database, object[] Values, params string[] Statements)
+        {
+            using (SQLiteConnection oConn = new SQLiteConnection("Data Source=" + Database))
+            {
+                oConn.Open();
+                foreach (string sql in Statements)
+                {
+                    using (SQLiteCommand oCmd = new SQLiteCommand(sql, oConn))
+                    {
+                        for (int i = 0; i < Values.Length; i++)
+                            if (sql.Contains("@" + i)) oCmd.Parameters.AddWithValue("@" + i, Values[i].ToString());
+                        oCmd.ExecuteNonQuery();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Brand 1 defines the nomenclature (the sample window set, version V1); brand 0 maps the nomenclature answer
+        /// (question @0, answer @1) to its window set 7. Returns brand 1's data access on the catalogue, with the configurator's PK classes.
+        /// </summary>
+        private static ZALDETIA.ParadigmPlus.Data.LocalDataAccess OpenNomenclatureBrand(ConfiguratorCatalogue Catalogue, Question Question)
+        {
+            RunOnCatalogue(Catalogue.Database, new object[] { Question.QuestionID, Question.CurrentAnswer.ID },
+                "CREATE TABLE Nomenclatures (ID INTEGER, BackendName TEXT, WindowSetID INTEGER, NomenclatureRole INTEGER, RootNodeID INTEGER)",
+                "INSERT INTO Nomenclatures VALUES (1, 'WINDOWS', 7, 0, 0)",
+                "CREATE TABLE NomenclatureVersions (ID INTEGER, NomenclatureID INTEGER, BackendName TEXT, DisplayName TEXT, EffectiveFrom TEXT)",
+                "INSERT INTO NomenclatureVersions VALUES (11, 1, 'V1', 'Version 1', '2020-01-01 00:00:00')",
+                "CREATE TABLE NomenclatureVersionsToWindowSets (VersionID INTEGER, WindowSetID INTEGER, ProductDescription TEXT)",
+                "INSERT INTO NomenclatureVersionsToWindowSets VALUES (11, 7, 'Bronze double hung')",
+                "CREATE TABLE NomenclatureAnswersToWindowSets (VersionID INTEGER, NomenclatureQuestionID TEXT, NomenclatureAnswerID TEXT, WindowSetID INTEGER)",
+                "INSERT INTO NomenclatureAnswersToWindowSets VALUES (11, @0, @1, 7)");
+            ZALDETIA.CommonLibrary.Brands.BrandList lBrands = new ZALDETIA.CommonLibrary.Brands.BrandList { new ZALDETIA.CommonLibrary.Brands.Brand { BrandID = 1, DefinesNomenclature = true } };
+            ZALDETIA.ParadigmPlus.Data.LocalDataAccess oNomenclatureData = new ZALDETIA.ParadigmPlus.Data.LocalDataAccess();
+            oNomenclatureData.Initialize(Catalogue.Database, null, null, string.Empty, Catalogue.DataAccess.ClassFactory, null, null, null, ZALDETIA.ParadigmPlus.Data.PKDataMethods.PKGenClass,
+                new ParadigmPlusAppConfig { Brands = lBrands }, 1, new System.Collections.Hashtable(), System.DateTime.Today, System.DateTime.Today, false, null,
+                lBrands, 1, ManufacturerMeasurementTypes.DecimalInches, ManufacturerMeasurementTypes.DecimalInches, string.Empty,
+                null, null, null, null, null, null, System.DateTime.Today, null, null, null, WebConfiguratorContext.WinForm);
+            return oNomenclatureData;
+        }
+
         [Fact]
         public void ANomenclatureSearchFindsTheProductBrandsWindowSetsMappedToTheAnswers()
         {
             using (ConfiguratorCatalogue oCatalogue = new ConfiguratorCatalogue())
             {
-                // brand 1 defines the nomenclature (the sample window set, version V1); brand 0 maps its colour answer to window set 7
                 AWindowset oSet;
                 AWindowGroup oNomenclature = NewGroupWithSampleWindowset(out oSet);
                 Question oColor = (Question)oSet.Windows[0].QuestionGroups[0].Questions[0];
                 oColor.CurrentAnswer = oColor.Answers[2];
                 oSet.Windows[0].QuestionGroups[0].Questions.RemoveAt(1);
-                using (SQLiteConnection oConn = new SQLiteConnection("Data Source=" + oCatalogue.Database))
+                using (ZALDETIA.ParadigmPlus.Data.LocalDataAccess oNomenclatureData = OpenNomenclatureBrand(oCatalogue, oColor))
                 {
-                    oConn.Open();
-                    foreach (string sql in new[] {
-                        "CREATE TABLE Nomenclatures (ID INTEGER, BackendName TEXT, WindowSetID INTEGER, NomenclatureRole INTEGER, RootNodeID INTEGER)",
-                        "INSERT INTO Nomenclatures VALUES (1, 'WINDOWS', 7, 0, 0)",
-                        "CREATE TABLE NomenclatureVersions (ID INTEGER, NomenclatureID INTEGER, BackendName TEXT, DisplayName TEXT, EffectiveFrom TEXT)",
-                        "INSERT INTO NomenclatureVersions VALUES (11, 1, 'V1', 'Version 1', '2020-01-01 00:00:00')",
-                        "CREATE TABLE NomenclatureVersionsToWindowSets (VersionID INTEGER, WindowSetID INTEGER, ProductDescription TEXT)",
-                        "INSERT INTO NomenclatureVersionsToWindowSets VALUES (11, 7, 'Bronze double hung')",
-                        "CREATE TABLE NomenclatureAnswersToWindowSets (VersionID INTEGER, NomenclatureQuestionID TEXT, NomenclatureAnswerID TEXT, WindowSetID INTEGER)" })
-                    {
-                        using (SQLiteCommand oCmd = new SQLiteCommand(sql, oConn)) oCmd.ExecuteNonQuery();
-                    }
-                    using (SQLiteCommand oCmd = new SQLiteCommand("INSERT INTO NomenclatureAnswersToWindowSets VALUES (11, @Q, @A, 7)", oConn))
-                    {
-                        oCmd.Parameters.AddWithValue("@Q", oColor.QuestionID.ToString());
-                        oCmd.Parameters.AddWithValue("@A", oColor.CurrentAnswer.ID.ToString());
-                        oCmd.ExecuteNonQuery();
-                    }
-                }
-                ZALDETIA.CommonLibrary.Brands.BrandList lBrands = new ZALDETIA.CommonLibrary.Brands.BrandList { new ZALDETIA.CommonLibrary.Brands.Brand { BrandID = 1, DefinesNomenclature = true } };
-                using (ZALDETIA.ParadigmPlus.Data.LocalDataAccess oNomenclatureData = new ZALDETIA.ParadigmPlus.Data.LocalDataAccess())
-                {
-                    oNomenclatureData.Initialize(oCatalogue.Database, null, null, string.Empty, null, null, null, null, ZALDETIA.ParadigmPlus.Data.PKDataMethods.PKGenClass,
-                        new ParadigmPlusAppConfig { Brands = lBrands }, 1, new System.Collections.Hashtable(), System.DateTime.Today, System.DateTime.Today, false, null,
-                        lBrands, 1, ManufacturerMeasurementTypes.DecimalInches, ManufacturerMeasurementTypes.DecimalInches, string.Empty,
-                        null, null, null, null, null, null, System.DateTime.Today, null, null, null, WebConfiguratorContext.WinForm);
                     oNomenclature.DataAccess = oNomenclatureData;
                     MultiBrandDataAccess oBrands = new MultiBrandDataAccess(new ZALDETIA.ParadigmPlus.Data.IAppDataAccess[] { oCatalogue.DataAccess, oNomenclatureData });
 
@@ -136,6 +151,62 @@ namespace ParadigmPlus.Tests
                     Assert.Equal("Bronze double hung", oFound.Description);
                     oColor.CurrentAnswer = oColor.Answers[0];
                     Assert.Empty(BusinessLogicNomenclature.GetNomenclatureSearchResults(oBrands, oNomenclature, -1, false, NomenclatureRoles.Applied));
+                }
+            }
+        }
+
+        [Fact]
+        public void AnAssessmentReportsTheAnswersAndWindowSetItsConfiguredUnitDoesNotMapBackTo()
+        {
+            using (ConfiguratorCatalogue oCatalogue = new ConfiguratorCatalogue())
+            {
+                // the assessment (nomenclature brand 1) asks for Bronze; the configured unit is brand 0's window set 7
+                AWindowset oSet, oConfiguredSet;
+                AWindowGroup oAssessment = NewGroupWithSampleWindowset(out oSet);
+                Question oColor = (Question)oSet.Windows[0].QuestionGroups[0].Questions[0];
+                oColor.CurrentAnswer = oColor.Answers[2];
+                AWindowGroup oConfigured = NewGroupWithSampleWindowset(out oConfiguredSet);
+                oConfigured.DataAccess = oCatalogue.DataAccess;
+                Question oConfiguredColor = (Question)oConfiguredSet.Windows[0].QuestionGroups[0].Questions[0];
+                Question oGlass = (Question)oSet.Windows[0].QuestionGroups[0].Questions[1];
+                Question oLayout = new Question("Layout", ZALDETIA.ParadigmPlus.QuestionTypes.List, true, true, true) { QuestionID = System.Guid.NewGuid() };
+                oLayout.Answers.Add(new Answer("Two wide", true, 0) { ID = System.Guid.NewGuid() });
+                // brand 0's mapping rules of version 11: the nomenclature's Bronze (rule 1) and Tan (rule 2) each from the unit's
+                // colour of that name; its Clear glass (rule 3) only on window set 7 laid out two wide
+                RunOnCatalogue(oCatalogue.Database, new object[] { oColor.QuestionID, oColor.Answers[2].ID, oColor.Answers[1].ID, oGlass.QuestionID, oGlass.Answers[0].ID, oLayout.QuestionID, oLayout.Answers[0].ID },
+                    "CREATE TABLE NomenclatureMappingRules (ID INTEGER, VersionID INTEGER, NomenclatureQuestionID TEXT, NomenclatureAnswerID TEXT, RuleOrder INTEGER)",
+                    "INSERT INTO NomenclatureMappingRules VALUES (1, 11, @0, @1, 1), (2, 11, @0, @2, 2), (3, 11, @3, @4, 3)",
+                    "CREATE TABLE NomenclatureMappingRulesToAnswers (VersionID INTEGER, RuleID INTEGER, QuestionID TEXT, AnswerID TEXT, GroupID TEXT, GroupOrder INTEGER, QuestionOrder INTEGER)",
+                    "INSERT INTO NomenclatureMappingRulesToAnswers VALUES (11, 1, @0, @1, NULL, 1, 0), (11, 2, @0, @2, NULL, 1, 0)",
+                    "CREATE TABLE NomenclatureMappingRulesToWindowSets (VersionID INTEGER, RuleID INTEGER, WindowSetID INTEGER)",
+                    "INSERT INTO NomenclatureMappingRulesToWindowSets VALUES (11, 3, 7)",
+                    "CREATE TABLE NomenclatureMappingRulesToLayoutAnswers (VersionID INTEGER, RuleID INTEGER, QuestionID TEXT, AnswerID TEXT)",
+                    "INSERT INTO NomenclatureMappingRulesToLayoutAnswers VALUES (11, 3, @5, @6)",
+                    "CREATE TABLE NomenclatureMappingRulesToTemplates (VersionID INTEGER, RuleID INTEGER, TemplateType INTEGER, TemplateID INTEGER)",
+                    "CREATE TABLE NomenclatureMappingRulesToWrappingAnswers (VersionID INTEGER, RuleID INTEGER, QuestionID TEXT, AnswerID TEXT, GroupID TEXT, GroupOrder INTEGER, QuestionOrder INTEGER)",
+                    "CREATE TABLE NomenclatureMappingRulesToGrillePatterns (VersionID INTEGER, RuleID INTEGER, GrillePatternID INTEGER)",
+                    "CREATE TABLE NomenclatureMappingRulesToGrilleApps (VersionID INTEGER, RuleID INTEGER, GrilleAppID INTEGER)");
+                using (ZALDETIA.ParadigmPlus.Data.LocalDataAccess oNomenclatureData = OpenNomenclatureBrand(oCatalogue, oColor))
+                {
+                    oAssessment.DataAccess = oNomenclatureData;
+
+                    oConfiguredColor.CurrentAnswer = oConfiguredColor.Answers[2];
+                    Assert.Null(BusinessLogicNomenclature.DetermineAssessmentQAndAMismatches(oConfigured, oAssessment, null));
+
+                    oConfiguredColor.CurrentAnswer = oConfiguredColor.Answers[1];
+                    AssessmentMismatchQuestion oMismatch = Assert.Single(BusinessLogicNomenclature.DetermineAssessmentQAndAMismatches(oConfigured, oAssessment, null));
+                    Assert.Equal(AssessmentMismatchQuestion.AssessmentMismatchTypes.Question, oMismatch.MismatchType);
+                    Assert.Equal("COLOR", oMismatch.BackendName);
+
+                    // the clear glass needs the two wide layout
+                    Assert.True(BusinessLogicNomenclature.HasLayoutQuestionMismatches(oConfigured, oAssessment));
+                    oLayout.CurrentAnswer = oLayout.Answers[0];
+                    oConfiguredSet.LayoutQuestions = new QuestionList { oLayout };
+                    Assert.False(BusinessLogicNomenclature.HasLayoutQuestionMismatches(oConfigured, oAssessment));
+
+                    // a window set the nomenclature has no version for maps back to no window set
+                    oConfiguredSet.WSID = 8;
+                    Assert.Equal(AssessmentMismatchQuestion.AssessmentMismatchTypes.WindowSet, Assert.Single(BusinessLogicNomenclature.DetermineAssessmentQAndAMismatches(oConfigured, oAssessment, null)).MismatchType);
                 }
             }
         }

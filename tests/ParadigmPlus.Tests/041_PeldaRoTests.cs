@@ -115,11 +115,15 @@ namespace ParadigmPlus.Tests
             clsLineItem line = (clsLineItem)quote.LineItemMasters[0].LineItems[0];
             line.CustomerPrice = double.NaN;
 
+            quote.IsNewQuote = true;
+            // the main window's quote tab stores a new quote between the save hooks
+            new ZALDETIA.ParadigmPlus.ClientApplication.UserControls.QuoteControl { ProgrammingPoints = points }.AddQuoteTab(quote, app, false, string.Empty, true, null);
+
             Assert.Equal("PeldaRo.PeldaRo", points.GetType().FullName);
-            Assert.True(points.BeforeQuoteSave(new BeforeQuoteSaveParameter(app, quote)));
             Assert.Equal(0.0, line.CustomerPrice);
             Assert.Equal(10.0, line.DealerPrice);
-            Assert.True(points.AfterQuoteSave(quote, app));
+            clsQuotation stored = new clsQuotation { QuotationID = quote.QuotationID };
+            Assert.True(app.LocalDataAccess.LoadQuote(ref stored));
         }
 
         [Fact]

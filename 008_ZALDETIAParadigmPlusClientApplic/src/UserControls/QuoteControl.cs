@@ -42,15 +42,18 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
 
         /// <summary>
         /// Adds a tab for the quote and brings it to front; a new quote (IsNewQuote) is stored
-        /// first. The quote-open progress dialog, when one runs, is closed at the end.
+        /// first, between the programming points' BeforeQuoteSave and AfterQuoteSave. The quote-open progress dialog, when one runs, is closed at the end.
         /// </summary>
         public void AddQuoteTab(clsQuotation Quote, clsApplicationObject AppObject, bool CreatedFromTemplate, string UserClientSecurity, bool NewQuote, ZALDETIA.ParadigmPlus.StatusThreadHelper StatusThread)
         {
             try
             {
-                if (Quote.IsNewQuote)
+                // the customer's checks run before the save and may refuse it
+                if (Quote.IsNewQuote && (ProgrammingPoints == null || ProgrammingPoints.BeforeQuoteSave(new ZALDETIA.ParadigmPlus.ProgrammingPoints.BeforeQuoteSaveParameter(AppObject, Quote))))
                 {
                     AppObject.DataAccess.SaveQuote(Quote);
+                    if (ProgrammingPoints != null)
+                        ProgrammingPoints.AfterQuoteSave(Quote, AppObject);
                 }
                 TabPage oPage = new TabPage(Quote.QuotationName) { Tag = Quote, Name = Quote.QuotationID.ToString() };
                 oPage.Controls.Add(CreateHeader(Quote, AppObject));

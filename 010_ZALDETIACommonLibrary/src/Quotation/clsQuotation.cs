@@ -52,7 +52,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public string DealerPONumber { get; set; }
         public QuoteStatus Status { get; set; }
         public clsQuoteHeader QuoteHeader { get; set; }
-        public ArrayList ExtraFields { get; set; }
+        /// <summary>The quote's extra fields, empty ones as many as a line item has.</summary>
+        public ArrayList ExtraFields { get; set; } = new ArrayList(ArrayList.Repeat(string.Empty, clsLineItem.EXTRA_FIELD_COUNT));
 
         public void AddLineItemMaster(clsLineItemMaster oLIM)
         {

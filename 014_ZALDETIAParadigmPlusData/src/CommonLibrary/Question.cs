@@ -87,7 +87,8 @@ namespace ZALDETIA.CommonLibrary
         public bool Locked { get; set; }
         public object StopType { get; set; }
         public CommonLock CommonLocked { get; set; }
-        public string CurrentAnswerBackendName { get; set; }
+        /// <summary>The backend name of the current answer (null when there is none).</summary>
+        public string CurrentAnswerBackendName { get { return CurrentAnswer == null ? null : CurrentAnswer.BackendName; } }
 
         /// <summary>True when the question has no answer (a free value counts as an answer; with IgnoreHidden a hidden question counts as answered).</summary>
         public bool IsNotAnswered(bool IgnoreHidden)

@@ -6,6 +6,7 @@ using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus;
+using ZALDETIA.ParadigmPlus.Data;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 
 namespace ZALDETIA.CallOldParadigm
@@ -81,10 +82,35 @@ namespace ZALDETIA.CallOldParadigm
                     m_oConfigurator = (IConfigurator)oAssembly.CreateInstance(m_oConfiguratorStruct.ClassName, true);
                     if (m_oConfigurator == null)
                         throw new TypeLoadException(m_oConfiguratorStruct.ClassName);
+                    if (m_oConfigurator is WindowAndDoorConfigurator)
+                        StartWindowAndDoorConfigurator((WindowAndDoorConfigurator)m_oConfigurator);
                 }
                 return m_oConfigurator;
             }
             set { m_oConfigurator = value; }
+        }
+
+        /// <summary>
+        /// Starts a window and door configurator the way its host does (Set, then InitializeNoDomain): the
+        /// catalogue of the record's PK version under its working path in the program folder (Configurators\PP\PP1
+        /// when the record names none) with the PK libraries the brand's PK_DLLList file names, the user's first
+        /// brand, the signed-in user, the quote's client, and the quote's and the user's preferences.
+        /// </summary>
+        private void StartWindowAndDoorConfigurator(WindowAndDoorConfigurator Configurator)
+        {
+            string sPKPath = Path.Combine(m_oAppObject.AppPath, string.IsNullOrEmpty(m_oConfiguratorStruct.WorkingPath) ? @"Configurators\PP\PP1" : m_oConfiguratorStruct.WorkingPath);
+            int iBrandID = m_oAppObject.User.BrandIDs != null && m_oAppObject.User.BrandIDs.Count > 0 ? m_oAppObject.User.BrandIDs[0] : 0;
+            string sDLLList = sPKPath + @"\PK" + m_oConfiguratorStruct.PKVersion + @"\PK_DLLList_" + iBrandID + ".dat";
+            PKDLLInfoByVersionList lDLLs = new PKDLLInfoByVersionList();
+            if (File.Exists(sDLLList))
+                lDLLs.LoadBinarySerialization(File.ReadAllBytes(sDLLList));
+            Configurator.ApplicationObject = m_oAppObject;
+            Configurator.ProgrammingPoints = m_oProgrammingPoints;
+            Configurator.ParentWindowHandle = ParentWindowHandle;
+            Configurator.WebContext = WebContext;
+            Configurator.Set(sPKPath, m_oAppObject.AppPath, m_oConfiguratorStruct.PKVersion, lDLLs, PKDataMethods.PKGenClass, iBrandID, m_oAppObject.User,
+                m_oAppObject.DataAccess.GetConfiguratorClientInfo(m_oQuote.ClientID), null);
+            Configurator.InitializeNoDomain(m_oAppObject.DataAccess.GetQuotePreferences(m_oQuote.QuotationID, true));
         }
 
         /// <summary>
@@ -156,21 +182,33 @@ namespace ZALDETIA.CallOldParadigm
         }
 
         /// <summary>
-        /// Opens the configurator's edit of the line. The configurators of this program have no edit
-        /// window to open from here, so the line stays as it is and false is returned.
+        /// Opens the line in the window and door configurator's window (ConfigureLineItemMaster); after Finish the
+        /// edited line is in Params. False for a configurator that has no window, or when it was closed unfinished.
         /// </summary>
         public bool CallConfiguratorEditLineItemMaster(CallConfiguratorEditParams Params)
         {
-            return false;
+            return ConfigureLineItemMaster(new ZALDETIA.WindowAndDoorConfiguratorInterface.ConfiguratorLineItemMasterParams { LineItemMaster = Params.LineItemMaster },
+                0, Params.ReadOnly, oLine => Params.LineItemMaster = oLine);
         }
 
         /// <summary>
-        /// Configures a new line from a window set of the catalogue. The configurators of this program
-        /// have no such call, so the new line stays unconfigured and false is returned.
+        /// Configures a new line, starting from Params' line with the catalogue's window set WindowSetID, in the
+        /// window and door configurator's window; after Finish the configured line is in Params.
         /// </summary>
         public bool NewLineItemMasterFromWindowSetID(CallConfiguratorNewParams Params)
         {
-            return false;
+            return ConfigureLineItemMaster(new ZALDETIA.WindowAndDoorConfiguratorInterface.ConfiguratorLineItemMasterParams { BaseLIMObjectForNewLine = Params.LineItemMaster },
+                Params.WindowSetID, false, oLine => Params.LineItemMaster = oLine);
+        }
+
+        /// <summary>The configurator's edit/new-line entry; the first line it built goes to SetLine.</summary>
+        private bool ConfigureLineItemMaster(ZALDETIA.WindowAndDoorConfiguratorInterface.ConfiguratorLineItemMasterParams Params, int WindowSetID, bool ReadOnly, Action<clsLineItemMaster> SetLine)
+        {
+            ZALDETIA.WindowAndDoorConfiguratorInterface.IWindowAndDoorConfigurator oConfigurator = Configurator as ZALDETIA.WindowAndDoorConfiguratorInterface.IWindowAndDoorConfigurator;
+            if (oConfigurator == null || !oConfigurator.ConfigureLineItemMaster(Params, WindowSetID, ReadOnly))
+                return false;
+            SetLine(Params.LineItemMasterList[0]);
+            return true;
         }
 
         /// <summary>

@@ -29,10 +29,10 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
-        /// <summary>Hook of the PK library: the window set images to take out of the list (the base takes none out).</summary>
+        /// <summary>Hook of the PK library: the window sets of the list that have images, the rest are taken out (the base keeps them all).</summary>
         public virtual ZALDETIA.ParadigmPlus.Data.WindowSetImagesList ModifyWindowSetImagesList(ZALDETIA.ParadigmPlus.Data.WindowSetImagesList Images, int LowerWSID)
         {
-            return new ZALDETIA.ParadigmPlus.Data.WindowSetImagesList();
+            return Images;
         }
 
         /// <summary>Hook of the PK library: changes the product tree (the base returns it as it is).</summary>

@@ -139,12 +139,12 @@ namespace ZALDETIA.ParadigmPlus
             }
         }
 
-        /// <summary>A copy of the group working through DataAccess.</summary>
+        /// <summary>A copy of the group working through DataAccess: its window sets come anew from there with the group's answers, so changing the copy leaves the group as it is.</summary>
         public virtual AWindowGroup Clone(int p0, object DataAccess)
         {
             AWindowGroup oCopy = (AWindowGroup)MemberwiseClone();
             oCopy.DataAccess = (ZALDETIA.ParadigmPlus.Data.IAppDataAccess)DataAccess;
-            oCopy.WindowSets = WindowSets == null ? null : new WindowSetList(WindowSets);
+            oCopy.ApplySnapshotForClone(GetSnapshotForClone());
             return oCopy;
         }
 

@@ -11,8 +11,6 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class NomenclatureMappingRuleList : List<NomenclatureMappingRule>
     {
-        public int Count { get; set; }
-
         /// <summary>The rules that name the window set or its series (a rule naming neither holds for all).</summary>
         public NomenclatureMappingRuleList GetRulesForWindowSet(int WSID, int SeriesID)
         {

@@ -31,6 +31,18 @@ namespace ZALDETIA.ParadigmPlus
         public string GroupBackendName { get; set; }
         public string QuestionBackendName { get; set; }
 
+        /// <summary>Pairs of the same question and answer are equal (the key of the mapping rules per nomenclature answer).</summary>
+        public override bool Equals(object obj)
+        {
+            QAPair oOther = obj as QAPair;
+            return oOther != null && oOther.QuestionID == QuestionID && oOther.AnswerID == AnswerID;
+        }
+
+        public override int GetHashCode()
+        {
+            return QuestionID.GetHashCode() ^ AnswerID.GetHashCode();
+        }
+
         /// <summary>Finds this question and answer in the groups; false when the group, question or answer is not there.</summary>
         public bool FindInList(QuestionGroupList QuestionGroups, out QuestionGroup FoundGroup, out Question FoundQuestion, out Answer FoundAnswer)
         {

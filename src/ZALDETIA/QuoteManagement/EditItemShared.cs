@@ -26,9 +26,8 @@ namespace ZALDETIA.QuoteManagement
         }
 
         /// <summary>
-        /// Runs the line through the configurator installed for it (its rules and prices with the
-        /// user's preferences, keeping custom prices) and puts the result in the quote. Refused on a
-        /// read-only quote; without an installed configurator the user is told so.
+        /// Opens the line in the configurator installed for it and puts the finished line in the
+        /// quote. Refused on a read-only quote; without an installed configurator the user is told so.
         /// </summary>
         public bool EditItem(clsQuotation Quote, clsLineItemMaster LIM, clsLineItem SelectedLI, DateTime StartTimeOpenConfigurator, bool AllowMultiselect,
             float CustomerDiscount, bool ReadOnly, bool POView, bool ConfigDrivenGlobalChanges, bool CancelLineEnabled, out EditItemSharedResults Results)
@@ -46,18 +45,10 @@ namespace ZALDETIA.QuoteManagement
                 return false;
             }
 
-            Hashtable htConfigs = new Hashtable();
-            foreach (ConfiguratorStruct oStruct in oConfigs)
-                htConfigs[oStruct.ConfiguratorID] = oStruct;
-            CallConfigurator oConfigurator = new CallConfigurator(oConfig, m_oAppObject, m_oProgrammingPoints, Quote, htConfigs);
-            clsLineItemMaster oLIM = LIM;
-            string sError = string.Empty;
-            string sResultXml, sMessages;
-            if (!oConfigurator.ApplyGlobalChangesSeries(ref oLIM, string.Empty, oConfig.GlobalChangesSeries, ref sError, true, true, out sResultXml, true, -1, true, out sMessages, false))
-            {
-                Results.ErrorMessage = sError;
+            CallConfiguratorEditParams oParams = new CallConfiguratorEditParams { LineItemMaster = LIM, AllowMultiSelect = AllowMultiselect, ConfiguratorCalledFromPurchaseView = POView };
+            if (!NewCallConfigurator(Quote, oConfig, oConfigs).CallConfiguratorEditLineItemMaster(oParams))
                 return false;
-            }
+            clsLineItemMaster oLIM = oParams.LineItemMaster;
             Quote.EditLineItemMaster(oLIM);
             OnLineItemEdit(Quote, oLIM.LineItemMasterID);
             UpdateQuoteAfterLineChanges(Quote, CustomerDiscount);
@@ -66,9 +57,8 @@ namespace ZALDETIA.QuoteManagement
         }
 
         /// <summary>
-        /// A new line needs the configurator chosen (Guid.Empty: the first one installed); without
-        /// one the user is told so. Refused on a read-only quote. The configurators of this source
-        /// offer no new-line entry (IConfigurator holds only the global changes), so no line is added.
+        /// A new line is configured in the configurator chosen (Guid.Empty: the first one installed)
+        /// and added to the quote; without one the user is told so. Refused on a read-only quote.
         /// </summary>
         public bool NewItem(clsQuotation Quote, Guid ConfiguratorChoice, bool ReadOnly, out EditItemSharedResults Results)
         {
@@ -83,7 +73,22 @@ namespace ZALDETIA.QuoteManagement
                 ZALDETIABox.Show(Results.ErrorMessage, string.Empty);
                 return false;
             }
-            return false;
+            CallConfiguratorNewParams oParams = new CallConfiguratorNewParams { LineItemMaster = new clsLineItemMaster(Quote.LineItemMasterCount() + 1) { ConfiguratorID = oConfig.ConfiguratorID } };
+            if (!NewCallConfigurator(Quote, oConfig, oConfigs).NewLineItemMasterFromWindowSetID(oParams))
+                return false;
+            Quote.AddLineItemMaster(oParams.LineItemMaster);
+            Results.LineItemMasterID = oParams.LineItemMaster.LineItemMasterID;
+            Results.Changed = true;
+            return true;
+        }
+
+        /// <summary>The call of the line's configurator, with every installed configurator by ID.</summary>
+        private CallConfigurator NewCallConfigurator(clsQuotation Quote, ConfiguratorStruct Config, ConfiguratorStructList Configs)
+        {
+            Hashtable htConfigs = new Hashtable();
+            foreach (ConfiguratorStruct oStruct in Configs)
+                htConfigs[oStruct.ConfiguratorID] = oStruct;
+            return new CallConfigurator(Config, m_oAppObject, m_oProgrammingPoints, Quote, htConfigs);
         }
 
         /// <summary>A line of the quote was changed: the quote has changes to save.</summary>

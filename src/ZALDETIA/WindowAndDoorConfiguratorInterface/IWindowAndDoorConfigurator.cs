@@ -13,5 +13,11 @@ namespace ZALDETIA.WindowAndDoorConfiguratorInterface
 
         /// <summary>Applies global changes to one line (a serialized GlobalChangesParameters, returned with its results).</summary>
         bool ApplyGlobalChanges(ref string Params);
+
+        /// <summary>
+        /// Configures Params.LineItemMaster, or a new line from Params.BaseLIMObjectForNewLine with the window set
+        /// WindowSetID (0: chosen in the window), in the configurator window; the built lines go to Params.LineItemMasterList.
+        /// </summary>
+        bool ConfigureLineItemMaster(ConfiguratorLineItemMasterParams Params, int WindowSetID, bool ReadOnly);
     }
 }

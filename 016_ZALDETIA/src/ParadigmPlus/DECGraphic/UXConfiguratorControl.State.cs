@@ -26,6 +26,29 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
         public UXConfiguratorControl()
         {
             InitializeComponent();
+            butFinish.Click += (o, e) =>
+            {
+                Finished?.Invoke(this, EventArgs.Empty);
+                ParentForm?.Close();
+            };
+        }
+
+        /// <summary>The user finished the configuration (the host takes the window group).</summary>
+        public event EventHandler Finished;
+
+        /// <summary>
+        /// Starts the session the host handed in (Configuration, WindowGroup): a unit that holds a product opens in DEC
+        /// mode, an empty one in product selection.
+        /// </summary>
+        public void BeginConfiguration()
+        {
+            if (WindowGroup.WindowSets.Count > 0)
+            {
+                SetInDECMode(true);
+                return;
+            }
+            CurrentConfiguratorState = CurrentConfiguratorState.ProductSelection;
+            UpdateTheWorld(firstTimeForConfiguration: true);
         }
 
         /// <summary>What the session hands the configurator: data access, settings, the application objects.</summary>

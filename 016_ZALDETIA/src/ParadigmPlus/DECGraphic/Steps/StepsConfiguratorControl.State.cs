@@ -34,6 +34,22 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps
 
         /// <summary>What the session hands the configurator: data access, settings, the application objects.</summary>
         private CombinedProductSelectionAndDECConfiguration _configInfo;
+        public CombinedProductSelectionAndDECConfiguration Configuration { get { return _configInfo; } set { _configInfo = value; } }
+
+        /// <summary>
+        /// Starts the session the host handed in (Configuration, WindowGroup): a unit that holds a product opens in DEC
+        /// mode (a new line's unit is set up for DEC first), an empty one in product selection.
+        /// </summary>
+        public void BeginConfiguration(bool ForNewLine)
+        {
+            if (WindowGroup.WindowSets.Count > 0)
+            {
+                SetInDECMode(ForNewLine, true, false, false);
+                return;
+            }
+            CurrentConfiguratorState = CurrentConfiguratorState.ProductSelection;
+            RefreshAllQuestions(false);
+        }
         public AWindowGroup WindowGroup { get; set; }
         public AddFormBusinessLogic AddFormBusinessLogic { get; set; }
         public NumericDisplayParameters NumericDisplayParameters { get; set; }
