@@ -26,7 +26,10 @@ namespace ZALDETIA.ParadigmPlus
             return Params.LineItemMasterList.Count > 0;
         }
 
-        /// <summary>The line's session (StartEditSession); a new line's window set is added to its group as the add form adds it.</summary>
+        /// <summary>
+        /// The line's session (StartEditSession); a new line's window set is added to its group as the add form adds it.
+        /// The session's group is the configurator's current group, which GetLineItemMaster reads.
+        /// </summary>
         private BusinessLogic.ConfigurationSession StartLineSession(ConfiguratorLineItemMasterParams Params, int WindowSetID, BusinessLogic.AddFormBusinessLogic AddForm)
         {
             BusinessLogic.ConfigurationSession oSession = StartEditSession(Params.LineItemMaster, null, Params.BaseLIMObjectForNewLine, false, false, null);
@@ -36,6 +39,7 @@ namespace ZALDETIA.ParadigmPlus
                 bool bLimitationFound;
                 AddForm.RunLogicForWindowSetAdd(out bLimitationFound, ref oGroup, AddForm.RetrieveChosenWindowsetObject(WindowSetID, oDA.CurrentBrandID, oGroup), EUnitType.Window, null, Guid.Empty, null);
             }
+            windowgroup = oSession.WindowGroup;
             return oSession;
         }
 

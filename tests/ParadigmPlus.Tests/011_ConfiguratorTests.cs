@@ -227,6 +227,10 @@ namespace ParadigmPlus.Tests
                 Assert.Equal(4, oLine.Number);
                 Assert.StartsWith("Sample double hung", oLine.Description);
                 Assert.Single(oLine.LineItems);
+                // the configurator hands out a line of its current (the session's) group
+                clsLineItemMaster oCurrent = new clsLineItemMaster(5);
+                Assert.True(oCatalogue.Configurator.GetLineItemMaster(ref oCurrent));
+                Assert.StartsWith("Sample double hung", oCurrent.Description);
             }
         }
 
