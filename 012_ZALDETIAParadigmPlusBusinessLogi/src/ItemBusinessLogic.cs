@@ -37,15 +37,15 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
 
         #endregion Constructor
 
-        /// <summary>
-        /// The built tree is trimmed to the branches that lead to the restricted window sets. The
-        /// library can then change the tree, and its result is used only if it is not null.
-        /// </summary>
         public static TreeNodeList GetProductTreeFromInclusionFilters(IDataAccess dataAccess, StackingInclusionFilterList filters, bool loadWindowsetsIntoTree, int tokenID)
         {
             return GetProductTreeFromInclusionFilters(dataAccess, filters, loadWindowsetsIntoTree, tokenID, null);
         }
 
+        /// <summary>
+        /// The built tree is trimmed to the branches that lead to the restricted window sets. The
+        /// library can then change the tree, and its result is used only if it is not null.
+        /// </summary>
         public static TreeNodeList GetProductTreeFromInclusionFilters(IDataAccess dataAccess, StackingInclusionFilterList filters, bool loadWindowsetsIntoTree, int tokenID, List<int> restrictedWindowsets)
         {
             AVSALibrary libraryObject = (AVSALibrary)dataAccess.GetLibrary();

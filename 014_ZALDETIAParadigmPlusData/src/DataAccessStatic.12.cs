@@ -166,7 +166,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 
                 if (tn.NodeType != TreeNodeType.Windowset)
                 {
-                    // Every non-window node must be a NormalTreeNode, or this cast throws
+                    // Every non-window-set node must be a NormalTreeNode, or this cast throws
                     // InvalidCastException.
                     NormalTreeNode ntn = (NormalTreeNode)tn;
                     if (ntn.Children != null)

@@ -470,11 +470,6 @@ namespace ZALDETIA.ParadigmPlus.Data
             }
         }
 
-        /// <summary>
-        /// Gets the image file of a Window Set based on the WindowSetID  
-        /// </summary>
-        /// <param name="WSID">The WindowSet ID</param>
-        /// <returns></returns>
         /// <summary>The picture of the windowset's series (its path) and the series ID.</summary>
         public string GetSeriesImage(int iWindowsetID, out int iSeriesID)
         {
@@ -493,6 +488,11 @@ namespace ZALDETIA.ParadigmPlus.Data
             }
         }
 
+        /// <summary>
+        /// Gets the image file of a Window Set based on the WindowSetID  
+        /// </summary>
+        /// <param name="WSID">The WindowSet ID</param>
+        /// <returns></returns>
         public byte[] GetWindowSetImage(int WSID)
         {
             // Runs without the instance lock, unlike the other readers in this class.

@@ -23,8 +23,6 @@ namespace ZALDETIA.Controls.LineItemControl
         public Panel QuoteViewPanel { get; private set; }
         public LineItemControlPO LineItemControlPO { get; private set; }
         public LineItemMasterContainerSettings Settings { get; private set; }
-        /// <summary>The price settings of the line-item list, which the container's totals follow.</summary>
-        public LineItemControlSettings PricingFlags { get; private set; }
 
         /// <summary>
         /// Sets which prices the list shows from the user: customer prices unless hidden for the
@@ -38,7 +36,6 @@ namespace ZALDETIA.Controls.LineItemControl
             Settings.DealerPriceVisible = !oUser.ApplicationPreferences.HideDealerPricing && (oUser.Manufacturer || !oUser.ValidateSecurity("HideDealerPricing"));
             Settings.ManufacturerPriceVisible = oUser.Manufacturer && !oUser.ApplicationPreferences.HideManufacturerPricing && !Settings.HideManufacturerPricesOnLIControl;
             Settings.ListPriceVisible = !oUser.ApplicationPreferences.HideListPrice;
-            PricingFlags = Settings;
         }
 
         /// <summary>

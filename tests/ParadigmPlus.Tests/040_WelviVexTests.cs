@@ -37,7 +37,7 @@ namespace ParadigmPlus.Tests
             clsQuotation quote = new clsQuotation(pit);
             quote.QuoteHeader = new clsQuoteHeader();
 
-            WelviVex creator = Assert.IsType<WelviVex>(appObject.CreateInvoiceCreator());
+            WelviVex creator = Assert.IsType<WelviVex>(ZALDETIA.WebServicesCommon.BaseInvoiceCreator.Create(appObject.AppConfig.InvoiceCreator, appObject.AppConfig, appObject));
             creator.ShippingBranchObject = new ShippingBranch { Name = "North", City = "Halifax", State = "NS" };
             creator.SetupInvoiceCreator(quote, appObject.User, appObject.DataAccess);
 

@@ -181,12 +181,6 @@ namespace ZALDETIA.ApplicationObject
             }
         }
 
-        /// <summary>The invoice creator the settings name (InvoiceCreator), set up with this program's settings and state.</summary>
-        public ZALDETIA.WebServicesCommon.BaseInvoiceCreator CreateInvoiceCreator()
-        {
-            return ZALDETIA.WebServicesCommon.BaseInvoiceCreator.Create(this.AppConfig.InvoiceCreator, this.AppConfig, this);
-        }
-
         /// <summary>
         /// Creates the server clients ahead of their first use (the thread start of the login
         /// screen); the server stand-in needs no warm-up.

@@ -18,7 +18,6 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
         private RenderControl m_oRenderControl;
         private readonly Button butExpandImage = new Button { Content = "+", HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top };
         private readonly TextBlock tbSimpleUnitDimensions = new TextBlock { VerticalAlignment = VerticalAlignment.Bottom, HorizontalAlignment = HorizontalAlignment.Center };
-        private bool m_bCanRecordPerformanceData;
 
         public event RenderControl.DXFGenerationHandler BeforeDXFGeneration;
         public event RenderControl.DXFGenerationHandler AfterDXFGeneration;
@@ -44,7 +43,6 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
             {
                 return;
             }
-            m_bCanRecordPerformanceData = canRecordPerformanceData;
             m_oRenderControl = new RenderControl();
             m_oRenderControl.MultiSelect = multiSelect || (parameters != null && parameters.MultiSelect);
             if (parameters != null)

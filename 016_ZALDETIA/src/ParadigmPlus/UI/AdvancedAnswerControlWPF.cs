@@ -11,8 +11,6 @@ namespace ZALDETIA.ParadigmPlus.UI
     {
         public AdvancedAnswerControlWPF(NomenclatureSearchResult result, CustomerPricingOutput price, ImageSource windowsetImage, ImageSource additionalImage)
         {
-            SearchResult = result;
-            Price = price;
             DockPanel row = new DockPanel();
             Image imgWindowset = new Image { Source = windowsetImage, Width = 64, Height = 64 };
             DockPanel.SetDock(imgWindowset, Dock.Left);
@@ -35,8 +33,5 @@ namespace ZALDETIA.ParadigmPlus.UI
             row.Children.Add(texts);
             Content = row;
         }
-
-        public NomenclatureSearchResult SearchResult { get; private set; }
-        public CustomerPricingOutput Price { get; private set; }
     }
 }
