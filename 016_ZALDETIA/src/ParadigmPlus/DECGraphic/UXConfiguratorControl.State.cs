@@ -42,6 +42,9 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
         /// </summary>
         public void BeginConfiguration()
         {
+            // the product selection's quick-code box (cboQuickCode) is filled through the quick-code logic
+            if (QuickCodeUILogic == null)
+                QuickCodeUILogic = new QuickCodeUILogic(cboQuickCode);
             if (WindowGroup.WindowSets.Count > 0)
             {
                 SetInDECMode(true);
