@@ -254,7 +254,7 @@ namespace ZALDETIA.ParadigmPlus
 
         private void LineItemControlPO_ReorderFlagChecked(object sender, EventArgs e)
         {
-            this.QuoteSetDirty(false, m_oQuote);
+            this.QuoteSetDirtyCustom();
         }
 
         private void lineItem1_DragOut(clsQuotation Quote, clsLineItemMaster LineItemMaster)

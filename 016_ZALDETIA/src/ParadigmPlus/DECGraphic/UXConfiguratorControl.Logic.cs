@@ -74,6 +74,32 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
             answer.MouseLeave += oAnswerControl_MouseLeave;
             stackPanelItems.Children.Add(answer);
             pgbAdvancedAnswerProgress.Value = pgbAdvancedAnswerProgress.Value + 1;
+            // the first match takes the focus, so that the arrow keys move through the list from it
+            if (m_oCurrentlyFocusedImageAdv == null)
+            {
+                FocusAnswer(answer);
+                SetFocusToAnswerBeforeRendered(answer);
+            }
+        }
+
+        /// <summary>
+        /// Searches the product matches of the nomenclature answers and prices them on a new worker
+        /// (m_oProductMatchPricingWorker_DoWork), which puts them into the answer list; the worker before is cancelled.
+        /// </summary>
+        private void StartProductMatchPricing(AWindowGroup nomenclatureWG)
+        {
+            m_oProductMatchPricingWorker?.CancelAsync();
+            m_oProductMatchPricingWorker = null;
+            stackPanelItems.Children.Clear();
+            m_oCurrentlyFocusedImageAdv = null;
+            NomenclatureSearchResultList results = BusinessLogicNomenclature.GetNomenclatureSearchResults(Configuration.AllDataAccess, nomenclatureWG, -1, false, NomenclatureRoles.Applied);
+            if (results == null)
+            {
+                return;
+            }
+            m_oProductMatchPricingWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
+            m_oProductMatchPricingWorker.DoWork += m_oProductMatchPricingWorker_DoWork;
+            m_oProductMatchPricingWorker.RunWorkerAsync(new object[] { results, nomenclatureWG, new GetNomenclatureSearchSettingsParams() });
         }
 
         /// <summary>Shows how many product matches the list holds.</summary>
@@ -196,6 +222,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
                     stackPanelAccordion.Children.Remove(section);
                 }
             }
+            SetNomenclatureSectionExpanded();
             NomenclatureSection = null;
             DimensionsSection = null;
             if (includingProductSelection)
@@ -239,6 +266,14 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
                 {
                     QuestionControlWPF questionControl = new QuestionControlWPF { QuestionInfo = question, Content = question.QuestionText };
                     questionControl.MouseLeftButtonDown += oQuestionControl_MouseLeftButtonDown;
+                    if (question.Question != null && !string.IsNullOrEmpty(question.Question.InfoLinkURL))
+                    {
+                        // a question with an info link shows its icon after the text; the icon opens the link
+                        questionControl.InfoLinkImage = new Image { Source = ConfigurationHelper.LoadBitmap(question.Question.InfoLinkIconURL, m_sImagesFolderPath),
+                            Tag = new InfoLinkInfo { BrandID = question.BrandID, InfoLinkURL = question.Question.InfoLinkURL } };
+                        questionControl.InfoLinkImage.MouseLeftButtonDown += QuestionIcon_MouseLeftButtonDown;
+                        questionControl.Content = new StackPanel { Orientation = Orientation.Horizontal, Children = { new TextBlock { Text = question.QuestionText }, questionControl.InfoLinkImage } };
+                    }
                     section.AddQuestion(questionControl);
                 }
             }
@@ -304,6 +339,12 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
             {
                 SelectQuestion(previous, true, QuestionSelectedScrollBehavior.ScrollToMiddleIfInBottomHalf);
             }
+        }
+
+        /// <summary>The Mull button mulls another unit to the configured one (MullUnitLogic).</summary>
+        private void butMullUnit_Click(object sender, RoutedEventArgs e)
+        {
+            MullUnitLogic(false, false);
         }
 
         #endregion

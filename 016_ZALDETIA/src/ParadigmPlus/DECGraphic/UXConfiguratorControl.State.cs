@@ -38,19 +38,25 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
 
         /// <summary>
         /// Starts the session the host handed in (Configuration, WindowGroup): a unit that holds a product opens in DEC
-        /// mode, an empty one in product selection.
+        /// mode, an empty one in product selection (without the drawing). The answer pictures are read from the
+        /// images folder the settings name.
         /// </summary>
         public void BeginConfiguration()
         {
             // the product selection's quick-code box (cboQuickCode) is filled through the quick-code logic
             if (QuickCodeUILogic == null)
+            {
                 QuickCodeUILogic = new QuickCodeUILogic(cboQuickCode);
+                QuickCodeUILogic.QuickCodePreviewControlLoaded += QuickCodeUILogic_QuickCodePreviewControlLoaded;
+            }
+            SetImagesFolderPath();
             if (WindowGroup.WindowSets.Count > 0)
             {
                 SetInDECMode(true);
                 return;
             }
             CurrentConfiguratorState = CurrentConfiguratorState.ProductSelection;
+            CollapseDrawingSection();
             UpdateTheWorld(firstTimeForConfiguration: true);
         }
 
@@ -122,6 +128,9 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
         private System.Windows.Forms.ImageList m_oStaticImages;
         private string m_sImagesFolderPath;
         private string m_sImagesLocalizedFolderPath;
+        /// <summary>The worker loading the shown answers' pictures, and the number of the answer set it loads.</summary>
+        private BackgroundWorker m_oBackgroundWorker;
+        private int m_iBackgroundSetNumber;
         private Dictionary<int, BitmapImage> m_oBrandImages;
         private Dictionary<string, BitmapImage> m_oSeriesImages;
         private Dictionary<int, Dictionary<int, BitmapImage>> m_oWindowsetImages;

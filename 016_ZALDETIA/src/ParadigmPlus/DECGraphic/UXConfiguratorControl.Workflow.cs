@@ -83,6 +83,12 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
             {
                 selectedAnswer.BringIntoView();
             }
+            // the answers' pictures are loaded off the UI thread (m_oBackgroundWorker_DoWork); a new set cancels the last one
+            m_oBackgroundWorker?.CancelAsync();
+            m_oBackgroundWorker = new System.ComponentModel.BackgroundWorker { WorkerSupportsCancellation = true };
+            m_oBackgroundWorker.DoWork += m_oBackgroundWorker_DoWork;
+            m_oBackgroundWorker.RunWorkerAsync(new object[] { answers, ++m_iBackgroundSetNumber, new ThreadCultureParameters
+                { ThreadCulture = System.Threading.Thread.CurrentThread.CurrentCulture, ThreadUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture } });
         }
 
         /// <summary>Selects the question again after a refresh (the first question to stop at when it is gone).</summary>
@@ -116,6 +122,14 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
             if (CurrentConfiguratorState == CurrentConfiguratorState.DEC)
             {
                 RebuildDECSections();
+            }
+            else if (CurrentConfiguratorState == CurrentConfiguratorState.NomenclatureMode)
+            {
+                // the nomenclature brand's questions replace the sections; their product matches are searched and priced
+                RemoveAllSections(true);
+                _nomenclatureWindowGroup = GetNomenclatureWindowGroup();
+                CreateNomenclatureSection();
+                StartProductMatchPricing(_nomenclatureWindowGroup);
             }
             ctrlDrawingContainer.UpdateDrawing(WindowGroup, Context, SubconfiguratorContextInformation, CurrentConfiguratorState);
             if (imageItemsToSelect != null)

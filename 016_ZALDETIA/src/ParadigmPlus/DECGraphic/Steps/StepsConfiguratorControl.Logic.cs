@@ -283,6 +283,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps
             Finished?.Invoke(this, EventArgs.Empty);
             if (ParentWindow != null && ParentWindow.IsVisible)
             {
+                SaveLayoutPreferencesToConfiguratorPreferencesObject();
                 ParentWindow.Close();
             }
         }

@@ -18,6 +18,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps
         public StepsConfiguratorControl()
         {
             InitializeComponent();
+            ApplyStyles(true);
         }
 
         public bool IsSubconfigurator
@@ -38,7 +39,8 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps
 
         /// <summary>
         /// Starts the session the host handed in (Configuration, WindowGroup): a unit that holds a product opens in DEC
-        /// mode (a new line's unit is set up for DEC first), an empty one in product selection.
+        /// mode (a new line's unit is set up for DEC first), an empty one in product selection, where a last
+        /// question with only one answer is answered at once.
         /// </summary>
         public void BeginConfiguration(bool ForNewLine)
         {
@@ -49,6 +51,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps
             }
             CurrentConfiguratorState = CurrentConfiguratorState.ProductSelection;
             RefreshAllQuestions(false);
+            RunPostInitializationWorkflow();
         }
         public AWindowGroup WindowGroup { get; set; }
         public AddFormBusinessLogic AddFormBusinessLogic { get; set; }
