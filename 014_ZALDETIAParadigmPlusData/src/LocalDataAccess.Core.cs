@@ -68,6 +68,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                 pplusConn = null;
             }
             string sPath = DatabasePath ?? string.Empty;
+            VerifyDataBase(sPath);
             string sConnection;
             if (sPath.EndsWith(".mdb", StringComparison.OrdinalIgnoreCase))
             {

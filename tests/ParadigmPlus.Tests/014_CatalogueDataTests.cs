@@ -270,6 +270,16 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void MissingCatalogueIsReportedByName()
+        {
+            File.Delete(m_sFile);
+
+            FileNotFoundException ex = Assert.Throws<FileNotFoundException>(() => Open());
+
+            Assert.Contains(m_sFile, ex.Message);
+        }
+
+        [Fact]
         public void ProductGroupsAreLoadedByLinkWhenDatesAreUsed()
         {
             Execute("INSERT INTO ProductGroups (ID, Name) VALUES (5, 'Dealers');",
