@@ -14,6 +14,7 @@ namespace ZALDETIA.Controls.LineItemControl
     public class WPFLineItemContainer : UserControl
     {
         private readonly ListView m_oList;
+        private readonly WPFLineItemHeaderControl m_oHeader = new WPFLineItemHeaderControl();
 
         public event LineItemSelectedEventHandler LineItemSelectionChanged;
 
@@ -30,7 +31,13 @@ namespace ZALDETIA.Controls.LineItemControl
                 if (LineItemSelectionChanged != null)
                     LineItemSelectionChanged(oRow != null ? oRow.LineItemMaster : null, oRow != null ? oRow.LineItem : null);
             };
-            Content = m_oList;
+            // the column headers are the header control's, above the rows
+            oView.ColumnHeaderContainerStyle = new Style(typeof(GridViewColumnHeader)) { Setters = { new Setter(UIElement.VisibilityProperty, Visibility.Collapsed) } };
+            DockPanel oPanel = new DockPanel();
+            DockPanel.SetDock(m_oHeader, Dock.Top);
+            oPanel.Children.Add(m_oHeader);
+            oPanel.Children.Add(m_oList);
+            Content = oPanel;
         }
 
         public LineItemControlSettings Settings { get; private set; }
@@ -54,6 +61,7 @@ namespace ZALDETIA.Controls.LineItemControl
             SharedResources = new LineItemControlSharedResources(Settings, Resources);
             m_oUseTwoStepPrice = UseTwoStepPrice;
             this.AllowDrop = AllowDrop;
+            m_oHeader.Initialize(Settings, Resources);
         }
 
         private bool m_oUseTwoStepPrice;
