@@ -198,6 +198,13 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             this.Close();
         }
 
+        /// <summary>The main window closes the program: the programming points hear of it first.</summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            m_oProgrammingPoints.BeforeApplicationClosing(new BeforeApplicationClosingParam(AppObject));
+            base.OnFormClosing(e);
+        }
+
         /// <summary>Tools - Manage Stock Units: the stock units on the server database.</summary>
         private void mnuManageStockUnits_Click(object sender, EventArgs e)
         {

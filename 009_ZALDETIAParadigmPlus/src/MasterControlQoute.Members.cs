@@ -148,30 +148,35 @@ namespace ZALDETIA.ParadigmPlus
             return AppObject.LocalDataAccess.GetAllConfigurators(true, false).Cast<ConfiguratorStruct>().Any(c => c.ConfiguratorID == ConfiguratorVersion);
         }
 
-        /// <summary>Takes the line off the quote; the lines are numbered again when the configuration asks it.</summary>
+        /// <summary>
+        /// Takes the line off the quote (unless the programming points' BeforeDeleteLineItem refuses it);
+        /// the lines are numbered again when the configuration asks it.
+        /// </summary>
         private void DeleteItem(clsLineItemMaster oLIM)
         {
-            if (oLIM == null || this.ReadOnly)
+            if (oLIM == null || this.ReadOnly || !m_oProgrammingPoints.BeforeDeleteLineItem(m_oQuote, oLIM, AppObject))
                 return;
             m_oQuote.DeleteLineItemMaster(oLIM);
             if (bResetNumberAfterDelete)
                 m_oQuote.ResetLineItemMasterNumber();
+            m_oProgrammingPoints.AfterDeleteLineItem(m_oQuote, AppObject);
             this.DisplayQuote();
             this.QuoteSetDirty(true, m_oQuote);
         }
 
         /// <summary>
         /// Adds a copy of the line (new IDs) at the end of the quote; CopiedLIMID is its ID. The
-        /// copy's quantity is Quantity when that is positive.
+        /// copy's quantity is Quantity when that is positive. The programming points' BeforeCopyLineItem may refuse it.
         /// </summary>
         private bool CopyItem(clsLineItemMaster oLIM, bool bSplit, bool bAskQuantity, ref Guid CopiedLIMID, bool bKeepPosition, int Quantity, ref string ErrorMessage)
         {
-            if (oLIM == null || this.ReadOnly)
+            if (oLIM == null || this.ReadOnly || !m_oProgrammingPoints.BeforeCopyLineItem(m_oQuote, oLIM, AppObject))
                 return false;
             clsLineItemMaster oCopy = oLIM.SmartClone(m_oQuote.LineItemMasterCount() + 1, false);
             if (Quantity > 0)
                 oCopy.Quantity = Quantity;
             m_oQuote.AddLineItemMaster(oCopy);
+            m_oProgrammingPoints.AfterCopyLineItem(m_oQuote, oLIM, oCopy, AppObject);
             CopiedLIMID = oCopy.LineItemMasterID;
             this.DisplayQuote();
             this.SelectLineItemMaster(CopiedLIMID);
@@ -215,29 +220,35 @@ namespace ZALDETIA.ParadigmPlus
 
         /// <summary>
         /// A new quote quantity from the PO grid: refused when negative; otherwise the master takes
-        /// it and the master's line items are priced for it.
+        /// it, the programming points' AfterLIMQuantityChange hears of it, and the master's line items are priced for it.
         /// </summary>
         private bool ValidateAndUpdateServiceChargeForPOQtyChange(ref clsLineItemMaster LineItemMaster, float QuoteQty, Guid ConfiguratorID)
         {
             if (QuoteQty < 0 || float.IsNaN(QuoteQty))
                 return false;
+            float fOldQuantity = LineItemMaster.Quantity;
             LineItemMaster.Quantity = QuoteQty;
+            m_oProgrammingPoints.AfterLIMQuantityChange(m_oQuote, LineItemMaster, AppObject, fOldQuantity);
             return true;
         }
 
         /// <summary>
         /// A quantity typed in the list (or sent by PerformEditRequest): on a line item when one is
-        /// given, else on the master. Refused when not positive.
+        /// given, else on the master (then the programming points' AfterLIMQuantityChange hears of it).
+        /// Refused when not positive.
         /// </summary>
         private bool ChangeQuantityWithMaxCheck(float Quantity, clsLineItemMaster oLIM, clsLineItem oLI, bool ShowMessages)
         {
             if (Quantity <= 0 || this.ReadOnly)
                 return false;
+            float fOldQuantity = oLIM.Quantity;
             if (oLI != null)
                 oLI.Quantity = Quantity;
             else
                 oLIM.Quantity = Quantity;
             m_oQuote.EditLineItemMaster(oLIM);
+            if (oLI == null)
+                m_oProgrammingPoints.AfterLIMQuantityChange(m_oQuote, oLIM, AppObject, fOldQuantity);
             this.wpfLineItemControl.LineItemContainer.RefreshLineItemMaster(oLIM.LineItemMasterID);
             this.QuoteSetDirty(true, m_oQuote);
             return true;

@@ -8,6 +8,7 @@ using Xunit;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary.Quotation;
 using ZALDETIA.ParadigmPlus.ClientApplication;
+using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 
 namespace ParadigmPlus.Tests
 {
@@ -145,11 +146,24 @@ namespace ParadigmPlus.Tests
             return main;
         }
 
-        [Fact]
-        public void FindQuote_OpensThePickedQuote()
+        // The customisation's hooks as the main window calls them; BeforeQuoteOpen refuses while Refuse is set.
+        private class RecordingPoints : AProgrammingPoints
         {
-            Form1 main = LoginWithStoredQuotes();
-            WithDialogs(f =>
+            public readonly List<string> Calls = new List<string>();
+            public bool Refuse;
+            public override bool BeforeQuoteOpen(clsQuotation Quote, clsApplicationObject AppObject) { Calls.Add("BeforeQuoteOpen"); return !Refuse; }
+            public override bool AfterQuoteOpen(clsQuotation Quote, clsApplicationObject AppObject) { Calls.Add("AfterQuoteOpen"); return true; }
+            public override bool AfterDisplayQuote(DisplayQuoteInfo Param) { Calls.Add("AfterDisplayQuote"); return true; }
+            public override void BeforeApplicationClosing(BeforeApplicationClosingParam Param) { Calls.Add("BeforeApplicationClosing"); }
+        }
+
+        [Fact]
+        public void FindQuote_OpensThePickedQuoteThroughTheOpenHooks_AndClosingTellsThem()
+        {
+            RecordingPoints points = new RecordingPoints { Refuse = true };
+            Form1 main = new Form1(LoginWithStoredQuotes().AppObject, points);
+            main.Show();
+            Action find = () => WithDialogs(f =>
             {
                 if (f.GetType().Name != "FormFindQuote") return false;
                 Find(f, "txtQuoteName").Text = "Gar";
@@ -158,7 +172,13 @@ namespace ParadigmPlus.Tests
                 return true;
             }, () => Menu(main, "mnuFindQuote"));
 
+            find();
+            Assert.Empty(main.QuoteControl.Quotes);
+            points.Refuse = false;
+            find();
             Assert.Equal("Garage", main.QuoteControl.Quotes.Single().QuotationName);
+            main.Close();
+            Assert.Equal(new[] { "BeforeQuoteOpen", "BeforeQuoteOpen", "AfterQuoteOpen", "AfterDisplayQuote", "BeforeApplicationClosing" }, points.Calls);
         }
 
         [Fact]

@@ -127,6 +127,21 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void AStoredQuoteOpensInATabThroughTheCustomisationsQuoteOpenHooks()
+        {
+            clsApplicationObject app = Program();
+            clsQuotation quote = Quote("");
+            app.DataAccess.SaveQuote(quote);
+            // the main window's projects pane opens a found quote (the local store keeps no header) into the quote tabs
+            var tabs = new ZALDETIA.ParadigmPlus.ClientApplication.UserControls.QuoteControl { ProgrammingPoints = Load(app) };
+            var projects = new ZALDETIA.ParadigmPlus.ClientApplication.UserControls.ProjectControl();
+            projects.Initialize(app, tabs);
+            projects.FindQuote(new QuoteArchiveBaseList { new QuoteArchiveBase { QuotationID = quote.QuotationID } }, false, false, false);
+
+            Assert.Equal(quote.QuotationID, tabs.Quotes.Single().QuotationID);
+        }
+
+        [Fact]
         public void TheOrderCheckPassesQuantitiesThatFitTheOrderIncrement()
         {
             clsApplicationObject app = Program();

@@ -70,7 +70,8 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
 
         /// <summary>
         /// Opens the quotes found: one already open is brought to front, any other is loaded from
-        /// the quote data and gets a tab.
+        /// the quote data, passed to the programming points' BeforeQuoteOpen (which may refuse it) and
+        /// AfterQuoteOpen, and gets a tab.
         /// </summary>
         public void FindQuote(QuoteArchiveBaseList Quotes, bool ImportQuote, bool UseQuoteCache, bool ImportQuoteInfoOnly)
         {
@@ -84,8 +85,11 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
                 }
                 clsQuotation oQuote = new clsQuotation();
                 oQuote.QuotationID = oFound.QuotationID;
-                if (m_oAppObject.DataAccess.LoadQuote(ref oQuote))
+                ZALDETIA.ParadigmPlus.ProgrammingPoints.AProgrammingPoints oPoints = m_oQuoteControl.ProgrammingPoints;
+                if (m_oAppObject.DataAccess.LoadQuote(ref oQuote) && (oPoints == null || oPoints.BeforeQuoteOpen(oQuote, m_oAppObject)))
                 {
+                    if (oPoints != null)
+                        oPoints.AfterQuoteOpen(oQuote, m_oAppObject);
                     AddOpenQuote(oQuote);
                     m_oQuoteControl.AddQuoteTab(oQuote, m_oAppObject.Clone(), false, m_oAppObject.DataAccess.GetUserClientSecurity(oQuote.ClientID), false, null);
                 }

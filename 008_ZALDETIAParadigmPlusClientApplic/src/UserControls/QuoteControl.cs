@@ -42,7 +42,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
 
         /// <summary>
         /// Adds a tab for the quote and brings it to front; a new quote (IsNewQuote) is stored
-        /// first, between the programming points' BeforeQuoteSave and AfterQuoteSave. The quote-open progress dialog, when one runs, is closed at the end.
+        /// first, between the programming points' BeforeQuoteSave and AfterQuoteSave; AfterDisplayQuote follows the shown tab. The quote-open progress dialog, when one runs, is closed at the end.
         /// </summary>
         public void AddQuoteTab(clsQuotation Quote, clsApplicationObject AppObject, bool CreatedFromTemplate, string UserClientSecurity, bool NewQuote, ZALDETIA.ParadigmPlus.StatusThreadHelper StatusThread)
         {
@@ -65,6 +65,8 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
                 }
                 tabQuotes.TabPages.Add(oPage);
                 tabQuotes.SelectedTab = oPage;
+                if (ProgrammingPoints != null)
+                    ProgrammingPoints.AfterDisplayQuote(new ZALDETIA.ParadigmPlus.ProgrammingPoints.DisplayQuoteInfo(AppObject, Quote));
             }
             finally
             {

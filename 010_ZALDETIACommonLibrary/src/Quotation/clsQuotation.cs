@@ -51,7 +51,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         public CanceledStatus Cancled { get; set; }
         public string DealerPONumber { get; set; }
         public QuoteStatus Status { get; set; }
-        public clsQuoteHeader QuoteHeader { get; set; }
+        /// <summary>The quote's header; an empty one until a header is stored.</summary>
+        public clsQuoteHeader QuoteHeader { get; set; } = new clsQuoteHeader();
         /// <summary>The quote's extra fields, empty ones as many as a line item has.</summary>
         public ArrayList ExtraFields { get; set; } = new ArrayList(ArrayList.Repeat(string.Empty, clsLineItem.EXTRA_FIELD_COUNT));
 

@@ -27,13 +27,14 @@ namespace ZALDETIA.QuoteManagement
 
         /// <summary>
         /// Opens the line in the configurator installed for it and puts the finished line in the
-        /// quote. Refused on a read-only quote; without an installed configurator the user is told so.
+        /// quote. Refused on a read-only quote or by the programming points' BeforeEditLineItem; without
+        /// an installed configurator the user is told so. AfterEditLineItem follows the edit.
         /// </summary>
         public bool EditItem(clsQuotation Quote, clsLineItemMaster LIM, clsLineItem SelectedLI, DateTime StartTimeOpenConfigurator, bool AllowMultiselect,
             float CustomerDiscount, bool ReadOnly, bool POView, bool ConfigDrivenGlobalChanges, bool CancelLineEnabled, out EditItemSharedResults Results)
         {
             Results = new EditItemSharedResults { LineItemMasterID = LIM != null ? LIM.LineItemMasterID : Guid.Empty };
-            if (LIM == null || ReadOnly)
+            if (LIM == null || ReadOnly || !m_oProgrammingPoints.BeforeEditLineItem(Quote, LIM, m_oAppObject))
                 return false;
 
             ConfiguratorStructList oConfigs = m_oAppObject.LocalDataAccess.GetAllConfigurators(true, false);
@@ -50,6 +51,7 @@ namespace ZALDETIA.QuoteManagement
                 return false;
             clsLineItemMaster oLIM = oParams.LineItemMaster;
             Quote.EditLineItemMaster(oLIM);
+            m_oProgrammingPoints.AfterEditLineItem(Quote, oLIM, m_oAppObject);
             OnLineItemEdit(Quote, oLIM.LineItemMasterID);
             UpdateQuoteAfterLineChanges(Quote, CustomerDiscount);
             Results.Changed = true;
@@ -58,12 +60,13 @@ namespace ZALDETIA.QuoteManagement
 
         /// <summary>
         /// A new line is configured in the configurator chosen (Guid.Empty: the first one installed)
-        /// and added to the quote; without one the user is told so. Refused on a read-only quote.
+        /// and added to the quote; without one the user is told so. Refused on a read-only quote or by
+        /// the programming points' BeforeNewLineItem; AfterNewLineItem follows the added line.
         /// </summary>
         public bool NewItem(clsQuotation Quote, Guid ConfiguratorChoice, bool ReadOnly, out EditItemSharedResults Results)
         {
             Results = new EditItemSharedResults();
-            if (ReadOnly)
+            if (ReadOnly || !m_oProgrammingPoints.BeforeNewLineItem(new BeforeNewLineItemParam(m_oAppObject, Quote)))
                 return false;
             ConfiguratorStructList oConfigs = m_oAppObject.LocalDataAccess.GetAllConfigurators(true, false);
             ConfiguratorStruct oConfig = oConfigs.FirstOrDefault(c => ConfiguratorChoice == Guid.Empty || c.ConfiguratorID == ConfiguratorChoice);
@@ -77,6 +80,7 @@ namespace ZALDETIA.QuoteManagement
             if (!NewCallConfigurator(Quote, oConfig, oConfigs).NewLineItemMasterFromWindowSetID(oParams))
                 return false;
             Quote.AddLineItemMaster(oParams.LineItemMaster);
+            m_oProgrammingPoints.AfterNewLineItem(Quote, oParams.LineItemMaster, m_oAppObject);
             Results.LineItemMasterID = oParams.LineItemMaster.LineItemMasterID;
             Results.Changed = true;
             return true;
