@@ -21,6 +21,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
         private System.Windows.Forms.ToolStrip toolBarMain;
         private System.Windows.Forms.ToolStripButton toolBarButtonNewQuote;
         private System.Windows.Forms.ToolStripButton toolBarButtonFindQuote;
+        private System.Windows.Forms.ToolStripButton toolBarButtonCustomIntegration;
         private System.Windows.Forms.SplitContainer splitMain;
         private ZALDETIA.ParadigmPlus.ClientApplication.UserControls.ProjectControl projectControl1;
         private ZALDETIA.ParadigmPlus.ClientApplication.UserControls.QuoteControl m_oQuoteControl;
@@ -56,6 +57,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             this.toolBarMain = new System.Windows.Forms.ToolStrip();
             this.toolBarButtonNewQuote = new System.Windows.Forms.ToolStripButton();
             this.toolBarButtonFindQuote = new System.Windows.Forms.ToolStripButton();
+            this.toolBarButtonCustomIntegration = new System.Windows.Forms.ToolStripButton();
             this.splitMain = new System.Windows.Forms.SplitContainer();
             this.projectControl1 = new ZALDETIA.ParadigmPlus.ClientApplication.UserControls.ProjectControl();
             this.m_oQuoteControl = new ZALDETIA.ParadigmPlus.ClientApplication.UserControls.QuoteControl();
@@ -158,7 +160,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             // 
             // toolBarMain
             // 
-            this.toolBarMain.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.toolBarButtonNewQuote, this.toolBarButtonFindQuote });
+            this.toolBarMain.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.toolBarButtonNewQuote, this.toolBarButtonFindQuote, this.toolBarButtonCustomIntegration });
             this.toolBarMain.Name = "toolBarMain";
             // 
             // toolBarButtonNewQuote
@@ -172,6 +174,11 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             this.toolBarButtonFindQuote.Name = "toolBarButtonFindQuote";
             this.toolBarButtonFindQuote.Text = "Find Quote";
             this.toolBarButtonFindQuote.Click += new System.EventHandler(this.mnuFindQuote_Click);
+            // 
+            // toolBarButtonCustomIntegration (the customisation's button: its hooks give caption, image and state)
+            // 
+            this.toolBarButtonCustomIntegration.Name = "toolBarButtonCustomIntegration";
+            this.toolBarButtonCustomIntegration.Click += new System.EventHandler(this.toolBarButtonCustomIntegration_Click);
             // 
             // splitMain
             // 

@@ -47,6 +47,30 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             this.oDataAccess = AppObject.DataAccess;
             this.projectControl1.Initialize(AppObject, this.m_oQuoteControl);
             this.m_oQuoteControl.ProgrammingPoints = ProgrammingPoints;
+            this.toolBarButtonCustomIntegration.Visible = ProgrammingPoints.CustomIntegrationButtonVisible(AppObject);
+            this.toolBarButtonCustomIntegration.Image = ProgrammingPoints.CustomIntegrationButtonImage(AppObject);
+            UpdateCustomIntegrationButton(null);
+        }
+
+        /// <summary>The customisation's button takes its caption, tool tip and state for the quote in front.</summary>
+        private void UpdateCustomIntegrationButton(clsQuotation Quote)
+        {
+            this.toolBarButtonCustomIntegration.Text = m_oProgrammingPoints.CustomIntegrationButtonCaption(AppObject, Quote);
+            this.toolBarButtonCustomIntegration.ToolTipText = m_oProgrammingPoints.CustomIntegrationButtonToolTip(AppObject, Quote);
+            this.toolBarButtonCustomIntegration.Enabled = m_oProgrammingPoints.CustomIntegrationButtonEnabled(AppObject, Quote);
+        }
+
+        /// <summary>Runs the customisation's integration on the quote in front (e.g. SKU quick order entry).</summary>
+        private void toolBarButtonCustomIntegration_Click(object sender, EventArgs e)
+        {
+            clsQuotation oQuote = m_oQuoteControl.SelectedQuote;
+            if (oQuote == null)
+                return;
+            RunCustomIntegrationData oData = new RunCustomIntegrationData(AppObject, oQuote);
+            m_oProgrammingPoints.RunCustomIntegration(oData);
+            if (oData.QuoteDirtyStatus != null)
+                oQuote.OnSetQuoteDirty(true, oQuote);
+            Form_UpdateTheWorld(oQuote);
         }
 
         /// <summary>The open quotes' projects pane.</summary>
@@ -73,6 +97,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
         {
             this.Text = AppObject.AppConfig.ApplicationName + (Quote == null ? string.Empty : " - " + Quote.ProjectName + " / " + Quote.QuotationName);
             this.toolBarButtonNewQuote.Enabled = true;
+            UpdateCustomIntegrationButton(Quote);
         }
 
         /// <summary>Full search of the stored quotes; the quotes picked open in tabs.</summary>

@@ -155,6 +155,10 @@ namespace ParadigmPlus.Tests
             public override bool AfterQuoteOpen(clsQuotation Quote, clsApplicationObject AppObject) { Calls.Add("AfterQuoteOpen"); return true; }
             public override bool AfterDisplayQuote(DisplayQuoteInfo Param) { Calls.Add("AfterDisplayQuote"); return true; }
             public override void BeforeApplicationClosing(BeforeApplicationClosingParam Param) { Calls.Add("BeforeApplicationClosing"); }
+            public override bool CustomIntegrationButtonVisible(clsApplicationObject AppObject) { return true; }
+            public override bool CustomIntegrationButtonEnabled(clsApplicationObject AppObject, clsQuotation Quote) { return Quote != null; }
+            public override string CustomIntegrationButtonCaption(clsApplicationObject AppObject, clsQuotation Quote) { return "Integrate"; }
+            public override void RunCustomIntegration(RunCustomIntegrationData Data) { Calls.Add("RunCustomIntegration " + Data.Quote.QuotationName); }
         }
 
         [Fact]
@@ -177,8 +181,13 @@ namespace ParadigmPlus.Tests
             points.Refuse = false;
             find();
             Assert.Equal("Garage", main.QuoteControl.Quotes.Single().QuotationName);
+            // the customisation's toolbar button runs its integration on the quote in front
+            ToolStripItem integration = main.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == "toolBarButtonCustomIntegration");
+            Assert.Equal("Integrate", integration.Text);
+            Assert.True(integration.Enabled);
+            integration.PerformClick();
             main.Close();
-            Assert.Equal(new[] { "BeforeQuoteOpen", "BeforeQuoteOpen", "AfterQuoteOpen", "AfterDisplayQuote", "BeforeApplicationClosing" }, points.Calls);
+            Assert.Equal(new[] { "BeforeQuoteOpen", "BeforeQuoteOpen", "AfterQuoteOpen", "AfterDisplayQuote", "RunCustomIntegration Garage", "BeforeApplicationClosing" }, points.Calls);
         }
 
         [Fact]
