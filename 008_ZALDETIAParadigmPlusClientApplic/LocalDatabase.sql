@@ -124,6 +124,10 @@ CREATE TABLE QuotePayments (PaymentID INTEGER PRIMARY KEY, QuoteID TEXT NOT NULL
     PaymentType INTEGER, PaymentStatus INTEGER, VoidStatus INTEGER, ErrorMessage TEXT, PaymentXMLData TEXT, IsRefund INTEGER, HasRefund INTEGER,
     RefundDate TEXT, RefundXMLData TEXT, RefundedPaymentID INTEGER, RefundedPaymentQuoteID TEXT, AmountRemainingForRefund REAL,
     CreditCardNumber TEXT, CreditCardExpirationDate TEXT, NameOnCard TEXT, CreditCardStreetAddress TEXT, CreditCardZipCode TEXT);
+-- The user's brands and licences and the vendors whose catalogue is installed: read at login by clsDataAccess.Login.cs.
+CREATE TABLE UsersToBrands (UserID TEXT NOT NULL, BrandID INTEGER NOT NULL, PRIMARY KEY (UserID, BrandID));
+CREATE TABLE UserLicenses (UserID TEXT NOT NULL, UserContext INTEGER NOT NULL DEFAULT 0, Module TEXT NOT NULL, LicenseID INTEGER NOT NULL);
+CREATE TABLE PKVendors (PKVendorID INTEGER PRIMARY KEY, Name TEXT NOT NULL, DatabaseFile TEXT NOT NULL, Active INTEGER NOT NULL DEFAULT 1);
 INSERT INTO MachineInfo (MID, ReportsVersion) VALUES (lower(hex(randomblob(4)) || '-' || hex(randomblob(2)) || '-4' || substr(hex(randomblob(2)),2) || '-8' || substr(hex(randomblob(2)),2) || '-' || hex(randomblob(6))), 1);
 -- demo / demo : Salt 16 bytes, HashedPassword = PBKDF2-SHA1(password, salt, 1000 iterations, 32 bytes)
 INSERT INTO Users (UserID, UserName, Salt, HashedPassword, PasswordExpirationDate, LastOnlineLogin, SecurityXML)

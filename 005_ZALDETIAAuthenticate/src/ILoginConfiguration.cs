@@ -25,5 +25,7 @@ namespace ZALDETIA.Authenticate
 		/// <summary>The update service's path under RemoteServer1, which the login's update check uses.</summary>
 		string AutoloaderService { get; }
 		bool SkipAutoLoaderUpdate { get; }
+		/// <summary>Quote lines carry their purchase order side.</summary>
+		bool EnablePOFunctionality { get; }
 	}
 }

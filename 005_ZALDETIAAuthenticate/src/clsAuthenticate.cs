@@ -1,7 +1,9 @@
 using System;
+using System.Data.SQLite;
 
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
+using ZALDETIA.CommonLibrary.Threading;
 using ZALDETIA.LocalDataAccess;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 using ZALDETIA.RemoteDataAccess;
@@ -10,9 +12,8 @@ using ZALDETIA.User;
 namespace ZALDETIA.Authenticate
 {
 	/// <summary>
-	/// Signs a user in: online through the server when it answers, else against the local database.
-	/// Locally the offline grace period (days since the last online login), the limit of computers
-	/// per user and the password expiry decide the outcome.
+	/// Signs a user in online through the server; the login checks the user against the local
+	/// database when no server sign-in is made.
 	/// </summary>
 	public class clsAuthenticate
 	{
@@ -33,6 +34,10 @@ namespace ZALDETIA.Authenticate
 			m_oConfig = Config;
 			m_oAppObject = AppObject;
 			m_oProgrammingPoints = ProgrammingPoints;
+			if (m_LDA != null && m_oConfig != null)
+			{
+				m_LDA.LastLoginDayLimit = m_oConfig.LastLoginDayLimit;
+			}
 		}
 
 		/// <summary>True when the last sign-in could not reach the server.</summary>
@@ -44,7 +49,9 @@ namespace ZALDETIA.Authenticate
 		public LocalSynchronizationThreadOptions LocalSyncThreadOptions { get; private set; }
 
 		/// <summary>
-		/// Signs the user in. Without a server the user is checked locally and ends in local mode.
+		/// Signs the user in through the server. When no sign-in with the server is made (the server
+		/// does not answer, or the user works offline) the answer is UnsuccessfulNetworkLogin, and the
+		/// caller checks the user against the local database (clsDataAccess.AuthenticateUser).
 		/// </summary>
 		public LoginStatus AuthenticateUser(clsUser User, IASIProgressCallback2 Callback, AuthApplications Application)
 		{
@@ -60,51 +67,8 @@ namespace ZALDETIA.Authenticate
 					return LoginStatus.NetworkProblems;
 				}
 				NetworkFailed = true;
-				User.LocalMode = true;
 			}
-			return AuthenticateLocal(User);
-		}
-
-		private LoginStatus AuthenticateLocal(clsUser User)
-		{
-			if (m_LDA == null)
-			{
-				m_sErrorMessage = "There is no local database.";
-				return LoginStatus.ForcedLocalLogin;
-			}
-			LocalUser oLocal = m_LDA.GetLocalUser(User.UserName);
-			if (oLocal == null || !oLocal.PasswordMatches(User))
-			{
-				return LoginStatus.BadUserNameOrPassword;
-			}
-			if (!oLocal.Active)
-			{
-				return LoginStatus.UserInactive;
-			}
-			if (!oLocal.LastOnlineLogin.HasValue)
-			{
-				return LoginStatus.NeverLoggedIn;
-			}
-			if ((DateTime.Now - oLocal.LastOnlineLogin.Value).TotalDays > m_oConfig.LastLoginDayLimit)
-			{
-				return LoginStatus.LastLoginTooOld;
-			}
-			if (!m_LDA.RegisterUserComputer(oLocal.UserID, Environment.MachineName, oLocal.MaxComputerNames))
-			{
-				m_sErrorMessage = "This user has already logged in on the most computers allowed.";
-				return LoginStatus.InitialLoginFailedDueToComputerNameLimit;
-			}
-			m_LDA.AuthenticateUser(User);
-			User.MachineID = m_LDA.GetMID();
-			if (User.PasswordExpirationDate.Date <= DateTime.Today)
-			{
-				return LoginStatus.PasswordExpired;
-			}
-			if ((User.PasswordExpirationDate.Date - DateTime.Today).TotalDays <= m_oConfig.PasswordExpirationWarningDays)
-			{
-				return LoginStatus.SuccessButPasswordAboutToExpire;
-			}
-			return LoginStatus.Success;
+			return LoginStatus.UnsuccessfulNetworkLogin;
 		}
 
 		/// <summary>
@@ -119,6 +83,47 @@ namespace ZALDETIA.Authenticate
 				return LoginStatus.UnsuccessfulNetworkLogin;
 			}
 			return LoginStatus.NetworkProblems;
+		}
+
+		/// <summary>
+		/// Tells the server this machine's ID (the local database's); without a server this fails as
+		/// a network login.
+		/// </summary>
+		public LoginStatus SyncronizeMachineID(clsUser User, IASIProgressCallback2 Callback)
+		{
+			if (m_RDA == null || !m_RDA.HaveServerConnection(m_oConfig.SecureService))
+			{
+				NetworkFailed = true;
+				return LoginStatus.UnsuccessfulNetworkLogin;
+			}
+			User.MachineID = m_LDA.GetMID();
+			return LoginStatus.SuccessOnline;
+		}
+
+		/// <summary>
+		/// Checks the vendor's local catalogue database (SQLite integrity check); a database that
+		/// cannot be read or is damaged throws LocalDatabaseCorruptException.
+		/// </summary>
+		public void VerifyLocalPkVendorDatabase(PKVendor Vendor)
+		{
+			string sResult;
+			try
+			{
+				using (SQLiteConnection conn = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = Vendor.DatabaseFile, FailIfMissing = true }.ToString()))
+				using (SQLiteCommand cmd = new SQLiteCommand("PRAGMA integrity_check", conn))
+				{
+					conn.Open();
+					sResult = Convert.ToString(cmd.ExecuteScalar());
+				}
+			}
+			catch (Exception ex)
+			{
+				throw new LocalSynchronizationBusinessLogic.LocalDatabaseCorruptException(Vendor.Name, ex);
+			}
+			if (sResult != "ok")
+			{
+				throw new LocalSynchronizationBusinessLogic.LocalDatabaseCorruptException(Vendor.Name, new ApplicationException(Vendor.Name + ": " + sResult));
+			}
 		}
 
 		/// <summary>Changes the password of a user after checking the old one.</summary>

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using ZALDETIA.ApplicationObject;
+using ZALDETIA.AutoloaderLib;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Brands;
 using ZALDETIA.CommonLibrary.Quotation;
@@ -50,11 +51,15 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
             this.toolBarButtonCustomIntegration.Visible = ProgrammingPoints.CustomIntegrationButtonVisible(AppObject);
             this.toolBarButtonCustomIntegration.Image = ProgrammingPoints.CustomIntegrationButtonImage(AppObject);
             UpdateCustomIntegrationButton(null);
+            // the title and the customisation's button follow the quote in front when another tab is picked
+            this.m_oQuoteControl.SelectedQuoteChanged += (s, e) => Form_UpdateTheWorld(this.m_oQuoteControl.SelectedQuote);
         }
 
         /// <summary>The customisation's button takes its caption, tool tip and state for the quote in front.</summary>
         private void UpdateCustomIntegrationButton(clsQuotation Quote)
         {
+            // off while the hooks answer, so a hook that fails leaves no state of the quote before
+            this.toolBarButtonCustomIntegration.Enabled = false;
             this.toolBarButtonCustomIntegration.Text = m_oProgrammingPoints.CustomIntegrationButtonCaption(AppObject, Quote);
             this.toolBarButtonCustomIntegration.ToolTipText = m_oProgrammingPoints.CustomIntegrationButtonToolTip(AppObject, Quote);
             this.toolBarButtonCustomIntegration.Enabled = m_oProgrammingPoints.CustomIntegrationButtonEnabled(AppObject, Quote);
@@ -191,23 +196,86 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
         }
 
         /// <summary>
-        /// Gets from the server where each missing catalogue file is to be downloaded from. Without
-        /// the server nothing can be got, so any missing file fails the operation.
+        /// Gets from the update service (the update engine's PK path) the files of each missing
+        /// catalogue version of the configurator; without the service, or when it has no files of
+        /// a version, the operation fails with the message.
         /// </summary>
         private void FillPKVersionData(PKDownloadInfoList InfoList, Guid ConfiguratorID, ref bool OperationComplete, ref string Message, bool ShowProgress)
         {
-            if (InfoList.Any(i => i.ConfiguratorID == ConfiguratorID) && !AppObject.NetworkIsAvailable)
+            foreach (PKDownloadInfo oInfo in InfoList.Where(i => i.ConfiguratorID == ConfiguratorID && i.Files == null))
             {
-                OperationComplete = false;
-                Message = "The missing catalogue (PK) files cannot be downloaded: the server is not available.";
+                FileStructList oFiles = new FileStructList();
+                try
+                {
+                    if (!AppObject.NetworkIsAvailable)
+                    {
+                        Message = "The missing catalogue (PK) files cannot be downloaded: the server is not available.";
+                    }
+                    else if (!PKAutoloader.GetPKUpdateFiles(oInfo.PKNumber, oFiles)
+                        && !(PKAutoloader.DoLogin(AppObject.User.UserName, AppObject.User.Password) == DialogResult.OK && PKAutoloader.GetPKUpdateFiles(oInfo.PKNumber, oFiles)))
+                    {
+                        Message = "The update service has no files of catalogue (PK) version " + oInfo.PKNumber + ".";
+                    }
+                }
+                catch (System.Net.WebException)
+                {
+                    Message = "The missing catalogue (PK) files cannot be downloaded: the update service is not available.";
+                }
+                if (oFiles.Count == 0)
+                {
+                    OperationComplete = false;
+                    return;
+                }
+                oInfo.Files = oFiles;
             }
         }
 
-        /// <summary>Downloads the missing catalogue files through the update service; false when it is not reachable.</summary>
+        /// <summary>The update engine the missing catalogue files are fetched through, signed in with the session's user.</summary>
+        private ZALDETIA.Autoloader.Autoloader PKAutoloader
+        {
+            get
+            {
+                if (m_oPKAutoloader == null)
+                {
+                    m_oPKAutoloader = new ZALDETIA.Autoloader.Autoloader(AppObject.AppPath, true);
+                    m_oPKAutoloader.UseSession(AppObject.User.SessionCookie == null ? string.Empty : AppObject.User.SessionCookie.SessionID, AppObject.User.UserID, AppObject.User.UserName, AppObject.User.Password);
+                }
+                return m_oPKAutoloader;
+            }
+        }
+        private ZALDETIA.Autoloader.Autoloader m_oPKAutoloader;
+
+        /// <summary>
+        /// Downloads the listed catalogue files through the update engine into the program folder;
+        /// true when every listed version (and, when asked, each dependency) is then installed.
+        /// </summary>
         private bool DoDownloadPK(clsQuotation Quote, ref CurrentQuote CurrentQuote, PKDownloadInfoList InfoList, bool NeedsDependencyRecheck, bool RespectUserBrandAccess)
         {
-            ZALDETIABox.Show("The catalogue (PK) download service is not available.", Strings.PKDownload, MessageBoxButtons.OK);
-            return false;
+            Cursor oCursor = this.Cursor;
+            this.Cursor = Cursors.WaitCursor;
+            try
+            {
+                foreach (PKDownloadInfo oInfo in InfoList)
+                {
+                    CPBrandList oBrands;
+                    if (oInfo.Files == null || !PKAutoloader.DownloadPKUpdate(oInfo.Files)
+                        || ((!oInfo.IsDependency || NeedsDependencyRecheck) && !AppObject.LocalDataAccess.PKFolderExists(oInfo.ConfiguratorID, oInfo.PKNumber, oInfo.Brands, RespectUserBrandAccess, out oBrands, oInfo.IsDependency)))
+                    {
+                        ZALDETIABox.Show("The catalogue (PK) version " + oInfo.PKNumber + " could not be downloaded.", Strings.PKDownload, MessageBoxButtons.OK);
+                        return false;
+                    }
+                }
+                return true;
+            }
+            catch (Exception ex) when (ex is System.Net.WebException || ex is IOException)
+            {
+                ZALDETIABox.Show("The catalogue (PK) download failed: " + ex.Message, Strings.PKDownload, MessageBoxButtons.OK);
+                return false;
+            }
+            finally
+            {
+                this.Cursor = oCursor;
+            }
         }
 
         /// <summary>The application object of the signed-in session.</summary>

@@ -273,7 +273,15 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
 
                     // IsNewQuote is true only while the tab is added and the window refreshed.
                     NewCurrentQuote.oCurrentOpenQuote.IsNewQuote = true;
-                    this.m_oQuoteControl.AddQuoteTab(NewCurrentQuote.oCurrentOpenQuote, this.AppObject.Clone(), bCreatedFromTemplate, sUserClientSecurity, true, oThread);
+                    if (!this.m_oQuoteControl.AddQuoteTab(NewCurrentQuote.oCurrentOpenQuote, this.AppObject.Clone(), bCreatedFromTemplate, sUserClientSecurity, true, oThread))
+                    {
+                        // BeforeQuoteSave refused the save: the new quote is cancelled, it gets no tab and leaves the projects pane
+                        this.m_oCQ.Remove(NewCurrentQuote.oCurrentOpenQuote.QuotationID);
+                        this.projectControl1.RemoveOpenQuote(NewCurrentQuote.oCurrentOpenQuote);
+                        NewCurrentQuote.oCurrentOpenQuote.IsNewQuote = false;
+                        Form_UpdateTheWorld(this.m_oQuoteControl.SelectedQuote);
+                        return;
+                    }
                     this.m_oQuoteControl.SetCreateContactCheckVisible(NewCurrentQuote.oCurrentOpenQuote.QuotationID, AppObject.AppConfig.AllowReverseContactCreation);
 
                     Form_UpdateTheWorld(NewCurrentQuote.oCurrentOpenQuote);

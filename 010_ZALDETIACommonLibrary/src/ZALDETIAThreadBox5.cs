@@ -13,6 +13,7 @@ namespace ZALDETIA.CommonLibrary
     {
         public delegate void NoParameterDelegate();
 
+        private readonly Label lblMessage;
         private readonly ManualResetEvent m_evShown = new ManualResetEvent(false);
 
         public ZALDETIAThreadBox5(string Message, string Caption)
@@ -22,7 +23,8 @@ namespace ZALDETIA.CommonLibrary
             this.StartPosition = FormStartPosition.CenterScreen;
             this.ControlBox = false;
             this.ClientSize = new Size(320, 80);
-            this.Controls.Add(new Label { Text = Message, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
+            lblMessage = new Label { Text = Message, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter };
+            this.Controls.Add(lblMessage);
             this.Shown += (s, e) => m_evShown.Set();
         }
 
@@ -39,8 +41,10 @@ namespace ZALDETIA.CommonLibrary
             }
         }
 
+        /// <summary>Starts the wait: a new line after the message (as ZALDETIAThreadBox2 does).</summary>
         public void InitializeByDelegateOnly()
         {
+            lblMessage.Text += Environment.NewLine;
         }
 
         /// <summary>Closes the dialog with OK (the work is done).</summary>

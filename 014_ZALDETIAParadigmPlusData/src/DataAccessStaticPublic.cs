@@ -33,8 +33,10 @@ namespace ZALDETIA.ParadigmPlus.Data
         }
 
         /// <summary>
-        /// The grille question group shared by the windows of the catalogue: made once (with its
-        /// order) and kept in Cached.
+        /// The grille question group shared by the windows of the catalogue, made once and kept in Cached: its
+        /// order, the group row of GrilleQuestionGroup and, from GrilleQuestionGroupQuestions, its grille type
+        /// (QuestionType 0) and grille pattern (QuestionType 1) questions, their texts translated when
+        /// EnableTranslator. A catalogue without these tables gives a group with only its order (no grilles shown).
         /// </summary>
         public static GrilleQuestionGroup GetGrilleQuestionGroupFull(IDbConnection Connection, bool Remote, DBSchemaVersions SchemaVersion,
             bool EnableTranslator, Translator Translator, ref GrilleQuestionGroup Cached)
@@ -43,6 +45,57 @@ namespace ZALDETIA.ParadigmPlus.Data
             {
                 GrilleQuestionGroup oGroup = new GrilleQuestionGroup();
                 oGroup.GroupOrder = GetGrilleQuestionGroupOrder(Connection, Remote, SchemaVersion);
+                string sNoLock = Remote ? " WITH (NOLOCK)" : string.Empty;
+                try
+                {
+                    object oGroupID = null;
+                    using (IDbCommand cmd = Connection.CreateCommand())
+                    {
+                        cmd.CommandText = "SELECT GroupID, DisplayName, BackendName, Visible FROM GrilleQuestionGroup" + sNoLock;
+                        using (IDataReader rdr = cmd.ExecuteReader())
+                        {
+                            if (rdr.Read())
+                            {
+                                oGroupID = rdr["GroupID"];
+                                oGroup.Name = DataAccessStatic.Translate(rdr["DisplayName"].ToString(), TranslationTables.QuestionGroup,
+                                    oGroupID.ToString(), "DisplayName", EnableTranslator, Translator);
+                                oGroup.BackendName = rdr["BackendName"].ToString();
+                                oGroup.Visible = rdr["Visible"] != DBNull.Value && Convert.ToBoolean(rdr["Visible"]);
+                            }
+                        }
+                    }
+                    if (oGroupID != null)
+                    {
+                        using (IDbCommand cmd = Connection.CreateCommand())
+                        {
+                            cmd.CommandText = "SELECT QuestionID, QuestionType, DisplayName, BackendName, Visible FROM GrilleQuestionGroupQuestions" + sNoLock +
+                                " WHERE GroupID = @GroupID";
+                            IDbDataParameter p = cmd.CreateParameter();
+                            p.ParameterName = "@GroupID";
+                            p.Value = oGroupID;
+                            cmd.Parameters.Add(p);
+                            using (IDataReader rdr = cmd.ExecuteReader())
+                            {
+                                while (rdr.Read())
+                                {
+                                    GrilleQuestion oQuestion = new GrilleQuestion();
+                                    oQuestion.DisplayName = DataAccessStatic.Translate(rdr["DisplayName"].ToString(), TranslationTables.Question,
+                                        rdr["QuestionID"].ToString(), "DisplayName", EnableTranslator, Translator);
+                                    oQuestion.BackendName = rdr["BackendName"].ToString();
+                                    oQuestion.Visible = rdr["Visible"] != DBNull.Value && Convert.ToBoolean(rdr["Visible"]);
+                                    if (Convert.ToInt32(rdr["QuestionType"]) == 0)
+                                        oGroup.GrilleTypeQuestion = oQuestion;
+                                    else
+                                        oGroup.GrillePatternQuestion = oQuestion;
+                                }
+                            }
+                        }
+                    }
+                }
+                catch (System.Data.Common.DbException)
+                {
+                    // A catalogue without the grille question tables shows no grille questions.
+                }
                 Cached = oGroup;
             }
             return Cached;

@@ -114,17 +114,23 @@ namespace ZALDETIA.LocalDataAccess
         }
 
         /// <summary>
-        /// Checks the user's name and password (or salt and hashed password) against the local
-        /// users; on a match fills the user's ID, manufacturer flag, password expiry and rights.
-        /// An inactive user does not match.
+        /// Checks the user against the local users: the name and password (or salt and hashed
+        /// password), an active user, an online login within the last LastLoginDayLimit days, a
+        /// password that has not expired, and a seat: this computer is recorded for the user unless
+        /// the user already has the most computers allowed. On a match fills the user's ID,
+        /// manufacturer flag, password expiry, rights and this machine's ID.
         /// </summary>
         public bool AuthenticateUser(ZALDETIA.User.clsUser User)
         {
             LocalUser oLocal = GetLocalUser(User.UserName);
-            if (oLocal == null || !oLocal.Active || !oLocal.PasswordMatches(User))
+            if (oLocal == null || !oLocal.Active || !oLocal.PasswordMatches(User)
+                || !oLocal.LastOnlineLogin.HasValue || (DateTime.Now - oLocal.LastOnlineLogin.Value).TotalDays > LastLoginDayLimit
+                || oLocal.PasswordExpirationDate.Date <= DateTime.Today
+                || !RegisterUserComputer(oLocal.UserID, Environment.MachineName, oLocal.MaxComputerNames))
             {
                 return false;
             }
+            User.MachineID = GetMID();
             User.UserID = oLocal.UserID;
             m_gLastUserID = oLocal.UserID;
             User.Manufacturer = oLocal.Manufacturer;

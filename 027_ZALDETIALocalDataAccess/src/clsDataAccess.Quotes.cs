@@ -57,6 +57,33 @@ namespace ZALDETIA.LocalDataAccess
                 ExecuteNonQuery("INSERT INTO Quotes (QuoteID, UserID, ClientID, ProjectName, QuoteName, QuoteNumber, CreateDate, LastModified) VALUES (@p0, @p1, @p2, @p3, @p4, (SELECT IFNULL(MAX(QuoteNumber), 0) + 1 FROM Quotes), @p5, @p5)",
                     Quote.QuotationID, Quote.PIT.gUserID, Quote.ClientID == Guid.Empty ? null : (object)Quote.ClientID, Quote.ProjectName, Quote.QuotationName, sNow);
             }
+            SaveQuotePreferences(Quote);
+        }
+
+        /// <summary>
+        /// Stores the quote's preferences XML as its QuotePreferences rows, where GetQuotePreferences
+        /// reads them: a row a value (freight taxable under the name the reader spells FrieghtTaxable)
+        /// and a row a configurator preference (its answer's value). A quote without the XML keeps its rows.
+        /// </summary>
+        private void SaveQuotePreferences(clsQuotation Quote)
+        {
+            if (string.IsNullOrEmpty(Quote.Preferences))
+                return;
+            System.Xml.Linq.XElement oPrefs = System.Xml.Linq.XElement.Parse(Quote.Preferences);
+            ExecuteNonQuery("DELETE FROM QuotePreferences WHERE QuoteID = @p0", Quote.QuotationID);
+            foreach (System.Xml.Linq.XElement oValue in oPrefs.Elements())
+            {
+                string sName = oValue.Name.LocalName;
+                if (sName == "ConfiguratorPreferences")
+                {
+                    foreach (System.Xml.Linq.XElement oPref in oValue.Elements("Preference"))
+                        ExecuteNonQuery("INSERT INTO QuotePreferences (QuoteID, Name, QuestionAnswerValue) VALUES (@p0, @p1, @p2)", Quote.QuotationID, (string)oPref.Attribute("Name"), (string)oPref.Attribute("Value"));
+                }
+                else
+                {
+                    ExecuteNonQuery("INSERT INTO QuotePreferences (QuoteID, Name, QuestionAnswerValue) VALUES (@p0, @p1, @p2)", Quote.QuotationID, sName == "FreightTaxable" ? "FrieghtTaxable" : sName, oValue.Value);
+                }
+            }
         }
 
         private const string PAYMENT_COLUMNS = "PaymentID, QuoteID, ClientID, Amount, Description, PaymentDate, PaymentType, PaymentStatus, VoidStatus, ErrorMessage, PaymentXMLData, " +

@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using ZALDETIA.CommonLibrary;
 
@@ -14,6 +15,9 @@ namespace ZALDETIA.PartsConfigurator.Data
     /// " AND " so they can be appended to any WHERE clause. The user's parts security XML names the
     /// tree nodes hidden from the user (HiddenPartTreeID elements) and the part brands the user may
     /// see (PartBrandID elements), e.g. &lt;Security&gt;&lt;HiddenPartTreeID&gt;12&lt;/HiddenPartTreeID&gt;&lt;/Security&gt;.
+    /// The IDs and the token in the fragments are parameters (@RestrictionID0, @RestrictionID1, ...,
+    /// one name for each distinct value); AddRestrictionParameters binds them on the command that
+    /// runs the fragment.
     /// </summary>
     public static class DataAccessCommon
     {
@@ -67,7 +71,7 @@ namespace ZALDETIA.PartsConfigurator.Data
         /// <summary>Nodes without a token, or with the one given.</summary>
         public static string TokenRestrictionForTree(int TokenID)
         {
-            return " AND (TokenID IS NULL OR TokenID = " + TokenID + ") ";
+            return " AND (TokenID IS NULL OR TokenID = " + Parameter(TokenID) + ") ";
         }
 
         public static string ParentRestrictionForTree(PartTreeNode Parent)
@@ -92,7 +96,7 @@ namespace ZALDETIA.PartsConfigurator.Data
             if (PartsOnlyDealer)
                 sbWhere.AppendLine(" AND Parts.AvailableForPartsOnlyDealer = 1");
             if (UseTokenFiltering && TokenID > 0)
-                sbWhere.AppendLine(" AND (Parts.BrandID IN (SELECT ID FROM Brands WHERE TokenID IS NULL OR TokenID = " + TokenID + "))");
+                sbWhere.AppendLine(" AND (Parts.BrandID IN (SELECT ID FROM Brands WHERE TokenID IS NULL OR TokenID = " + Parameter(TokenID) + "))");
             sbWhere.AppendLine(SecurityRestrictionForSearch ?? "");
             sbWhere.AppendLine(BrandRestrictionForSearch ?? "");
             if (DatabaseInfo.BrandExclusionsForClientGrouping != null && DatabaseInfo.BrandExclusionsForClientGrouping.Count > 0)
@@ -112,8 +116,14 @@ namespace ZALDETIA.PartsConfigurator.Data
             AddWordConditions(sbWhere, Args, "Parts.PartExtendedDescription", "@Description", Options.Description);
             if (Options.PartTreeNodes != null && Options.PartTreeNodes.Count > 0)
             {
-                List<int> lTreeIDs = Options.PartTreeNodes.SelectMany(NodeTreeIDs).Distinct().ToList();
-                sbWhere.Append(" AND Parts.ID IN (SELECT PartID FROM Tree2Parts WHERE TreeID IN (" + JoinIDs(lTreeIDs) + "))");
+                List<string> lTreeIDs = new List<string>();
+                foreach (int iTreeID in Options.PartTreeNodes.SelectMany(NodeTreeIDs).Distinct())
+                {
+                    string sParameter = "@TreeID" + lTreeIDs.Count;
+                    Args[sParameter] = iTreeID;
+                    lTreeIDs.Add(sParameter);
+                }
+                sbWhere.Append(" AND Parts.ID IN (SELECT PartID FROM Tree2Parts WHERE TreeID IN (" + string.Join(",", lTreeIDs) + "))");
             }
             return sbWhere.ToString();
         }
@@ -185,6 +195,7 @@ namespace ZALDETIA.PartsConfigurator.Data
             using (SqlConnection oConn = new SqlConnection(DatabaseInfo.DatabaseConnectionString))
             using (SqlCommand oCmd = new SqlCommand(SQL, oConn))
             {
+                AddRestrictionParameters(oCmd);
                 oConn.Open();
                 using (SqlDataReader oReader = oCmd.ExecuteReader())
                 {
@@ -362,7 +373,40 @@ namespace ZALDETIA.PartsConfigurator.Data
 
         private static string JoinIDs(IEnumerable<int> IDs)
         {
-            return string.Join(",", IDs.Select(i => i.ToString()).ToArray());
+            return string.Join(",", IDs.Select(Parameter).ToArray());
+        }
+
+        private static readonly List<int> s_RestrictionValues = new List<int>();
+        private static readonly Dictionary<int, string> s_RestrictionNames = new Dictionary<int, string>();
+        private static readonly Regex s_RestrictionName = new Regex(@"@RestrictionID(\d+)\b");
+
+        /// <summary>The parameter name that stands for the value in the fragments.</summary>
+        private static string Parameter(int Value)
+        {
+            lock (s_RestrictionValues)
+            {
+                string sName;
+                if (!s_RestrictionNames.TryGetValue(Value, out sName))
+                {
+                    sName = "@RestrictionID" + s_RestrictionValues.Count;
+                    s_RestrictionValues.Add(Value);
+                    s_RestrictionNames.Add(Value, sName);
+                }
+                return sName;
+            }
+        }
+
+        /// <summary>Binds the values of the restriction parameters that the command's text names.</summary>
+        public static void AddRestrictionParameters(SqlCommand Command)
+        {
+            lock (s_RestrictionValues)
+            {
+                foreach (Match oMatch in s_RestrictionName.Matches(Command.CommandText))
+                {
+                    if (!Command.Parameters.Contains(oMatch.Value))
+                        Command.Parameters.AddWithValue(oMatch.Value, s_RestrictionValues[int.Parse(oMatch.Groups[1].Value)]);
+                }
+            }
         }
 
         private static bool HasColumn(IDataRecord Record, string Name)

@@ -456,6 +456,7 @@ namespace ZALDETIA.PartsConfigurator.Data
                     string sCommand = strQuery + sbWhere.ToString() + sql_order_by;
                     using (SqlCommand command = new SqlCommand(sCommand, connection))
                     {
+                        DataAccessCommon.AddRestrictionParameters(command);
                         command.CommandType = CommandType.Text;
                         if (clientID != null && clientID != Guid.Empty)
                         {
@@ -694,6 +695,7 @@ namespace ZALDETIA.PartsConfigurator.Data
                     string sCommand = strSelectStatement + strFromClause + strWhereClause + strWhereFragment.ToString() + strOrderByClause;
                     using (SqlCommand command = new SqlCommand(sCommand, connection))
                     {
+                        DataAccessCommon.AddRestrictionParameters(command);
                         if (options.ClientID != null)
                         {
                             command.Parameters.AddWithValue("@ClientID", options.ClientID.Value);
@@ -1171,6 +1173,7 @@ namespace ZALDETIA.PartsConfigurator.Data
 
                 using (SqlCommand command = new SqlCommand(sql, connection))
                 {
+                    DataAccessCommon.AddRestrictionParameters(command);
                     command.CommandType = CommandType.Text;
                     using (SqlDataReader reader = command.ExecuteReader())
                     {
@@ -1235,6 +1238,7 @@ namespace ZALDETIA.PartsConfigurator.Data
 
                 using (SqlCommand command = new SqlCommand(sql, connection))
                 {
+                    DataAccessCommon.AddRestrictionParameters(command);
                     command.CommandType = CommandType.Text;
                     command.Parameters.AddWithValue("@ClientID", clientID);
                     if (command.CommandText.Contains("@NonStockPartType"))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using ZALDETIA;
 using ZALDETIA.LocalDataAccess;
 using System.Data;
@@ -22,13 +23,29 @@ namespace TelreRex
         public clsDataAccess StandardLocalDataAccess { get; set; }
 
 
+        /// <summary>The schema of the Braberen2 file, shipped beside this assembly.</summary>
+        private const string BRABEREN2_SCHEMA_FILE_NAME = "Braberen2.sql";
+
         /// <summary>
         /// Every Braberen2 query goes through this connection to the local .db3 file. Each
-        /// method opens and disposes its own connection.
+        /// method opens and disposes its own connection. A file that is absent is created from
+        /// the shipped schema first.
         /// </summary>
         private IDbConnection CreateBraberen2ConnectionString(clsApplicationConfiguration appConfig)
         {
-            return appConfig.GetSQLToAccessDBConnection(BRABEREN2_DATABASE, BRABEREN2_PASSKEY);
+            IDbConnection dbConn = appConfig.GetSQLToAccessDBConnection(BRABEREN2_DATABASE, BRABEREN2_PASSKEY);
+            DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = dbConn.ConnectionString };
+            if (!File.Exists(builder["data source"].ToString()))
+            {
+                dbConn.Open();
+                using (IDbCommand sysCmd = dbConn.CreateCommand())
+                {
+                    sysCmd.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(LocalDataAccess).Assembly.Location), BRABEREN2_SCHEMA_FILE_NAME));
+                    sysCmd.ExecuteNonQuery();
+                }
+                dbConn.Close();
+            }
+            return dbConn;
         }
 
         /// <summary>

@@ -578,13 +578,60 @@ namespace TelreRex
         }
 
         /// <summary>
-        /// The service quotes of the resource-scheduling search with the customer's columns (TradeDay,
-        /// ServiceCommunity). Its query is not part of this source.
+        /// The service quotes (service order child quotes) of the resource-scheduling search with the
+        /// customer's columns: TradeDay from the custom quote header, ServiceCommunity named by the
+        /// quote's service community (extra field 4, ExtraFields[3]). Each filter, standard or custom,
+        /// keeps the rows whose column of its name equals its value; a null value filters nothing.
         /// </summary>
         public DataTable GetServiceQuoteSearchResults(ZALDETIA.ResourceSchedulingClassLibrary.ResourceSchedulingConfiguration resourceSchedulingConfig,
             Dictionary<string, object> filters, Dictionary<string, object> customFilters)
         {
-            throw new NotSupportedException("GetServiceQuoteSearchResults: the service quote search query is not part of this source.");
+            const string sql = @"SELECT * FROM (
+                                    SELECT q.QuoteID, q.QuoteNumber, q.QuoteName, q.ProjectName, q.ClientID, c.ClientName, q.Status,
+                                           CAST(q.QuoteHeaderXML AS XML).value('(/QuoteHeaderXML/QuoteHeaderData/QuoteHeader/customcontrol/CustomQuoteHeader/TradeDay)[1]', 'nvarchar(50)') AS TradeDay,
+                                           sc.Name AS ServiceCommunity
+                                    FROM Quotes q
+                                    LEFT JOIN Clients c ON c.ClientID = q.ClientID
+                                    LEFT JOIN VALDENOR_ServiceCommunity sc ON CONVERT(nvarchar(50), sc.ServiceCommunityID) = q.ExtraField4
+                                    WHERE q.ChildType = @ServiceOrder) r
+                                 WHERE 1 = 1";
+            DataTable results = new DataTable("ServiceQuotes");
+            using (SqlConnection connection = new SqlConnection(resourceSchedulingConfig.ConnectionString))
+            {
+                connection.Open();
+                using (SqlCommand command = CreateCommand(connection, string.Empty, "@ServiceOrder", (int)ZALDETIA.CommonLibrary.Quotation.ChildQuoteTypes.ServiceOrder))
+                {
+                    command.CommandText = sql + AddFilterParameters(command, filters, customFilters) + " ORDER BY r.QuoteNumber";
+                    using (SqlDataReader reader = command.ExecuteReader())
+                    {
+                        results.Load(reader);
+                    }
+                }
+            }
+            return results;
+        }
+
+        /// <summary>
+        /// Adds one condition a filter with a value, " AND r.[Column] = @F0" ..., its value as the
+        /// parameter; the column name is quoted as an identifier.
+        /// </summary>
+        public static string AddFilterParameters(SqlCommand command, params Dictionary<string, object>[] filterSets)
+        {
+            System.Text.StringBuilder where = new System.Text.StringBuilder();
+            foreach (Dictionary<string, object> filters in filterSets)
+            {
+                if (filters == null)
+                    continue;
+                foreach (KeyValuePair<string, object> filter in filters)
+                {
+                    if (filter.Value == null || filter.Value == DBNull.Value)
+                        continue;
+                    string name = "@F" + command.Parameters.Count;
+                    command.Parameters.AddWithValue(name, filter.Value);
+                    where.Append(" AND r.[" + filter.Key.Replace("]", "]]") + "] = " + name);
+                }
+            }
+            return where.ToString();
         }
 
         public void DeleteAllUserAssociationsToShippingBranch(string connectionString, Guid shippingBranchID)

@@ -10,6 +10,8 @@ namespace ZALDETIA.RemoteDataAccess
     public interface IRemoteDataAccess
     {
         bool HaveServerConnection(bool SecureService);
+        /// <summary>The application versions the server supports (none known when it cannot be reached).</summary>
+        ZALDETIA.Versioning.FENMEROApplicationVersions ApplicationVersions { get; }
         ReturnCodes ResetPassword(string UserName, string Email);
         ReturnCodes GetContactLastUpdated(Guid ClientID, out DateTime LastUpdated);
         ReturnCodes AddContact(ClientsStruct Contact, Guid UserID);

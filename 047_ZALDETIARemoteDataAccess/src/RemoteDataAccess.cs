@@ -19,6 +19,11 @@ namespace ZALDETIA.RemoteDataAccess
             return false;
         }
 
+        public ZALDETIA.Versioning.FENMEROApplicationVersions ApplicationVersions
+        {
+            get { return new ZALDETIA.Versioning.FENMEROApplicationVersions(); }
+        }
+
         public ReturnCodes ResetPassword(string UserName, string Email)
         {
             return ReturnCodes.RemoteCallFailed;

@@ -95,15 +95,17 @@ namespace ZALDETIA.SchedulerNET
         }
 
         /// <summary>
-        /// The SQL condition for a view field's filters on Column, e.g. "(WO.Color = 'White' OR
-        /// WO.Color = 'Black')"; empty when the field has no filter.
+        /// Adds the condition of a view field's filters on Column to Clause, e.g. " AND (WO.Color = 'White'
+        /// OR WO.Color = 'Black')"; nothing when the field has no filter. The clause is text the
+        /// backlog query (GetBacklogData) takes in its @Schedules parameter.
         /// </summary>
         public void GenerateFilterClause(ViewField Field, string Column, ref string Clause)
         {
             List<string> oParts = new List<string>();
             foreach (ViewFieldFilter oFilter in Field.Filters)
                 oParts.Add(Column + oFilter.ToString());
-            Clause = oParts.Count == 0 ? "" : "(" + string.Join(" OR ", oParts.ToArray()) + ")";
+            if (oParts.Count > 0)
+                Clause += " AND (" + string.Join(" OR ", oParts.ToArray()) + ")";
         }
 
         /// <summary>
@@ -121,6 +123,18 @@ namespace ZALDETIA.SchedulerNET
             }
             oView.ID = ViewID;
             return oView;
+        }
+
+        /// <summary>
+        /// Stores the view (name, description and definition) as a view of its kind, saved by the user;
+        /// a view without an ID is added and gets the ID the database gives it.
+        /// </summary>
+        public virtual void SaveView(IView View, clsUser User, ViewTypes ViewType)
+        {
+            DataSet oData = FillProcedure("SaveView", "@ViewID", View.ID, "@ViewType", (int)ViewType, "@Name", View.Name,
+                "@Description", View.Description, "@DefinitionXml", View.GetDefinition(), "@UserID", User.UserID);
+            if (oData.Tables.Count > 0 && oData.Tables[0].Rows.Count > 0 && oData.Tables[0].Rows[0][0] != DBNull.Value)
+                View.ID = Convert.ToInt32(oData.Tables[0].Rows[0][0]);
         }
 
         /// <summary>

@@ -9,5 +9,8 @@ namespace Solvotia.Parts.Library
         public string UOM { get; set; }
         public decimal Quantity { get; set; }
         public decimal CutLength { get; set; }
+        /// <summary>The brand and catalog the part is listed under (the selector's filter tree and part details).</summary>
+        public string Brand { get; set; }
+        public string Catalog { get; set; }
     }
 }

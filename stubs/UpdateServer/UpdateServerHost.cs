@@ -2,12 +2,16 @@
 // machine that signs users in from Users.txt ("name password" a line), lists the files under Files\
 // as a manifest (each with the MD5 hash of its content as its version) and sends each file
 // compressed (zip archive through DotNetZip, deflate or gzip) in numbered chunks of 64 KB.
-// While a file Updating.flag lies in the folder it answers chunk requests with 503 (server updating).
+// The PK folder (PK\configurator\version\...) is served through the autoloader's PK path: its newest
+// version, a manifest of a version's files (named PK\...) and their chunks; it has no brands.
+// While a file Updating.flag lies in the folder it answers the requests for a file's data (Chunk, Range)
+// with 503, which the client reads as "the server is updating"; the chunk count is still given.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -105,15 +109,12 @@ namespace UpdateServer
             switch (sAction)
             {
                 case "Manifest":
-                    Send(Context, 200, BuildManifest());
+                    Send(Context, 200, BuildManifest(new[] { FilesFolder }));
                     break;
                 case "ChunkCount":
                 case "Chunk":
-                    if (File.Exists(Path.Combine(m_sFolder, "Updating.flag")))
-                    {
-                        Send(Context, 503, "server updating");
+                    if (sAction == "Chunk" && Updating(Context))
                         return;
-                    }
                     int iZip = int.Parse(oRequest.QueryString["zip"] ?? "0");
                     byte[] abPacked = Pack(LocalPath(sFile), iZip);
                     int iCount = (abPacked.Length + CHUNK_SIZE - 1) / CHUNK_SIZE;
@@ -137,6 +138,8 @@ namespace UpdateServer
                     Send(Context, 200, new FileInfo(LocalPath(sFile)).Length.ToString());
                     break;
                 case "Range":
+                    if (Updating(Context))
+                        return;
                     byte[] abFile = File.ReadAllBytes(LocalPath(sFile));
                     int iStart = int.Parse(oRequest.QueryString["offset"]);
                     int iLength = Math.Min(int.Parse(oRequest.QueryString["length"]), abFile.Length - iStart);
@@ -147,10 +150,35 @@ namespace UpdateServer
                     File.AppendAllText(Path.Combine(m_sFolder, sAction + "s.log"), gSessionUser + "\t" + ReadBody(oRequest) + Environment.NewLine);
                     Send(Context, 200, "ok");
                     break;
+                case "PKVersion":
+                    // the newest PK version of the PK folder (PK\configurator\version\...)
+                    int iNewest = PKVersionFolders().Select(d => int.Parse(Path.GetFileName(d))).DefaultIfEmpty(0).Max();
+                    Send(Context, iNewest > 0 ? 200 : 404, iNewest > 0 ? iNewest.ToString() : "no PK");
+                    break;
+                case "ConfiguratorVersion":
+                    // the configurator version's ID (the PK version) and its path
+                    Send(Context, 200, oRequest.QueryString["pk"] + "\nPK");
+                    break;
+                case "BrandVersions":
+                    // no brands: each PK version is served whole
+                    Send(Context, 200, string.Empty);
+                    break;
+                case "PKManifest":
+                    Send(Context, 200, BuildManifest(PKVersionFolders().Where(d => Path.GetFileName(d) == oRequest.QueryString["pk"])));
+                    break;
                 default:
                     Send(Context, 404, "not served: " + sAction);
                     break;
             }
+        }
+
+        /// <summary>True (answered 503, server updating) while Updating.flag lies in the folder.</summary>
+        private bool Updating(HttpListenerContext Context)
+        {
+            if (!File.Exists(Path.Combine(m_sFolder, "Updating.flag")))
+                return false;
+            Send(Context, 503, "server updating");
+            return true;
         }
 
         /// <summary>The user's ID when Users.txt holds the name with that password, else Guid.Empty.</summary>
@@ -175,18 +203,28 @@ namespace UpdateServer
             return Guid.Empty;
         }
 
+        /// <summary>The version folders of the PK folder (PK\configurator\version).</summary>
+        private IEnumerable<string> PKVersionFolders()
+        {
+            string sPK = Path.Combine(m_sFolder, "PK");
+            return Directory.Exists(sPK) ? Directory.GetDirectories(sPK).SelectMany(Directory.GetDirectories).Where(d => Path.GetFileName(d).All(char.IsDigit)) : new string[0];
+        }
+
+        /// <summary>A served file: a PK file (PK\...) of the folder, else one of Files.</summary>
         private string LocalPath(string ServerName)
         {
             string sRelative = (ServerName ?? string.Empty).Replace('\\', '/').TrimStart('/');
-            string sPath = Path.GetFullPath(Path.Combine(FilesFolder, sRelative));
-            if (!sPath.StartsWith(Path.GetFullPath(FilesFolder), StringComparison.Ordinal) || !File.Exists(sPath))
+            string sRoot = sRelative.StartsWith("PK/", StringComparison.Ordinal) ? m_sFolder : FilesFolder;
+            string sPath = Path.GetFullPath(Path.Combine(sRoot, sRelative));
+            if (!sPath.StartsWith(Path.GetFullPath(sRoot), StringComparison.Ordinal) || !File.Exists(sPath))
             {
                 throw new FileNotFoundException(ServerName);
             }
             return sPath;
         }
 
-        private string BuildManifest()
+        /// <summary>The manifest of the files under the folders, named from the server folder's Files (PK files from the server folder).</summary>
+        private string BuildManifest(IEnumerable<string> Folders)
         {
             XmlDocument oDoc = new XmlDocument();
             XmlElement oRoot = oDoc.CreateElement("AutoloaderManifest");
@@ -194,10 +232,10 @@ namespace UpdateServer
             XmlElement oFiles = oDoc.CreateElement("Files");
             oFiles.SetAttribute("DownloadType", "ChunkedNCompressed");
             oRoot.AppendChild(oFiles);
-            if (Directory.Exists(FilesFolder))
+            foreach (string sFolder in Folders.Where(Directory.Exists))
             {
-                int iRootLength = Path.GetFullPath(FilesFolder).TrimEnd('/', '\\').Length;
-                foreach (string sPath in Directory.GetFiles(FilesFolder, "*", SearchOption.AllDirectories))
+                int iRootLength = Path.GetFullPath(sFolder == FilesFolder ? FilesFolder : m_sFolder).TrimEnd('/', '\\').Length;
+                foreach (string sPath in Directory.GetFiles(sFolder, "*", SearchOption.AllDirectories))
                 {
                     XmlElement oFile = oDoc.CreateElement("File");
                     oFile.SetAttribute("Name", Path.GetFullPath(sPath).Substring(iRootLength).Replace('/', '\\'));

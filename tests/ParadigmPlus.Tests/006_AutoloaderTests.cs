@@ -154,6 +154,8 @@ namespace ParadigmPlus.Tests
             bool bAnyUpdates;
             Assert.Equal(AutoloaderAction.UpdateAborted, RunLoginUpdateCheck("demo", out bAnyUpdates));
             Assert.False(File.Exists(Path.Combine(m_sRoot, "Program.dll")));
+            // the engine's own "server updating" branch ran (its log line), not an ordinary failure
+            Assert.Contains("The update server is updating", File.ReadAllText(Path.Combine(m_sRoot, "Autoloader.log")));
             // the manifest keeps the file for the next run
             Assert.Contains("Program.dll", File.ReadAllText(Path.Combine(m_sRoot, "AutoloaderManifest.xml")));
         }

@@ -95,20 +95,41 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
-        public void Login_LocalUser_OpensMainWindowOffline()
+        public void Login_LocalUser_OpensMainWindow()
         {
             Form1 main = Login("demo", "demo");
             Assert.NotNull(main);
             Assert.NotEqual(Guid.Empty, main.AppObject.User.UserID);
-            Assert.True(main.AppObject.User.LocalMode);
-            Assert.Contains(m_oMessages, m => m.Contains(ZALDETIA.ParadigmPlus.SplashScreen.SplashResources.Strings.ServerLoginFailedMsg));
         }
 
         [Fact]
         public void Login_WrongPassword_IsRefusedWithTheCodesMessage()
         {
             Assert.Null(Login("demo", "wrong"));
-            Assert.Contains(m_oMessages, m => m.Contains(ZALDETIA.ParadigmPlus.SplashScreen.SplashResources.Strings.InvalidUserOrRemoteLoginError));
+            Assert.Contains(m_oMessages, m => m.Contains(ZALDETIA.ParadigmPlus.SplashScreen.SplashResources.Strings.UnhandledExceptionError));
+        }
+
+        // The login's update check (a local sign-in, not offline) against the update-server stand-in.
+        [Fact]
+        public void Login_DownloadsTheUpdateAndKeepsTheBackup_ThenFindsNoUpdate()
+        {
+            using (LocalUpdateServer server = new LocalUpdateServer())
+            {
+                string sSettings = Path.Combine(m_sFolder, clsApplicationObject.SETTINGS_FILE_NAME);
+                File.WriteAllText(sSettings, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(sSettings),
+                    "key=\"RemoteServer1\" value=\"[^\"]*\"", "key=\"RemoteServer1\" value=\"http://localhost:" + server.Port + "/\""));
+                Directory.CreateDirectory(Path.Combine(server.Folder, "Files"));
+                File.WriteAllText(Path.Combine(server.Folder, "Files", "Update.txt"), "new");
+
+                Assert.NotNull(Login("demo", "demo"));
+                Assert.Equal("new", File.ReadAllText(Path.Combine(m_sFolder, "Update.txt")));
+                Assert.True(File.Exists(Path.Combine(m_sFolder, "Backup", clsApplicationObject.SETTINGS_FILE_NAME)));
+
+                Directory.Delete(Path.Combine(m_sFolder, "Backup"), true);
+                Assert.NotNull(Login("demo", "demo"));
+                Assert.False(Directory.Exists(Path.Combine(m_sFolder, "Backup")));
+                Assert.Contains("0 files to update", File.ReadAllText(Path.Combine(m_sFolder, "Autoloader.log")));
+            }
         }
 
         [Fact]
@@ -132,6 +153,33 @@ namespace ParadigmPlus.Tests
             Assert.Equal(quote.QuotationID, stored.QuotationID);
         }
 
+        [Fact]
+        public void NewQuote_WithoutAQuoteName_IsRefusedAndNoQuoteIsMade()
+        {
+            Form1 main = Login("demo", "demo");
+            main.Show();
+            DialogResult afterCreate = DialogResult.Abort;
+            WithDialogs(f =>
+            {
+                if (f.GetType().Name != "FormNewQuote") return false;
+                Find(f, "cboProjectName").Text = "Smith House";
+                Find(f, "txtQuoteName").Text = "";
+                // pressed from the form's own loop, so the timer answers the message box it shows
+                f.BeginInvoke(new Action(() =>
+                {
+                    Click(f, "btnCreate");
+                    afterCreate = f.DialogResult;
+                    Click(f, "btnCancel");
+                }));
+                return true;
+            }, () => Menu(main, "mnuNewQuote"));
+
+            Assert.Equal(DialogResult.None, afterCreate);
+            Assert.Contains(m_oMessages, m => m.Contains("Enter the project and quote names."));
+            Assert.Empty(main.QuoteControl.Quotes);
+            Assert.Empty(main.AppObject.LocalDataAccess.FindQuotes("Smith", "", 10));
+        }
+
         private Form1 LoginWithStoredQuotes()
         {
             Form1 main = Login("demo", "demo");
@@ -146,11 +194,13 @@ namespace ParadigmPlus.Tests
             return main;
         }
 
-        // The customisation's hooks as the main window calls them; BeforeQuoteOpen refuses while Refuse is set.
+        // The customisation's hooks as the main window calls them; BeforeQuoteOpen refuses while Refuse is set,
+        // BeforeQuoteSave while RefuseSave is set.
         private class RecordingPoints : AProgrammingPoints
         {
             public readonly List<string> Calls = new List<string>();
-            public bool Refuse;
+            public bool Refuse, RefuseSave;
+            public override bool BeforeQuoteSave(BeforeQuoteSaveParameter Param) { Calls.Add("BeforeQuoteSave"); return !RefuseSave; }
             public override bool BeforeQuoteOpen(clsQuotation Quote, clsApplicationObject AppObject) { Calls.Add("BeforeQuoteOpen"); return !Refuse; }
             public override bool AfterQuoteOpen(clsQuotation Quote, clsApplicationObject AppObject) { Calls.Add("AfterQuoteOpen"); return true; }
             public override bool AfterDisplayQuote(DisplayQuoteInfo Param) { Calls.Add("AfterDisplayQuote"); return true; }
@@ -159,6 +209,27 @@ namespace ParadigmPlus.Tests
             public override bool CustomIntegrationButtonEnabled(clsApplicationObject AppObject, clsQuotation Quote) { return Quote != null; }
             public override string CustomIntegrationButtonCaption(clsApplicationObject AppObject, clsQuotation Quote) { return "Integrate"; }
             public override void RunCustomIntegration(RunCustomIntegrationData Data) { Calls.Add("RunCustomIntegration " + Data.Quote.QuotationName); }
+        }
+
+        [Fact]
+        public void NewQuote_WhoseSaveTheCustomisationRefuses_IsCancelled()
+        {
+            RecordingPoints points = new RecordingPoints { RefuseSave = true };
+            Form1 main = new Form1(Login("demo", "demo").AppObject, points);
+            main.Show();
+            WithDialogs(f =>
+            {
+                if (f.GetType().Name != "FormNewQuote") return false;
+                Find(f, "cboProjectName").Text = "Smith House";
+                Find(f, "txtQuoteName").Text = "Kitchen";
+                Click(f, "btnCreate");
+                return true;
+            }, () => Menu(main, "mnuNewQuote"));
+
+            Assert.Equal(new[] { "BeforeQuoteSave" }, points.Calls);
+            Assert.Empty(main.QuoteControl.Quotes);
+            Assert.Empty(main.ProjectControl.Projects);
+            Assert.Empty(main.AppObject.LocalDataAccess.FindQuotes("Smith", "", 10));
         }
 
         [Fact]

@@ -269,6 +269,38 @@ namespace ParadigmPlus.Tests
             Assert.Equal("Casement", ((WindowSetInfo)windowsets[1]).WindowSetName);
         }
 
+        // Job: the grille questions of a window set (GetWindowSet on the configurator's catalogue) come from the
+        // catalogue's grille question group, read once and shared by the window sets.
+        [Fact]
+        public void WindowSetCarriesTheCataloguesGrilleQuestionGroup()
+        {
+            using (ConfiguratorCatalogue oCatalogue = new ConfiguratorCatalogue())
+            {
+                using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + oCatalogue.Database))
+                {
+                    conn.Open();
+                    foreach (string sql in new[] {
+                        "INSERT INTO TemplateSettings VALUES ('GrilleQuestionGroupOrder', '3')",
+                        "CREATE TABLE GrilleQuestionGroup (GroupID INTEGER, DisplayName TEXT, BackendName TEXT, Visible INTEGER)",
+                        "INSERT INTO GrilleQuestionGroup VALUES (2, 'Grilles', 'GRILLES', 1)",
+                        "CREATE TABLE GrilleQuestionGroupQuestions (QuestionID INTEGER, GroupID INTEGER, QuestionType INTEGER, DisplayName TEXT, BackendName TEXT, Visible INTEGER)",
+                        "INSERT INTO GrilleQuestionGroupQuestions VALUES (5, 2, 1, 'Grille Pattern', 'GP', 0)",
+                        "INSERT INTO GrilleQuestionGroupQuestions VALUES (4, 2, 0, 'Grille Type', 'GT', 1)",
+                        "INSERT INTO GrilleQuestionGroupQuestions VALUES (6, 9, 0, 'Other group', 'X', 1)" })
+                    {
+                        using (SQLiteCommand cmd = new SQLiteCommand(sql, conn)) cmd.ExecuteNonQuery();
+                    }
+                }
+
+                AWindowset oSet = (AWindowset)oCatalogue.DataAccess.GetWindowSet(7);
+
+                GrilleQuestionGroup oGroup = oSet.GrilleQuestionGroup;
+                Assert.Equal(new object[] { "Grilles", "GRILLES", true, 3 }, new object[] { oGroup.Name, oGroup.BackendName, oGroup.Visible, oGroup.GroupOrder });
+                Assert.Equal(new object[] { "Grille Type", "GT", true }, new object[] { oGroup.GrilleTypeQuestion.DisplayName, oGroup.GrilleTypeQuestion.BackendName, oGroup.GrilleTypeQuestion.Visible });
+                Assert.Equal(new object[] { "Grille Pattern", "GP", false }, new object[] { oGroup.GrillePatternQuestion.DisplayName, oGroup.GrillePatternQuestion.BackendName, oGroup.GrillePatternQuestion.Visible });
+            }
+        }
+
         [Fact]
         public void MissingCatalogueIsReportedByName()
         {

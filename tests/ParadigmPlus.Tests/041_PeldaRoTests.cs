@@ -22,8 +22,9 @@ namespace ParadigmPlus.Tests
             "<CurrentUOM>Each</CurrentUOM><OrderIncrement>{1}</OrderIncrement></SKUInfo>";
 
         /// <summary>
-        /// A program whose settings name PeldaRo as the customisation assembly: its local database,
-        /// and the customer's item list (Braberen2) holding two SKUs.
+        /// A program whose settings name PeldaRo as the customisation assembly (and brand 7 as its SKU
+        /// brand): its local database, and the customer's local database (Braberen2, made from the
+        /// schema TelreRex ships) holding two SKUs.
         /// </summary>
         private static clsApplicationObject Program()
         {
@@ -34,18 +35,16 @@ namespace ParadigmPlus.Tests
                 dir = dir.Parent;
             File.Copy(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql"), Path.Combine(folder, "LocalDatabase.sql"));
             File.WriteAllText(Path.Combine(folder, "ParadigmPlus.settings.xml"),
-                "<configuration><appSettings><add key=\"ProgrammingPointsAssembly\" value=\"PeldaRo.dll\" /></appSettings></configuration>");
+                "<configuration><appSettings><add key=\"ProgrammingPointsAssembly\" value=\"PeldaRo.dll\" /></appSettings>" +
+                "<CustomConfiguration><MittenBrandID>7</MittenBrandID></CustomConfiguration></configuration>");
+            clsApplicationObject app = new clsApplicationObject(folder);
+            new TelreRex.LocalDataAccess().GetAllSKUNumbers(app.AppConfig);
             using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + Path.Combine(folder, "Braberen2.db3")))
+            using (SQLiteCommand command = new SQLiteCommand("INSERT INTO VALDENOR_Item VALUES ('SKU-100', 'White casement'), ('SKU-200', 'Black awning')", connection))
             {
                 connection.Open();
-                foreach (string sql in new[] { "CREATE TABLE VALDENOR_Item (ShortDesc TEXT, LongDesc TEXT)",
-                    "INSERT INTO VALDENOR_Item VALUES ('SKU-100', 'White casement'), ('SKU-200', 'Black awning')" })
-                {
-                    using (SQLiteCommand command = new SQLiteCommand(sql, connection))
-                        command.ExecuteNonQuery();
-                }
+                command.ExecuteNonQuery();
             }
-            clsApplicationObject app = new clsApplicationObject(folder);
             app.User.UserName = "tester";
             // the program's six note tabs, the general notes shown at quote level
             for (int i = 0; i < 6; i++)
@@ -139,6 +138,38 @@ namespace ParadigmPlus.Tests
             projects.FindQuote(new QuoteArchiveBaseList { new QuoteArchiveBase { QuotationID = quote.QuotationID } }, false, false, false);
 
             Assert.Equal(quote.QuotationID, tabs.Quotes.Single().QuotationID);
+        }
+
+        [Fact]
+        public void AFoundQuoteCarriesTheBrandsTheFilterAllowsWhichTurnOnTheSkuButton()
+        {
+            clsApplicationObject app = Program();
+            AProgrammingPoints points = Load(app);
+            app.User.SecurityXML = "<Security><MTN_CanAccessSKUOrderEntry>1</MTN_CanAccessSKUOrderEntry></Security>";
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + app.LocalDataAccess.DatabaseFile))
+            using (SQLiteCommand command = new SQLiteCommand("INSERT INTO PKBrands VALUES (1, 1, 7, 'Mitten')", connection))
+            {
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+            Func<clsQuotation> find = () =>
+            {
+                clsQuotation stored = Quote("");
+                app.DataAccess.SaveQuote(stored);
+                var tabs = new ZALDETIA.ParadigmPlus.ClientApplication.UserControls.QuoteControl { ProgrammingPoints = points };
+                var projects = new ZALDETIA.ParadigmPlus.ClientApplication.UserControls.ProjectControl();
+                projects.Initialize(app, tabs);
+                projects.FindQuote(new QuoteArchiveBaseList { new QuoteArchiveBase { QuotationID = stored.QuotationID } }, false, false, false);
+                return tabs.SelectedQuote;
+            };
+
+            // without a brand filter a quote allows no brand: the button is off
+            Assert.False(points.CustomIntegrationButtonEnabled(app, find()));
+            app.AppConfig.BrandFilter = ZALDETIA.CommonLibrary.Brands.BrandFilterType.BrandsAvailableToUser;
+            clsQuotation found = find();
+            Assert.Equal(new[] { 7 }, found.BrandsAllowed);
+            Assert.True(points.CustomIntegrationButtonVisible(app));
+            Assert.True(points.CustomIntegrationButtonEnabled(app, found));
         }
 
         [Fact]

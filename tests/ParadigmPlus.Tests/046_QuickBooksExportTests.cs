@@ -20,6 +20,7 @@ namespace ParadigmPlus.Tests
         {
             public readonly Guid QuoteID = Guid.NewGuid();
             public bool HaveServerConnection(bool SecureService) { return true; }
+            public ZALDETIA.Versioning.FENMEROApplicationVersions ApplicationVersions { get { return new ZALDETIA.Versioning.FENMEROApplicationVersions(); } }
             public ReturnCodes ResetPassword(string UserName, string Email) { return ReturnCodes.RemoteCallFailed; }
             public ReturnCodes GetContactLastUpdated(Guid ClientID, out DateTime LastUpdated) { LastUpdated = DateTime.MinValue; return ReturnCodes.RemoteCallFailed; }
             public ReturnCodes AddContact(ClientsStruct Contact, Guid UserID) { return ReturnCodes.RemoteCallFailed; }

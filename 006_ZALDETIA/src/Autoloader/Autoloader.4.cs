@@ -73,6 +73,7 @@ namespace ZALDETIA.Autoloader
         private string m_oPKDLLInfo = string.Empty, m_sPKDLLListXML = string.Empty;
         private List<int> m_lPKDependencies = new List<int>();
         private DateTime m_dtPKReleaseDate;
+        private BrandVersionList m_oPKBrandVersions, m_oPKMissingBrands;
 
         /// <param name="RootDirectory">the program folder, which holds the settings file.</param>
         /// <param name="IsSilentMode">true: no window and no message box.</param>
@@ -195,6 +196,39 @@ namespace ZALDETIA.Autoloader
                 DeleteDirectoryRecursively(new DirectoryInfo(sTempDir));
             }
             File.Delete(Path.Combine(this.RootDirectory, MANIFEST_FILE_NAME));
+        }
+
+        /// <summary>
+        /// The files of a PK version through the service's PK path (CheckConfiguratorOrPKUpdate with
+        /// zipped manifests); false when the service cannot list them or its newest PK version, the
+        /// one it serves, is another.
+        /// </summary>
+        public bool GetPKUpdateFiles(int PKVersionWanted, FileStructList PKFiles)
+        {
+            bool bUpdateInfoPassed = false;
+            return CheckConfiguratorOrPKUpdate(true, true, PKFiles, out m_oPKBrandVersions, out m_oPKMissingBrands, ref bUpdateInfoPassed) && this.PKVersion == PKVersionWanted;
+        }
+
+        /// <summary>
+        /// Downloads the PK files GetPKUpdateFiles listed (GetPKFiles: compressed chunks, unzipped in
+        /// the temp folder) and puts them in place in the program folder; false when one fails.
+        /// </summary>
+        public bool DownloadPKUpdate(FileStructList PKFiles)
+        {
+            foreach (FileStruct oFile in PKFiles)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName((this.TempDirectory + oFile.FileName).Replace('\\', Path.DirectorySeparatorChar)));
+            }
+            if (!GetPKFiles(m_oALThreadHelper, true, PKFiles, m_oPKBrandVersions, m_oPKMissingBrands, null, this.PKVersion, false))
+                return false;
+            foreach (string sTemp in Directory.GetFiles(this.TempDirectory, "*", SearchOption.AllDirectories))
+            {
+                string sTarget = this.RootDirectory + sTemp.Substring(this.TempDirectory.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(sTarget));
+                File.Copy(sTemp, sTarget, true);
+            }
+            DeleteDirectoryRecursively(new DirectoryInfo(this.TempDirectory));
+            return true;
         }
 
         #endregion

@@ -26,7 +26,7 @@ namespace ZALDETIA.BraberenQuoteControls
 
         private readonly ComboBox cboProjectName = new ComboBox { Name = "cboProjectName" };
         private readonly TextBox txtQuoteName = new TextBox { Name = "txtQuoteName" };
-        private readonly Button btnCreate = new Button { Name = "btnCreate", Text = "Create", DialogResult = DialogResult.OK };
+        private readonly Button btnCreate = new Button { Name = "btnCreate", Text = "Create" };
         private readonly Button btnContact = new Button { Name = "btnContact" };
         private readonly Button btnCancel = new Button { Name = "btnCancel", Text = "Cancel", DialogResult = DialogResult.Cancel };
 
@@ -53,9 +53,10 @@ namespace ZALDETIA.BraberenQuoteControls
             txtQuoteName.SetBounds(120, 40, 265, 20);
             txtQuoteName.Text = QuoteName;
             QuoteInterface.Location = new Point(120, 65);
-            btnContact.Text = AppObject.AppConfig.SystemNameContactSingular + " >";
             bool bContactWorkflow = AllowContactWorkflow && !AppObject.AppConfig.DealerSystem;
-            btnContact.Visible = bContactWorkflow;
+            // a dealer system has no contacts: the button goes on to the quote preferences
+            btnContact.Text = AppObject.AppConfig.DealerSystem ? "Next >" : AppObject.AppConfig.SystemNameContactSingular + " >";
+            btnContact.Visible = AllowContactWorkflow;
             btnContact.Click += (s, e) => Accept(DialogResult.Yes);
             btnCreate.Click += (s, e) => Accept(DialogResult.OK);
             btnContact.SetBounds(125, 95, 80, 25);

@@ -1,11 +1,14 @@
-using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Linq;
 
 using ZALDETIA.ApplicationConfiguration;
 using ZALDETIA.ApplicationObject;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Preferences;
 using ZALDETIA.CommonLibrary.Quotation;
+using ZALDETIA.HelperClasses;
 using ZALDETIA.LocalDataAccess;
 using ZALDETIA.ParadigmPlus.ProgrammingPoints;
 using ZALDETIA.User;
@@ -13,58 +16,190 @@ using ZALDETIA.User;
 namespace ZALDETIA.QuotePreferences
 {
     /// <summary>
-    /// A quote's preferences: the markup type on the first page; Next (Yes) goes on to the
-    /// configurator and pricing table page of the configurator given.
+    /// A quote's preferences, in two pages: the quote page (markups and markup type, taxes when
+    /// customer taxes are enabled, freight, labor, disclaimer), whose Next answers Yes, and the
+    /// configurator and pricing-table page (the preference groups of the configurator given, as
+    /// far as the user's security lets him see them). The quote takes the values on OK or Next and
+    /// its preferences XML is made again.
     /// </summary>
     public class QuotePrefs : Form
     {
         private readonly clsQuotation m_oQuote;
-        private readonly ComboBox cboMarkupType = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+        private readonly bool m_bQuotePage;
+
+        private System.ComponentModel.IContainer components = null;
+        private PreferencesEditor ctlPreferences;
+        private Panel pnlButtons;
+        private Button btnNext;
+        private Button btnOK;
+        private Button btnCancel;
 
         public QuotePrefs(clsDataAccess LocalDataAccess, ConfiguratorStruct Configurator, PreferenceTypes PreferenceType, clsQuotation Quote, clsUser User,
             bool ReadOnly, bool GlobalChanges, bool EnableGCCustomerTaxes, bool UseProductGroupDates, bool ShowPricingTab,
             clsApplicationConfiguration AppConfig, clsApplicationObject AppObject, AProgrammingPoints ProgrammingPoints, bool QuotePage, bool ConfiguratorPage)
         {
+            InitializeComponent();
             m_oQuote = Quote;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MinimizeBox = false;
-            this.MaximizeBox = false;
-            this.ClientSize = new Size(360, 120);
-            if (QuotePage)
+            m_bQuotePage = QuotePage || !ConfiguratorPage;
+            if (AppConfig.ApplicationIconActual != null)
+                this.Icon = AppConfig.ApplicationIconActual;
+            ctlPreferences.ShowPage(m_bQuotePage, EnableGCCustomerTaxes, ShowPricingTab);
+            ctlPreferences.Enabled = !ReadOnly;
+            btnNext.Visible = m_bQuotePage && !ReadOnly;
+            if (m_bQuotePage)
             {
-                this.Controls.Add(new Label { Text = "Markup type:", Location = new Point(10, 13), AutoSize = true });
-                cboMarkupType.SetBounds(120, 10, 220, 21);
-                cboMarkupType.Items.AddRange(System.Enum.GetNames(typeof(MarkupTypes)));
-                cboMarkupType.SelectedItem = Quote.MarkupType.ToString();
-                this.Controls.Add(cboMarkupType);
+                ctlPreferences.MarkupAmt = Quote.MarginAmtPreference;
+                ctlPreferences.MarkupPct = Quote.MarginPctPreference;
+                ctlPreferences.Tax1 = ReadTax(Quote, "Tax1");
+                ctlPreferences.Tax2 = ReadTax(Quote, "Tax2");
+                ctlPreferences.FreightAmt = Quote.FreightAmtPreference;
+                ctlPreferences.FreightPct = Quote.FreightPctPreference;
+                ctlPreferences.FreightTaxable = Quote.FreightTaxablePreference;
+                ctlPreferences.LaborAmt = Quote.LaborAmtPreference;
+                ctlPreferences.LaborPct = Quote.LaborPctPreference;
+                ctlPreferences.LaborTaxable = Quote.LaborTaxablePreference;
+                ctlPreferences.Disclaimer = Quote.DisclaimerPreference;
+                ctlPreferences.MarkupType = Quote.MarkupType;
             }
             else
             {
-                this.Controls.Add(new Label { Text = "Configurator: " + Configurator.ConfiguratorName + " (PK " + Configurator.PKVersion + ")", Location = new Point(10, 13), AutoSize = true });
+                // the configurator's preference groups for the quote's client; groups whose
+                // security the user lacks are left out
+                PreferenceGroupList oGroups = new PreferenceGroupList();
+                if (Configurator != null && !string.IsNullOrEmpty(Configurator.Preferences))
+                {
+                    XmlDocument oDoc = new XmlDocument { XmlResolver = null };
+                    oDoc.LoadXml(Configurator.Preferences);
+                    oGroups.LoadXML(oDoc.DocumentElement, Quote.ClientID, User, (sSecurity, iBrandID, oState) =>
+                        !string.IsNullOrEmpty(sSecurity) && (User == null || !User.ValidateSecurity(sSecurity)), Quote.ClientID, UseProductGroupDates);
+                }
+                ctlPreferences.LoadConfiguratorPreferences(oGroups, Quote.ConfiguratorPreferences);
             }
-            FlowLayoutPanel pnl = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 38, FlowDirection = FlowDirection.RightToLeft };
-            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            Button btnOK = new Button { Text = "OK" };
-            btnOK.Click += (s, e) => Accept(DialogResult.OK);
-            pnl.Controls.Add(btnCancel);
-            pnl.Controls.Add(btnOK);
-            if (QuotePage)
-            {
-                Button btnNext = new Button { Text = "Next >" };
-                btnNext.Click += (s, e) => Accept(DialogResult.Yes);
-                pnl.Controls.Add(btnNext);
-            }
-            this.Controls.Add(pnl);
-            this.AcceptButton = btnOK;
-            this.CancelButton = btnCancel;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        /// <summary>A tax rate of the quote's preferences XML (the quote holds them only there); 0 when none.</summary>
+        private static double ReadTax(clsQuotation Quote, string Name)
+        {
+            double dTax = 0;
+            if (!string.IsNullOrEmpty(Quote.Preferences))
+                double.TryParse((string)XElement.Parse(Quote.Preferences).Element(Name), NumberStyles.Float, CultureInfo.InvariantCulture, out dTax);
+            return dTax;
+        }
+
+        /// <summary>Takes the page's values into the quote, makes its preferences XML again and closes with Result.</summary>
         private void Accept(DialogResult Result)
         {
-            if (cboMarkupType.SelectedItem != null)
-                m_oQuote.SetMarkupType((MarkupTypes)System.Enum.Parse(typeof(MarkupTypes), (string)cboMarkupType.SelectedItem));
+            if (m_bQuotePage)
+            {
+                m_oQuote.MarginAmtPreference = ctlPreferences.MarkupAmt;
+                m_oQuote.MarginPctPreference = ctlPreferences.MarkupPct;
+                m_oQuote.FreightAmtPreference = ctlPreferences.FreightAmt;
+                m_oQuote.FreightPctPreference = ctlPreferences.FreightPct;
+                m_oQuote.FreightTaxablePreference = ctlPreferences.FreightTaxable;
+                m_oQuote.LaborAmtPreference = ctlPreferences.LaborAmt;
+                m_oQuote.LaborPctPreference = ctlPreferences.LaborPct;
+                m_oQuote.LaborTaxablePreference = ctlPreferences.LaborTaxable;
+                m_oQuote.DisclaimerPreference = ctlPreferences.Disclaimer;
+                m_oQuote.SetMarkupType(ctlPreferences.MarkupType);
+                // the taxes are held in the XML only: it is made with the rates of the page
+                m_oQuote.Preferences = new XElement("QuotePreferences", new XElement("Tax1", ctlPreferences.Tax1.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("Tax2", ctlPreferences.Tax2.ToString(CultureInfo.InvariantCulture))).ToString();
+            }
+            else
+            {
+                m_oQuote.ConfiguratorPreferences = ctlPreferences.ConfiguratorPreferences;
+            }
+            QuotePreferencesHelper.RegenerateQuotePreferencesXml(m_oQuote);
             this.DialogResult = Result;
         }
+
+        private void btnNext_Click(object sender, System.EventArgs e)
+        {
+            Accept(DialogResult.Yes);
+        }
+
+        private void btnOK_Click(object sender, System.EventArgs e)
+        {
+            if (ctlPreferences.Enabled)
+                Accept(DialogResult.OK);
+            else
+                this.DialogResult = DialogResult.OK;
+        }
+
+        #region Windows Form Designer generated code
+        private void InitializeComponent()
+        {
+            this.ctlPreferences = new ZALDETIA.CommonLibrary.Preferences.PreferencesEditor();
+            this.pnlButtons = new System.Windows.Forms.Panel();
+            this.btnNext = new System.Windows.Forms.Button();
+            this.btnOK = new System.Windows.Forms.Button();
+            this.btnCancel = new System.Windows.Forms.Button();
+            this.pnlButtons.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // ctlPreferences
+            // 
+            this.ctlPreferences.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.ctlPreferences.Name = "ctlPreferences";
+            // 
+            // pnlButtons
+            // 
+            this.pnlButtons.Controls.Add(this.btnNext);
+            this.pnlButtons.Controls.Add(this.btnOK);
+            this.pnlButtons.Controls.Add(this.btnCancel);
+            this.pnlButtons.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.pnlButtons.Name = "pnlButtons";
+            this.pnlButtons.Size = new System.Drawing.Size(440, 36);
+            // 
+            // btnNext
+            // 
+            this.btnNext.Location = new System.Drawing.Point(190, 6);
+            this.btnNext.Name = "btnNext";
+            this.btnNext.Size = new System.Drawing.Size(75, 23);
+            this.btnNext.Text = "Next >";
+            this.btnNext.Click += new System.EventHandler(this.btnNext_Click);
+            // 
+            // btnOK
+            // 
+            this.btnOK.Location = new System.Drawing.Point(272, 6);
+            this.btnOK.Name = "btnOK";
+            this.btnOK.Size = new System.Drawing.Size(75, 23);
+            this.btnOK.Text = "OK";
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
+            // 
+            // btnCancel
+            // 
+            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnCancel.Location = new System.Drawing.Point(354, 6);
+            this.btnCancel.Name = "btnCancel";
+            this.btnCancel.Size = new System.Drawing.Size(75, 23);
+            this.btnCancel.Text = "Cancel";
+            // 
+            // QuotePrefs
+            // 
+            this.AcceptButton = this.btnOK;
+            this.CancelButton = this.btnCancel;
+            this.ClientSize = new System.Drawing.Size(440, 342);
+            this.Controls.Add(this.ctlPreferences);
+            this.Controls.Add(this.pnlButtons);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "QuotePrefs";
+            this.ShowInTaskbar = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.pnlButtons.ResumeLayout(false);
+            this.ResumeLayout(false);
+        }
+        #endregion
     }
 }

@@ -13,5 +13,7 @@ namespace ZALDETIA.UpdatePK
         public Guid ConfiguratorID { get; set; }
         public bool IsDependency { get; set; }
         public List<int> Brands { get; set; }
+        /// <summary>The version's files the update service lists (FillPKVersionData); null until asked.</summary>
+        public ZALDETIA.AutoloaderLib.FileStructList Files { get; set; }
     }
 }

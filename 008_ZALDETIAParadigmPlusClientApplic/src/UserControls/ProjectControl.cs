@@ -70,8 +70,8 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
 
         /// <summary>
         /// Opens the quotes found: one already open is brought to front, any other is loaded from
-        /// the quote data, passed to the programming points' BeforeQuoteOpen (which may refuse it) and
-        /// AfterQuoteOpen, and gets a tab.
+        /// the quote data, passed to the programming points' BeforeQuoteOpen (which may refuse it),
+        /// given its allowed brands and passed to AfterQuoteOpen, and gets a tab.
         /// </summary>
         public void FindQuote(QuoteArchiveBaseList Quotes, bool ImportQuote, bool UseQuoteCache, bool ImportQuoteInfoOnly)
         {
@@ -88,6 +88,8 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
                 ZALDETIA.ParadigmPlus.ProgrammingPoints.AProgrammingPoints oPoints = m_oQuoteControl.ProgrammingPoints;
                 if (m_oAppObject.DataAccess.LoadQuote(ref oQuote) && (oPoints == null || oPoints.BeforeQuoteOpen(oQuote, m_oAppObject)))
                 {
+                    // as a new quote, an opened one carries the brands the user's brand filter allows
+                    ZALDETIA.HelperClasses.QuoteServiceOrderHelper.ApplyBrandFiltering(m_oAppObject, oQuote);
                     if (oPoints != null)
                         oPoints.AfterQuoteOpen(oQuote, m_oAppObject);
                     AddOpenQuote(oQuote);

@@ -40,17 +40,28 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
             get { return tabQuotes.SelectedTab == null ? null : (clsQuotation)tabQuotes.SelectedTab.Tag; }
         }
 
+        /// <summary>The tab in front changed: another quote (or none) shows.</summary>
+        public event EventHandler SelectedQuoteChanged
+        {
+            add { tabQuotes.SelectedIndexChanged += value; }
+            remove { tabQuotes.SelectedIndexChanged -= value; }
+        }
+
         /// <summary>
         /// Adds a tab for the quote and brings it to front; a new quote (IsNewQuote) is stored
-        /// first, between the programming points' BeforeQuoteSave and AfterQuoteSave; AfterDisplayQuote follows the shown tab. The quote-open progress dialog, when one runs, is closed at the end.
+        /// first, between the programming points' BeforeQuoteSave and AfterQuoteSave, and gets no tab
+        /// when BeforeQuoteSave refuses the save (false returned); AfterDisplayQuote follows the shown tab.
+        /// The quote-open progress dialog, when one runs, is closed at the end.
         /// </summary>
-        public void AddQuoteTab(clsQuotation Quote, clsApplicationObject AppObject, bool CreatedFromTemplate, string UserClientSecurity, bool NewQuote, ZALDETIA.ParadigmPlus.StatusThreadHelper StatusThread)
+        public bool AddQuoteTab(clsQuotation Quote, clsApplicationObject AppObject, bool CreatedFromTemplate, string UserClientSecurity, bool NewQuote, ZALDETIA.ParadigmPlus.StatusThreadHelper StatusThread)
         {
             try
             {
-                // the customer's checks run before the save and may refuse it
-                if (Quote.IsNewQuote && (ProgrammingPoints == null || ProgrammingPoints.BeforeQuoteSave(new ZALDETIA.ParadigmPlus.ProgrammingPoints.BeforeQuoteSaveParameter(AppObject, Quote))))
+                // the customer's checks run before the save and may refuse it, which cancels the new quote
+                if (Quote.IsNewQuote)
                 {
+                    if (ProgrammingPoints != null && !ProgrammingPoints.BeforeQuoteSave(new ZALDETIA.ParadigmPlus.ProgrammingPoints.BeforeQuoteSaveParameter(AppObject, Quote)))
+                        return false;
                     AppObject.DataAccess.SaveQuote(Quote);
                     if (ProgrammingPoints != null)
                         ProgrammingPoints.AfterQuoteSave(Quote, AppObject);
@@ -67,6 +78,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
                 tabQuotes.SelectedTab = oPage;
                 if (ProgrammingPoints != null)
                     ProgrammingPoints.AfterDisplayQuote(new ZALDETIA.ParadigmPlus.ProgrammingPoints.DisplayQuoteInfo(AppObject, Quote));
+                return true;
             }
             finally
             {
@@ -128,6 +140,9 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication.UserControls
                 oCustom.Quote = Quote;
                 oCustom.ParentQuoteHeader = pnl;
                 oCustom.QuoteSetDirty += (s, e) => Quote.OnSetQuoteDirty(true, Quote);
+                // its fields are docked to its top, which gives it no preferred width of its own: it
+                // keeps the width it is designed with, and its height follows the fields shown
+                oCustom.MinimumSize = new Size(oCustom.Width, 0);
                 pnl.Controls.Add(oCustom);
             }
             return pnl;

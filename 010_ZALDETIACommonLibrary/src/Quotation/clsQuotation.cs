@@ -150,7 +150,10 @@ namespace ZALDETIA.CommonLibrary.Quotation
                 new System.Xml.Linq.XElement("CPCMarkupAmt", CPCMarginAmt.ToString(ci)),
                 new System.Xml.Linq.XElement("CPCMarkupPct", CPCMarginPct.ToString(ci)),
                 new System.Xml.Linq.XElement("MarkupType", MarkupType.ToString()),
-                new System.Xml.Linq.XElement("ConfiguratorPreferences", ConfiguratorPreferences == null ? 0 : ConfiguratorPreferences.Count));
+                new System.Xml.Linq.XElement("ConfiguratorPreferences", System.Linq.Enumerable.Select(ConfiguratorPreferences ?? new ZALDETIA.CommonLibrary.Preferences.clsPreferencesList(),
+                    p => new System.Xml.Linq.XElement("Preference", new System.Xml.Linq.XAttribute("Group", p.GroupName ?? string.Empty), new System.Xml.Linq.XAttribute("Header", p.HeaderName ?? string.Empty),
+                        new System.Xml.Linq.XAttribute("Name", p.Name ?? string.Empty), new System.Xml.Linq.XAttribute("Answer", p.AnswerName ?? string.Empty),
+                        new System.Xml.Linq.XAttribute("Value", p.AnswerValue ?? string.Empty), new System.Xml.Linq.XAttribute("BrandID", p.BrandID)))));
             return oPrefs.ToString();
         }
         #endregion
@@ -740,8 +743,8 @@ namespace ZALDETIA.CommonLibrary.Quotation
         #endregion
 
         #region Used by the quote helpers (part 022), lists
-        /// <summary>The brands the quote may hold lines of.</summary>
-        public List<int> BrandsAllowed { get; set; }
+        /// <summary>The brands the quote may hold lines of (none until the brand filter fills it).</summary>
+        public List<int> BrandsAllowed { get; set; } = new List<int>();
 
         /// <summary>The quotes made from this one (returns, service orders, adjustments).</summary>
         public List<QuoteRelationShip> ChildQuotes { get; set; } = new List<QuoteRelationShip>();

@@ -57,6 +57,16 @@ namespace ZALDETIA.ApplicationObject
 
         public IRemoteDataAccess RemoteDataAccess { get; private set; }
 
+        /// <summary>The versions of the program that runs (its entry assembly), which the login compares with the server's.</summary>
+        public ZALDETIA.Versioning.FENMEROApplicationVersions ApplicationVersions
+        {
+            get
+            {
+                System.Reflection.AssemblyName oName = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(clsApplicationObject).Assembly).GetName();
+                return new ZALDETIA.Versioning.FENMEROApplicationVersions { { oName.Name, oName.Version } };
+            }
+        }
+
         private ZALDETIA.IDataAccess.IDataAccess m_oDataAccess;
 
         /// <summary>The quote data the program works with: the local database unless set (the server's, for a manufacturer's user).</summary>

@@ -22,7 +22,7 @@ using ZALDETIA.StockUnitDataAccess;
 
 namespace ZALDETIA.IDataAccess
 {
-    public abstract class ARemoteDataAccessSQL : IDataAccess
+    public abstract partial class ARemoteDataAccessSQL : IDataAccess
     {
         protected string sDataBaseLocation;
         protected clsApplicationConfiguration m_oAppConfig;
@@ -132,11 +132,12 @@ namespace ZALDETIA.IDataAccess
 
         #region Connection and commands
         /// <summary>
-        /// An open connection to the server database.
+        /// An open connection to the server database (ConnectionString, which the logging wrapper
+        /// takes from the data access it wraps).
         /// </summary>
         protected SqlConnection GetSqlConnection()
         {
-            SqlConnection connection = new SqlConnection(sDataBaseLocation);
+            SqlConnection connection = new SqlConnection(ConnectionString);
             connection.Open();
             return connection;
         }
@@ -237,97 +238,6 @@ namespace ZALDETIA.IDataAccess
         public virtual List<WorkflowGroup> GetAllWorkflowGroups() { throw NotInThisBuild("GetAllWorkflowGroups"); }
         public virtual List<DateTime> GetWorkflowUnavailableDates(int LicenseID) { throw NotInThisBuild("GetWorkflowUnavailableDates"); }
         public virtual CustomSetupChargeList GetCustomSetupCharges(bool IncludeInactive, bool IncludeDeleted, List<CustomSetupChargeType> Types) { throw NotInThisBuild("GetCustomSetupCharges"); }
-        /// <summary>The quotes the search finds (the load-test wrapper, 031).</summary>
-        public virtual ZALDETIA.CommonLibrary.AdvancedSearch.QuoteSearchResultList SearchForQuote(ZALDETIA.CommonLibrary.AdvancedSearch.SqlSearchParameters SearchParameters) { throw NotInThisBuild("SearchForQuote"); }
-        // the quote workflow, special orders and engineering of the quote helpers (part 022)
-        public virtual Workflow FindWorkflow(QuoteWFInfo QuoteWorkflow)
-        {
-            throw NotInThisBuild("FindWorkflow");
-        }
-        public virtual void SaveQuoteWFInfo(QuoteWFInfo Info)
-        {
-            throw NotInThisBuild("SaveQuoteWFInfo");
-        }
-        public virtual QuoteWFInfo GetQuoteWFInfo(Guid QuoteID)
-        {
-            throw NotInThisBuild("GetQuoteWFInfo");
-        }
-        public virtual void DeleteQuoteWFInfo(Guid QuoteID)
-        {
-            throw NotInThisBuild("DeleteQuoteWFInfo");
-        }
-        public virtual QuoteWFInfoList GetQuoteWFInfosForUser(Guid UserID, bool Manufacturer, int StartIndex, int PageLength, QuoteWFInfoSortOptions SortOption)
-        {
-            throw NotInThisBuild("GetQuoteWFInfosForUser");
-        }
-        public virtual QuoteTaskList GetQuoteTasksForUser(Guid UserID, bool Manufacturer, List<int> GroupIDs, bool ShowInactive, bool ShowFinished, int StartIndex, int PageLength, QuoteTaskSortOptions SortOption)
-        {
-            throw NotInThisBuild("GetQuoteTasksForUser");
-        }
-        public virtual WorkflowTaskList GetCustomProcessTasksForUser(Guid UserID, bool Manufacturer, List<int> GroupIDs)
-        {
-            throw NotInThisBuild("GetCustomProcessTasksForUser");
-        }
-        public virtual QuoteTaskList GetCustomProcessQuoteTasksForUser(Guid UserID, bool Manufacturer, List<int> GroupIDs, List<int> BrandIDs, List<int> SalesTerritories)
-        {
-            throw NotInThisBuild("GetCustomProcessQuoteTasksForUser");
-        }
-        public virtual NotificationList GetNotificationsForUser(Guid UserID, bool Manufacturer)
-        {
-            throw NotInThisBuild("GetNotificationsForUser");
-        }
-        public virtual int GetNotificationsCountForUser(Guid UserID, bool Manufacturer)
-        {
-            throw NotInThisBuild("GetNotificationsCountForUser");
-        }
-        public virtual void GetLineItemInfo(Guid LineItemID, ref string LineItemNumber, ref string LineItemDescription, ref bool IsChildLine)
-        {
-            throw NotInThisBuild("GetLineItemInfo");
-        }
-        public virtual Guid GetLineItemMasterID(Guid LineItemID)
-        {
-            throw NotInThisBuild("GetLineItemMasterID");
-        }
-        public virtual LineItemMasterList GetAllLineItemMasters(Guid QuoteID)
-        {
-            throw NotInThisBuild("GetAllLineItemMasters");
-        }
-        public virtual bool QuoteTaskHasAppointments(int Instance)
-        {
-            throw NotInThisBuild("QuoteTaskHasAppointments");
-        }
-        public virtual WorkflowList GetAllWorkflows(bool ActiveOnly)
-        {
-            throw NotInThisBuild("GetAllWorkflows");
-        }
-        public virtual void EditQuote(clsQuotation Quote)
-        {
-            throw NotInThisBuild("EditQuote");
-        }
-        public virtual void UpdateQuoteStatus(Guid QuoteID, QuoteStatus Status)
-        {
-            throw NotInThisBuild("UpdateQuoteStatus");
-        }
-        public virtual void SetLastUpdateTime(Guid QuoteID, DateTime LastUpdate, string UpdatedBy)
-        {
-            throw NotInThisBuild("SetLastUpdateTime");
-        }
-        public virtual void PostDownloadQuoteMessage(Guid QuoteID)
-        {
-            throw NotInThisBuild("PostDownloadQuoteMessage");
-        }
-        public virtual void PostEngineeringFinishedMessage(clsQuotation Quote)
-        {
-            throw NotInThisBuild("PostEngineeringFinishedMessage");
-        }
-        public virtual SpecialOrderStatusList GetSpecialOrderStatuses()
-        {
-            throw NotInThisBuild("GetSpecialOrderStatuses");
-        }
-        public virtual ClientData GetClientData(Guid ClientID)
-        {
-            throw NotInThisBuild("GetClientData");
-        }
         // The names the quote history (009's QuoteHistoryLookupCache) shows, read through the lookups of the records.
         public virtual string GetClientName(Guid ClientID)
         {
@@ -344,50 +254,6 @@ namespace ZALDETIA.IDataAccess
             ShippingZone oZone = GetShippingZone(ShippingZoneID);
             return oZone == null ? string.Empty : oZone.Name;
         }
-        public virtual string GetMachineName(Guid MachineID)
-        {
-            throw NotInThisBuild("GetMachineName");
-        }
-        public virtual string GetTwoStepCompanyName(Guid CompanyID)
-        {
-            throw NotInThisBuild("GetTwoStepCompanyName");
-        }
-        /// <summary>Saves a payment (cash deposit) of the quote; answers its PaymentID.</summary>
-        public virtual int SaveQuotePayment(Guid QuoteID, QuotePayment Payment)
-        {
-            throw NotInThisBuild("SaveQuotePayment");
-        }
-
-        public virtual NameGUIDList GetAllClientsForUser2(Guid UserID, bool IsManufacturer)
-        {
-            throw NotInThisBuild("GetAllClientsForUser2");
-        }
-
-        protected virtual ClientContactList GetClientContacts(Guid ClientID, bool ForClient)
-        {
-            throw NotInThisBuild("GetClientContacts");
-        }
-
-        protected virtual ProjectData LoadProject(int ProjectID)
-        {
-            throw NotInThisBuild("LoadProject");
-        }
-
-        protected virtual int GetProjectID(string ProjectName, string OpportunityID, bool ProjectLevelDataForOpportunities)
-        {
-            throw NotInThisBuild("GetProjectID");
-        }
-
-        protected virtual bool QuoteExistsInArchive(Guid QuoteID, SqlConnection Connection)
-        {
-            throw NotInThisBuild("QuoteExistsInArchive");
-        }
-
-        protected virtual DateTime GetQuoteArchiveDate(Guid QuoteID)
-        {
-            throw NotInThisBuild("GetQuoteArchiveDate");
-        }
-
         /// <summary>Whether the LineItems table still has its uncompressed Description column.</summary>
         protected bool HaveDescriptionColumn()
         {
@@ -397,41 +263,6 @@ namespace ZALDETIA.IDataAccess
                 object length = command.ExecuteScalar();
                 return length != null && length != DBNull.Value;
             }
-        }
-
-        protected virtual ApplicationsList GetApplications()
-        {
-            throw NotInThisBuild("GetApplications");
-        }
-
-        protected virtual string GetPKVersionXML(int ConfiguratorType, int PKVersion)
-        {
-            throw NotInThisBuild("GetPKVersionXML");
-        }
-
-        protected virtual Dictionary<int, int> GetBrandPKVersions(int ConfiguratorType, int PKVersion)
-        {
-            throw NotInThisBuild("GetBrandPKVersions");
-        }
-
-        protected virtual string GetUserSecurityXML(SqlConnection Connection, Guid UserID)
-        {
-            throw NotInThisBuild("GetUserSecurityXML");
-        }
-
-        protected virtual string GetGroupSecurityXML(SqlConnection Connection, Guid UserID)
-        {
-            throw NotInThisBuild("GetGroupSecurityXML");
-        }
-
-        protected virtual string GetClientSecurityXML(Guid ClientID, SqlConnection Connection)
-        {
-            throw NotInThisBuild("GetClientSecurityXML");
-        }
-
-        protected virtual void SaveQuote(clsQuotation Quote, HistoryAction? OverrideHistoryAction, out Guid QuoteHistoryID, out bool WasLikelyFirstSave, out DateTime QuoteLastModified, SqlConnection Connection)
-        {
-            throw NotInThisBuild("SaveQuote");
         }
 
         /// <summary>
@@ -444,26 +275,6 @@ namespace ZALDETIA.IDataAccess
             {
                 command.ExecuteNonQuery();
             }
-        }
-
-        protected virtual TransactionScope CreateTransactionScopeForSaveQuote(SqlConnection Connection, out bool ResetIsolationLevel)
-        {
-            throw NotInThisBuild("CreateTransactionScopeForSaveQuote");
-        }
-
-        protected virtual void SaveQuoteHistory(HistoryEntry Entry, SqlConnection Connection, DateTime LastServerUpdate)
-        {
-            throw NotInThisBuild("SaveQuoteHistory");
-        }
-
-        protected virtual string GenerateRestorationStoredProcedure(string StoredProcedureName, SqlConnection LiveDatabaseConnection, SqlConnection DatabaseConnection, string ArchiveDatabaseWithLinkedServer, string ArchiveServerName, bool IsMasterpointEnvironment, int? ThreadID, int? Spid)
-        {
-            throw NotInThisBuild("GenerateRestorationStoredProcedure");
-        }
-
-        protected virtual void UpdateUserLastServerUpdateForPricingPofile(SqlConnection Connection, int ProfileID)
-        {
-            throw NotInThisBuild("UpdateUserLastServerUpdateForPricingPofile");
         }
 
         /// <summary>
@@ -499,30 +310,6 @@ namespace ZALDETIA.IDataAccess
             }
         }
 
-        protected virtual void SaveWorkflowGroupStatuses(WorkflowStatusList Statuses, SqlConnection Connection, int GroupID)
-        {
-            throw NotInThisBuild("SaveWorkflowGroupStatuses");
-        }
-
-        protected virtual void GetWorkflowGroupStatuses(WorkflowStatusList Statuses, SqlConnection Connection, int GroupID)
-        {
-            throw NotInThisBuild("GetWorkflowGroupStatuses");
-        }
-
-        protected virtual void DeleteWorkflowGroupStatuses(SqlConnection Connection)
-        {
-            throw NotInThisBuild("DeleteWorkflowGroupStatuses");
-        }
-
-        protected virtual bool AddOrSaveProject(ProjectData Project, out int ProjectID, DateTime LastServerUpdate, SqlConnection Connection)
-        {
-            throw NotInThisBuild("AddOrSaveProject");
-        }
-
-        public virtual void UpdateQuoteErrorStatusAndMessage(Guid QuoteID, int Status, string Message)
-        {
-            throw NotInThisBuild("UpdateQuoteErrorStatusAndMessage");
-        }
         #endregion
 
         #region Calls
@@ -643,23 +430,6 @@ namespace ZALDETIA.IDataAccess
         {
             throw NotInThisBuild("AddClientsToBrands");
         }
-        public virtual void AddContact(ClientsStruct oCD, Guid userID)
-        {
-            throw NotInThisBuild("AddContact");
-        }
-        // the contact calls of clsContacts (part 013) for manufacturer users
-        public virtual DateTime GetContactLastUpdated(Guid ClientID)
-        {
-            throw NotInThisBuild("GetContactLastUpdated");
-        }
-        public virtual ClientsStruct GetContact(Guid ClientID)
-        {
-            throw NotInThisBuild("GetContact");
-        }
-        public virtual void DeleteContact(Guid ClientID)
-        {
-            throw NotInThisBuild("DeleteContact");
-        }
         public virtual bool AddCustomGroupToClientGroupings(Guid GroupID, string GroupBackendName, string GroupType, bool ExcludeFromVendorExport, int GroupHierarchyID, string IntegrationID, string IntegrationID2)
         {
             throw NotInThisBuild("AddCustomGroupToClientGroupings");
@@ -724,29 +494,9 @@ namespace ZALDETIA.IDataAccess
         {
             throw NotInThisBuild("AddPKTestGroup");
         }
-        public virtual bool AddQuote(clsQuotation oQD)
-        {
-            throw NotInThisBuild("AddQuote");
-        }
-        public virtual bool AddQuote(clsQuotation oQD, out Guid quoteHistoryID)
-        {
-            throw NotInThisBuild("AddQuote");
-        }
         public virtual bool AddQuoteHeaderExpandableFields(QuoteHeaderExpandableFieldList oList)
         {
             throw NotInThisBuild("AddQuoteHeaderExpandableFields");
-        }
-        public virtual void AddQuoteToUserAndMachine(Guid quoteID, DateTime quoteLastModified, Guid machineID, Guid userID)
-        {
-            throw NotInThisBuild("AddQuoteToUserAndMachine");
-        }
-        public virtual bool AddSmartLineItemMaster(Guid QuoteID, clsLineItemMaster oIM)
-        {
-            throw NotInThisBuild("AddSmartLineItemMaster");
-        }
-        public virtual bool AddSmartLineItemMaster(Guid QuoteID, clsLineItemMaster oIM, Guid quoteHistoryID)
-        {
-            throw NotInThisBuild("AddSmartLineItemMaster");
         }
         public virtual bool AddSmartQuote(clsQuotation oQD, Guid gUserID)
         {
@@ -844,15 +594,6 @@ namespace ZALDETIA.IDataAccess
         {
             throw NotInThisBuild("ClientNoteCount");
         }
-        public virtual int ClientNoteCount(Guid ClientID, ClientNoteTypes NoteType)
-        {
-            throw NotInThisBuild("ClientNoteCount");
-        }
-        /// <summary>The texts of the client's notes of a type.</summary>
-        public virtual List<string> GetClientNotes(Guid ClientID, ClientNoteTypes NoteType)
-        {
-            throw NotInThisBuild("GetClientNotes");
-        }
         public virtual bool ClientRelationshipExists(Guid clientID, bool checkForParent, bool checkForChildren)
         {
             throw NotInThisBuild("ClientRelationshipExists");
@@ -929,40 +670,6 @@ namespace ZALDETIA.IDataAccess
         {
             throw NotInThisBuild("WorkOrderPricingAdjusted");
         }
-        // called by the integrated scheduler (023) and the inventory manager (025)
-        public virtual int GetLineItemMasterCount(Guid QuoteID)
-        {
-            throw NotInThisBuild("GetLineItemMasterCount");
-        }
-        public virtual void GetLineItemMasterLimitedInfo(Guid QuoteID, int Index, ref string ProductCode, ref Guid LineItemMasterID)
-        {
-            throw NotInThisBuild("GetLineItemMasterLimitedInfo");
-        }
-        public virtual bool LoadLineItemMaster(ref clsLineItemMaster oLIM)
-        {
-            throw NotInThisBuild("LoadLineItemMaster");
-        }
-        public virtual bool LoadQuote(ref clsQuotation oQuote)
-        {
-            throw NotInThisBuild("LoadQuote");
-        }
-        public virtual bool LockQuoteExclusive(Guid QuoteID, Guid UserID)
-        {
-            throw NotInThisBuild("LockQuoteExclusive");
-        }
-        public virtual bool UnlockQuote(Guid QuoteID, Guid UserID)
-        {
-            throw NotInThisBuild("UnlockQuote");
-        }
-        public virtual NameGUIDList GetClientsForUser(Guid UserID, bool Manufacturer, bool IncludeInactive)
-        {
-            throw NotInThisBuild("GetClientsForUser");
-        }
-        /// <summary>The server's reason codes of the kinds asked for (038 asks for the touch-time ones).</summary>
-        public virtual List<ReasonCode> GetReasonCodes(bool TouchTime, bool Credit, bool Return, bool Cancel, bool Discount, bool IncludeInactive)
-        {
-            throw NotInThisBuild("GetReasonCodes");
-        }
         #endregion
 
         #region Client look-ups of the quote header add-on (036)
@@ -1033,18 +740,6 @@ namespace ZALDETIA.IDataAccess
         public virtual ZALDETIA.CommonLibrary.Quotation.QuoteLineItem.TouchTime GetTouchTime(int TouchTimeID)
         {
             throw NotInThisBuild("GetTouchTime");
-        }
-        public virtual PayTerms GetPayTermByCode(string PayTermsCode)
-        {
-            throw NotInThisBuild("GetPayTermByCode");
-        }
-        public virtual BusinessSegmentList GetBusinessSegments(string Code)
-        {
-            throw NotInThisBuild("GetBusinessSegments");
-        }
-        public virtual SalesRepList GetSalesPeople(Guid ClientID)
-        {
-            throw NotInThisBuild("GetSalesPeople");
         }
         #endregion
 }

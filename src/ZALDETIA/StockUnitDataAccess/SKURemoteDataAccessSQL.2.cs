@@ -57,13 +57,13 @@ namespace ZALDETIA.StockUnitDataAccess
         /// <summary>
         /// Locks the stock unit for the user; false when someone else holds it.
         /// </summary>
-        public bool LockStockUnit(int SKUID, Guid UserID)
+        public virtual bool LockStockUnit(int SKUID, Guid UserID)
         {
             object oResult = RunStockUnitProcedure("LockStockUnit", "@SKUID", SKUID, "@UserID", UserID);
             return oResult != null && oResult != DBNull.Value && Convert.ToBoolean(oResult);
         }
 
-        public void UnLockStockUnit(int SKUID)
+        public virtual void UnLockStockUnit(int SKUID)
         {
             RunStockUnitProcedure("UnLockStockUnit", "@SKUID", SKUID);
         }
@@ -71,7 +71,7 @@ namespace ZALDETIA.StockUnitDataAccess
         /// <summary>
         /// The stock unit SKUID, its columns read into the properties of the same name.
         /// </summary>
-        public StockUnit GetStockUnit(int SKUID)
+        public virtual StockUnit GetStockUnit(int SKUID)
         {
             DataTable oTable = FillStockUnitProcedure("GetStockUnit", "@SKUID", SKUID);
             StockUnit oStockUnit = new StockUnit();
@@ -91,7 +91,7 @@ namespace ZALDETIA.StockUnitDataAccess
         /// <summary>
         /// Stores the stock unit; one with SKUID -1 is added and gets its new SKUID.
         /// </summary>
-        public void SaveStockUnit(StockUnit oStockUnit)
+        public virtual void SaveStockUnit(StockUnit oStockUnit)
         {
             object oSKUID = RunStockUnitProcedure("SaveStockUnit",
                 "@SKUID", oStockUnit.SKUID,
@@ -101,8 +101,10 @@ namespace ZALDETIA.StockUnitDataAccess
                 "@StockUnitLevel", oStockUnit.StockUnitLevel,
                 "@ConfiguratorType", oStockUnit.ConfiguratorType,
                 "@BrandID", oStockUnit.BrandID,
+                "@OriginalDescription", oStockUnit.OriginalDescription,
                 "@OverrideDescription", oStockUnit.OverrideDescription,
                 "@UnitConfigurationComp", oStockUnit.UnitConfigurationComp,
+                "@Version", oStockUnit.Version,
                 "@Notes", oStockUnit.Notes,
                 "@EffectiveFrom", oStockUnit.EffectiveFrom,
                 "@EffectiveTo", oStockUnit.EffectiveTo == DateTime.MinValue ? (object)null : oStockUnit.EffectiveTo);

@@ -49,5 +49,30 @@ namespace ZALDETIA.View
                 Fields.Add(oField);
             }
         }
+
+        public string GetDefinition()
+        {
+            XmlDocument oDoc = new XmlDocument();
+            XmlElement oRoot = oDoc.CreateElement("View");
+            oRoot.SetAttribute("Name", Name ?? "");
+            oRoot.SetAttribute("Description", Description ?? "");
+            oDoc.AppendChild(oRoot);
+            foreach (ViewField oField in Fields)
+            {
+                XmlElement oFieldNode = oDoc.CreateElement("Field");
+                oFieldNode.SetAttribute("BackendName", oField.BackendName ?? "");
+                oFieldNode.SetAttribute("DBColumnName", oField.DBColumnName ?? "");
+                oFieldNode.SetAttribute("DBTable", oField.DBTable.ToString());
+                foreach (ViewFieldFilter oFilter in oField.Filters)
+                {
+                    XmlElement oFilterNode = oDoc.CreateElement("Filter");
+                    oFilterNode.SetAttribute("Operator", oFilter.Operator ?? "=");
+                    oFilterNode.SetAttribute("Value", oFilter.Value ?? "");
+                    oFieldNode.AppendChild(oFilterNode);
+                }
+                oRoot.AppendChild(oFieldNode);
+            }
+            return oDoc.OuterXml;
+        }
     }
 }

@@ -16,5 +16,10 @@ namespace ZALDETIA.View
         /// Replaces the view's name, description and fields with those of a definition document.
         /// </summary>
         void SetDefinition(string DefinitionXml);
+
+        /// <summary>
+        /// The view's name, description and fields as the definition document SetDefinition reads.
+        /// </summary>
+        string GetDefinition();
     }
 }

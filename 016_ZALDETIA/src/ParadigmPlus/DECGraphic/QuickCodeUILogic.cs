@@ -1,5 +1,5 @@
 // Missing type of part 016 (the WPF configurator controls), written from its callers: fills the quick-code box of the
-// product selection from the quick codes under the product tree nodes being answered.
+// product selection from the quick codes under the product tree nodes being answered, and shows the one under the pointer in the preview.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +20,12 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
         public QuickCodeUILogic(ComboBox quickCodeBox)
         {
             m_oQuickCodeBox = quickCodeBox;
-            m_oQuickCodeBox.DropDownOpened += (o, e) => QuickCodePreviewControlLoaded?.Invoke(m_oPreview);
+            m_oQuickCodeBox.DropDownOpened += (o, e) =>
+            {
+                m_oPreview.QuickCode = m_oQuickCodeBox.SelectedItem is ComboBoxItem oSelected ? (QuickCode)oSelected.Tag : null;
+                QuickCodePreviewControlLoaded?.Invoke(m_oPreview);
+            };
+            m_oQuickCodeBox.DropDownClosed += (o, e) => m_oPreview.QuickCode = null;
         }
 
         /// <summary>Loads the quick codes of the brand found under the nodes; true when there is any.</summary>
@@ -35,7 +40,15 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
                 }
                 codes.AddRange(node.Children.OfType<QuickCodeInTree>().Select(q => q.QuickCode).Where(q => q.BrandID == brandID));
             }
-            m_oQuickCodeBox.ItemsSource = codes.OrderBy(q => q.TreeOrder).Select(q => q.Code).Distinct().ToList();
+            // one item a code (the first in tree order), carrying its quick code (read back by the configurator and
+            // shown in the preview while the pointer is on it)
+            m_oQuickCodeBox.Items.Clear();
+            foreach (QuickCode code in codes.OrderBy(q => q.TreeOrder).GroupBy(q => q.Code).Select(g => g.First()))
+            {
+                ComboBoxItem oItem = new ComboBoxItem { Content = code.Code, Tag = code };
+                oItem.MouseEnter += (o, e) => m_oPreview.QuickCode = code;
+                m_oQuickCodeBox.Items.Add(oItem);
+            }
             return codes.Count > 0;
         }
     }

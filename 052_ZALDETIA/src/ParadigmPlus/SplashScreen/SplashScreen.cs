@@ -513,10 +513,10 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
                 // the credentials changed in the previous pass.
                 businessLogic = new SplashBusinessLogic(
                     oUser, m_LDA, m_RDA, appConfig, bLogOffApplcation, m_SkipAutoLoaderDueToTerminalServices, m_eAppl,
-                    skipNetworkCheck: true, skipProject: SkipSync, authControl: authControl1,
-                    computerName: string.Empty, computerID: string.Empty, localComputerID: false, retailSyncDirectory: string.Empty, proxy: oProxy,
-                    preventLocalMode: bDisableLocalLogin, rootDirectory: rootDirectory,
-                    backgroundSyncSupported: m_bBackgroundSyncSupported, appObj: m_oAppObj,
+                    ShowUI: true, SkipSync: SkipSync, authControl: authControl1,
+                    Username: string.Empty, Password: string.Empty, LocalMode: false, UpdateServerManifest: string.Empty, Proxy: oProxy,
+                    DisableLocalLogin: bDisableLocalLogin, rootDirectory: rootDirectory,
+                    backgroundSyncSupported: m_bBackgroundSyncSupported, appObject: m_oAppObj,
                     programmingPoints: m_oProgrammingPoints);
 
                 oThreadedDialog = new ZALDETIAThreadBox2(SplashResources.Strings.AuthorizingUserNameMsg, SplashResources.Strings.Login);
@@ -595,9 +595,9 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
                         break;
                     default:
                         // The default case only shows the error handler when the exception carries
-                        // a message; the empty placeholder exception set in Initialize has none,
-                        // so a generic message is shown instead.
-                        if (m_oError.Message != "")
+                        // a message of its own; the empty placeholder exception (new Exception()) has
+                        // only the framework's default text, so a generic message is shown instead.
+                        if (m_oError.Message != new Exception().Message)
                         {
                             DisplayErrorHandler(m_oError);
                         }

@@ -360,6 +360,8 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps
                 return;
             }
             BusinessLogicQandA.RunUpdateTheWorld(WindowGroup, false, false, false, true);
+            _currentCustomerPricing = PriceUnit();
+            stepsPricingControl.RefreshPricing(_currentCustomerPricing);
             if (failureMessages != null)
             {
                 foreach (Limitations limitation in failureMessages)
@@ -380,6 +382,46 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps
                 _currentStepID = null;
             }
             RefreshAllQuestions(firstTimeForConfiguration || !answerChanged);
+        }
+
+        /// <summary>
+        /// The customer price of the group as a quote line (priced the way the product matches are: customer prices
+        /// through the programming points on a copy of the session's quote, else list prices), valid inside the
+        /// settings' range; null while the line has no items.
+        /// </summary>
+        private CustomerPricingOutput PriceUnit()
+        {
+            ZALDETIA.CommonLibrary.Quotation.clsLineItemMaster lim = new Convertor(_configInfo.NoClientStockUnits, _configInfo.ConfiguratorAppObject, true).ConvertWGToLIMForPrice(WindowGroup, null);
+            if (lim == null || lim.LineItems.Count == 0)
+            {
+                return null;
+            }
+            if (_configInfo.BraberenApplicationObject != null && _configInfo.ProgrammingPoints != null && _configInfo.Quote != null)
+            {
+                ZALDETIA.CommonLibrary.Quotation.clsQuotation quote = _configInfo.Quote.SmartClone(false);
+                quote.LineItemMasters.Clear();
+                quote.AddLineItemMaster(lim);
+                var parameters = new ZALDETIA.ParadigmPlus.ProgrammingPoints.UpdateCustomerPriceForConfiguratorParameters(quote, _configInfo.BraberenApplicationObject);
+                parameters.CacheForConfiguratorSession = _configInfo.ConfiguratorAppObject.CustomerPricingPPTCache;
+                _configInfo.ProgrammingPoints.UpdateCustomerPriceForConfigurator(parameters);
+                _configInfo.ConfiguratorAppObject.CustomerPricingPPTCache = parameters.CacheForConfiguratorSession;
+            }
+            else
+            {
+                foreach (ZALDETIA.CommonLibrary.Quotation.clsLineItem li in lim.LineItems)
+                {
+                    li.CustomerPrice = li.ListPrice;
+                    li.CustomerExtendedPrice = li.CustomerPrice * li.Quantity;
+                }
+            }
+            CustomerPricingOutput pricing = new CustomerPricingOutput();
+            foreach (ZALDETIA.CommonLibrary.Quotation.clsLineItem li in lim.LineItems)
+            {
+                pricing.TotalPrice += li.CustomerExtendedPrice;
+            }
+            pricing.PricingValid = pricing.TotalPrice >= _configInfo.ConfiguratorAppConfig.CustomerPricingMinValue &&
+                pricing.TotalPrice <= _configInfo.ConfiguratorAppConfig.CustomerPricingMaxValue;
+            return pricing;
         }
 
         private void UpdateDrawing()

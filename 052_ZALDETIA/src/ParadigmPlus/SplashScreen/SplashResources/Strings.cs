@@ -193,5 +193,20 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen.SplashResources
         {
             get { return ResourceManager.GetString("YourPasswordHasSuccessfullyBeenResetPleaseCheckYourEmailForTheNewPassword", Culture); }
         }
+
+        public static string CheckingVersionCompatibility
+        {
+            get { return ResourceManager.GetString("CheckingVersionCompatibility", Culture); }
+        }
+
+        public static string VersionCompatibilityChecksFailed
+        {
+            get { return ResourceManager.GetString("VersionCompatibilityChecksFailed", Culture); }
+        }
+
+        public static string VersionCompatibilityChecksSucceeded
+        {
+            get { return ResourceManager.GetString("VersionCompatibilityChecksSucceeded", Culture); }
+        }
     }
 }
