@@ -920,7 +920,7 @@ namespace ZALDETIA.IDataAccess
                 }
             }
             info.UpdateLinks();
-            using (SqlCommand command = CreateCommand(Connection, "SELECT NotificationID, TriggeringInstance, AffectedInstance, TaskName, Action, OldDate, TargetDate, UnavailableDays FROM QuoteNotifications WHERE QuoteID = @QuoteID ORDER BY TargetDate", CommandType.Text))
+            using (SqlCommand command = CreateCommand(Connection, "SELECT NotificationID, TriggeringInstance, AffectedInstance, TaskName, [Action], OldDate, TargetDate, UnavailableDays FROM QuoteNotifications WHERE QuoteID = @QuoteID ORDER BY TargetDate", CommandType.Text))
             {
                 command.Parameters.AddWithValue("@QuoteID", QuoteID);
                 using (SqlDataReader reader = command.ExecuteReader())
@@ -1019,7 +1019,7 @@ namespace ZALDETIA.IDataAccess
                     }
                     foreach (Notification note in Info.Notifications)
                     {
-                        using (SqlCommand command = CreateCommand(connection, "INSERT INTO QuoteNotifications (NotificationID, QuoteID, TriggeringInstance, AffectedInstance, TaskName, Action, OldDate, TargetDate, UnavailableDays) VALUES (@NotificationID, @QuoteID, @TriggeringInstance, @AffectedInstance, @TaskName, @Action, @OldDate, @TargetDate, @UnavailableDays)", CommandType.Text))
+                        using (SqlCommand command = CreateCommand(connection, "INSERT INTO QuoteNotifications (NotificationID, QuoteID, TriggeringInstance, AffectedInstance, TaskName, [Action], OldDate, TargetDate, UnavailableDays) VALUES (@NotificationID, @QuoteID, @TriggeringInstance, @AffectedInstance, @TaskName, @Action, @OldDate, @TargetDate, @UnavailableDays)", CommandType.Text))
                         {
                             command.Parameters.AddWithValue("@NotificationID", note.NotificationID);
                             command.Parameters.AddWithValue("@QuoteID", Info.QuoteID);
