@@ -75,7 +75,9 @@ CREATE TABLE Clients (
     ReleaseScreensOption INTEGER NOT NULL DEFAULT 0,
     CurrencyID INTEGER,
     Synced INTEGER NOT NULL DEFAULT 0,
-    LastServerUpdate TEXT
+    LastServerUpdate TEXT,
+    -- the contact's preferences for its new quotes (clsQuotation.GeneratePreferencesXML); NULL when it has none
+    Preferences TEXT
 );
 CREATE TABLE Quotes (
     QuoteID TEXT PRIMARY KEY,

@@ -3,23 +3,48 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
+using System.Linq;
+using System.Xml.Linq;
 
 using ZALDETIA.CommonLibrary;
+using ZALDETIA.CommonLibrary.Preferences;
+using ZALDETIA.CommonLibrary.Quotation;
 
 namespace ZALDETIA.LocalDataAccess
 {
     /// <summary>
     /// Contacts (clients) in the local database. A contact is kept with its own address; the
     /// shipping fields of a contact being entered become its address when it is saved
-    /// (ClientsStruct.ShippingToContact).
+    /// (ClientsStruct.ShippingToContact). A contact with preferences keeps them as the quote
+    /// preferences XML (clsQuotation.GeneratePreferencesXML) in its Preferences column.
     /// </summary>
     public partial class clsDataAccess
     {
-        private static readonly string[] CONTACT_FIELDS = { "Name", "Addr1", "Addr2", "City", "State", "Zip", "County", "Country", "Phone", "MobilePhone", "Fax", "Email", "CustomerInfo" };
+        private static readonly string[] CONTACT_FIELDS = { "Name", "Addr1", "Addr2", "City", "State", "Zip", "County", "Country", "Phone", "MobilePhone", "Fax", "Email", "CustomerInfo", "Preferences" };
 
         private static object[] ContactValues(ClientsStruct c)
         {
-            return new object[] { c.Name, c.Addr1, c.Addr2, c.City, c.State, c.Zip, c.County, c.Country, c.Phone, c.MobilePhone, c.Fax, c.Email, c.CustomerInfo };
+            return new object[] { c.Name, c.Addr1, c.Addr2, c.City, c.State, c.Zip, c.County, c.Country, c.Phone, c.MobilePhone, c.Fax, c.Email, c.CustomerInfo,
+                !c.HavePreferences ? null : clsQuotation.GeneratePreferencesXML(c.ConfiguratorPreferences, c.MarginAmtPreference, c.MarginPctPreference, c.Tax1Preference, c.Tax2Preference,
+                    c.FreightPctPreference, c.FreightAmtPreference, c.LaborAmtPreference, c.LaborPctPreference, c.FreightTaxablePreference, c.LaborTaxablePreference,
+                    c.DisclaimerPreference, 0, 0, null, null, 0, 0, null, c.MarkupType) };
+        }
+
+        /// <summary>Sets the contact's preferences from the XML that ContactValues stores.</summary>
+        private static void ReadContactPreferences(ref ClientsStruct c, string Xml)
+        {
+            XElement x = XElement.Parse(Xml);
+            c.MarginAmtPreference = (float)x.Element("MarkupAmt"); c.MarginPctPreference = (float)x.Element("MarkupPct");
+            c.Tax1Preference = (double)x.Element("Tax1"); c.Tax2Preference = (double)x.Element("Tax2");
+            c.FreightPctPreference = (float)x.Element("FreightPct"); c.FreightAmtPreference = (float)x.Element("FreightAmt");
+            c.LaborAmtPreference = (float)x.Element("LaborAmt"); c.LaborPctPreference = (float)x.Element("LaborPct");
+            c.FreightTaxablePreference = (bool)x.Element("FreightTaxable"); c.LaborTaxablePreference = (bool)x.Element("LaborTaxable");
+            c.DisclaimerPreference = (string)x.Element("Disclaimer");
+            c.MarkupType = (MarkupTypes)Enum.Parse(typeof(MarkupTypes), (string)x.Element("MarkupType"));
+            c.ConfiguratorPreferences = new clsPreferencesList();
+            c.ConfiguratorPreferences.AddRange(x.Element("ConfiguratorPreferences").Elements("Preference").Select(p => new clsPreferences { GroupName = (string)p.Attribute("Group"),
+                HeaderName = (string)p.Attribute("Header"), Name = (string)p.Attribute("Name"), AnswerName = (string)p.Attribute("Answer"), AnswerValue = (string)p.Attribute("Value"), BrandID = (int)p.Attribute("BrandID") }));
+            c.HavePreferences = true;
         }
 
         /// <summary>The client's customer list price code flag; for an empty ID, whether any client has it.</summary>
@@ -88,7 +113,7 @@ namespace ZALDETIA.LocalDataAccess
             Client.ClientID = ClientID == Guid.Empty ? Guid.NewGuid() : ClientID;
             List<object> values = new List<object> { Client.ClientID, Client.IntegrationID, Synced ? 1 : 0 };
             values.AddRange(ContactValues(Client));
-            ExecuteNonQuery("INSERT OR REPLACE INTO Clients (ClientID, IntegrationID, Synced, " + string.Join(", ", CONTACT_FIELDS) + ") VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15)", values.ToArray());
+            ExecuteNonQuery("INSERT OR REPLACE INTO Clients (ClientID, IntegrationID, Synced, " + string.Join(", ", CONTACT_FIELDS) + ") VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16)", values.ToArray());
         }
 
         /// <summary>Stores the changed contact.</summary>
@@ -146,6 +171,7 @@ namespace ZALDETIA.LocalDataAccess
                         c.LastServerUpdate = r.IsDBNull(2) ? DateTime.MinValue : DateTime.Parse(r.GetString(2), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
                         c.Name = s(3); c.Addr1 = s(4); c.Addr2 = s(5); c.City = s(6); c.State = s(7); c.Zip = s(8);
                         c.County = s(9); c.Country = s(10); c.Phone = s(11); c.MobilePhone = s(12); c.Fax = s(13); c.Email = s(14); c.CustomerInfo = s(15);
+                        if (!r.IsDBNull(16)) ReadContactPreferences(ref c, r.GetString(16));
                         oList.Add(c);
                     }
                 }

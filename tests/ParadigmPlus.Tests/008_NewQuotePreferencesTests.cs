@@ -112,10 +112,10 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
-        public void ContactPreferences_BothPagesBecomeTheNewQuotesStoredPreferences()
+        public void ContactPreferences_BothPagesBecomeTheNewQuotesStoredPreferences_AndTheContactsNextQuoteIsOfferedThem()
         {
             Form1 main = Start();
-            WithDialogs(f =>
+            Func<Form, bool> answer = f =>
             {
                 switch (f.GetType().Name)
                 {
@@ -136,9 +136,19 @@ namespace ParadigmPlus.Tests
                         return true;
                 }
                 return false;
-            }, () => NewQuote(main));
+            };
+            WithDialogs(answer, () => NewQuote(main));
 
             Dictionary<string, string> stored = StoredPreferences(main, main.QuoteControl.Quotes.Single());
+            Assert.Equal("25", stored["MarkupAmt"]);
+            Assert.Equal("Net 30", stored["Disclaimer"]);
+            Assert.Equal("LOWE", stored["Glass"]);
+
+            // The contact kept them: its next quote asks only whether to apply them, and gets them.
+            WithDialogs(answer, () => NewQuote(main));
+            Assert.Single(m_oMessages, m => m.Contains("Create preferences for this"));
+            Assert.Contains(m_oMessages, m => m.Contains("Apply Contact preferences to this quote?"));
+            stored = StoredPreferences(main, main.QuoteControl.Quotes.Last());
             Assert.Equal("25", stored["MarkupAmt"]);
             Assert.Equal("Net 30", stored["Disclaimer"]);
             Assert.Equal("LOWE", stored["Glass"]);
