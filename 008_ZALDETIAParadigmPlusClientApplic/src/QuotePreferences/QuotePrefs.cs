@@ -22,23 +22,17 @@ namespace ZALDETIA.QuotePreferences
     /// far as the user's security lets him see them). The quote takes the values on OK or Next and
     /// its preferences XML is made again.
     /// </summary>
-    public class QuotePrefs : Form
+    public class QuotePrefs : PreferencesDialog
     {
         private readonly clsQuotation m_oQuote;
         private readonly bool m_bQuotePage;
 
-        private System.ComponentModel.IContainer components = null;
-        private PreferencesEditor ctlPreferences;
-        private Panel pnlButtons;
-        private Button btnNext;
-        private Button btnOK;
-        private Button btnCancel;
 
         public QuotePrefs(clsDataAccess LocalDataAccess, ConfiguratorStruct Configurator, PreferenceTypes PreferenceType, clsQuotation Quote, clsUser User,
             bool ReadOnly, bool GlobalChanges, bool EnableGCCustomerTaxes, bool UseProductGroupDates, bool ShowPricingTab,
             clsApplicationConfiguration AppConfig, clsApplicationObject AppObject, AProgrammingPoints ProgrammingPoints, bool QuotePage, bool ConfiguratorPage)
         {
-            InitializeComponent();
+            this.Name = "QuotePrefs";
             m_oQuote = Quote;
             m_bQuotePage = QuotePage || !ConfiguratorPage;
             if (AppConfig.ApplicationIconActual != null)
@@ -77,15 +71,6 @@ namespace ZALDETIA.QuotePreferences
             }
         }
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         /// <summary>A tax rate of the quote's preferences XML (the quote holds them only there); 0 when none.</summary>
         private static double ReadTax(clsQuotation Quote, string Name)
         {
@@ -96,7 +81,7 @@ namespace ZALDETIA.QuotePreferences
         }
 
         /// <summary>Takes the page's values into the quote, makes its preferences XML again and closes with Result.</summary>
-        private void Accept(DialogResult Result)
+        protected override void Accept(DialogResult Result)
         {
             if (m_bQuotePage)
             {
@@ -121,85 +106,5 @@ namespace ZALDETIA.QuotePreferences
             QuotePreferencesHelper.RegenerateQuotePreferencesXml(m_oQuote);
             this.DialogResult = Result;
         }
-
-        private void btnNext_Click(object sender, System.EventArgs e)
-        {
-            Accept(DialogResult.Yes);
-        }
-
-        private void btnOK_Click(object sender, System.EventArgs e)
-        {
-            if (ctlPreferences.Enabled)
-                Accept(DialogResult.OK);
-            else
-                this.DialogResult = DialogResult.OK;
-        }
-
-        #region Windows Form Designer generated code
-        private void InitializeComponent()
-        {
-            this.ctlPreferences = new ZALDETIA.CommonLibrary.Preferences.PreferencesEditor();
-            this.pnlButtons = new System.Windows.Forms.Panel();
-            this.btnNext = new System.Windows.Forms.Button();
-            this.btnOK = new System.Windows.Forms.Button();
-            this.btnCancel = new System.Windows.Forms.Button();
-            this.pnlButtons.SuspendLayout();
-            this.SuspendLayout();
-            // 
-            // ctlPreferences
-            // 
-            this.ctlPreferences.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.ctlPreferences.Name = "ctlPreferences";
-            // 
-            // pnlButtons
-            // 
-            this.pnlButtons.Controls.Add(this.btnNext);
-            this.pnlButtons.Controls.Add(this.btnOK);
-            this.pnlButtons.Controls.Add(this.btnCancel);
-            this.pnlButtons.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.pnlButtons.Name = "pnlButtons";
-            this.pnlButtons.Size = new System.Drawing.Size(440, 36);
-            // 
-            // btnNext
-            // 
-            this.btnNext.Location = new System.Drawing.Point(190, 6);
-            this.btnNext.Name = "btnNext";
-            this.btnNext.Size = new System.Drawing.Size(75, 23);
-            this.btnNext.Text = "Next >";
-            this.btnNext.Click += new System.EventHandler(this.btnNext_Click);
-            // 
-            // btnOK
-            // 
-            this.btnOK.Location = new System.Drawing.Point(272, 6);
-            this.btnOK.Name = "btnOK";
-            this.btnOK.Size = new System.Drawing.Size(75, 23);
-            this.btnOK.Text = "OK";
-            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
-            // 
-            // btnCancel
-            // 
-            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnCancel.Location = new System.Drawing.Point(354, 6);
-            this.btnCancel.Name = "btnCancel";
-            this.btnCancel.Size = new System.Drawing.Size(75, 23);
-            this.btnCancel.Text = "Cancel";
-            // 
-            // QuotePrefs
-            // 
-            this.AcceptButton = this.btnOK;
-            this.CancelButton = this.btnCancel;
-            this.ClientSize = new System.Drawing.Size(440, 342);
-            this.Controls.Add(this.ctlPreferences);
-            this.Controls.Add(this.pnlButtons);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.Name = "QuotePrefs";
-            this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.pnlButtons.ResumeLayout(false);
-            this.ResumeLayout(false);
-        }
-        #endregion
     }
 }
