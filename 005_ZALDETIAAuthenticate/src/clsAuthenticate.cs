@@ -86,8 +86,8 @@ namespace ZALDETIA.Authenticate
 		}
 
 		/// <summary>
-		/// Tells the server this machine's ID (the local database's); without a server this fails as
-		/// a network login.
+		/// Sets the user's machine ID from the local database; without a server this fails as a
+		/// network login.
 		/// </summary>
 		public LoginStatus SyncronizeMachineID(clsUser User, IASIProgressCallback2 Callback)
 		{

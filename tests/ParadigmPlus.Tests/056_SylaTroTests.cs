@@ -90,24 +90,31 @@ namespace ParadigmPlus.Tests
                 "<configuration><appSettings><add key=\"EMAIL_CLIENT\" value=\"127.0.0.1\" /><add key=\"EMAIL_PORT\" value=\"" + oSmtp.Port +
                 "\" /><add key=\"EMAIL_ENABLE_SSL\" value=\"false\" /></appSettings></configuration>");
 
-            ProcessStartInfo oStart = new ProcessStartInfo("mono", "SylaTro.exe someuser wrongpassword")
+            string Run(string Arguments)
             {
-                WorkingDirectory = sFolder,
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            };
-            string sOutput;
-            using (Process oProcess = Process.Start(oStart))
-            {
-                sOutput = oProcess.StandardOutput.ReadToEnd();
-                oProcess.WaitForExit();
+                ProcessStartInfo oStart = new ProcessStartInfo("mono", "SylaTro.exe " + Arguments)
+                {
+                    WorkingDirectory = sFolder,
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true
+                };
+                using (Process oProcess = Process.Start(oStart))
+                {
+                    string sText = oProcess.StandardOutput.ReadToEnd();
+                    oProcess.WaitForExit();
+                    return sText;
+                }
             }
+            string sOutput = Run("demo wrong");
 
             Assert.Contains("PASS\tLocal Database", sOutput);
             Assert.Contains("ERROR\tServer", sOutput);
+            // without the server the user is checked against the local database (demo/demo)
+            Assert.Contains("ERROR\tLogin\tUnsuccessfulNetworkLogin", sOutput);
             Assert.True(oSmtp.Wait(10000), sOutput);
             Assert.Contains("Subject: FENMERO Connectivity Test Failure", oSmtp.Message);
             Assert.Contains("support@example.test", oSmtp.Message);
+            Assert.Contains("PASS\tLogin", Run("demo demo"));
         }
     }
 }

@@ -151,6 +151,7 @@ namespace ZALDETIA.FENMEROConnectivityTests
                     case LoginStatus.SuccessOnline:
                     case LoginStatus.SuccessAboutToExpire:
                     case LoginStatus.LocalModeSuccess:
+                    case LoginStatus.UnsuccessfulNetworkLogin when oAppObject.LocalDataAccess.AuthenticateUser(oUser):
                         return null;
                     default:
                         return eStatus.ToString() + (string.IsNullOrEmpty(oAuthenticate.m_sErrorMessage) ? string.Empty : ": " + oAuthenticate.m_sErrorMessage);
