@@ -198,9 +198,8 @@ namespace ABTestLib
             using (var stream = new MemoryStream())
             {
                 formatter.Serialize(stream, this);
-                // GetBuffer returns the whole internal buffer, which can be longer than the
-                // written data.
-                return stream.GetBuffer();
+                // ToArray returns only the written data.
+                return stream.ToArray();
             }
         }
 
