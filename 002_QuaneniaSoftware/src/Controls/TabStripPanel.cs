@@ -696,9 +696,8 @@ namespace QuaneniaSoftware.Controls
 			if (this.items.Count == 0)
 				return this.selectedIndex;
 			
-			// With -1 selected, this goes to the else-branch and tries to select -2, which the
-			// setter rejects with ArgumentException.
-			if (this.selectedIndex == 0)
+			// With -1 selected, this is handled like the first item, so -2 is never requested.
+			if (this.selectedIndex <= 0)
 			{
 				if (!wrap)
 					return this.selectedIndex;
@@ -1343,7 +1342,7 @@ namespace QuaneniaSoftware.Controls
 				// drawn from the list. In Hover style a non-selected image tab still takes the
 				// image branch.
 				if (((showText) && (tsi.ImageIndex == -1)) || 
-					((imagelist == null) || ((tsi.ImageIndex) >= imagelist.Images.Count)))
+					((imagelist == null) || (tsi.ImageIndex < 0) || ((tsi.ImageIndex) >= imagelist.Images.Count)))
 				{
 					// Text only
 					if (isVertical)
@@ -2014,10 +2013,11 @@ namespace QuaneniaSoftware.Controls
 		private void UpdateCalculatedColors()
 		{
 			// Under high contrast the plain system colour is used with no tinting.
-			// unselectedTextColor keeps its earlier value.
+			// unselectedTextColor uses the plain system text colour.
 			if (SystemInformation.HighContrast)
 			{
 				this.idealBackColor = SystemColors.Control;
+				this.unselectedTextColor = SystemColors.ControlText;
 				return;
 			}
 
