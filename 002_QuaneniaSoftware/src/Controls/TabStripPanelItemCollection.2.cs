@@ -184,12 +184,17 @@ namespace QuaneniaSoftware.Controls {
             if (items.Length == 0)
                 throw new ArgumentException("No items found in parameter.", "items");
             for (int index = 0; index < items.Length; index++) {
-                // Unlike Insert, a null element throws NullReferenceException, image indices are
-                // not checked, and items added before a failing element stay added.
+                // Unlike Insert, a null element throws NullReferenceException, and items added
+                // before a failing element stay added.
                 if ((items[index].Owner != null) && (items[index].Owner != this))
                     throw new ArgumentException("Item " + index.ToString() + " already has an owner.");
+                if (items[index].ImageIndex != -1)
+                    if (!this.CheckImageListForIndex(items[index].ImageIndex))
+                        throw new ArgumentException("Image index doesn't exist in ImageList.");
                 items[index].Owner = this;
                 this.items.Add(items[index]);
+                if (((this.Owner.SelectedIndex != -1) || (index > 0)) && (items[index].BoundControl != null))
+                    items[index].BoundControl.Visible = false;
             }
             // The first items added to an empty strip select index 0; otherwise the selection is
             // untouched since items are appended after it.
@@ -301,7 +306,7 @@ namespace QuaneniaSoftware.Controls {
                 // selected; e.g. selected 2, insert at 1, selected becomes 3.
                 if (index <= this.Owner.SelectedIndex)
                     this.Owner.selectedIndex++;
-                else if (item.BoundControl != null)
+                if (item.BoundControl != null)
                     // Hide the bound control immediately
                     item.BoundControl.Visible = false;
             }
@@ -417,13 +422,17 @@ namespace QuaneniaSoftware.Controls {
                 return (TabStripPanelItem)this.items[index];
             }
             set {
-                // The replaced item keeps its Owner and the new one gets none; selection and
-                // ownership checks of Insert are not applied.
+                // The replaced item is released and the new one is owned; selection and image
+                // checks of Insert are not applied.
                 if (value == null)
                     throw new ArgumentNullException("value");
                 if ((index < 0) || (index >= this.items.Count))
                     throw new ArgumentException("Index out of bounds.", "index");
 
+                if ((value.Owner != null) && (value.Owner != this))
+                    throw new ArgumentException("Item already has an owner.");
+                ((TabStripPanelItem)this.items[index]).Owner = null;
+                value.Owner = this;
                 // Set the value
                 this.items[index] = value;
                 this.ItemChanged();
