@@ -145,7 +145,7 @@ namespace QuaneniaSoftware.Controls
 		protected override void OnClear()
 		{
 			// Do not reset the selected index if design mode is enabled and the tab area is initializing.
-			if ((!owner.IsDesignMode) || (!owner.IsHandleCreated))
+			if ((!owner.IsDesignMode) || (owner.IsHandleCreated))
 				owner.selectedIndex = -1;
 			
 			// ItemsClearing is raised before the list empties, so handlers can still read the
