@@ -106,10 +106,12 @@ namespace ApplicationQuery.Broker
             {
                 var value = pi.GetValue( target, null );
 
-                // A null property value has TypeCode.Empty, matches no case and reaches
-                // value.ToString() below, which throws.
+                // A null property value has TypeCode.Empty and gives NoResult.
                 switch ( Convert.GetTypeCode( value ) )
                 {
+                    case TypeCode.Empty:
+                        return QueryFieldValue.NoResult;
+
                     case TypeCode.Char:
                         return new QueryFieldValue( Convert.ToString( value ) );
 
