@@ -63,6 +63,7 @@ namespace ApplicationQuery.Broker.IPC
             // host.
             if (this._host == null)
             {
+                Interlocked.Exchange(ref this._faultCount, 0);
                 this.StartHost();
             }
         }
@@ -80,7 +81,14 @@ namespace ApplicationQuery.Broker.IPC
 
             if (this._host != null)
             {
-                this._host.Close();
+                if (this._host.State == CommunicationState.Faulted)
+                {
+                    this._host.Abort();
+                }
+                else
+                {
+                    this._host.Close();
+                }
                 this._host = null;
             }
         }
@@ -196,6 +204,7 @@ namespace ApplicationQuery.Broker.IPC
                     Constants.GetEndpoint(this._quoteID));
 
                 this._host.Open();
+                Interlocked.Exchange(ref this._faultCount, 0);
             }
             catch (Exception ex)
             {
