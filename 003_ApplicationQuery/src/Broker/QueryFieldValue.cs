@@ -266,9 +266,9 @@ namespace ApplicationQuery.Broker
 
             QueryFieldValue q = obj as QueryFieldValue;
 
-            // Any non-null object that is not a QueryFieldValue throws instead of returning false.
+            // Any non-null object that is not a QueryFieldValue is not equal.
             if(q == null)
-                throw new Exception(string.Format("Cannot compare {0} to object of type {1}.", GetType(), obj.GetType()));
+                return false;
 
             return InternalEquals(q);
         }
@@ -282,7 +282,7 @@ namespace ApplicationQuery.Broker
                 case QueryFieldValueType.None:
                     return "NOVALUE".GetHashCode();
                 case QueryFieldValueType.String:
-                    return _stringValue.GetHashCode();
+                    return _stringValue == null ? 0 : _stringValue.GetHashCode();
                 case QueryFieldValueType.Double:
                     return DoubleValue.GetHashCode();
                 case QueryFieldValueType.Integer:
