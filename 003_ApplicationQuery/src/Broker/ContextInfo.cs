@@ -126,12 +126,11 @@ namespace ApplicationQuery.Broker
             {
                 return false;
             }
-            // Comparing to a non-null object of another type throws instead of returning false.
+            // Comparing to a non-null object of another type is not equal.
             var info = obj as ContextInfo;
             if (ReferenceEquals(info, null))
             {
-                throw new Exception(String.Format(
-                    "Cannot compare {0} to object of type {1}.", GetType(), obj.GetType()));
+                return false;
             }
 
             return InternalEquals(info);

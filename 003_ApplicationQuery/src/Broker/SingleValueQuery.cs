@@ -67,10 +67,10 @@ namespace ApplicationQuery.Broker
             }
 
             SingleValueQuery other = obj as SingleValueQuery;
-            // A non-null argument of another type throws instead of returning false.
+            // A non-null argument of another type is not equal.
             if (other == (SingleValueQuery)null)
             {
-                throw new Exception(string.Format("Cannot compare {0} to object of type {1}.", this.GetType(), obj.GetType()));
+                return false;
             }
 
             return this.InternalEquals(other);
