@@ -117,12 +117,12 @@ namespace ApplicationQuery.Expressions
         {
             if (expression == null)
                 throw new ArgumentNullException("expression");
-            // An empty builder takes the other builder's head and root directly, so both builders
-            // then share the same nodes until GetExpression copies them.
+            // An empty builder takes a deep copy of the other builder's head and root, so the two
+            // builders never share nodes.
             if (_head == null && _current == null)
             {
-                _head = expression._head;
-                _current = expression._current;
+                _head = expression._head != null ? expression.GetExpression() : null;
+                _current = expression._current != null ? expression.GetExpression() as AConjugation : null;
             }
             else if (expression.Current != null)
                 And(expression.Current);
@@ -252,8 +252,8 @@ namespace ApplicationQuery.Expressions
 
             if (_head == null && _current == null)
             {
-                _head = expression._head;
-                _current = expression._current;
+                _head = expression._head != null ? expression.GetExpression() : null;
+                _current = expression._current != null ? expression.GetExpression() as AConjugation : null;
             }
             else if (expression.Current != null)
                 Or(expression.Current);
