@@ -453,8 +453,9 @@ namespace ZALDETIA.Autoloader
 
                     success = true;
 
-                    // Zip downloads are unpacked every 60 chunks so that buffered data gets
-                    // written to the target file along the way.
+                    // A zip archive only unpacks when all of its chunks are present, so zip
+                    // downloads are not unpacked every 60 chunks along the way.
+                    const bool UnpackZipInPasses = false;
                     int ZipTempDirClearingFileChunkCount = 60;
 
                     while (success && chunkIndex <= totalChunks)
@@ -556,10 +557,10 @@ namespace ZALDETIA.Autoloader
 
                         chunkIndex++;
 
-                        // chunkIndex was just incremented, so this runs after chunks 1 to 59, then
-                        // up to 119, and so on. It applies only to zip downloads that are being
-                        // extracted.
-                        if ((chunkIndex == ZipTempDirClearingFileChunkCount && FileZipType == (int)ZipTypes.Zip) && ExtractFile)
+                        // chunkIndex was just incremented, so this would run after chunks 1 to 59,
+                        // then up to 119, and so on, for zip downloads being extracted;
+                        // UnpackZipInPasses keeps it off.
+                        if ((chunkIndex == ZipTempDirClearingFileChunkCount && FileZipType == (int)ZipTypes.Zip) && ExtractFile && UnpackZipInPasses)
                         {
                             byte[] ZippedZipData = new byte[ExtractedFileData.Length];
                             ExtractedFileData.Flush();
@@ -586,8 +587,7 @@ namespace ZALDETIA.Autoloader
                         }
 
                     }
-                    // An empty buffer is skipped. This happens when nothing was extracted or the
-                    // last periodic flush emptied it.
+                    // An empty buffer is skipped. This happens when nothing was extracted.
                     if (success && ((ExtractFile && ExtractedFileData.Length > 0)))
                     {
                         try
