@@ -469,9 +469,9 @@ namespace ZALDETIA.DealerIntegration.Framework
             }
             if (this.ChildLineItems != null && this.ChildLineItems.Count > 0)
             {
-                // Child lines are always written with their compressed data, whatever value this
-                // call received for includeCompressedData.
-                this.ChildLineItems.GetSerialization(oWriter, true);
+                // Child lines are written with the same includeCompressedData value this call
+                // received.
+                this.ChildLineItems.GetSerialization(oWriter, includeCompressedData);
             }
 
             oWriter.WriteEndElement();
