@@ -245,8 +245,8 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
                         NewCurrentQuote.eCurrentQuoteSource = CurrentQuoteSource.None;
                     }
 
-                    // A template ID of 0 sets this flag, which is passed to AddQuoteTab.
-                    if (NewCurrentQuote.oCurrentOpenQuote != null && NewCurrentQuote.oCurrentOpenQuote.QuoteTemplateID == 0)
+                    // A non-zero template ID sets this flag, which is passed to AddQuoteTab.
+                    if (NewCurrentQuote.oCurrentOpenQuote != null && NewCurrentQuote.oCurrentOpenQuote.QuoteTemplateID != 0)
                     {
                         bCreatedFromTemplate = true;
                     }
