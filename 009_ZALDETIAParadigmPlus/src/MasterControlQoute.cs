@@ -508,6 +508,11 @@ namespace ZALDETIA.ParadigmPlus
             {
                 SelectLineItemMaster(oLIM.LineItemMasterID);
             }
+            else if (InputData.LineEditRequest == LineEditRequestType.Delete || InputData.LineEditRequest == LineEditRequestType.QuantityChange)
+            {
+                sErrorMessage = BraberenQuoteControlsResources.Strings.TheLineItemCouldNotBeFoundOnThisSystem;
+                return bRet;
+            }
 
             switch (InputData.LineEditRequest)
             {
