@@ -13,6 +13,7 @@ namespace ZALDETIA.ParadigmPlus
         private Thread oQuoteOpenProgressDialogThread;
         private clsApplicationObject m_AppObject;
         private ZALDETIAThreadBox4 oQuoteOpenProgressDialog;
+        private readonly ManualResetEvent m_oDialogReady = new ManualResetEvent(false);
 
         /// <summary>
         /// Pass in the title of the progress dialog box.
@@ -29,6 +30,7 @@ namespace ZALDETIA.ParadigmPlus
             // strings load in the same language as the calling thread.
             this.oQuoteOpenProgressDialogThread.CurrentUICulture = CultureInfo.CurrentCulture;
             this.oQuoteOpenProgressDialogThread.Start();
+            this.m_oDialogReady.WaitOne();
         }
 
         private void QuoteOpenProgressDialogThread()
@@ -37,6 +39,11 @@ namespace ZALDETIA.ParadigmPlus
             // changes must be marshalled here; until this line runs, the field stays null and
             // every member treats the dialog as absent.
             this.oQuoteOpenProgressDialog = new ZALDETIAThreadBox4(string.Empty, this.m_sFormTitle);
+            this.oQuoteOpenProgressDialog.HandleCreated += (s, e) => this.m_oDialogReady.Set();
+            if (this.oQuoteOpenProgressDialog.IsHandleCreated)
+            {
+                this.m_oDialogReady.Set();
+            }
 
             this.oQuoteOpenProgressDialog.SetProgressBarStyle(ProgressBarStyle.Marquee);
             this.oQuoteOpenProgressDialog.CancelButtonEnable(false);
@@ -134,8 +141,8 @@ namespace ZALDETIA.ParadigmPlus
                 }));
                 return;
             }
-            // The form is built before Application.Run creates its handle, so a call can arrive
-            // first; this pumps messages every 50 ms until the handle exists, and the bar value is
+            // The form is built before Application.Run creates its handle; this pumps messages
+            // every 50 ms until the handle exists, and the bar value is
             // never set on a form without a window.
             while (!this.oQuoteOpenProgressDialog.IsHandleCreated)
             {
