@@ -477,10 +477,15 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 				throw new Exception(SerializationReader.GetVersionMismatchMessage());
 			}
 
-            // Only the dictionary is restored here: the action code index and the active-group
-            // flags stay empty, so lookups by action code and HasActiveCode disagree with the
-            // loaded codes.
-            _codes = info.GetValue("codes", typeof(Dictionary<string, ABTestCode>)) as Dictionary<string, ABTestCode>;
+            // The stored codes are re-added one by one so the action code index and the
+            // active-group flags are rebuilt along with the dictionary.
+            var codes = info.GetValue("codes", typeof(Dictionary<string, ABTestCode>)) as Dictionary<string, ABTestCode>;
+            if (codes != null)
+            {
+                codes.OnDeserialization(this);
+                foreach (ABTestCode code in codes.Values)
+                    AddTestCode(code);
+            }
 		}
 
 		/// <summary>
