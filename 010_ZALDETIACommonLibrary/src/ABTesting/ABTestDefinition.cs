@@ -318,8 +318,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 
 		/// <summary>
 		/// Expects columns in order: code, status as Int16, action code, start date, nullable end
-		/// date, definition, last sync. Column 6 is read without a DBNull check, so a null there
-		/// throws.
+		/// date, definition, nullable last sync.
 		/// </summary>
 		public static ABTestDefinitionCollection FillABTestDefinitions(IDataReader oReader)
 		{
@@ -336,7 +335,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
 						.SetStartDate(oReader.GetDateTime(3))
 						.SetEndDate(oReader.IsDBNull(4) ? new DateTime?() : oReader.GetDateTime(4))
 						.SetTestDefinition(oReader.GetString(5))
-						.SetLastSync(oReader.GetDateTime(6));
+						.SetLastSync(oReader.IsDBNull(6) ? new DateTime?() : oReader.GetDateTime(6));
 
 				oResultCollectionToReturn.Add(oBuilder.GetTestDefinition());
 			}
