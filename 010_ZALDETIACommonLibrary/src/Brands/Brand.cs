@@ -361,11 +361,20 @@ namespace ZALDETIA.CommonLibrary.Brands
 		/// </summary>
 		public static string CreateBrandedParadigmPlusConnectionStringFromParadigmPlusConnectionString(string ParadigmPlusConnectionString, string BrandedDatabaseName)
 		{
-			// String.Replace swaps every occurrence of the database value, not just the field. If
-			// the server name or another field contains the same text, it is replaced there too.
-			// An empty value makes Replace throw ArgumentException.
+			// Only the value of the database field is replaced; the server name and other fields
+			// are left as they are. An empty value makes Replace throw ArgumentException.
 			string MatchString = SQLHelper.GetConnectionStringField(ParadigmPlusConnectionString, "database");	
-			ParadigmPlusConnectionString = ParadigmPlusConnectionString.Replace(MatchString, BrandedDatabaseName);
+			string[] parts = ParadigmPlusConnectionString.Split(';');
+			for (int i = 0; i < parts.Length; i++)
+			{
+				int eq = parts[i].IndexOf('=');
+				if (eq < 0)
+					continue;
+				string key = parts[i].Substring(0, eq).Trim();
+				if (string.Equals(key, "database", StringComparison.OrdinalIgnoreCase) || string.Equals(key, "initial catalog", StringComparison.OrdinalIgnoreCase))
+					parts[i] = parts[i].Substring(0, eq + 1) + parts[i].Substring(eq + 1).Replace(MatchString, BrandedDatabaseName);
+			}
+			ParadigmPlusConnectionString = string.Join(";", parts);
 
 			return ParadigmPlusConnectionString;
 		}
