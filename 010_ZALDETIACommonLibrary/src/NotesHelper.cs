@@ -149,6 +149,7 @@ namespace ZALDETIA.CommonLibrary
                     {
                         case NoteStructureVersion.PlainText:
                         case NoteStructureVersion.PlainTextWithLastUpdated:
+                        case NoteStructureVersion.Error:
                             // do a basic conversion for the current note text data
                             //add the current plaintext note as a made on unknow user on quote open note
                             Writer.WriteStartElement("note" + NoteNumber.ToString());
@@ -591,6 +592,11 @@ namespace ZALDETIA.CommonLibrary
                             case ClientNoteDefaultingAction.Overwrite:
                                 // Drops only the editable text before the locked block, so
                                 // overwriting never touches other users' notes.
+                                if (commonNoteIndex < 0)
+                                {
+                                    rtBox.Text = actualText;
+                                    break;
+                                }
                                 rtBox.Text = rtBox.Text.Remove(0, commonNoteIndex);
                                 rtBox.Text = actualText + rtBox.Text;
 
@@ -612,6 +618,11 @@ namespace ZALDETIA.CommonLibrary
                                 //rather but right on the top of the protected area of the editable field of notes...
 								{
 									// Created a local string to build the return string for this function.
+									if (commonNoteIndex < 0)
+									{
+										rtBox.Text = rtBox.Text + actualText;
+										break;
+									}
 									string contents = rtBox.Text.Substring(0, commonNoteIndex);
 									rtBox.Text = rtBox.Text.Remove(0, commonNoteIndex);
 									rtBox.Text = contents + actualText + rtBox.Text;
@@ -668,8 +679,8 @@ namespace ZALDETIA.CommonLibrary
 
         /// <summary>
         /// Reads only the structure version from the saved notes to pick the conversion; with no
-        /// saved notes the current structure is Error, which GenerateXMLForTextBox treats like rich
-        /// text and writes nothing under rich configuration.
+        /// saved notes the current structure is Error, which GenerateXMLForTextBox treats like plain
+        /// text under rich configuration.
         /// </summary>
         private static string GenerateNotes(string currentNotes, NoteStructureVersion NoteStructure, string userName, List<NoteData> noteData, List<AssessmentTQColumn> AssessmentColumnsWithAssociatedNotes)
         {
