@@ -255,6 +255,12 @@ namespace ZALDETIA.CommonLibrary
                         qdTotals.Add(li.LineItemID, lineitemDiscountTotal);
                     }
 
+                    foreach (Charge charge in li.InstallationCharges)
+                    {
+                        charge.DealerExtendedPriceQuoteDiscount = 0;
+                        charge.CustomerExtendedPriceQuoteDiscount = 0;
+                    }
+
                     if (PricingParams.ExludedLIMList != null && PricingParams.ExludedLIMList.Contains(lim.LineItemMasterID))
                         continue;
 
@@ -379,14 +385,15 @@ namespace ZALDETIA.CommonLibrary
 
                                     // Each installation charge discount is taken on the charge's
                                     // extended price, so no quantity is applied. The stored value
-                                    // is overwritten by each later discount at the same level.
-                                    charge.DealerExtendedPriceQuoteDiscount = Convert.ToDecimal(charge.DealerExtendedPrice) * (percentage / 100);
+                                    // is summed over every discount at the same level.
+                                    decimal installDiscount = Convert.ToDecimal(charge.DealerExtendedPrice) * (percentage / 100);
+                                    charge.DealerExtendedPriceQuoteDiscount = charge.DealerExtendedPriceQuoteDiscount + installDiscount;
 
                                     qd.CalculatedDiscountTotal = qd.CalculatedDiscountTotal
-                                                                + charge.DealerExtendedPriceQuoteDiscount;
+                                                                + installDiscount;
 
                                     qd.CalculatedDiscountTotalWithCharges = qd.CalculatedDiscountTotalWithCharges
-                                                                    + charge.DealerExtendedPriceQuoteDiscount;
+                                                                    + installDiscount;
 
                                     // A record is added for each discount that reaches the charge,
                                     // so one charge can be recorded more than once.
@@ -482,15 +489,16 @@ namespace ZALDETIA.CommonLibrary
                                         continue;
 
                                     // The customer installation charge discount is on the extended
-                                    // price and is overwritten by each later customer-level
+                                    // price and is summed over every customer-level
                                     // discount.
-                                    charge.CustomerExtendedPriceQuoteDiscount = Convert.ToDecimal(charge.CustomerExtendedPrice) * (percentage2 / 100);
+                                    decimal installDiscount2 = Convert.ToDecimal(charge.CustomerExtendedPrice) * (percentage2 / 100);
+                                    charge.CustomerExtendedPriceQuoteDiscount = charge.CustomerExtendedPriceQuoteDiscount + installDiscount2;
 
                                     qd.CalculatedDiscountTotal = qd.CalculatedDiscountTotal
-                                                                + charge.CustomerExtendedPriceQuoteDiscount;
+                                                                + installDiscount2;
 
                                     qd.CalculatedDiscountTotalWithCharges = qd.CalculatedDiscountTotalWithCharges
-                                                                    + charge.CustomerExtendedPriceQuoteDiscount;
+                                                                    + installDiscount2;
 
                                     qdTotals.InstallCharges.AddRecord(charge, li.LineItemID);
                                     if (EnablePriceTotalsTrace)
@@ -704,7 +712,7 @@ namespace ZALDETIA.CommonLibrary
                 foreach (clsLineItem li in lim.LineItems)
                 {
                     // This walks every installation charge, including deleted and non-invoiceable
-                    // ones. Those add whatever quote discount value is already stored on them.
+                    // ones. Those add nothing, as the discount pass above set every charge to zero.
                     foreach (Charge charge in li.InstallationCharges)
                     {
                         qdTotals.TotalCustomerDiscount = qdTotals.TotalCustomerDiscount
