@@ -390,7 +390,7 @@ namespace ZALDETIA.CommonLibrary.StockUnits
                 }
                 else
                 {
-                    if (loResult.EffectiveTo < this[i].EffectiveTo)
+                    if (loResult.EffectiveTo != DateTime.MinValue && loResult.EffectiveTo < this[i].EffectiveTo)
                     {
                         loResult = this[i];
                     }
