@@ -635,13 +635,12 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             StringBuilder sbRetVal = new StringBuilder("");
 
 
-            // GetCurrentSessionInfo passes the newline-joined server list as ServerName, and that
-            // whole string goes to the native call.
+            // GetCurrentSessionInfo passes the first name from the server list as ServerName, and
+            // that string goes to the native call.
             if (FENMEROQueryUserConfig(psw, pUserName, FENMERO_CONFIG_CLASS.FENMEROUserConfigTerminalServerHomeDir, out ppBuffer, out pBytesReturned))
             {
-                // This loops once per byte returned and appends the same string each time. With 20
-                // bytes, the directory appears 20 times.
-                for (int i = 0; i < pBytesReturned; i++)
+                // The directory string is appended once when any bytes are returned.
+                if (pBytesReturned > 0)
                 {
                     sbRetVal.Append(Marshal.PtrToStringAnsi((IntPtr)ppBuffer) + "\n");
                 }
@@ -738,7 +737,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             // ServerList depends on DomainName and HomeDir depends on ServerList, so these three
             // assignments must stay in this order.
             returnValue.ServerList = GetTSServerNameList(returnValue.DomainName);
-            returnValue.HomeDir = GetTSClientTerminalServerHomeDir(returnValue.ServerList, returnValue.UserName);
+            returnValue.HomeDir = GetTSClientTerminalServerHomeDir(returnValue.ServerList.Split('\n')[0], returnValue.UserName);
             returnValue.WorkingDir = GetTSWorkingDir(currentSessionID);
 
             // The array buffer is freed only after sessionInfo has been copied out of it.
