@@ -386,6 +386,7 @@ namespace ZALDETIA.ParadigmPlus
                 }
 
                 Data = ngvl.GetSerialization();
+                iReturn = true;
 
             }
             catch
@@ -397,7 +398,7 @@ namespace ZALDETIA.ParadigmPlus
                 ModfifyPkErrorXML(false);
             }
 
-            // The result is always false, so callers cannot use it to detect success.
+            // The result is true only when the answers were filled and serialized back.
             return iReturn;
         }
         #endregion GetPKData
