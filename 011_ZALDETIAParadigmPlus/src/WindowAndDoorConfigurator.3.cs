@@ -137,8 +137,8 @@ namespace ZALDETIA.ParadigmPlus
                     && appConfig.TerminalServicesSharedPKDatabaseMinimumPKVersion <= pkversionnum
                     && pkversionnum > 0;
                 if (!usingSharedPKDatabase)
-                    sPKLocation = appConfig.TerminalServerDatabaseDirectory + @"\" + sprivatepath + @"\PK";
-                if (!bMultiBrandedPK) 
+                    sPKLocation = appConfig.TerminalServerDatabaseDirectory + @"\" + spkrelpath + @"\PK";
+                if (!usingSharedPKDatabase && !bMultiBrandedPK) 
                     sPKLocation += pkversionnum.ToString();
                 // A test harness in a terminal session uses the terminal server location for both
                 // purposes.
