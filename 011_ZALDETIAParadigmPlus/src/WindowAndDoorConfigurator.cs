@@ -791,15 +791,15 @@ namespace ZALDETIA.ParadigmPlus
 		}
 
 		/// <summary>
-		/// Despite its name, this string overload calls NewLineItemMasterFromStockUnit, not the
-		/// object overload of LoadNewLineItemMasterFromUnitConfig below.
+		/// This string overload calls the object overload of LoadNewLineItemMasterFromUnitConfig
+		/// below.
 		/// </summary>
 		public bool LoadNewLineItemMasterFromUnitConfig(ref string sLIM)
 		{
 			var oLIM = new clsLineItemMaster();
 			oLIM.LoadSerialization(sLIM);
 
-			var bRet = NewLineItemMasterFromStockUnit(ref oLIM);
+			var bRet = LoadNewLineItemMasterFromUnitConfig(ref oLIM);
 
 			if (null != oLIM)
 			{
