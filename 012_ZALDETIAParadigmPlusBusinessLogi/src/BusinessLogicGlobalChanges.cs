@@ -276,7 +276,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                         int mullGroupVisualIndex = 0;
                         int unitIndex = 0;
 
-                        foreach (AMullWindowGroup oMWG in mullWindowGroups)
+                        foreach (AMullWindowGroup oMWG in windowGroup.GetMullWindowGroups(true))
                         {
                             // The number is 1-based and counts every mull group, so a group with
                             // no visual indicator gets a label such as "<MullGroupDisplayText> 3".
@@ -469,7 +469,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 }
 
                 TreeNodeList productTree = bll.GetProductTree(null, true, true, false, restrictToWindowSetsByBrandID, false, false, -1);
-                QuestionSectionInformation productSelectionSection = BusinessLogicQandA.RefreshProductSelectionQuestions(null, productTree, oWindowGroup.WindowCount() > 0, false, oWindowGroup.WindowSets[0], 0, oWindowGroup, dctDataAccess, false);
+                QuestionSectionInformation productSelectionSection = BusinessLogicQandA.RefreshProductSelectionQuestions(null, productTree, oWindowGroup.WindowCount() > 0, false, oWindowGroup.WindowSets.Count > 0 ? oWindowGroup.WindowSets[0] : null, 0, oWindowGroup, dctDataAccess, false);
 
                 AWindowset oNewWindowset = null;
 
