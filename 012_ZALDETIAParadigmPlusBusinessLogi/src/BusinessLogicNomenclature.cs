@@ -191,8 +191,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             {
                 foreach (AWindowset windowset in windowsets)
                 {
-                    // One window showing every window answer is enough. The break leaves only the
-                    // inner loop, so a later window set can reset the result.
+                    // One window showing every window answer is enough, so the first such window
+                    // returns true and a later window set cannot reset the result.
                     foreach (AWindow window in windowset.Windows)
                     {
                         result = true;
@@ -206,7 +206,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                         }
                         if (result)
                         {
-                            break;
+                            return (true);
                         }
                     }
                 }
