@@ -1522,6 +1522,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                             if (newQuestion.QuestionType.HasValue && newQuestion.IsUnanswered())
                             {
                                 selectedQuestion = newQuestion;
+                                break;
                             }
                             else
                             {
