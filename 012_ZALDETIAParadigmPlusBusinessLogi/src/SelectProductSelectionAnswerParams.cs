@@ -22,8 +22,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         /// </summary>
         public SelectProductSelectionAnswerParams(SelectProductSelectionAnswerParams original)
         {
-            // SelectedAnswerTag is not in the list below, so a copy starts with it null and the
-            // caller must set it again.
+            // SelectedAnswerTag is copied along with SelectedAnswerText, so the copy keeps the
+            // same selection.
             AddFormBusinessLogicObject = original.AddFormBusinessLogicObject;
             AllDataAccess = original.AllDataAccess;
             AutoAdvance = original.AutoAdvance;
@@ -48,6 +48,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             QuickCodeList = original.QuickCodeList;
             RestoreProductSelectionAnswers = original.RestoreProductSelectionAnswers;
             RestrictToWindowsets = original.RestrictToWindowsets;
+            SelectedAnswerTag = original.SelectedAnswerTag;
             SelectedAnswerText = original.SelectedAnswerText;
             SelectedWindowset = original.SelectedWindowset;
             SelectedWindowsetIndex = original.SelectedWindowsetIndex;
