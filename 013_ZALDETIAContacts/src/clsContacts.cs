@@ -664,7 +664,8 @@ namespace ZALDETIA.Contacts
                                 // fields the import does not carry keep their stored values.
                                 oContactInfo.ClientID = GetContactID(oContactInfo.ShipName);
                                 oContactInfo = MergeContact(oContactInfo);
-                                Edit(ref oContactInfo, true, true);
+                                if (oContactInfo.ClientID != Guid.Empty)
+                                    Edit(ref oContactInfo, true, true);
                             }
                             else if (sResult.ToLower() == "create")
                                 Save(ref oContactInfo, true, true);
@@ -704,7 +705,8 @@ namespace ZALDETIA.Contacts
                                 {
                                     oContactInfo.ClientID = curContactID;
                                     ClientsStruct mergedContactInfo = MergeContact(oContactInfo);
-                                    Edit(ref mergedContactInfo, true, true);
+                                    if (mergedContactInfo.ClientID != Guid.Empty)
+                                        Edit(ref mergedContactInfo, true, true);
                                 }
                             }
                             else if (sResult.ToLower() == "create")
@@ -769,7 +771,10 @@ namespace ZALDETIA.Contacts
             ClientsStruct oCSMerged = new ClientsStruct();
             // Starts from the stored contact and copies only the general and ship fields below.
             // Any other field keeps its loaded value.
-            this.Load(oCS.ClientID, ref oCSMerged, false);
+            // If the stored contact cannot be loaded, an empty structure with an empty ID is
+            // returned so the caller does not update the contact.
+            if (!this.Load(oCS.ClientID, ref oCSMerged, false))
+                return new ClientsStruct();
             oCSMerged.IntegrationID = oCS.IntegrationID;
             oCSMerged.ShipName = oCS.ShipName;
             oCSMerged.ShipAddr2 = oCS.ShipAddr2;
