@@ -178,7 +178,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                             d.Answers.Add(a);
 
 							// If we have a value and it matches the currently loaded answer for this dim
-							if (DimType == TranslationTables.tlWindowDimensions && a.FloatValue == d.Value)
+							if (DimType == TranslationTables.tlWindowDimensionAnswers && a.FloatValue == d.Value)
 								d.SetCurrentAnswerAndAnsweredBy(a, AnsweredBy.BackendProcessing);
                             #endregion   
                         }
