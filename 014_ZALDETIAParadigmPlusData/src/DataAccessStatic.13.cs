@@ -519,11 +519,10 @@ namespace ZALDETIA.ParadigmPlus.Data
                 }
             }
                             
-            // The same header is fetched again, so window set dimensions and their windows are
-            // only processed when that header has entries; with none, windows under this group get
-            // no preferences from this path.
+            // The same header is fetched again; window set dimensions are only processed when that
+            // header is present, while windows under this group are always visited.
             oPrefs = (clsPreferencesList)preferences.GetByHeaderName("WindowSet Dimension");
-            if ((oPrefs != null) && (oPrefs.Count > 0))
+            if (preferences != null)
             {
                 Answer oPrefAnswerTemp = null;
                 string sPrefAnswerValueTemp = null;
@@ -531,6 +530,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                 //Cycle over all Windowsets, building list and applying their windows.
                 foreach (AWindowset oWindowset in windowGroup.WindowSets)
                 {
+                    if (oPrefs != null)
                     foreach (Dimension WindowsetDimension in oWindowset.Dimensions)
                     {
                         foreach (clsPreferences oP in oPrefs)
