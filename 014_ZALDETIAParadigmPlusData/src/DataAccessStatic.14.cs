@@ -593,6 +593,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                 command.CommandText = tableExistsCmd;
 
                 IDbDataParameter piParam = command.CreateParameter();
+                piParam.ParameterName = "@TableName";
                 piParam.DbType = DbType.String;
                 piParam.Value = TableName;
                 command.Parameters.Add(piParam);
