@@ -472,7 +472,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 
                             //determine if the mull option and questions are valid to be processed by checking if they 
                             //are in their respective dictionaries.
-                            if (myOptionDictionary.ContainsKey(MullID) && myQuestionDictionary.ContainsKey(QuestionID) && MullAnswerDictionary.ContainsKey(AnswerID) && myQuestionsDictionary[MullID].ContainsKey(QuestionID))
+                            if (myOptionDictionary.ContainsKey(MullID) && myQuestionDictionary.ContainsKey(QuestionID) && MullAnswerDictionary.ContainsKey(AnswerID) && myQuestionsDictionary.ContainsKey(MullID) && myQuestionsDictionary[MullID].ContainsKey(QuestionID))
                             {
                                 // Each option/question pair gets its own clone of the answer, so
                                 // the CPF filter type set below can differ between options that
