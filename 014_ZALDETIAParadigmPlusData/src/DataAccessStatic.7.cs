@@ -478,10 +478,10 @@ namespace ZALDETIA.ParadigmPlus.Data
                             if (oReader["HelpImage"] != DBNull.Value)
                             {
                                 oAnswer.HelpImage = oReader["HelpImage"].ToString().Trim();
-                                // HasHelp is overwritten by each answer that has a non-NULL
-                                // HelpImage, so the last such answer decides the value. Answers
+                                // HasHelp becomes true once any answer has a non-empty
+                                // HelpImage, and a later blank one does not clear it. Answers
                                 // with a NULL HelpImage leave it unchanged.
-                                oQ.HasHelp = !string.IsNullOrEmpty(oAnswer.HelpImage);
+                                oQ.HasHelp = oQ.HasHelp || !string.IsNullOrEmpty(oAnswer.HelpImage);
                             }
 
                             if (oReader["HelpDescription"] != DBNull.Value)

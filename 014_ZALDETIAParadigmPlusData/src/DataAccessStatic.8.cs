@@ -413,9 +413,9 @@ namespace ZALDETIA.ParadigmPlus.Data
               if (rdrGetQuestions["HelpImage"] != DBNull.Value)
               {
                 oAnswer.HelpImage = ((string)rdrGetQuestions["HelpImage"]).Trim();
-                // HasHelp is set from whichever answer row has a non-NULL HelpImage and comes
-                // last, so a later blank image can clear a flag that an earlier answer set.
-                _Question.HasHelp = !(String.IsNullOrEmpty(oAnswer.HelpImage));
+                // HasHelp becomes true once any answer has a non-empty HelpImage, and a later
+                // blank image does not clear it.
+                _Question.HasHelp = _Question.HasHelp || !(String.IsNullOrEmpty(oAnswer.HelpImage));
               }
 
               if (rdrGetQuestions["HelpDescription"] != DBNull.Value)
