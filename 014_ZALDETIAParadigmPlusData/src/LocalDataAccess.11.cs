@@ -314,10 +314,10 @@ namespace ZALDETIA.ParadigmPlus.Data
                 // with MinWidth 24 and Width 48 matches a width of 36 but not a width of 50. The
                 // same rule applies to height.
                 sSQL = "select ID from results inner join reports on reports.reportid = results.reportid where WSID = " + WSID.ToString();
-                sSQL = sSQL + " and Height >= " + Height.ToString();
-                sSQL = sSQL + " and MinHeight <= " + Height.ToString();
-                sSQL = sSQL + " and Width >= " + Width.ToString();
-                sSQL = sSQL + " and MinWidth <= " + Width.ToString();
+                sSQL = sSQL + " and Height >= " + Height.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                sSQL = sSQL + " and MinHeight <= " + Height.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                sSQL = sSQL + " and Width >= " + Width.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                sSQL = sSQL + " and MinWidth <= " + Width.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 // Results come back with the lowest DPNegative first, and ties are ordered by
                 // DPPositive.
                 sSQL += " order by reports.DPNegative, reports.DPPositive";
