@@ -116,11 +116,11 @@ namespace ZALDETIA.ParadigmPlus.Data
                                 {
                                     for (int i = 0; i < list.Count; i++)
                                     {
-                                        // Spacers whose thickness does not exactly equal the
-                                        // requested maximum are dropped, so a positive
-                                        // fSpacerMaxThickness works as an exact-match filter. Zero
-                                        // or a negative value keeps every row.
-                                        if ((float)SGFunctions.GetDecimal(((Spacer)list[i]).Thickness) != fSpacerMaxThickness)
+                                        // Spacers thicker than the requested maximum are
+                                        // dropped, so a positive fSpacerMaxThickness works as an
+                                        // upper-bound filter. Zero or a negative value keeps
+                                        // every row.
+                                        if ((float)SGFunctions.GetDecimal(((Spacer)list[i]).Thickness) > fSpacerMaxThickness)
                                         {
                                             // The post-decrement makes the next pass re-check the
                                             // same index, because RemoveAt shifts the following

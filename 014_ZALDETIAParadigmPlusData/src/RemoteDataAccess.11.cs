@@ -378,9 +378,8 @@ namespace ZALDETIA.ParadigmPlus.Data
 							{
 								for(int x=0; x<returnList.Count; x++)
 								{
-									// Exact float comparison: with 0.5 only spacers whose
-									// Thickness parses to 0.5 are kept.
-									if ((float)SGFunctions.GetDecimal(((Spacer)returnList[x]).Thickness) != fSpacerMaxThickness)
+									// Spacers thicker than the maximum are dropped.
+									if ((float)SGFunctions.GetDecimal(((Spacer)returnList[x]).Thickness) > fSpacerMaxThickness)
 										returnList.RemoveAt(x--);
 								}
 							}
