@@ -326,7 +326,8 @@ namespace ZALDETIA.ParadigmPlus.Data
             AWindow window = (AWindow)Window;
             // The cache key joins the level name with the group ID, for example "MainGlass" and
             // group 4 give "MainGlass4".
-            String sKey = Level.ToString() + window.EntryDoorGroupID.ToString();
+            int groupID = window != null ? window.EntryDoorGroupID : 0;
+            String sKey = Level.ToString() + groupID.ToString();
             if (m_dicEntryDoorQuestions == null) { m_dicEntryDoorQuestions = new Dictionary<string, QuestionList>(); }
 
             if (!m_dicEntryDoorQuestions.ContainsKey(sKey))
@@ -353,7 +354,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                 sSQL.Append("WHERE Category = " + ((int)Level).ToString());
                 // Before V67 the group filter is left out and every group's assignments for the
                 // level are used.
-                if (m_eCurrentSchemaVersion >= DBSchemaVersions.SchemaV67) { sSQL.AppendLine(" AND GroupID = " + window.EntryDoorGroupID); }
+                if (m_eCurrentSchemaVersion >= DBSchemaVersions.SchemaV67) { sSQL.AppendLine(" AND GroupID = " + groupID); }
 
                 using(System.Data.Common.DbCommand oCommand = DBFactory.GetCommand(m_ProviderType, sSQL.ToString(), pplusConn))
                 using(System.Data.Common.DbDataReader oReader = oCommand.ExecuteReader())
@@ -422,7 +423,8 @@ namespace ZALDETIA.ParadigmPlus.Data
 
             AWindow window = (AWindow)Window;
             // The main glass question is cached per window ID and entry door group.
-            String sKey = window.ID.ToString() + window.EntryDoorGroupID.ToString();
+            int groupID = window != null ? window.EntryDoorGroupID : 0;
+            String sKey = (window != null ? window.ID.ToString() : String.Empty) + groupID.ToString();
             Question q = null;
 
             if (!m_dicEntryDoorMainGlassQuestions.ContainsKey(sKey))
@@ -441,7 +443,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                     // The boolean literal is written in each provider's own syntax. Category 1 is
                     // used as stored in the database.
                     sSQL.Append("WHERE E.Category = 1 AND E.IsMainGlassQuestion = " + (m_ProviderType == DataProviderType.Sql ? "YES" : "1"));
-                    if (m_eCurrentSchemaVersion >= DBSchemaVersions.SchemaV67) { sSQL.AppendLine(" AND E.GroupID = " + window.EntryDoorGroupID); }
+                    if (m_eCurrentSchemaVersion >= DBSchemaVersions.SchemaV67) { sSQL.AppendLine(" AND E.GroupID = " + groupID); }
 
                     using (System.Data.Common.DbCommand oCommand = DBFactory.GetCommand(m_ProviderType, sSQL.ToString(), pplusConn))
                     {

@@ -29,8 +29,9 @@ namespace ZALDETIA.ParadigmPlus.Data
 
             // Cast down to AWindow.
             AWindow DataWindow = (AWindow)Window;
+            int GroupID = DataWindow != null ? DataWindow.EntryDoorGroupID : 0;
             // Build local key.
-            string Key = Level + DataWindow.EntryDoorGroupID.ToString();
+            string Key = Level + GroupID.ToString();
             // Instantiate cache dictionary to empty
             // dictionaries if required.
             // Start by checking questions cache.
@@ -70,7 +71,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                         if (m_eCurrentSchemaVersion >= DBSchemaVersions.v112)
                         {
                             SqlParameter groupIDParam = new SqlParameter("@GroupID", SqlDbType.Int);
-                            groupIDParam.Value = DataWindow.EntryDoorGroupID;
+                            groupIDParam.Value = GroupID;
                             cmd.Parameters.Add(groupIDParam);
                         }
                     }
@@ -143,7 +144,8 @@ namespace ZALDETIA.ParadigmPlus.Data
             AWindow DataWindow = (AWindow)Window;
             // The window ID is part of the key because the Host path depends on the questions this
             // window holds in memory.
-            string Key = DataWindow.ID + DataWindow.EntryDoorGroupID.ToString();
+            int GroupID = DataWindow != null ? DataWindow.EntryDoorGroupID : 0;
+            string Key = (DataWindow != null ? DataWindow.ID.ToString() : String.Empty) + GroupID.ToString();
 
             Question q = null;
             // Check the cache to see if we have this question already.
@@ -168,7 +170,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                                 if (m_eCurrentSchemaVersion >= DBSchemaVersions.v112)
                                 {
                                     SqlParameter groupIDParam = new SqlParameter("@GroupID", SqlDbType.Int);
-                                    groupIDParam.Value = DataWindow.EntryDoorGroupID;
+                                    groupIDParam.Value = GroupID;
                                     cmd.Parameters.Add(groupIDParam);
                                 }
                             }
