@@ -254,17 +254,17 @@ namespace ZALDETIA.ParadigmPlus.Data
                     sb.AppendLine(",AHD.Text ");
                 }
 
-                // The parentheses around the inner join, with its ON clause placed after the
-                // optional LEFT JOIN, follow the nested-join form that the OLE DB provider
+                // The parentheses around the inner join, with its ON clause inside them and the
+                // optional LEFT JOIN after them, follow the nested-join form that the OLE DB provider
                 // accepts. Changing the order of these appended lines changes how the joins nest.
                 sb.AppendLine("FROM ( Answers A ");
-                sb.AppendLine("INNER JOIN WindowQuestionsToAnswers Q2A )");
+                sb.AppendLine("INNER JOIN WindowQuestionsToAnswers Q2A ");
+                sb.AppendLine("ON A.AnswerID = Q2A.AnswerID )");
                 if (DataAccessStatic.HasAnswerHoverText(m_eCurrentSchemaVersion))
                 {
                     sb.AppendLine("LEFT OUTER JOIN AnswersHoverData AHD ON A.AnswerID = AHD.AnswerID ");
                 }
 
-                sb.AppendLine("ON A.AnswerID = Q2A.AnswerID ");
                 sb.Append("WHERE Q2A.QuestionID = " + DBFactory.GetGuidSyntax(m_ProviderType, QuestionID));
                 using (DbCommand oCommand = DBFactory.GetCommand(m_ProviderType, sb.ToString(), pplusConn))
                 {
