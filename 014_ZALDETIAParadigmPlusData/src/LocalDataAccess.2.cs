@@ -592,7 +592,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 		/// <summary>
 		/// Returns null, not an empty array, when the schema is older than v15.0.0. The cache key
 		/// is the ID and the type joined by a "\0||\0" separator, for example "42\0||\0" followed
-		/// by the type name. This lookup takes no lock.
+		/// by the type name. The database query runs under the lock.
 		/// </summary>
 		public KeyValuePair<string, string>[] GetQuestionExtraFields(Guid questionID, QuestionExtraFieldType questionType)
 		{
@@ -602,7 +602,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 			{
 				ret = DataAccessStatic.RunCachedLookup(m_oCache, m_oCacheSettings, DataAccessCacheTimeToLiveSettings.CacheTypes.QuestionExtraFields,
 					String.Join("\0||\0", questionID, questionType),
-					() => DataAccessStatic.GetQuestionExtraFields(null, questionID, questionType, m_ProviderType, pplusConn));
+					() => { lock (m_oLocker) { return DataAccessStatic.GetQuestionExtraFields(null, questionID, questionType, m_ProviderType, pplusConn); } });
 			}
 
 			return ret;
@@ -620,7 +620,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 			{
 				ret = DataAccessStatic.RunCachedLookup(m_oCache, m_oCacheSettings, DataAccessCacheTimeToLiveSettings.CacheTypes.QuestionExtraFields,
 					String.Join("\0||\0", questionIntID, questionType),
-					() => DataAccessStatic.GetQuestionExtraFields(questionIntID, null, questionType, m_ProviderType, pplusConn));
+					() => { lock (m_oLocker) { return DataAccessStatic.GetQuestionExtraFields(questionIntID, null, questionType, m_ProviderType, pplusConn); } });
 			}
 
 			return ret;
@@ -801,10 +801,12 @@ namespace ZALDETIA.ParadigmPlus.Data
 
 		/// <summary>
 		/// If several rows match, the last non-null name wins. Returns "" when there is no row or
-		/// only null names. This method takes no lock.
+		/// only null names. This method runs under the lock.
 		/// </summary>
 		public string GetWindowsetStandardGroupName(Guid GroupID)
 		{
+			lock (m_oLocker)
+			{
 			string ret = "";
 
 			string cmdtext = "select groupname from WindowSetStandardGroup where GroupID = '" + GroupID.ToString() + "'";
@@ -821,6 +823,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 			}
 
 			return ret;
+			}
 		}
 
 		/// <summary>
