@@ -831,10 +831,13 @@ namespace ZALDETIA.ParadigmPlus.Data
                     }
                     else
                     {
-                        return DataAccessStatic.LookupAttributesByAttr1And2(Attr1, Attr2, GroupID,
-                            this.pplusConn, this.m_eCurrentSchemaVersion,
-                            this.dtEffectiveDate == DateTime.MinValue ? DateTime.Today : this.dtEffectiveDate.Date,
-                            m_oCache, m_oCacheSettings);
+                        lock (m_oLocker)
+                        {
+                            return DataAccessStatic.LookupAttributesByAttr1And2(Attr1, Attr2, GroupID,
+                                this.pplusConn, this.m_eCurrentSchemaVersion,
+                                this.dtEffectiveDate == DateTime.MinValue ? DateTime.Today : this.dtEffectiveDate.Date,
+                                m_oCache, m_oCacheSettings);
+                        }
                     }
                 },
                 DataAccessStatic.DictionaryToArray,
