@@ -614,9 +614,9 @@ namespace ZALDETIA.ParadigmPlus.Data
                             }
                             else
                             {
-                                // Rows from the reduced query are hidden, since there is no
+                                // Rows from the reduced query are visible, since there is no
                                 // VisibleInConfigurator value to say otherwise.
-                                aStd.Visible = false;
+                                aStd.Visible = true;
                             }
                             al.Add(aStd);
                         }
