@@ -956,7 +956,8 @@ namespace ZALDETIA.ParadigmPlus.Data
         #endregion
 
         /// <summary>
-        /// The hash is built from the text of every public property and then cached. It can be
+        /// The hash is built from the text of every public property, with decimals represented by
+        /// their value-based hash so trailing zeros do not matter, and then cached. It can be
         /// computed only once because the properties have private setters assigned only in the
         /// constructor.
         /// </summary>
@@ -969,7 +970,8 @@ namespace ZALDETIA.ParadigmPlus.Data
                 {
                     // Convert.ToString turns a null property into an empty string. So a null
                     // string and an empty string contribute the same text to the hash source.
-                    strHashSource += Convert.ToString(prop.GetValue(this, null));
+                    object oValue = prop.GetValue(this, null);
+                    strHashSource += (oValue is decimal) ? ((decimal)oValue).GetHashCode().ToString() : Convert.ToString(oValue);
                 }
 
                 // The hash of the concatenated text is cached in the field, so later calls skip
