@@ -693,8 +693,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         }
 
         /// <summary>
-        /// Uses the same procedure and parameters as the single-argument overload, so it returns
-        /// the same value as that overload.
+        /// Uses the same procedure as the single-argument overload, narrowed by location code.
         /// </summary>
         public double GetItemMasterPartQtyOnHand(string Code, string LocationCode)
         {
@@ -707,7 +706,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                     {
                         System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(("GetItemMasterPartQtyOnHand"), conn);
                         CreateParams(cmd, "@Code", System.Data.SqlDbType.VarChar, Code);
-
+                        CreateParams(cmd, "@LocationCode", System.Data.SqlDbType.VarChar, LocationCode);
                         cmd.CommandType = System.Data.CommandType.StoredProcedure;
                         cmd.CommandTimeout = this.m_oAppConfig.CommandTimeOut;
                         using (System.Data.SqlClient.SqlDataReader reader = cmd.ExecuteReader())
