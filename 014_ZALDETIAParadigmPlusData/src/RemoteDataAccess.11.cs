@@ -632,6 +632,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 										// stream needs that stream open for the Bitmap's lifetime.
 										MemoryStream ms = new MemoryStream(b, true);
 										ms.Write(b, 0, (int)b.Length);
+										ms.Position = 0;
 										pC.Image = (Image)new Bitmap(ms);
 									}
 								}
