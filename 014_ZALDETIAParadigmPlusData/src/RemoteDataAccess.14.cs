@@ -651,6 +651,10 @@ namespace ZALDETIA.ParadigmPlus.Data
             {
                 foreach (var define in list)
                 {
+                    if (definitionDictionary.ContainsKey(define.ID))
+                    {
+                        continue;
+                    }
                     // The dictionary count doubles as the "not first" flag for the comma
                     // separator.
                     if (definitionDictionary.Count > 0)
@@ -688,6 +692,13 @@ namespace ZALDETIA.ParadigmPlus.Data
                                 new Guid(rdr["QuestionID"].ToString()),
                                 new Guid(rdr["AnswerID"].ToString()))
                                 );
+                    }
+                    foreach (var list in Definition.Values)
+                    {
+                        foreach (var define in list)
+                        {
+                            define.QuestionsAnswers = definitionDictionary[define.ID].QuestionsAnswers;
+                        }
                     }
                 }
             }
@@ -766,6 +777,10 @@ namespace ZALDETIA.ParadigmPlus.Data
             {
                 foreach (var define in list)
                 {
+                    if (definitionDictionary.ContainsKey(define.ID))
+                    {
+                        continue;
+                    }
                     if (definitionDictionary.Count > 0)
                     {
                         sb.Append(", ");
@@ -806,6 +821,13 @@ namespace ZALDETIA.ParadigmPlus.Data
                                 Convert.ToSingle(rdr["Width"]),
                                 Convert.ToString(rdr["ImageFileName"]))
                                 );
+                    }
+                    foreach (var list in Definition.Values)
+                    {
+                        foreach (var define in list)
+                        {
+                            define.Images = definitionDictionary[define.ID].Images;
+                        }
                     }
                 }
             }
