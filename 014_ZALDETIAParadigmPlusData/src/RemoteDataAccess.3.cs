@@ -141,15 +141,17 @@ namespace ZALDETIA.ParadigmPlus.Data
                         x.StopAtLayout = Convert.ToBoolean(oRead["StopAtLayout"]);
                         x.WSID = Convert.ToInt32(oRead["WindowSetID"]);
                         x.NumberWide = Convert.ToInt32(oRead["NumberWide"]);
-                        // On schema versions from v02Q up to but not including v08Q, the query
-                        // does not select TreeID. Reading it here would throw
-                        // IndexOutOfRangeException there.
+                        // Description is read from v02Q onward and the tree columns only from
+                        // v08Q onward, as the query selects them.
                         if(m_eCurrentSchemaVersion >= DBSchemaVersions.v02Q_v3017)
                         {
                             if(oRead["Description"] != DBNull.Value)
                             {
                                 x.Description = oRead["Description"].ToString();
                             }
+                        }
+                        if(m_eCurrentSchemaVersion >= DBSchemaVersions.v08Q_v3016)
+                        {
                             if(oRead["TreeID"] != DBNull.Value)
                             {
                                 x.TreeID = (int)oRead["TreeID"];
@@ -183,8 +185,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                             sql += ",TreeID,TreeOrder,ProductTreeImageLocation,ProductTreeDisplayName";
                         }
                         // Only rows with QuickCodeType 1 are read by the text query. The tree
-                        // columns are read below without a version check, so versions before v08Q
-                        // throw on that access.
+                        // columns are read below only from v08Q onward.
                         sql += " from FullyConfiguredQuickCodes with (NOLOCK) where QuickCodeType = 1";
                         cmd = new SqlCommand(sql, conn);
                         cmd.CommandType = CommandType.Text;
@@ -207,21 +208,24 @@ namespace ZALDETIA.ParadigmPlus.Data
                         {
                             x.Description = oRead["Description"].ToString();
                         }
-                        if(oRead["TreeID"] != DBNull.Value)
+                        if(m_eCurrentSchemaVersion >= DBSchemaVersions.v08Q_v3016)
                         {
-                            x.TreeID = (int)oRead["TreeID"];
-                        }
-                        if(oRead["TreeOrder"] != DBNull.Value)
-                        {
-                            x.TreeOrder = (int)oRead["TreeOrder"];
-                        }
-                        if(oRead["ProductTreeImageLocation"] != DBNull.Value)
-                        {
-                            x.ProductTreeImageRelativePath = oRead["ProductTreeImageLocation"].ToString();
-                        }
-                        if(oRead["ProductTreeDisplayName"] != DBNull.Value)
-                        {
-                            x.ProductTreeDisplayName = oRead["ProductTreeDisplayName"].ToString();
+                            if(oRead["TreeID"] != DBNull.Value)
+                            {
+                                x.TreeID = (int)oRead["TreeID"];
+                            }
+                            if(oRead["TreeOrder"] != DBNull.Value)
+                            {
+                                x.TreeOrder = (int)oRead["TreeOrder"];
+                            }
+                            if(oRead["ProductTreeImageLocation"] != DBNull.Value)
+                            {
+                                x.ProductTreeImageRelativePath = oRead["ProductTreeImageLocation"].ToString();
+                            }
+                            if(oRead["ProductTreeDisplayName"] != DBNull.Value)
+                            {
+                                x.ProductTreeDisplayName = oRead["ProductTreeDisplayName"].ToString();
+                            }
                         }
                         oCodes.Add(x);
                     }
