@@ -682,6 +682,11 @@ namespace ZALDETIA.ParadigmPlus.Data
             DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetIncludes");
             List<int> alResults = new List<int>();
             string s = GetInclusionsQuery(Filters);
+            if (string.IsNullOrEmpty(s))
+            {
+                DataAccessTraceHelper.EndDebugTrace(m_oAppConfig);
+                return alResults;
+            }
 
             using (DbCommand cmd = DBFactory.GetCommand(m_ProviderType, s, this.pplusConn))
             {
@@ -727,8 +732,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         private string GetInclusionsQuery(StackingInclusionFilterList Filters)
         {
             // A null or empty filter list yields a null query, and callers pass that on as "no
-            // inclusion restriction". GetIncludes(Filters) would then create a command with null
-            // text.
+            // inclusion restriction"; GetIncludes(Filters) returns an empty list.
             if (Filters == null || Filters.Count == 0)
                 return (null);
 

@@ -638,6 +638,8 @@ namespace ZALDETIA.ParadigmPlus.Data
 		{
 			var ids = new List<int>();
 			var sqlString = GetInclusionsQuery(Filters);
+			if (string.IsNullOrEmpty(sqlString))
+				return ids;
 
 			using (SqlConnection connection = GetSQLConnection())
 			{
@@ -691,8 +693,8 @@ namespace ZALDETIA.ParadigmPlus.Data
 		private string GetInclusionsQuery(StackingInclusionFilterList Filters)
 		{
 			// A null or empty filter list gives null rather than an empty query. Callers that
-			// build trees skip trimming on null, but GetIncludes(Filters) would hand null to
-			// SqlCommand.
+			// build trees skip trimming on null, and GetIncludes(Filters) returns an empty
+			// list.
 			if (Filters == null || Filters.Count == 0)
 				return null;
 
