@@ -296,12 +296,12 @@ namespace ZALDETIA.ParadigmPlus.Data
                 AWindow window = null;
 
                 // The PK cache is used only when this call is not building that cache and the
-                // brand has an entry for this WID. On a hit, the entry gets the current MRU
-                // number, which marks it recently used for the eviction in
-                // EvictLeastRecentlyUsedWindows.
+                // brand has an entry for this WID. On a hit, a clone of the cached window is used
+                // and the entry gets the current MRU number, which marks it recently used for the
+                // eviction in EvictLeastRecentlyUsedWindows.
                 if (CreatingPKCache == false && pkc != null && pkc.WindowCacheClass.ContainsKey(WID))
                 {
-                    window = pkc.WindowCacheClass[WID].Window;
+                    window = pkc.WindowCacheClass[WID].Window.Clone(false, this);
                     pkc.WindowCacheClass[WID].MRUNumber = m_oPKDataCache.CurrentWindowMRUNumber;
                     m_oPKDataCache.WindowHits += 1;
                     DataAccessStatic.LogPKCacheHitOrMiss(PKDLLTypes.Window, WID.ToString(), true, window,

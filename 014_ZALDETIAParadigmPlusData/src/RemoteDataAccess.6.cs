@@ -173,11 +173,11 @@ namespace ZALDETIA.ParadigmPlus.Data {
 				ProductGroupKey oKey = bUsePGDates ? new ProductGroupKey() : null;
 				AWindow oWindow = null;
 				PKCachedData oPKCache = this.GetPKDataCache();
-				// A shared product-cache hit returns the cached window itself, not a clone, and
-				// stamps it with the current MRU number so the least-recently-used eviction keeps
+				// A shared product-cache hit returns a clone of the cached window, and stamps the
+				// cache entry with the current MRU number so the least-recently-used eviction keeps
 				// it.
 				if (this.CreatingPKCache == false && oPKCache != null && oPKCache.WindowCacheClass.ContainsKey(WID)) {
-					oWindow = oPKCache.WindowCacheClass[WID].Window;
+					oWindow = (AWindow)oPKCache.WindowCacheClass[WID].Window.Clone(false, this);
 					if (this.CreatingPKCache == false) {
 						oPKCache.WindowCacheClass[WID].MRUNumber = m_oPKDataCache.CurrentWindowMRUNumber;
 						DataAccessStatic.LogPKCacheHitOrMiss(PKDLLTypes.AWindow, WID.ToString(), true, oWindow, m_oAppConfig, this.CreatingPKCache,
