@@ -377,10 +377,10 @@ namespace ZALDETIA.ParadigmPlus.Data {
             pproc.Parameters.Add("@Code", m_eCurrentSchemaVersion >= DBSchemaVersions.Version_102 ?
               SqlDbType.NVarChar : SqlDbType.VarChar).Value = Code;
             pproc.Parameters.AddWithValue("@GroupID", Group);
-            // Width and Height are sent as their ToString text, and the server converts that text
-            // for the comparison.
-            pproc.Parameters.AddWithValue("@Width", Width.ToString());
-            pproc.Parameters.AddWithValue("@Height", Height.ToString());
+            // Width and Height are sent as text, float sizes in the invariant culture, and the
+            // server converts that text for the comparison.
+            pproc.Parameters.AddWithValue("@Width", Width is float ? Convert.ToSingle(Width).ToString(CultureInfo.InvariantCulture) : Width.ToString());
+            pproc.Parameters.AddWithValue("@Height", Height is float ? Convert.ToSingle(Height).ToString(CultureInfo.InvariantCulture) : Height.ToString());
             using (SqlDataReader objReader = pproc.ExecuteReader())
             {
                 if (objReader.Read())
