@@ -195,7 +195,7 @@ where r.DoorModelID = @DoorModelID
                     param2.ParameterName = "Type";
                     // Type 1 is the template type used for series rows in this query.
                     param2.Value = 1;
-                    cmd.Parameters.Add(param2);
+                    cmd.Parameters.Insert(0, param2);
 
                     using (IDataReader reader = cmd.ExecuteReader())
                     {
@@ -442,19 +442,20 @@ where r.DoorModelID = @DoorModelID
         /// </summary>
         internal static List<List<string>> LookupQAFilteringTableLegacy(IDbConnection pplusConn, int groupID, DBSchemaVersions schemaVersion, FENMEROObjectCache cache, DataAccessCacheTimeToLiveSettings cacheSettings)
         {
-            // The first row's length sets the column count. Because rows are filtered, a row
-            // shorter than the first makes qq[ii] throw IndexOutOfRangeException.
+            // The longest row's length sets the column count. Because rows are filtered, a row
+            // shorter than a column index contributes no entry to that column.
             string[][] limitedQAFilterRecords = LookupQAFilteringTable(pplusConn, groupID, schemaVersion, cache, cacheSettings);
 
             if (limitedQAFilterRecords.Length > 0)
             {
-                List<List<string>> limitedRecordsListRet = new List<List<string>>(limitedQAFilterRecords[0].Length);
+                int columnCount = limitedQAFilterRecords.Max(r => r.Length);
+                List<List<string>> limitedRecordsListRet = new List<List<string>>(columnCount);
 
-                for (int ii = 0; ii < limitedQAFilterRecords[0].Length; ii++)
+                for (int ii = 0; ii < columnCount; ii++)
                 {
                     // ii is a loop variable captured by the lambda. It is safe here only because
                     // ToList runs the query right away, inside the iteration.
-                    limitedRecordsListRet.Add(limitedQAFilterRecords.Select(qq => qq[ii]).ToList());
+                    limitedRecordsListRet.Add(limitedQAFilterRecords.Where(qq => ii < qq.Length).Select(qq => qq[ii]).ToList());
                 }
 
                 return limitedRecordsListRet;
