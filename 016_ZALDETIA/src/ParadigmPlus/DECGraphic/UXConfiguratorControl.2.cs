@@ -103,7 +103,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
                     WindowGroup, Configuration, NumericDisplayParameters);
                   if (successfulStackingOperation)
                   {
-                    SyncWindowSetObjects.SyncWindowSetData(WindowGroup, frmMullOptions.SelectedWindowSet, ref windowsetToCopyFrom, false, WindowGroup.ParadigmPlusAppConfig.CustomDimensionNameWidth, WindowGroup.ParadigmPlusAppConfig.CustomDimensionNameWidth, true, true, SynchronizationContext.AfterAddingAWindowset, true);
+                    SyncWindowSetObjects.SyncWindowSetData(WindowGroup, frmMullOptions.SelectedWindowSet, ref windowsetToCopyFrom, false, WindowGroup.ParadigmPlusAppConfig.CustomDimensionNameWidth, WindowGroup.ParadigmPlusAppConfig.CustomDimensionNameHeight, true, true, SynchronizationContext.AfterAddingAWindowset, true);
                     MullCopyWindowsetParameters message = new MullCopyWindowsetParameters(WindowGroup, frmMullOptions.SelectedSites, frmMullOptions.SelectedWindowSet, windowsetToCopyFrom);
                     WindowGroup.LibraryObject.MullCopyWindowsetSetup(message);
                     WindowGroup.StackingInProgress = false;
