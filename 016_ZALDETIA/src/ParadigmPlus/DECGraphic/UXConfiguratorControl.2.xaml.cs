@@ -656,7 +656,7 @@ public partial class UXConfiguratorControl
 						// No lim and no pk is a bad situation
 						if (lim == null && !oDisplayProperties.IsPKOverridePrice)
 						{
-							return;
+							continue;
 						}
 
 						if (worker != null && worker.CancellationPending)
