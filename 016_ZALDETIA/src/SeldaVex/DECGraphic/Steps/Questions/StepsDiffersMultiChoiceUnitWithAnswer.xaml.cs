@@ -184,7 +184,7 @@ namespace ZALDETIA.SeldaVex.DECGraphic.Steps.Questions
                         parms = new AnswerPredictionParameters
                         {
                             CurrentAnswerPricing = _currentCustomerPricing,
-                            Question = _currentQuestion,
+                            Question = q,
                             TipToTipDimensions = _tipToTipDimensionList,
                             WindowGroupSnapShot = _windowGroupCloneSnapshot,
                             DataAccess = _clonedDataAccess,
