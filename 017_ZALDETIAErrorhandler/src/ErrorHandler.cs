@@ -148,11 +148,23 @@ namespace ZALDETIA.Errorhandler
 		}
 
         /// <summary>
-        /// Chains to this(err), so the report is already built when these fields are set; they are
+        /// The report is already built when these fields are set; they are
         /// only read when the connectivity link is clicked.
         /// </summary>
-        public ErrorHandler(System.Exception err, string fenmeroApplicationName, string fenmeroUsername, string fenmeroPassword) : this(err)
+        public ErrorHandler(System.Exception err, string fenmeroApplicationName, string fenmeroUsername, string fenmeroPassword)
         {
+            this.InitializeComponent();
+
+            hpHelpProvider = new HelpProvider();
+            this.HelpButton = true;
+
+            hpHelpProvider.HelpNamespace = ErrorHandler.HELP_FILE_NAME;
+            hpHelpProvider.SetHelpKeyword(this, ErrorHandler.HELP_FILE_TOPIC);
+            hpHelpProvider.SetHelpNavigator(this, HelpNavigator.Topic);
+            hpHelpProvider.SetShowHelp(this, true);
+
+            Initialize(err, Assembly.GetCallingAssembly());
+
             this.m_sFENMEROApplicationName = fenmeroApplicationName;
             this.m_sFENMEROUsername = fenmeroUsername;
             this.m_sFENMEROPassword = fenmeroPassword;
