@@ -262,7 +262,7 @@ namespace ZALDETIA.HelperClasses
                 // quantity also counts, while labour, markup, discount and number -1 lines are
                 // exempt from that second test.
                 if (lineItem.Deleted || lineItem.Canceled == CanceledStatus.True ||
-                    ((lineItem.Quantity == 0) && (lineItem.POLineItem.OrderQty == 0)
+                    ((lineItem.Quantity == 0) && (lineItem.POLineItem != null) && (lineItem.POLineItem.OrderQty == 0)
                      || (quote.StartedAsPO && !PurchaseQuantityAlwaysZero(lineItem) && (lineItem.POLineItem != null) && (lineItem.POLineItem.OrderQty == 0))))
                 {
                     foundDeletedOrCanceled = true;
