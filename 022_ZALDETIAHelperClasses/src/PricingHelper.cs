@@ -333,8 +333,7 @@ namespace ZALDETIA.HelperClasses
             // promotions.
             if (quote != null && (quote.Status == QuoteStatus.Entered
                     || (quote.Status == QuoteStatus.OrderReceived && appObject.User.ValidateSecurity("ReOrderQuote"))
-                    || (quote.Status == QuoteStatus.Acknowledged || quote.Status == QuoteStatus.OrderInvoiced
-                            || (quote.Status == QuoteStatus.Acknowledged && appObject.AppConfig.UpdateCertifedPricing))))
+                    || (quote.Status == QuoteStatus.Acknowledged && appObject.AppConfig.UpdateCertifedPricing)))
             {
                 for (int i = 0; i < quote.LineItemMasters.Count; i++)
                 {
@@ -766,7 +765,7 @@ namespace ZALDETIA.HelperClasses
                 // Line taxes are recalculated only when at least one of Tax3/Tax4 changed.
                 if (taxChangesSinceSetup)
                 {
-                    pricingChanged |= Pricing.UpdateTaxes(TaxesChangedDict, false, quote, Guid.Empty, newTaxCodeId, installationLinesEnabled, serviceOrderEnabled, appConfig.AutoUpdateInstalltionLineTaxes, useDealerTaxForServiceOrderEnabled, isWholesale);
+                    pricingChanged |= Pricing.UpdateTaxes(TaxesChangedDict, false, quote, Guid.Empty, newTaxCodeId, installationLinesEnabled, serviceOrderEnabled, appConfig != null && appConfig.AutoUpdateInstalltionLineTaxes, useDealerTaxForServiceOrderEnabled, isWholesale);
 
                     // Setup charges receive only the dealer taxes that changed. Tax3 maps to
                     // dealer tax 1 and Tax4 maps to dealer tax 2.
