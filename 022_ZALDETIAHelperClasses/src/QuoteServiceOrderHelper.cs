@@ -178,7 +178,10 @@ namespace ZALDETIA.HelperClasses
             // child quote is passed to the programming point untouched.
             if (Param.AppObject.AppConfig.EnableStandardChildQuoteNumbering)
             {
-                Param.ChildQuote.PONumber = string.Empty;
+                if (Param.ChildQuote != null)
+                {
+                    Param.ChildQuote.PONumber = string.Empty;
+                }
 
                 // A number is assigned only when the network is available and both quotes exist,
                 // so an offline save keeps an empty UserQuoteNumber and leaves numbering to the
@@ -205,7 +208,10 @@ namespace ZALDETIA.HelperClasses
         /// <returns>Returns bool defining if the programming point succeeds</returns>
         public static bool BeforeTemplateOptionSave(ContractAdjustmentInfo Param, AProgrammingPoints ProgrammingPoints)
         {
-            Param.ChildQuote.PONumber = string.Empty;
+            if (Param.ChildQuote != null)
+            {
+                Param.ChildQuote.PONumber = string.Empty;
+            }
 
             if (Param.ChildQuote != null && Param.QuoteToAdjust != null && Param.AppObject.NetworkIsAvailable)
             {
