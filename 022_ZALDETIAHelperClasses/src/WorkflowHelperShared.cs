@@ -1591,7 +1591,8 @@ namespace ZALDETIA.HelperClasses
 
         /// <summary>
         /// Sets or clears the line's special-order approval. A quote already loaded is changed in
-        /// memory. Without one, the line item master is loaded and saved through SQL.
+        /// memory. Without one, the line item master is loaded and saved through SQL. A line that is
+        /// not found that way (or without SQL access) is left as it is.
         /// </summary>
         public static void SetSpecialOrderStatus(QuoteWFInfo quoteInfo, Guid lineItemID, bool lineComplete,
                                                  clsQuotation currentQuote,
@@ -1622,6 +1623,10 @@ namespace ZALDETIA.HelperClasses
                     appObject.RemoteDataAccessSQL.LoadLineItemMaster(ref lim);
                     oLine = lim.GetLineItem(lineItemID);
                 }
+            }
+            if (oLine == null)
+            {
+                return;
             }
             oLine.SpecialOrderApproval = lineComplete;
             oLine.SpecialOrderProcessComplete = lineComplete;
@@ -2292,7 +2297,7 @@ namespace ZALDETIA.HelperClasses
                 var add = true;
                 var minDate = oQuote.StartDate;
 
-                foreach (QuoteWFLink oChildLink in childTask.ChildLinks)
+                foreach (QuoteWFLink oChildLink in childTask.ParentLinks)
                 {
                     var oGrandChild = oChildLink.ParentTask;
                     if (oGrandChild == oTask)
