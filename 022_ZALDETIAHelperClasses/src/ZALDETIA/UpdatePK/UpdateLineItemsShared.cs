@@ -534,9 +534,8 @@ namespace ZALDETIA.UpdatePK
                         }
                     }
                     // A multiplier field stores the complement of the discount. For example, a 30
-                    // percent discount becomes 70. This also runs when no code matched, turning -1
-                    // into 101.
-                    if (quoteHeaderPriceCodeField.Multiplier)
+                    // percent discount becomes 70. When no code matched, -1 is kept as is.
+                    if (quoteHeaderPriceCodeField.Multiplier && discount != -1.0F)
                     {
                         discount = 100.0F - discount;
                     }
