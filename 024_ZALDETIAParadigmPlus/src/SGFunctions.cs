@@ -483,15 +483,15 @@ namespace ZALDETIA.ParadigmPlus
 						{
 							ymax = dl.Y1;
 						} 
-						else if(ymax <= dl.Y2)
+						if(ymax <= dl.Y2)
 						{
 							ymax = dl.Y2;
 						}
-						else if(ymin >= dl.Y1)
+						if(ymin >= dl.Y1)
 						{
 							ymin = dl.Y1;
 						} 
-						else if(ymin >= dl.Y2)
+						if(ymin >= dl.Y2)
 						{
 							ymin = dl.Y2;
 						}
@@ -521,15 +521,15 @@ namespace ZALDETIA.ParadigmPlus
 						{
 							ymax = da.Y1;
 						} 
-						else if(ymax <= da.Y2)
+						if(ymax <= da.Y2)
 						{
 							ymax = da.Y2;
 						}
-						else if(ymin >= da.Y1)
+						if(ymin >= da.Y1)
 						{
 							ymin = da.Y1;
 						} 
-						else if(ymin >= da.Y2)
+						if(ymin >= da.Y2)
 						{
 							ymin = da.Y2;
 						}
@@ -586,7 +586,7 @@ namespace ZALDETIA.ParadigmPlus
 								if((dl.Y1 <= ypoint && dl.Y2 >= ypoint) ||
 									(dl.Y1 >= ypoint && dl.Y2 <= ypoint)) 
 								{
-									xIntersect = dl.X1 + (Math.Abs((dl.X2 - dl.X1) / (dl.Y2 - dl.Y1)) * (ypoint - dl.Y1));
+									xIntersect = dl.X1 + (((dl.X2 - dl.X1) / (dl.Y2 - dl.Y1)) * (ypoint - dl.Y1));
 									foundIntersection = true;
 								}
 								break;
@@ -623,6 +623,7 @@ namespace ZALDETIA.ParadigmPlus
 										else
 											xIntersect = da.Height/2 * Math.Cos(arcAngle) + da.CenterX;
 									}
+									xIntersect = da.Height/2 * Math.Cos(arcAngle) + da.CenterX;
 
 									foundIntersection = true;
 								}
@@ -2844,7 +2845,7 @@ namespace ZALDETIA.ParadigmPlus
 
             if (oTestVector.GetMagnitude() <= oMainVector.GetMagnitude() + LineTolerance)
             {
-                if (Math.Abs(oTestVector.GetDirection() - oMainVector.GetDirection()) < LineTolerance)
+                if (Math.Abs(oTestVector.GetDirection() - oMainVector.GetDirection()) < LineTolerance && oTestVector.GetMagnitude() * Math.Sin(Math.Abs(oTestVector.GetDirection() - oMainVector.GetDirection())) < LineTolerance)
                 {
                     return true;
                 }
