@@ -1431,24 +1431,25 @@ namespace ZALDETIA.Controls.LineItemControl
 						{
 							var promo = new AppliedCustomerPromotion();
 							promo = existingPromo.Copy();
-							if (confirmationList.ContainsKey(promo.DefaultDescription))
+							var promoKey = promo.DefaultDescription + "|" + promo.PromotionID + "|" + promo.StartDate.Ticks + "|" + promo.EndDate.Ticks;
+							if (confirmationList.ContainsKey(promoKey))
 							{
-								if (confirmationList[promo.DefaultDescription].PromotionID.Equals(promo.PromotionID))
+								if (confirmationList[promoKey].PromotionID.Equals(promo.PromotionID))
 								{
-									if (confirmationList[promo.DefaultDescription].StartDate.Equals(promo.StartDate))
+									if (confirmationList[promoKey].StartDate.Equals(promo.StartDate))
 									{
-										if (confirmationList[promo.DefaultDescription].EndDate.Equals(promo.EndDate))
+										if (confirmationList[promoKey].EndDate.Equals(promo.EndDate))
 										{
-											confirmationList[promo.DefaultDescription].Savings =
-												confirmationList[promo.DefaultDescription].Savings + promo.Savings;
+											confirmationList[promoKey].Savings =
+												confirmationList[promoKey].Savings + promo.Savings;
 											continue;
 										}
 									}
 								}
 							}
-							// Add throws if a description repeats with a different ID or different
-							// dates, because the key is already present.
-							confirmationList.Add(promo.DefaultDescription, promo);
+							// A description that repeats with a different ID or different dates is
+							// kept as a separate entry, because the key includes them.
+							confirmationList.Add(promoKey, promo);
 						}
 					}
 					list = new AppliedCustomerPromotionList();
