@@ -288,14 +288,14 @@ namespace ZALDETIA.LocalDataAccess
                 DbConnection conn = GetDBConnection();
                 string strSQL = null;
 
-                // The two providers need different TOP syntax. Any other provider leaves strSQL
+                // The two providers need different row-limit syntax. Any other provider leaves strSQL
                 // null.
                 switch (m_eBraberenDBType)
                 {
                     case DataProviderType.SqlServerCE:
                         strSQL = "SELECT TOP 1 1 FROM (UsersToClients INNER JOIN Users ON Users.UserID = UsersToClients.UserID) INNER JOIN Clients ON Clients.ClientID = UsersToClients.ClientID WHERE Users.UserID = " + SQLHelper.GetGuidSyntax(m_eBraberenDBType, UserID) + " AND Clients.UseCustomerListPriceCodes IS NOT NULL AND Clients.UseCustomerListPriceCodes = 1"; break;
                     case DataProviderType.SQLite:
-                        strSQL = "SELECT TOP (1) 1 FROM (UsersToClients INNER JOIN Users ON Users.UserID = UsersToClients.UserID) INNER JOIN Clients ON Clients.ClientID = UsersToClients.ClientID WHERE Users.UserID = " + SQLHelper.GetGuidSyntax(m_eBraberenDBType, UserID) + " AND Clients.UseCustomerListPriceCodes IS NOT NULL AND Clients.UseCustomerListPriceCodes = 1"; break;
+                        strSQL = "SELECT 1 FROM (UsersToClients INNER JOIN Users ON Users.UserID = UsersToClients.UserID) INNER JOIN Clients ON Clients.ClientID = UsersToClients.ClientID WHERE Users.UserID = " + SQLHelper.GetGuidSyntax(m_eBraberenDBType, UserID) + " AND Clients.UseCustomerListPriceCodes IS NOT NULL AND Clients.UseCustomerListPriceCodes = 1 LIMIT 1"; break;
                 }
 
                 DbCommand cmd = DBFactory.GetCommand(m_eBraberenDBType, strSQL, conn);
