@@ -253,7 +253,7 @@ namespace nsoftware.IBizQB
 						// marshalled to the control's thread with the sender and event args.
 						IAsyncResult async = invoker.BeginInvoke(onError, new object[] {this, e});
 						// Have to use this rather than EndInvoke because EndInvoke blocks the main thread and stops events from firing.
-						while(!async.IsCompleted) Monitor.Wait(this, 10);
+						lock(this) { while(!async.IsCompleted) Monitor.Wait(this, 10); }
 						// The call has already finished here, so EndInvoke returns at once and
 						// rethrows any exception the handler threw, which the catch below then
 						// wraps.
@@ -294,7 +294,7 @@ namespace nsoftware.IBizQB
 					if (invoker != null && invoker.InvokeRequired) {
 						IAsyncResult async = invoker.BeginInvoke(onStatus, new object[] {this, e});
 						// Have to use this rather than EndInvoke because EndInvoke blocks the main thread and stops events from firing.
-						while(!async.IsCompleted) Monitor.Wait(this, 10);
+						lock(this) { while(!async.IsCompleted) Monitor.Wait(this, 10); }
 						invoker.EndInvoke(async);
 					} else {
 						onStatus(this, e);
@@ -329,7 +329,7 @@ namespace nsoftware.IBizQB
 					if (invoker != null && invoker.InvokeRequired) {
 						IAsyncResult async = invoker.BeginInvoke(onWarning, new object[] {this, e});
 						// Have to use this rather than EndInvoke because EndInvoke blocks the main thread and stops events from firing.
-						while(!async.IsCompleted) Monitor.Wait(this, 10);
+						lock(this) { while(!async.IsCompleted) Monitor.Wait(this, 10); }
 						invoker.EndInvoke(async);
 					} else {
 						onWarning(this, e);
