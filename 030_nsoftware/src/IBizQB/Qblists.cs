@@ -290,7 +290,7 @@ public delegate void OnWarningHandler(object sender, QblistsWarningEventArgs e);
             // thread does not go on before the handler returns. EndInvoke then passes on any
             // exception the handler threw.
             while(!ar.IsCompleted) { 
-              Monitor.Wait(this, 10); 
+              lock(this) Monitor.Wait(this, 10); 
             }
             invoker.EndInvoke(ar);
           } else {
@@ -313,7 +313,7 @@ public delegate void OnWarningHandler(object sender, QblistsWarningEventArgs e);
           if (invoker!=null && invoker.InvokeRequired) {
             IAsyncResult ar = invoker.BeginInvoke(statusHandler,new object[] { this, e });
             while(!ar.IsCompleted) { 
-              Monitor.Wait(this, 10); 
+              lock(this) Monitor.Wait(this, 10); 
             }
             invoker.EndInvoke(ar);
           } else {
@@ -335,7 +335,7 @@ public delegate void OnWarningHandler(object sender, QblistsWarningEventArgs e);
           if (invoker!=null && invoker.InvokeRequired) {
             IAsyncResult ar = invoker.BeginInvoke(warningHandler,new object[] { this, e });
             while(!ar.IsCompleted) { 
-              Monitor.Wait(this, 10); 
+              lock(this) Monitor.Wait(this, 10); 
             }
             invoker.EndInvoke(ar);
           } else {
