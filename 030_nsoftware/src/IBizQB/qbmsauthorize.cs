@@ -299,7 +299,7 @@ static readonly object licenseManagerLock = new object();
             // The loop polls in 10 ms steps until the marshalled call completes. EndInvoke then
             // rethrows any exception the handler raised on the UI thread.
             while (!ar.IsCompleted) {
-              System.Threading.Monitor.Wait(sc, 10);
+              lock (sc) System.Threading.Monitor.Wait(sc, 10);
             }
             invoker.EndInvoke(ar);
           }
@@ -348,7 +348,7 @@ static readonly object licenseManagerLock = new object();
             System.IAsyncResult ar = invoker.BeginInvoke(onStatus, new object[] { this, args});
             object sc = this;
             while (!ar.IsCompleted) {
-              System.Threading.Monitor.Wait(sc, 10);
+              lock (sc) System.Threading.Monitor.Wait(sc, 10);
             }
             invoker.EndInvoke(ar);
           }
@@ -395,7 +395,7 @@ static readonly object licenseManagerLock = new object();
             System.IAsyncResult ar = invoker.BeginInvoke(onWarning, new object[] { this, args});
             object sc = this;
             while (!ar.IsCompleted) {
-              System.Threading.Monitor.Wait(sc, 10);
+              lock (sc) System.Threading.Monitor.Wait(sc, 10);
             }
             invoker.EndInvoke(ar);
           }
@@ -453,7 +453,7 @@ static readonly object licenseManagerLock = new object();
             System.IAsyncResult ar = invoker.BeginInvoke(onSSLServerAuthentication, new object[] { this, args});
             object sc = this;
             while (!ar.IsCompleted) {
-              System.Threading.Monitor.Wait(sc, 10);
+              lock (sc) System.Threading.Monitor.Wait(sc, 10);
             }
             invoker.EndInvoke(ar);
           }
@@ -502,7 +502,7 @@ static readonly object licenseManagerLock = new object();
             System.IAsyncResult ar = invoker.BeginInvoke(onSSLStatus, new object[] { this, args});
             object sc = this;
             while (!ar.IsCompleted) {
-              System.Threading.Monitor.Wait(sc, 10);
+              lock (sc) System.Threading.Monitor.Wait(sc, 10);
             }
             invoker.EndInvoke(ar);
           }
