@@ -565,17 +565,15 @@ namespace ZALDETIA.PartsConfigurator.Data
             }
 
 
-            // Tree lookup uses AdditionalID, or 0 when it is null. For a search across all
-            // databases, parts from additional databases are therefore looked up in the main
-            // database's tree.
+            // Tree lookup uses the database each part was read from.
             if (loadTree)
             {
                 foreach (Part oPart in lPart)
                 {
                     // These are two database trips per part, and the full tree is reloaded on each
                     // pass.
-                    List<ListTreeParent> ltp = GetPartTreePosition(oPart.PartID, AdditionalID.GetValueOrDefault());
-                    List<PartTreeNode> lptn = GetAllTreeNodes(AdditionalID.GetValueOrDefault());
+                    List<ListTreeParent> ltp = GetPartTreePosition(oPart.PartID, oPart.AdditionalDatabaseID);
+                    List<PartTreeNode> lptn = GetAllTreeNodes(oPart.AdditionalDatabaseID);
                     DataAccessCommon.BuildPartParentTreeNodes(oPart, ltp, lptn);
                 }
             }
@@ -763,7 +761,7 @@ namespace ZALDETIA.PartsConfigurator.Data
                                 treeIds.Add(treeId);
                                 // This list keeps each ID only the first time it appears for a
                                 // database. The same number under two databases is still added
-                                // twice, so it gets queried twice.
+                                // twice.
                                 distinctPartQueryTreeIds.Add(treeId);
                             }
                         }
@@ -853,11 +851,13 @@ namespace ZALDETIA.PartsConfigurator.Data
             {
                 List<Part> filteredParts = new List<Part>();
 
-                // Each database's tree is read separately, but parts are matched by PartID alone.
-                // A part ID from one database can match a tree ID in another, and parts reached
-                // through several nodes are added more than once.
+                // Each database's tree is read separately, and only that database's tree IDs and
+                // parts are matched. Matches are kept once each, in the sorted order of oParts.
                 foreach (PartsDatabaseInfo pdi in m_AdditionalDatabaseIdToConnection.Values)
                 {
+                    if (!partQueryTreeIds.TryGetValue(pdi.AdditionalDatabaseID, out HashSet<int> dbTreeIds))
+                        continue;
+                    List<Part> dbParts = oParts.FindAll(x => x.AdditionalDatabaseID == pdi.AdditionalDatabaseID);
                     Dictionary<int, List<int>> parentAndChildTreeIDs = new Dictionary<int, List<int>>();
 
                     #region Currently used to break a subtree down by node.
@@ -870,9 +870,9 @@ namespace ZALDETIA.PartsConfigurator.Data
                             parentAndChildTreeIDs = GetParentChildTreeIds(command);
                             
                             //Iterate the Tree Nodes.
-                            foreach (int treeId in distinctPartQueryTreeIds)
+                            foreach (int treeId in dbTreeIds)
                             {
-                                List<Part> addParts = FetchPartsByTreeId(command, treeId, oParts, parentAndChildTreeIDs);
+                                List<Part> addParts = FetchPartsByTreeId(command, treeId, dbParts, parentAndChildTreeIDs);
                                 if (addParts != null && addParts.Count > 0)
                                 {
                                     filteredParts.AddRange(addParts);
@@ -882,7 +882,8 @@ namespace ZALDETIA.PartsConfigurator.Data
                     }
                     #endregion
                 }
-                oParts = filteredParts;
+                HashSet<Part> matchedParts = new HashSet<Part>(filteredParts);
+                oParts = oParts.FindAll(matchedParts.Contains);
             }
             return oParts;
         }
@@ -1552,9 +1553,8 @@ namespace ZALDETIA.PartsConfigurator.Data
                     new SqlConnection(m_AdditionalDatabaseIdToConnection[part.AdditionalDatabaseID].DatabaseConnectionString))
             {
                 connection.Open();
-                // A row whose PartType is NULL fails the != test in SQL. Such a part is not
-                // reported as stock here, while other queries treat NULL as stock.
-                string strSQL = "SELECT TOP 1 1 FROM PartsToClients WHERE ClientID = @ClientID AND PartID = @PartID AND PartType != @NonStockPartType";
+                // A row whose PartType is NULL is reported as stock, as in the other queries.
+                string strSQL = "SELECT TOP 1 1 FROM PartsToClients WHERE ClientID = @ClientID AND PartID = @PartID AND (PartType IS NULL OR PartType != @NonStockPartType)";
                 using (SqlCommand command = new SqlCommand(strSQL, connection))
                 {
                     command.CommandType = CommandType.Text;
