@@ -19,12 +19,17 @@ namespace PartSelectorUI
             if (dataGridRow != null)
             {
                 DataGridCellsPresenter dataGridCellsPresenter = GetVisualChild<DataGridCellsPresenter>(dataGridRow);
+                if (dataGridCellsPresenter == null)
+                {
+                    dataGridRow.ApplyTemplate();
+                    dataGridCellsPresenter = GetVisualChild<DataGridCellsPresenter>(dataGridRow);
+                }
                 dataGridCell = (DataGridCell)dataGridCellsPresenter.ItemContainerGenerator.ContainerFromIndex(columnIndex);
                 // A null cell means its column has not been generated yet. The cell is scrolled
                 // into view and requested again, and the result is still null if that fails.
                 if (dataGridCell == null)
                 {
-                    dataGrid.ScrollIntoView(dataGridRow, dataGrid.Columns[columnIndex]);
+                    dataGrid.ScrollIntoView(dataGridRow.Item, dataGrid.Columns[columnIndex]);
                     dataGridCell = (DataGridCell)dataGridCellsPresenter.ItemContainerGenerator.ContainerFromIndex(columnIndex);
                 }
             }
