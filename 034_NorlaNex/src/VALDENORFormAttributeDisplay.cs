@@ -485,7 +485,14 @@ namespace NorlaNex
         private void LoadGrid(AttributeDisplayData oAdd)
         {
             Dictionary<AttributeDisplayRow, bool> dicAttrRows = new Dictionary<AttributeDisplayRow, bool>();
-            this.iGridAttributes.Rows.Clear();
+            if (m_bSignOffMode && this.iGridAttributes.Rows.Count > 0)
+            {
+                this.iGridAttributes.Rows.RemoveRange(1, this.iGridAttributes.Rows.Count - 1);
+            }
+            else
+            {
+                this.iGridAttributes.Rows.Clear();
+            }
             Boolean blnMatches_Preferences = false;
 
             using (Graphics g = this.CreateGraphics())
