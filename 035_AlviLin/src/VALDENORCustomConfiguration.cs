@@ -278,9 +278,8 @@ namespace AlviLin
                     }
                     ServiceTypeSettings.Add(reason);
                 }
-                // A service type with no Name node has a null name, and the comparison then throws
-                // a NullReferenceException.
-                ServiceTypeSettings.Sort((s1, s2) => s1.Name.CompareTo(s2.Name));
+                // A service type with no Name node has a null name, which sorts before named ones.
+                ServiceTypeSettings.Sort((s1, s2) => string.Compare(s1.Name, s2.Name));
             }
         }
 
