@@ -750,8 +750,11 @@ namespace ZALDETIA.BaseQuoteHeaderCustomControl
             }
             else
             {
-                m_oQuote.ExtraFields[1] = string.Empty; //[1] = client tax code (ie ordertaker code)
-                m_oQuote.ExtraFields[2] = string.Empty;  // [2] = extra data field 10  
+                if (m_oQuote.ExtraFields != null)
+                {
+                    m_oQuote.ExtraFields[1] = string.Empty; //[1] = client tax code (ie ordertaker code)
+                    m_oQuote.ExtraFields[2] = string.Empty;  // [2] = extra data field 10  
+                }
                 sTaxCode = string.Empty;
             }
 
@@ -916,7 +919,7 @@ namespace ZALDETIA.BaseQuoteHeaderCustomControl
                     oShippingZone = m_oAppObject.LocalDataAccess.GetShippingZoneList().FirstOrDefault(
                         x => x.ShippingZoneID == m_oQuote.ShippingZoneID);
 
-                if (oShippingZone.Name != null && oShippingZone.Name.ToLower() == m_sNonStandard &&
+                if (oShippingZone != null && oShippingZone.Name != null && oShippingZone.Name.ToLower() == m_sNonStandard &&
                     m_oAppObject.User.ValidateSecurity("VALDENOR_CanEnterNonStandardShipZone"))
                 {
                     result = true;
@@ -1161,7 +1164,8 @@ namespace ZALDETIA.BaseQuoteHeaderCustomControl
             {
                 //0 = Not a Trade Day
                 //1 = Trade Day
-                m_oQuote.ExtraFields[6] = chbTradeDay.Checked?"1":"0";
+                if (m_oQuote.ExtraFields != null)
+                    m_oQuote.ExtraFields[6] = chbTradeDay.Checked?"1":"0";
                 UpdateCustomXMLNode();
                 OnFieldValueChanged(sender as Control);
             }
@@ -1176,7 +1180,7 @@ namespace ZALDETIA.BaseQuoteHeaderCustomControl
                 // row stores its ServiceComID.
                 if (m_oQuote.ExtraFields != null && !string.IsNullOrEmpty(cbxServiceCommunity.Text))
                     m_oQuote.ExtraFields[3] = cbxServiceCommunity.SelectedValue.ToString();
-                else
+                else if (m_oQuote.ExtraFields != null)
                     m_oQuote.ExtraFields[3] = string.Empty;
                 OnFieldValueChanged(sender as Control);
             }
