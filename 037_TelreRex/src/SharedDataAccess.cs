@@ -52,6 +52,7 @@ namespace TelreRex
                             // released gives 6.
                             liInformation.AvailableQuantity = liInformation.TotalQuantity - Convert.ToInt32(reader["UsedQuantity"]);
                         }
+                        else { liInformation.AvailableQuantity = liInformation.TotalQuantity; }
                     }
                     if (reader["LineNumber"] != DBNull.Value)
                     {
@@ -69,7 +70,7 @@ namespace TelreRex
                     if (reader["LineItemID"] != DBNull.Value) { liInformation.LineItemID = new Guid(reader["LineItemID"].ToString()); }
 
                     // The release quantity starts out as everything still available; with a null
-                    // OriginalQuantity or UsedQuantity this stays at the default
+                    // OriginalQuantity this stays at the default
                     // AvailableQuantity.
                     liInformation.ReleaseQuantity = liInformation.AvailableQuantity;
 
