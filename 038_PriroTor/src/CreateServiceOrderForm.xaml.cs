@@ -627,11 +627,14 @@ namespace PriroTor
                 createServiceOrderInfo.ChildQuote.LineItemMasters.Remove(oLIM);
 
                 //Copy over for order so it has the correct LIM quantity
+                // orderQuote keeps the masters of earlier passes, which number the new ones; only
+                // masters not yet in the child quote are added.
                 if (orderQuote.LineItemMasters.Count > 0)
                 {
                     foreach (clsLineItemMaster lim in orderQuote.LineItemMasters)
                     {
-                        createServiceOrderInfo.ChildQuote.AddLineItemMaster(lim);
+                        if (!createServiceOrderInfo.ChildQuote.LineItemMasters.Contains(lim))
+                            createServiceOrderInfo.ChildQuote.AddLineItemMaster(lim);
                     }
                 }
             }
