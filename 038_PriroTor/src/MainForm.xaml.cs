@@ -99,11 +99,12 @@ namespace PriroTor
 
                     // Copy the selection before locking so quotes that fail to lock can be
                     // removed. Only the quotes left in this list are unlocked on Back, Cancel,
-                    // Close or Release.
+                    // Close or Release. Quotes still locked by an earlier Next are unlocked first.
+                    UnlockAllQuotes(m_lockedQuotes);
                     m_lockedQuotes = this.valdenorSearchControl.SelectedResults.ToList();
                     // If any quote fails to lock, the window stays on the search page and shows
                     // the error. The quotes that did lock stay locked, held in m_lockedQuotes,
-                    // until Back, Cancel or Close.
+                    // until Next, Back, Cancel or Close.
                     if (!LockAllQuotes(this.valdenorSearchControl.SelectedResults, out unlockedQuotes))
                     {
                         StringBuilder sb = new StringBuilder();
