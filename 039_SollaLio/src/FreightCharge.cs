@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 using ZALDETIA.ApplicationObject;
 
 namespace SollaLio
@@ -55,13 +56,13 @@ namespace SollaLio
                     tmp = child.SelectSingleNode("Multiplier");
                     if (tmp != null)
                     {
-                        freightCharge.Multiplier = Convert.ToDouble(tmp.InnerText);
+                        freightCharge.Multiplier = Convert.ToDouble(tmp.InnerText, CultureInfo.InvariantCulture);
                     }
 
                     tmp = child.SelectSingleNode("MinFreightAmount");
                     if (tmp != null)
                     {
-                        freightCharge.MinFreightAmount = Convert.ToDouble(tmp.InnerText);
+                        freightCharge.MinFreightAmount = Convert.ToDouble(tmp.InnerText, CultureInfo.InvariantCulture);
                     }
 
                     this.CustomFreightCharges.Add(freightCharge);
