@@ -168,7 +168,7 @@ namespace PeldaRo
                 ZALDETIA.CommonLibrary.ShippingZone shippingZone = GetShippingZone(quote, appObject);
 
                 // Zone names are compared case-insensitively.
-                if (!string.IsNullOrEmpty(shippingZone.Name) && shippingZone.Name.ToLower() == "non-standard")
+                if (shippingZone != null && !string.IsNullOrEmpty(shippingZone.Name) && shippingZone.Name.ToLower() == "non-standard")
                 {
                     string sFreightCharge = GetCustomQuoteHeaderInnerFieldValue(quote, "NonStandardFreightCharge");
                     if (!string.IsNullOrEmpty(sFreightCharge))
@@ -564,7 +564,7 @@ namespace PeldaRo
 					dInternalFreightRate = new TelreRex.LocalDataAccess().GetLockoutChargeRate(appObject.AppConfig, quote.BusinessSegment, sLockoutStatus, quote.ShippingZoneID);
 
                 ZALDETIA.CommonLibrary.ShippingZone shippingZone = GetShippingZone(quote, appObject);
-                if (!string.IsNullOrEmpty(shippingZone.Name) && shippingZone.Name.ToLower() != "non-standard")
+                if (shippingZone != null && !string.IsNullOrEmpty(shippingZone.Name) && shippingZone.Name.ToLower() != "non-standard")
                 {
                     if (m_FreightCharge == null)
                         m_FreightCharge = new FreightCharge(appObject);
