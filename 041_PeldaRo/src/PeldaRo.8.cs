@@ -255,6 +255,19 @@ namespace PeldaRo
             m_ProgressBarForm.Message.Text = sMessage;
         }
 
+        // Runs the action on the thread that owns the control.
+        private void RunOnControlThread(Control control, MethodInvoker action)
+        {
+            if (control.InvokeRequired)
+            {
+                control.Invoke(action);
+            }
+            else
+            {
+                action();
+            }
+        }
+
         /// <summary>
         /// The form is hidden only when exactly one VALDENORProgressBar is open. The value is reset
         /// to 0 whether or not the form was hidden, so the next call starts a new request.
@@ -267,8 +280,15 @@ namespace PeldaRo
                 m_ProgressBarForm.Hide();
             }
 
-            // Sets RefreshQuote so the lead times written in the background appear on the quote.
-            this.RefreshQuote = true;
+            if (e.Error != null)
+            {
+                MessageBox.Show("Lead Time Web Call Is Not Complete" + Environment.NewLine + e.Error.Message, "Lead Time Web Call Progress", MessageBoxButtons.OK);
+            }
+            else
+            {
+                // Sets RefreshQuote so the lead times written in the background appear on the quote.
+                this.RefreshQuote = true;
+            }
             m_ProgressBarForm.progressBar.Value = 0;
         }
 
@@ -278,7 +298,7 @@ namespace PeldaRo
         /// </summary>
         private void CallWebAPIForLeadTime(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            m_ProgressBarForm.progressBar.Value = 5;
+            RunOnControlThread(m_ProgressBarForm.progressBar, delegate { m_ProgressBarForm.progressBar.Value = 5; });
 
             if (e.Argument != null)
             {
@@ -287,12 +307,12 @@ namespace PeldaRo
 
                 List<LineItemData> oLineItemData = FillCalculateLeadTimeParameter(param.Quote,param.SQLConnectionString);
 
-                m_ProgressBarForm.progressBar.Value = 50;
+                RunOnControlThread(m_ProgressBarForm.progressBar, delegate { m_ProgressBarForm.progressBar.Value = 50; });
 
 
                 List<LineItemLeadTimeInfo> oLineItemLeadTime = AlviLin.VALDENORShared.CalculateLeadTime(oLineItemData);
 
-                m_ProgressBarForm.progressBar.Value = 70;
+                RunOnControlThread(m_ProgressBarForm.progressBar, delegate { m_ProgressBarForm.progressBar.Value = 70; });
 
                 foreach (clsLineItemMaster clm in param.Quote.LineItemMasters)
                 {
@@ -317,11 +337,11 @@ namespace PeldaRo
                     }
                 }
 
-                m_ProgressBarForm.progressBar.Value = 90;
+                RunOnControlThread(m_ProgressBarForm.progressBar, delegate { m_ProgressBarForm.progressBar.Value = 90; });
 
                 System.Threading.Thread.Sleep(1000);
 
-                m_LeadTimeTextBox.Text = iLongestLeadTime.ToString();
+                RunOnControlThread(m_LeadTimeTextBox, delegate { m_LeadTimeTextBox.Text = iLongestLeadTime.ToString(); });
                 
             }
         }
