@@ -218,10 +218,12 @@ namespace PeldaRo
 
 
             // On this branch the return value comes from the logging preparation, and the method
-            // exits there. NaN prices are not reset on this path.
+            // exits there. NaN prices are reset on this path as well.
             if (param.AppObject.User.Manufacturer && param.AppObject.User.ValidateSecurity("MTN_DealerPriceEditLogging"))
             {
-                return PrepareDealerPriceEditLogData(param.Quote, param.AppObject);
+                bool bLogResult = PrepareDealerPriceEditLogData(param.Quote, param.AppObject);
+                ResetPriceToZeroFromNaN(param.Quote);
+                return bLogResult;
             }
             // NaN prices are turned to zero only after every charge calculation has run. The quote
             // is therefore persisted with finite prices.
