@@ -797,10 +797,21 @@ namespace PeldaRo.SKUQuickOrderEntry
         {
             // CreateText creates the file or overwrites it, and the caller does not wait for the
             // write to finish.
-            FileInfo finfo = new FileInfo(fileName);
-            using (var oWriter = finfo.CreateText())
+            try
             {
-                await oWriter.WriteAsync(content);
+                FileInfo finfo = new FileInfo(fileName);
+                using (var oWriter = finfo.CreateText())
+                {
+                    await oWriter.WriteAsync(content);
+                }
+            }
+            catch (IOException ex)
+            {
+                MessageBox.Show(ex.Message, this.Text);
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                MessageBox.Show(ex.Message, this.Text);
             }
         }
         /// <summary>
