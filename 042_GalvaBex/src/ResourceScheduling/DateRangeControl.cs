@@ -66,8 +66,10 @@ namespace GalvaBex.ResourceScheduling
 			(
 				delegate
 				{
-					//Set Selected Index to 0 and clear the Ship Date Checkboxes
+					//Clear the stored dates, set Selected Index to 0 and clear the Ship Date Checkboxes
 					//when the Clear Content event is called
+					m_dDateRanges["FromDate"] = String.Empty;
+					m_dDateRanges["ToDate"] = String.Empty;
 					cboSearch.SelectedIndex = 0;
 					this.dtpDateRangeFrom.Checked = false;
 					this.dtpDateRangeTo.Checked = false;
