@@ -318,7 +318,11 @@ namespace ZALDETIA.GlobalChanges
             bool bError = false;
 
             // e.Cancelled when the show resource dialog is open
-            if (!e.Cancelled)
+            if (e.Error != null)
+            {
+                bError = true;
+            }
+            else if (!e.Cancelled)
             {
                 bError = ((BackgroundGlobalChangeResult)e.Result).bError;
             }
