@@ -962,6 +962,13 @@ public void ReFreshData()
 
 	private void LoadData()
 	{
+		// The list and the other controls belong to the UI thread, so a call from the worker is
+		// passed to that thread.
+		if (InvokeRequired)
+		{
+			Invoke(new MethodInvoker(LoadData));
+			return;
+		}
 		lock(this)
 		{
 			ArrayList oList = null;
