@@ -296,7 +296,7 @@ namespace ZALDETIA.RemoteDataAccessSQL
                 sqlConn.ConnectionString = sDataBaseLocation;
                 sqlConn.Open();
 
-                using (SqlCommand sqlComm = new SqlCommand("select ID from ClientsShipAddresses where IntegrationID = @IntegrationID", sqlConn))
+                using (SqlCommand sqlComm = new SqlCommand("select ClientID from ClientsShipAddresses where IntegrationID = @IntegrationID", sqlConn))
                 {
                     sqlComm.Parameters.AddWithValue("@IntegrationID", IntegrationID ?? string.Empty);
                     sqlComm.CommandTimeout = CommandTimeOut;
