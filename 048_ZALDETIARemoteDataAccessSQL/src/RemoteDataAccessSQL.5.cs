@@ -623,9 +623,9 @@ namespace ZALDETIA.RemoteDataAccessSQL
             {
                 oConn.ConnectionString = sDataBaseLocation;
                 oConn.Open();
-                // The marker file's existence is checked on each call. The path is built by plain
-                // string concatenation onto the current directory.
-                bool UsePKBackup = System.IO.File.Exists(System.IO.Directory.GetCurrentDirectory() + "UsePkBackup.dat");
+                // The marker file's existence is checked on each call. The path is the file name
+                // combined with the current directory.
+                bool UsePKBackup = System.IO.File.Exists(System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "UsePkBackup.dat"));
                 // The test-PK query is used only when the caller asks for it and the user also has
                 // the "InternalTestPK" right. Otherwise the request silently falls back to the
                 // normal query.
