@@ -536,6 +536,10 @@ SET @SignedDocumentID = NULL; --KTV 12/15 TQ-125
                 // ordered statuses.
                 foreach (WorkflowStatus oWorkflowStatus in wsl)
                 {
+                    if (oWorkflowStatus.StatusID > statusNum)
+                    {
+                        statusNum = oWorkflowStatus.StatusID;
+                    }
                     if (oWorkflowStatus.StatusOrder == 0)
                     {
                         if (oWorkflowStatus.StatusType == Convert.ToInt32(WorkflowStatusType.OpportunityProposed))
@@ -552,9 +556,9 @@ SET @SignedDocumentID = NULL; --KTV 12/15 TQ-125
                 {
                     DataRow row = perDS.Tables[0].NewRow();
 
-                    // A missing ID gets one more than the largest ID seen so far in the list. For
-                    // example, after IDs 1 and 4, a status with ID 0 gets 5. IDs that appear later
-                    // in the list are not considered.
+                    // A missing ID gets one more than the largest ID in the list or assigned so far.
+                    // For example, with IDs 1 and 4 in the list, a status with ID 0 gets 5. IDs
+                    // that appear later in the list are also considered.
                     if (oWorkflowStatus.StatusID == 0)
                     {
                         oWorkflowStatus.StatusID = statusNum + 1;
