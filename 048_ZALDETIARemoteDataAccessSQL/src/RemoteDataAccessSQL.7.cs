@@ -153,8 +153,8 @@ namespace ZALDETIA.RemoteDataAccessSQL
                             }
 
                         }
-                        // When no flag selects an application, no batch runs and the method ends
-                        // without contacting the ERP. The rows have already been deleted by then,
+                        // When no flag selects an application, no batch runs, but the ERP is still
+                        // told of the removals. The rows have already been deleted by then,
                         // so the group is left with no applications.
                         if (sSQL.Length > 0)
                         {
@@ -172,6 +172,10 @@ namespace ZALDETIA.RemoteDataAccessSQL
                                     return;
                                 }
                             }
+                        }
+                        else if (m_oAppConfig.DataSyncConfiguration.SyncUserMasterDataToERP)
+                        {
+                            SendGroupToApplicationUpdate(GroupID, lstAddAppIDs, lstRemoveAppIDs);
                         }
                     }
                 }
@@ -308,7 +312,7 @@ namespace ZALDETIA.RemoteDataAccessSQL
 
                         }
                         // An empty batch means no application was selected. The user then keeps no
-                        // assignments, and no ERP update is sent.
+                        // assignments, and the ERP update still reports the removals.
                         if (sSQL.Length > 0)
                         {
                             using (SqlCommand cmdSQLUpdate = new SqlCommand(sSQL, Conn))
@@ -327,6 +331,10 @@ namespace ZALDETIA.RemoteDataAccessSQL
                                 }
                             }
                         } //End if SSQL..
+                        else if (m_oAppConfig.DataSyncConfiguration.SyncUserMasterDataToERP)
+                        {
+                            SendUserToAppUpdate(UserID, lstAddAppIDs, lstRemoveAppIDs);
+                        }
                     } //End if..(Conn != null)  
                 }
 
