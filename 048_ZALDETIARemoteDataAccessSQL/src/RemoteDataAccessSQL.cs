@@ -624,7 +624,7 @@ namespace ZALDETIA.RemoteDataAccessSQL
                 automaticOrderHold = Convert.ToInt32(client.AutomaticOrderHold),
                 prepayStatus = Convert.ToInt32(client.PrepayStatus),
                 useShipToFax = Convert.ToInt16(client.UseShipToFax),
-                creditCardID = oClientTaxCodeID,
+                creditCardID = client.CreditCardID,
                 billCounty = client.BillCounty,
                 salesRepID = oSalesRepID,
                 automaticHoldDuration = client.AutomaticOrderHoldDuration,

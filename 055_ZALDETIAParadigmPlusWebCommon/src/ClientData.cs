@@ -53,6 +53,7 @@ namespace ZALDETIA.ParadigmPlus.WebCommon
         public string CurrencyCode { get; set; }
         public int CurrencyID { get; set; }
         public bool UseShipToFax { get; set; }
+        public int? CreditCardID { get; set; }
         public Guid SalesRepID { get; set; }
         public int SalesTerritoryID { get; set; }
         public bool PORequired { get; set; }

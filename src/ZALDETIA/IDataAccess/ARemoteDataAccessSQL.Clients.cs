@@ -64,7 +64,7 @@ namespace ZALDETIA.IDataAccess
                 if (property.PropertyType == typeof(Guid))
                     property.SetValue(client, value is Guid ? value : new Guid(value.ToString()), null);
                 else
-                    property.SetValue(client, Convert.ChangeType(value, property.PropertyType, CultureInfo.InvariantCulture), null);
+                    property.SetValue(client, Convert.ChangeType(value, Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType, CultureInfo.InvariantCulture), null);
             }
             return client;
         }
