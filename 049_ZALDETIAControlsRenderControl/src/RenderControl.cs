@@ -990,13 +990,20 @@ namespace ZALDETIA.Controls.RenderControl
                         {
                             // On a load failure, or a missing file, a blank bitmap of the
                             // control's size is used, so drawing continues without an image.
-                            Image objImage = FENMEROEncryptedHelper.LoadImage(customBackgroundPath);
-                            if (objImage != null)
-                                bkg = new Bitmap(objImage);
+                            using (Image objImage = FENMEROEncryptedHelper.LoadImage(customBackgroundPath))
+                            {
+                                if (objImage != null)
+                                {
+                                    Bitmap loaded = new Bitmap(objImage);
+                                    bkg.Dispose();
+                                    bkg = loaded;
+                                }
+                            }
                         }
                     }
                     catch
                     {
+                        bkg.Dispose();
                         bkg = new Bitmap(Width, Height);
                     }
 
@@ -1077,6 +1084,7 @@ namespace ZALDETIA.Controls.RenderControl
                             break;
                     }
                     buff.Dispose();
+                    bkg.Dispose();
                 }
                 else
                 {
@@ -1140,6 +1148,7 @@ namespace ZALDETIA.Controls.RenderControl
                             rd.DrawOnMe(gTemp, surface.Width, surface.Height, this.fBlackOnWhite, rd.WireOnly, Color.Transparent, null, rp);
                             grph2.DrawImage(objTemp, 0, 0);
                             gTemp.Dispose();
+                            objTemp.Dispose();
                         }
                         else
                         {
@@ -2395,7 +2404,7 @@ namespace ZALDETIA.Controls.RenderControl
                 {
                     // The low word of WParam holds the virtual key code. Keys act only in zoom
                     // mode with Shift held.
-                    Keys KeyCode = (Keys)((int)m.WParam & 0xFFFF);
+                    Keys KeyCode = (Keys)((int)(m.WParam.ToInt64() & 0xFFFF));
                     if (m.Msg == WM_KEYDOWN && KeyCode == System.Windows.Forms.Keys.Subtract)
                     {
                         if (bMouseZoom)
