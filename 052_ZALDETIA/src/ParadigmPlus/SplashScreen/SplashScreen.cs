@@ -648,10 +648,10 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
                         oThreadedDialog.ShowMessageAboveMe(this, SplashResources.Strings.ApplicationNotInSync + Environment.NewLine + "\t" + ZALDETIA.Versioning.ApplicationVersioning.BuildLocalVersioningMessage() + Environment.NewLine + "\t" + ZALDETIA.Versioning.ApplicationVersioning.BuildServerVersioningMessage() + Environment.NewLine + SplashResources.Strings.PleaseVerifyThatYouHaveTheCorrectVersionOfTheApplication, SplashResources.Strings.AccessDenied);
                         break;
                     case LoginState.SDFCorruption:
-                        // A configured message takes priority over the built-in text. This reads
-                        // m_oAppObj with no null check, while the second constructor allows it to
-                        // be null.
-                        string strMsg = !string.IsNullOrEmpty(this.m_oAppObj.AppConfig.SDFCorruptionHandlingMessage) ? this.m_oAppObj.AppConfig.SDFCorruptionHandlingMessage : SplashResources.Strings.UnableToLogInVerifyThatTheUsernameAndPasswordAreCorrectAndTryToLogInAgainIfThisProblemPersistsContactYourSystemAdministrator;
+                        // A configured message takes priority over the built-in text. Without an
+                        // application object, which the second constructor allows, the built-in
+                        // text is used.
+                        string strMsg = (this.m_oAppObj != null && !string.IsNullOrEmpty(this.m_oAppObj.AppConfig.SDFCorruptionHandlingMessage)) ? this.m_oAppObj.AppConfig.SDFCorruptionHandlingMessage : SplashResources.Strings.UnableToLogInVerifyThatTheUsernameAndPasswordAreCorrectAndTryToLogInAgainIfThisProblemPersistsContactYourSystemAdministrator;
                         oThreadedDialog.ShowMessageAboveMe(this, strMsg, SplashResources.Strings.AccessDenied);
                         break;
                 }
