@@ -143,7 +143,7 @@ namespace SylaTro
                             // Each '|'-separated field of a result becomes one cell. The row's
                             // column count follows the number of fields, so "ERROR|Login|Timed
                             // out" fills the Result, Test and Message columns.
-                            sbdHTMLResults.AppendFormat("\t\t<td{0}>" + strCell + "</td>\n", strStyle);
+                            sbdHTMLResults.AppendFormat("\t\t<td{0}>{1}</td>\n", strStyle, strCell);
                         }
                         sbdHTMLResults.AppendLine("\t</tr>");
                     }
