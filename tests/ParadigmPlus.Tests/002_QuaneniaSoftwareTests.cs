@@ -121,6 +121,40 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void PagesOfTabsAddedBesideTheSelectedOneStayHidden()
+        {
+            using (var form = Host(TabStripPanelStyle.Normal, out var strip))
+            {
+                var pages = Enumerable.Range(0, 4).Select(i => new Panel()).ToArray();
+                foreach (var page in pages) form.Controls.Add(page);
+                strip.Items.Insert(0, new TabStripPanelItem("Before", -1, pages[0]));
+                strip.Items.AddRange(new[] { new TabStripPanelItem("Appended", -1, pages[1]) });
+                Assert.Equal(1, strip.SelectedIndex);
+                Assert.False(pages[0].Visible);
+                Assert.False(pages[1].Visible);
+
+                strip.Items.Clear();
+                strip.Items.AddRange(new[] { new TabStripPanelItem("One", -1, pages[2]), new TabStripPanelItem("Two", -1, pages[3]) });
+                Assert.True(pages[2].Visible);
+                Assert.False(pages[3].Visible);
+            }
+        }
+
+        [Fact]
+        public void HoverStyleWithAnImageListPaintsTabsThatHaveNoImage()
+        {
+            using (var form = Host(TabStripPanelStyle.Hover, out var strip))
+            using (var images = new ImageList())
+            using (var bitmap = new Bitmap(300, 60))
+            using (var g = Graphics.FromImage(bitmap))
+            {
+                images.Images.Add(new Bitmap(16, 16));
+                strip.ImageList = images;
+                Call(strip, "OnPaint", new PaintEventArgs(g, strip.ClientRectangle));
+            }
+        }
+
+        [Fact]
         public void HoverStyleSelectsTheTabUnderTheRestingPointer()
         {
             using (var form = Host(TabStripPanelStyle.Hover, out var strip))

@@ -62,6 +62,18 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void BuilderStartedFromAnotherBuilderLeavesThatBuilderUnchanged()
+        {
+            var and = QueryPredicateBuilder.New("Quote", "Total", Operator.GreaterThan, 1000).And("Quote", "Windows", Operator.Equals, 4);
+            QueryPredicateBuilder.New(and).And("Quote", "Name", Operator.Equals, "x");
+            var or = QueryPredicateBuilder.New("Quote", "Total", Operator.GreaterThan, 1000).Or("Quote", "Windows", Operator.Equals, 4);
+            QueryPredicateBuilder.New().Or(or).Or("Quote", "Name", Operator.Equals, "x");
+
+            Assert.Equal("({[Quote].[Total] > 1000} AND {[Quote].[Windows] = 4})", and.GetExpression().GetDescription());
+            Assert.Equal("({[Quote].[Total] > 1000} OR {[Quote].[Windows] = 4})", or.GetExpression().GetDescription());
+        }
+
+        [Fact]
         public void PredicatesEvaluateAgainstBroker()
         {
             var broker = QuoteBroker();

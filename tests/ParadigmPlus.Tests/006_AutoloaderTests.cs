@@ -123,6 +123,17 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void AZippedFileOfMoreThanSixtyChunksArrivesWhole()
+        {
+            byte[] abLarge = RandomBytes(66 * UpdateServerHost.CHUNK_SIZE);   // random bytes do not shrink: over 60 chunks
+            ServerFile("Large.dat", abLarge);
+
+            bool bAnyUpdates;
+            Assert.Equal(AutoloaderAction.ThinClientSuccessfullyResetTo30, RunLoginUpdateCheck("demo", out bAnyUpdates));
+            Assert.Equal(abLarge, File.ReadAllBytes(Path.Combine(m_sRoot, "Large.dat")));
+        }
+
+        [Fact]
         public void AnUpToDateProgramFindsNoUpdates()
         {
             ServerFile("Program.dll", RandomBytes(100));

@@ -111,6 +111,25 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void EveryQuoteDiscountReachesTheInstallationCharges()
+        {
+            var line = Line(1, 1000, 600);
+            line.InstallationCharges.Add(new Charge { CustomerExtendedPrice = 100, DealerExtendedPrice = 50 });
+            var quote = Quote(line);
+            quote.QuoteDiscounts.Add(new QuoteDiscount { PriceLevel = QuoteDiscountPriceLevel.Customer, ValueType = QuoteDiscountValueType.FixedPercentage, Value = 10 });
+            quote.QuoteDiscounts.Add(new QuoteDiscount { PriceLevel = QuoteDiscountPriceLevel.Customer, ValueType = QuoteDiscountValueType.FixedPercentage, Value = 10 });
+            quote.QuoteDiscounts.Add(new QuoteDiscount { PriceLevel = QuoteDiscountPriceLevel.Dealer, ValueType = QuoteDiscountValueType.FixedPercentage, Value = 10 });
+            quote.QuoteDiscounts.Add(new QuoteDiscount { PriceLevel = QuoteDiscountPriceLevel.Dealer, ValueType = QuoteDiscountValueType.FixedPercentage, Value = 10 });
+
+            Pricing.ProcessQuoteTotals(quote, new QuotePricingParams());
+            QuotePricingTotals totals = Pricing.ProcessQuoteTotals(quote, new QuotePricingParams());
+
+            // two 10% discounts on 1000 + 100 (customer) and on 600 + 50 (dealer), the same on a second pass
+            Assert.Equal(220m, totals.QuoteDiscountTotals.TotalCustomerDiscount);
+            Assert.Equal(130m, totals.QuoteDiscountTotals.TotalDealerDiscount);
+        }
+
+        [Fact]
         public void PercentageInsuranceIsChargedOnTheGrandTotal()
         {
             var quote = Quote(Line(1, 1000, 600));
@@ -159,6 +178,24 @@ namespace ParadigmPlus.Tests
             Assert.Equal(NoteStructureVersion.RichTextVersion1, NotesHelper.GetDataStructure(doc));
             Assert.Equal("bob", doc.SelectSingleNode("notes/note1/note/username").InnerText);
             Assert.Equal("\nCall first", NotesHelper.GetTextFromNotesField(xml, 1));
+        }
+
+        [Fact]
+        public void RichNotesWithoutSavedNotesOrLockedBlockKeepTheirText()
+        {
+            // an item with no saved notes yet (structure Error) saved under rich text
+            var notes = new[] { new NotesHelper.NoteData("Call first", "", "", NoteTypes.Quote) };
+            XmlDocument doc = Doc(NotesHelper.GenerateNotesXML(NoteStructureVersion.Error, NoteStructureVersion.RichTextVersion1, "bob", notes, null));
+            Assert.Equal("Call first", doc.SelectSingleNode("notes/note1/note/text").InnerText);
+
+            // a default note applied to a box that holds no locked notes
+            using (var box = new System.Windows.Forms.RichTextBox { Text = "Mine" })
+            {
+                NotesHelper.SetNoteText(box, "Default", "", "", NoteStructureVersion.RichTextVersion1, ClientNoteDefaultingAction.Append);
+                Assert.Equal("MineDefault", box.Text);
+                NotesHelper.SetNoteText(box, "Default", "", "", NoteStructureVersion.RichTextVersion1, ClientNoteDefaultingAction.Overwrite);
+                Assert.Equal("Default", box.Text);
+            }
         }
 
         [Fact]

@@ -262,5 +262,43 @@ namespace ParadigmPlus.Tests
             Assert.Equal("Bronze", oColor.CurrentAnswer.DisplayName);
             Assert.NotEmpty(lResults);
         }
+
+        // A product-selection global change on a line that has no unit yet is looked up in the product tree
+        // (the first unit is read only when there is one); a product the tree does not hold is reported.
+        [Fact]
+        public void AProductSelectionChangeOnAnEmptyLineIsLookedUpInTheProductTree()
+        {
+            using (ConfiguratorCatalogue oCatalogue = new ConfiguratorCatalogue())
+            {
+                AWindowGroup oEmpty = (AWindowGroup)new SamplePK.SampleClassFactory().GetObject("windowgroup", (object)1);
+                oEmpty.ParadigmPlusAppConfig = new ParadigmPlusAppConfig();
+                oEmpty.DataAccess = oCatalogue.DataAccess;
+                AWindowGroup oConfigured = oEmpty;
+                GlobalChangesResultInfoList lResults = new GlobalChangesResultInfoList();
+                GlobalChangeList lChanges = new GlobalChangeList { new GlobalChange { Name = "Product", ReplacementValue = "Casement", IsProductSelection = true, BrandID = oCatalogue.DataAccess.CurrentBrandID } };
+
+                ApplyGlobalChangesToProductSelectionResult oResult = BusinessLogicGlobalChanges.ApplyGlobalChangesToProductSelection(oEmpty, lChanges, lResults, false, ref oConfigured,
+                    new MultiBrandDataAccess(new ZALDETIA.ParadigmPlus.Data.IAppDataAccess[] { oCatalogue.DataAccess }), oEmpty.ParadigmPlusAppConfig, null, null, null);
+
+                Assert.True(oResult.Success);
+                Assert.False(oResult.AppliedChanges);
+                Assert.Equal(GlobalChangeResult.CouldNotChangeProductSelection, Assert.Single(lResults).ResultCode);
+            }
+        }
+
+        // One window showing the rule's window answers is enough, whatever the line's other units show.
+        [Fact]
+        public void MappedWindowAnswersShownByTheFirstUnitAreAvailableOnATwoUnitLine()
+        {
+            AWindowset oFirst;
+            AWindowGroup oGroup = NewGroupWithSampleWindowset(out oFirst);
+            AWindowset oSecond = (AWindowset)new SamplePK.SampleClassFactory().GetObject("windowset", "7", null, 1);
+            oGroup.WindowSets.Add(oSecond);
+            Question oColor = (Question)oFirst.Windows[0].QuestionGroups[0].Questions[0];
+            oSecond.Windows[0].QuestionGroups[0].Questions.RemoveAt(0);
+            NomenclatureMappingRule oRule = new NomenclatureMappingRule { WindowAnswers = new QAPairList { new QAPair(oColor.QuestionID, oColor.Answers[2].ID) } };
+
+            Assert.True(BusinessLogicNomenclature.AreMappedAnswersAvailable(oGroup, oRule));
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using ZALDETIA.CommonLibrary;
 using ZALDETIA.CommonLibrary.Brands;
 using ZALDETIA.CommonLibrary.ProductGroups;
@@ -88,9 +89,9 @@ namespace ParadigmPlus.Tests
         }
 
         /// <summary>Opens the catalogue the way the configurator does (LocalDataAccess.Initialize).</summary>
-        private void Open(bool EnableTranslator = false, ParadigmPlusAppConfig AppConfig = null, ClientInfo Client = null)
+        private void Open(bool EnableTranslator = false, ParadigmPlusAppConfig AppConfig = null, ClientInfo Client = null, PKDataMethods DataMethod = PKDataMethods.Database)
         {
-            m_oData.Initialize(m_sFile, null, null, string.Empty, null, null, Client, null, PKDataMethods.Database,
+            m_oData.Initialize(m_sFile, null, null, string.Empty, null, null, Client, null, DataMethod,
                 AppConfig ?? new ParadigmPlusAppConfig(), 1, new Hashtable(), DateTime.Today, DateTime.Today, EnableTranslator, null,
                 new BrandList(), 0, ManufacturerMeasurementTypes.DecimalInches, ManufacturerMeasurementTypes.DecimalInches, string.Empty,
                 null, null, null, null, null, null, DateTime.Today, null, null, null, WebConfiguratorContext.WinForm);
@@ -198,6 +199,65 @@ namespace ParadigmPlus.Tests
             Assert.Equal("3/0 x 6/8 Half Lite", slabs[0].Name);
             Assert.Single(slabs[0].GlassQuestionsAnswers);
             Assert.Empty(m_oData.GetEntryDoorSlabDefinitions(new Answer { ID = CallHeightID }, new Answer { ID = CallWidthID }));
+        }
+
+        // The level-only overloads pass no window; the answers come from the catalogue's answer tables.
+        [Fact]
+        public void EntryDoorQuestionsOfALevelComeWithTheirAnswers()
+        {
+            Guid questionID = Guid.NewGuid(), answerID = Guid.NewGuid();
+            Execute(
+                "CREATE TABLE EntryDoorQuestionAssignment (QuestionID TEXT, Category INTEGER, GroupID INTEGER, IsMainGlassQuestion INTEGER);",
+                "INSERT INTO EntryDoorQuestionAssignment VALUES ('" + questionID + "', " + (int)EntryDoorQuestionCategories.MainGlass + ", 0, 1);",
+                "CREATE TABLE Questions (QuestionID TEXT, DisplayName TEXT, BackendName TEXT, QuestionType INTEGER, CausesRedraw INTEGER, uomConversion INTEGER, Visible INTEGER, CommonLogicValue INTEGER, DeleteGlass INTEGER, QuestionOrder INTEGER, IncludeInAttributeDisplay INTEGER, ConsistencyCheck INTEGER, ConsistencyCheckLockedForExternal INTEGER, PreserveOnTransform INTEGER, RequireAllUnitsInWindowSetSelected INTEGER, AllowDrawingPreview INTEGER, InfoLinkURL TEXT, InfoLinkIconURL TEXT, InfoLinkToolTipMessage TEXT);",
+                "INSERT INTO Questions (QuestionID, DisplayName, BackendName, QuestionType, CausesRedraw, uomConversion, Visible, CommonLogicValue, DeleteGlass, QuestionOrder) VALUES ('" + questionID + "', 'Glass', 'GLASS', 0, 0, 0, 1, 0, 0, 1);",
+                "CREATE TABLE Answers (AnswerID TEXT, DisplayName TEXT, BackendName TEXT, Visible INTEGER, LeadTime INTEGER, AnswerOrder INTEGER, HelpImage TEXT, HelpDescription TEXT, FloatValue REAL, StringValue TEXT, CustomReportValue TEXT, InfoLinkURL TEXT, InfoLinkIconURL TEXT, InfoLinkToolTipMessage TEXT);",
+                "INSERT INTO Answers (AnswerID, DisplayName, BackendName, Visible, LeadTime, AnswerOrder) VALUES ('" + answerID + "', 'Clear', 'CLEAR', 1, 0, 1);",
+                "CREATE TABLE WindowQuestionsToAnswers (QuestionID TEXT, AnswerID TEXT);",
+                "INSERT INTO WindowQuestionsToAnswers VALUES ('" + questionID + "', '" + answerID + "');",
+                "CREATE TABLE AnswersHoverData (AnswerID TEXT, Text TEXT);");
+            Open(DataMethod: PKDataMethods.PlusPakDB);
+
+            QuestionList questions = m_oData.GetEntryDoorQuestions(EntryDoorQuestionCategories.MainGlass, true);
+
+            Assert.Single(questions);
+            Assert.Equal("Glass", ((Question)questions[0]).DisplayName);
+            Assert.Equal(new[] { answerID }, ((Question)questions[0]).Answers.Select(a => a.ID).ToArray());
+        }
+
+        // Mull option 2 has an answer link to question 10, which only option 1 carries.
+        [Fact]
+        public void MullOptionsLoadWhenAnOptionHasAnswerLinksButNoQuestions()
+        {
+            Execute(
+                "ALTER TABLE WindowSets ADD COLUMN MaximumHMull REAL;",
+                "ALTER TABLE WindowSets ADD COLUMN MinimumHMull REAL;",
+                "ALTER TABLE WindowSets ADD COLUMN HMullType INTEGER;",
+                "UPDATE WindowSets SET MaximumHMull = 4, MinimumHMull = 1, HMullType = " + (int)MullQuestionTypes.Slider + ";",
+                "CREATE TABLE MullValues (MullID TEXT, MullOrientation INTEGER, MullOrder INTEGER, DisplayName TEXT, MullValue REAL, Visible INTEGER);",
+                "CREATE TABLE WindowSetsToMulls (WindowSetID INTEGER, MullID TEXT);",
+                "CREATE TABLE Mulls (MullID INTEGER, Visible INTEGER, DisplayName TEXT, BackendName TEXT, HelpImage TEXT, HelpDescription TEXT, Orientation INTEGER);",
+                "INSERT INTO Mulls (MullID, DisplayName, Orientation) VALUES (1, 'Flat', 0);",
+                "INSERT INTO Mulls (MullID, DisplayName, Orientation) VALUES (2, 'Boxed', 0);",
+                "CREATE TABLE MullsToWindowSets (MullID INTEGER, WindowSetID INTEGER);",
+                "INSERT INTO MullsToWindowSets VALUES (1, 7);",
+                "INSERT INTO MullsToWindowSets VALUES (2, 7);",
+                "CREATE TABLE MullQuestions (QuestionID INTEGER, Visible INTEGER, DisplayName TEXT, QuestionType INTEGER, ConvertUOM INTEGER, CausesRedraw INTEGER, CallQuestionChangeLogic INTEGER, QuestionOrder INTEGER, BackendName TEXT, IncludeInAttributeDisplay INTEGER, DefaultAnswer TEXT, ConsistencyCheck INTEGER, ConsistencyCheckLockedForExternal INTEGER, AllowDrawingPreview INTEGER);",
+                "INSERT INTO MullQuestions (QuestionID, DisplayName, QuestionOrder) VALUES (10, 'Trim', 1);",
+                "CREATE TABLE MullsToMullQuestions (MullID INTEGER, QuestionID INTEGER);",
+                "INSERT INTO MullsToMullQuestions VALUES (1, 10);",
+                "CREATE TABLE MullAnswers (AnswerID INTEGER, Visible INTEGER, DisplayName TEXT, BackendName TEXT, StringValue TEXT, FloatValue REAL, AnswerOrder INTEGER, HelpImage TEXT, HelpDescription TEXT, CustomReportValue TEXT);",
+                "INSERT INTO MullAnswers (AnswerID, DisplayName, AnswerOrder) VALUES (100, 'White', 1);",
+                "CREATE TABLE MullQuestionsToMullAnswers (MullID INTEGER, QuestionID INTEGER, AnswerID INTEGER);",
+                "INSERT INTO MullQuestionsToMullAnswers VALUES (2, 10, 100);",
+                "CREATE TABLE MullsToMullValues (MullID INTEGER, MullValueID TEXT);");
+            Open(AppConfig: new ParadigmPlusAppConfig { UseExtendedMullDatabaseStructure = true });
+
+            Mull mull = (Mull)m_oData.GetWindowSetHMull(7);
+
+            Assert.Equal(2, mull.MullOptions.Count);
+            Assert.Single(mull.Questions);
+            Assert.Equal(1, mull.Questions[0].MullOptionID);
         }
 
         [Fact]

@@ -72,6 +72,24 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void PricingUpdateLeavesInvoicedAndUncertifiedAcknowledgedQuotesAlone()
+        {
+            clsApplicationObject appObject = AppObject();
+            AProgrammingPoints points = ProgrammingPointsHelper.CreateProgrammingPoints(appObject.AppConfig, appObject.AppPath);
+            clsQuotation invoiced = Quote(200), acknowledged = Quote(200);
+            invoiced.Status = QuoteStatus.OrderInvoiced;
+            acknowledged.Status = QuoteStatus.Acknowledged;
+
+            Assert.False(PricingHelper.UpdatePricing(invoiced, 20, appObject, points));
+            Assert.False(PricingHelper.UpdatePricing(acknowledged, 20, appObject, points));
+            Assert.Equal(0, invoiced.LineItemMasters[0].LineItems[0].DealerPrice);
+            Assert.Equal(0, acknowledged.LineItemMasters[0].LineItems[0].DealerPrice);
+
+            appObject.AppConfig.UpdateCertifedPricing = true;
+            Assert.True(PricingHelper.UpdatePricing(acknowledged, 20, appObject, points));
+        }
+
+        [Fact]
         public void SetupChargeTakesTheDiscountAndItsMarginOverTheDealerPrice()
         {
             clsApplicationObject appObject = AppObject();
@@ -209,6 +227,20 @@ namespace ParadigmPlus.Tests
             Assert.Equal(quote.ClientID, copy.ClientID);
             Assert.Equal(1, copy.LineItemMasterCount());
             Assert.Equal(quote.LineItemMasters[0].LineItemMasterID, copy.LineItemMasters[0].SourceLineItemMaster);
+        }
+
+        [Fact]
+        public void CopyKeepsALineOfZeroQuantityThatHasNoPOLine()
+        {
+            clsApplicationObject appObject = AppObject();
+            clsQuotation quote = Quote(100);
+            quote.LineItemMasters[0].LineItems[0].Quantity = 0;
+            AProgrammingPoints points = ProgrammingPointsHelper.CreateProgrammingPoints(appObject.AppConfig, appObject.AppPath);
+
+            clsQuotation copy = CopyQuoteHelper.CreateCloneBeforeNewQuoteForm(quote, appObject, null);
+            CopyQuoteHelper.ProcessCopyAfterNewQuoteForm(quote, copy, appObject, true, false, false, points);
+
+            Assert.Equal(1, copy.LineItemMasterCount());
         }
 
         [Fact]

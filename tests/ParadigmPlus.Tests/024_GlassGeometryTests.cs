@@ -138,6 +138,16 @@ namespace ParadigmPlus.Tests
             Assert.False(SGFunctions.IsPointInPolygon(primes, new PointF(1, 9), 100, SGFunctions.LINE_TOLERANCE, SGFunctions.ANGLE_TOLERANCE));
         }
 
+        // The long (1000-unit) lines of offsetting and piece finding: a point 5 units off the line near
+        // its far end is not on it, though its direction differs by less than the tolerance.
+        [Fact]
+        public void Line_PointOffALongLineNearItsEndIsNotOnIt()
+        {
+            var longLine = Line(0, 0, 1000, 0);
+            Assert.True(SGFunctions.IsPointOnLine(longLine, new PointF(900, 0.001f), SGFunctions.LINE_TOLERANCE, SGFunctions.ANGLE_TOLERANCE));
+            Assert.False(SGFunctions.IsPointOnLine(longLine, new PointF(900, 5), SGFunctions.LINE_TOLERANCE, SGFunctions.ANGLE_TOLERANCE));
+        }
+
         [Fact]
         public void GetDecimal_FractionsAndBadText()
         {

@@ -28,7 +28,7 @@ namespace ParadigmPlus.Tests
         }
 
         /// <summary>Two units of the window and door configurator whose colours differ (a consistency-checked question).</summary>
-        private static VALDENORFormAttributeDisplay OpenDisplay(out clsQuotation Quote, bool AllowEdit = false)
+        private static VALDENORFormAttributeDisplay OpenDisplay(out clsQuotation Quote, bool AllowEdit = false, bool SignOff = false)
         {
             string folder = ProgramFolder();
             clsApplicationObject app = new clsApplicationObject(folder);
@@ -44,7 +44,7 @@ namespace ParadigmPlus.Tests
                 Quote.LineItemMasters.Add(oMaster);
             }
             AttributeDisplayConfig oConfig = new AttributeDisplayConfig(Path.Combine(folder, "NorlaNex.dll"), "tester");
-            VALDENORFormAttributeDisplay form = new VALDENORFormAttributeDisplay(SystemIcons.Application, Quote, app, false, false, null, oConfig, null, false, false, false) { AllowEditLineItem = AllowEdit };
+            VALDENORFormAttributeDisplay form = new VALDENORFormAttributeDisplay(SystemIcons.Application, Quote, app, false, false, null, oConfig, null, false, false, SignOff) { AllowEditLineItem = AllowEdit };
             form.Show();
             Application.DoEvents();
             return form;
@@ -68,6 +68,23 @@ namespace ParadigmPlus.Tests
                 Assert.Equal(new object[] { "1-1", "2-1" }, grid.Rows.Cast<iGRow>().Select(r => r.Cells[0].Value).ToArray());
                 Assert.Equal(Color.Yellow, colour.CellStyle.BackColor);
                 Assert.True(Find<Label>(form, "lblMessage").Visible);
+            }
+        }
+
+        [Fact]
+        public void InSignOffModeRowZeroHoldsTheCheckboxesAndAnInconsistentColumnMustBeSignedByHand()
+        {
+            clsQuotation oQuote;
+            using (VALDENORFormAttributeDisplay form = OpenDisplay(out oQuote, false, true))
+            {
+                iGrid grid = Find<iGrid>(form, "iGridAttributes");
+                iGCol colour = grid.Cols.Cast<iGCol>().Single(c => c.Text.ToString() == "Colour");
+
+                Assert.Equal(iGCellType.CheckBox, grid.Rows[0].Cells[colour.Index].Type);
+                Assert.Equal(new object[] { "1-1", "2-1" }, grid.Rows.Cast<iGRow>().Skip(1).Select(r => r.Cells[0].Value).ToArray());
+                // Select All leaves the inconsistent colour unticked, so Accept stays disabled
+                Find<Button>(form, "btnSelectAllConsistencies").PerformClick();
+                Assert.False(Find<Button>(form, "btnContinue").Enabled);
             }
         }
 

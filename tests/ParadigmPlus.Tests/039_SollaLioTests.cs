@@ -36,6 +36,28 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void TheFilesDecimalPointIsReadAlikeUnderACommaLocale()
+        {
+            string appPath = AppPath();
+            File.WriteAllText(Path.Combine(appPath, "CustomFreightCharge.xml"),
+                "<CustomFreightCharge><FreightCharges><FreightCharge><Multiplier>1.5</Multiplier><MinFreightAmount>40.25</MinFreightAmount></FreightCharge></FreightCharges></CustomFreightCharge>");
+            clsApplicationObject app = new clsApplicationObject(appPath);
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                FreightCharge freight = new FreightCharge(app);
+
+                Assert.Equal(1.5, freight.CustomFreightCharges[0].Multiplier);
+                Assert.Equal(40.25, freight.CustomFreightCharges[0].MinFreightAmount);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void WithoutTheFileThereAreNoCustomCharges()
         {
             FreightCharge freight = new FreightCharge(new clsApplicationObject(AppPath()));

@@ -126,6 +126,18 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void ADealerQuoteWhoseShippingZoneIsNotInTheLocalListIsSaved()
+        {
+            clsApplicationObject app = Program();
+            AProgrammingPoints points = Load(app);
+            clsQuotation quote = Quote("<ShipToJobsite>No</ShipToJobsite>", Tuple.Create("SKU-100", 2f, 1));
+            quote.ShippingZoneID = Guid.NewGuid();
+
+            Assert.True(points.BeforeQuoteSave(new BeforeQuoteSaveParameter(app, quote)));
+            Assert.Equal("0", quote.ExtraFields[4]);
+        }
+
+        [Fact]
         public void AStoredQuoteOpensInATabThroughTheCustomisationsQuoteOpenHooks()
         {
             clsApplicationObject app = Program();

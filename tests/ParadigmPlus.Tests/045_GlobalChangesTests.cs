@@ -18,6 +18,7 @@ namespace ParadigmPlus.Tests
         private class SeriesConfigurator : IConfigurator
         {
             public List<string> Changes = new List<string>();
+            public string ResultXml = string.Empty;
 
             public bool ApplyGlobalChangesSeries(ref string Params)
             {
@@ -25,6 +26,7 @@ namespace ParadigmPlus.Tests
                 Changes.Add(parameters.Change);
                 clsLineItem item = (clsLineItem)parameters.LIM.LineItems[0];
                 item.Description = parameters.Change + " " + item.Description.Split(' ')[1];
+                parameters.ResultXml = ResultXml;
                 Params = parameters.GetSerialization();
                 return true;
             }
@@ -70,6 +72,31 @@ namespace ParadigmPlus.Tests
             Assert.Equal(new[] { "S400" }, configurator.Changes);
             Assert.Equal("S400 slider", ((clsLineItem)quote.GetLineItemMaster(second.LineItemMasterID).LineItems[0]).Description);
             Assert.Equal("S200 casement", ((clsLineItem)quote.GetLineItemMaster(first.LineItemMasterID).LineItems[0]).Description);
+        }
+
+        [Fact]
+        public void SeriesChangeWhoseAnswerHasNoResultLeavesTheStatusOpenToClose()
+        {
+            clsApplicationObject appObject = AppObject();
+            clsQuotation quote = new clsQuotation();
+            clsLineItemMaster line = Line(1, "S200 casement");
+            quote.LineItemMasters.Add(line);
+            SeriesConfigurator configurator = new SeriesConfigurator { ResultXml = "<Results />" };
+            AProgrammingPoints points = ProgrammingPointsHelper.CreateProgrammingPoints(appObject.AppConfig, appObject.AppPath);
+            var options = new GlobalSeriesChangeOptions { NewSeries = "S400", LineItemMastersToChange = new[] { line.LineItemMasterID } };
+
+            using (var form = new GlobalChangesSeriesStatus(options, quote, appObject, false, false, new ConfiguratorStruct(), null,
+                GlobalChangesContext.ByBrand, false, null, points) { ConfiguratorsByBrand = new Dictionary<int, IConfigurator> { { 7, configurator } } })
+            using (var timer = new Timer { Interval = 50 })
+            {
+                Button ok = FormTesting.Field<Button>(form, "butOK");
+                int ticks = 0;
+                // OK is pressed once the dialog enables it; a dialog that never does is closed after five seconds.
+                timer.Tick += (s, e) => { if (ok.Enabled) ok.PerformClick(); else if (++ticks > 100) form.DialogResult = DialogResult.Cancel; };
+                timer.Start();
+                Assert.Equal(DialogResult.OK, form.ShowDialog());
+                Assert.False(form.Success);
+            }
         }
     }
 }
