@@ -225,7 +225,7 @@ namespace ParadigmPlus.Tests
             Assert.Equal(new[] { answerID }, ((Question)questions[0]).Answers.Select(a => a.ID).ToArray());
         }
 
-        // Mull option 2 has an answer link to question 10, which only option 1 carries.
+        // Question 10 and its answer belong to mull option 1; option 2 has an answer link to it but not the question.
         [Fact]
         public void MullOptionsLoadWhenAnOptionHasAnswerLinksButNoQuestions()
         {
@@ -249,6 +249,7 @@ namespace ParadigmPlus.Tests
                 "CREATE TABLE MullAnswers (AnswerID INTEGER, Visible INTEGER, DisplayName TEXT, BackendName TEXT, StringValue TEXT, FloatValue REAL, AnswerOrder INTEGER, HelpImage TEXT, HelpDescription TEXT, CustomReportValue TEXT);",
                 "INSERT INTO MullAnswers (AnswerID, DisplayName, AnswerOrder) VALUES (100, 'White', 1);",
                 "CREATE TABLE MullQuestionsToMullAnswers (MullID INTEGER, QuestionID INTEGER, AnswerID INTEGER);",
+                "INSERT INTO MullQuestionsToMullAnswers VALUES (1, 10, 100);",
                 "INSERT INTO MullQuestionsToMullAnswers VALUES (2, 10, 100);",
                 "CREATE TABLE MullsToMullValues (MullID INTEGER, MullValueID TEXT);");
             Open(AppConfig: new ParadigmPlusAppConfig { UseExtendedMullDatabaseStructure = true });
@@ -258,6 +259,7 @@ namespace ParadigmPlus.Tests
             Assert.Equal(2, mull.MullOptions.Count);
             Assert.Single(mull.Questions);
             Assert.Equal(1, mull.Questions[0].MullOptionID);
+            Assert.Single(mull.Questions[0].Answers);
         }
 
         [Fact]

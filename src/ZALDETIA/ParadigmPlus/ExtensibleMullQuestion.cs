@@ -27,7 +27,7 @@ namespace ZALDETIA.ParadigmPlus
         public bool? ActiveProductGroup { get; set; }
         public ZALDETIA.CommonLibrary.ProductGroups.FilteringTypes FilterType { get; set; }
         public int MullOptionID { get; set; }
-        public AnswerList Answers { get; set; }
+        public AnswerList Answers { get; set; } = new AnswerList();
 
         /// <summary>A copy with its own answer list.</summary>
         public ExtensibleMullQuestion Clone()
