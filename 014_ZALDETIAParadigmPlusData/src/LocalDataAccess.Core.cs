@@ -1,5 +1,5 @@
 // The missing piece of LocalDataAccess (part 014): the local catalogue connection and what Initialize
-// reads through it; the fields, constructor and the rest of Initialize are ACatalogueDataAccess's (RemoteDataAccess.cs).
+// reads through it; the fields, constructor and the rest of Initialize are ACatalogueDataAccess's (RemoteDataAccess.CatalogueBase.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
