@@ -27,9 +27,9 @@ namespace ParadigmPlus.Tests
             string folder = Path.Combine(Path.GetTempPath(), "hc_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             DirectoryInfo dir = new DirectoryInfo(Path.GetDirectoryName(typeof(HelperClassesTests).Assembly.Location));
-            while (!File.Exists(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql")))
+            while (!File.Exists(Path.Combine(dir.FullName, "ParadigmPlus", "LocalDatabase.sql")))
                 dir = dir.Parent;
-            File.Copy(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql"), Path.Combine(folder, "LocalDatabase.sql"));
+            File.Copy(Path.Combine(dir.FullName, "ParadigmPlus", "LocalDatabase.sql"), Path.Combine(folder, "LocalDatabase.sql"));
             return new clsApplicationObject(folder);
         }
 

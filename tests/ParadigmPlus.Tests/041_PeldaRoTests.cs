@@ -31,9 +31,9 @@ namespace ParadigmPlus.Tests
             string folder = Path.Combine(Path.GetTempPath(), "pp041_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             DirectoryInfo dir = new FileInfo(typeof(PeldaRoTests).Assembly.Location).Directory;
-            while (!File.Exists(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql")))
+            while (!File.Exists(Path.Combine(dir.FullName, "ParadigmPlus", "LocalDatabase.sql")))
                 dir = dir.Parent;
-            File.Copy(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql"), Path.Combine(folder, "LocalDatabase.sql"));
+            File.Copy(Path.Combine(dir.FullName, "ParadigmPlus", "LocalDatabase.sql"), Path.Combine(folder, "LocalDatabase.sql"));
             File.WriteAllText(Path.Combine(folder, "ParadigmPlus.settings.xml"),
                 "<configuration><appSettings><add key=\"ProgrammingPointsAssembly\" value=\"PeldaRo.dll\" /></appSettings>" +
                 "<CustomConfiguration><MittenBrandID>7</MittenBrandID></CustomConfiguration></configuration>");

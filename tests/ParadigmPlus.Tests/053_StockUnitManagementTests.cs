@@ -22,9 +22,9 @@ namespace ParadigmPlus.Tests
             string folder = Path.Combine(Path.GetTempPath(), "pp053_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             DirectoryInfo dir = new FileInfo(typeof(StockUnitManagementTests).Assembly.Location).Directory;
-            while (!File.Exists(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql")))
+            while (!File.Exists(Path.Combine(dir.FullName, "ParadigmPlus", "LocalDatabase.sql")))
                 dir = dir.Parent;
-            File.Copy(Path.Combine(dir.FullName, "008_ZALDETIAParadigmPlusClientApplic", "LocalDatabase.sql"), Path.Combine(folder, "LocalDatabase.sql"));
+            File.Copy(Path.Combine(dir.FullName, "ParadigmPlus", "LocalDatabase.sql"), Path.Combine(folder, "LocalDatabase.sql"));
             return folder;
         }
 
