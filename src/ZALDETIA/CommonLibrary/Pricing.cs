@@ -406,7 +406,7 @@ namespace ZALDETIA.CommonLibrary
                     if (Pricing.AbortPricingTotals())
                     { return totals; }
 
-                    // CR 9595 - Break out totals by Unit, Part Non-Config
+                    // Break out totals by Unit, Part Non-Config
                     switch (li.ConfiguratorType)
                     {
                         // Unit and non-config part totals subtract the discount per unit times the

@@ -181,7 +181,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
                 oNewAnswer.AnswerTag = oAnswerTag;
                 oNewAnswer.AnswerTextForAutoComplete = oAnswerTag.ProductTreeImage.DisplayName;
 
-                //Issue 95033 - MarketingText should be shown when configurator is opened quoted model in editing mode for the first time
+                //MarketingText should be shown when configurator is opened quoted model in editing mode for the first time
                 oNewAnswer.SetOverallSize(Configuration.ConfiguratorAppConfig.ProductTreeImageSize, Answers.HasMarketingText());
                 if (Answers.HasMarketingText() == true && this.CurrentStyles != null)
                 {

@@ -1075,7 +1075,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 
         #region Local variables
 
-        // Bug #21849 - NFRC calculations
+        // NFRC calculations
         // create one object per enviroment, only want to do these calculations once
         internal Dictionary<NFRCWindow, Dictionary<int, NFRCValue2>> _NFRCValueLookupCache = new Dictionary<NFRCWindow, Dictionary<int, NFRCValue2>>();
         internal Dictionary<NFRCWindow, List<NFRCGroup2>> _NFRCGroupCache = new Dictionary<NFRCWindow, List<NFRCGroup2>>();

@@ -11,7 +11,6 @@ namespace ZALDETIA.ParadigmPlus.Data
 
     public partial class RemoteDataAccess : IAppDataAccess, IDataAccess, ICloneable, IDisposable
     {
-		// WI 113300
 		public DrawingOffsetList GetDrawingOffsets(int SeriesID, ProductTypes PType, WindowTypes Shape, ProductTypes BasePType, ProductConfigurations PConf)
 		{
 			// Schemas older than DrawingOffsets have no offset tables, so an empty list is
@@ -240,7 +239,6 @@ namespace ZALDETIA.ParadigmPlus.Data
 						oQ.DefaultAnswer = ((string)dr["DefaultAnswer"]);
 					}
 
-					// WI 51560
 					if (m_eCurrentSchemaVersion >= DataAccessSchema.WrappingQuestionAttributeDisplay)
 					{
 						if (dr["IncludeInAttributeDisplay"] != System.DBNull.Value)
@@ -268,7 +266,6 @@ namespace ZALDETIA.ParadigmPlus.Data
 						oQ.QuestionOrder = ((int)dr["QuestionOrder"]);
 					}
 
-					// WI 75967
 					try
 					{
 						// If the column does not exist, the reader indexer throws. The catch lets
@@ -283,7 +280,6 @@ namespace ZALDETIA.ParadigmPlus.Data
 						// this is expected for installations that do not have the data_version GTE 49
 					}
 
-					// WI 68932
 					try
 					{
 						// The same column-may-be-missing pattern as above, here for
@@ -466,7 +462,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                     //move lead time here too
                     a.LeadTime = (int)dr["LeadTime"];
 
-                    // WI 84818 - Answer Hover Text
+                    // Answer Hover Text
                     if (DataAccessStatic.HasAnswerHoverText(m_eCurrentSchemaVersion))
                     {
                         if (dr["Text"] != System.DBNull.Value)

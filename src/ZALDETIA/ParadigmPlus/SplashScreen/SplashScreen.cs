@@ -660,7 +660,7 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
                 this.oUser.ImpersonatedSession = false;
             } while (repeatLogin);
 
-            // TFS #5133: If we fail to connectd check for server connectivity
+            // If we fail to connectd check for server connectivity
             if (businessLogic.NetworkFailed)
             {
                 // Offer to run the connectivity tests
@@ -835,7 +835,7 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
         #endregion Event Handling
 
         /// <summary>
-        /// TFS #10175 - Instantiates web services to resolve potential issue with lazy loading. This only takes place when an application
+        /// Instantiates web services to resolve potential issue with lazy loading. This only takes place when an application
         /// object is present otherwise the remote data access object given is used when making connections. 
         /// The thread is created as a background thread and will die if the current thread dies. It is the only
         /// thread in the process and so essentially if the splash screen is closed it can be closed as well.
