@@ -89,11 +89,11 @@ namespace ZALDETIA.CommonLibrary
                     // 4 gives 10.00. Otherwise it is taken once per line as stored.
                     if (li.PackingCharge > 0)
                     {
-                        decimal iPackingCharge = PricingParams.PackingChargeIncludeQuantity ? Convert.ToDecimal(Math.Round(li.PackingCharge, 2)
+                        decimal dPackingCharge = PricingParams.PackingChargeIncludeQuantity ? Convert.ToDecimal(Math.Round(li.PackingCharge, 2)
                                                                                                                         * li.Quantity)
                                                                                             : Convert.ToDecimal(li.PackingCharge);
 
-                        TotalDealerCharges = TotalDealerCharges + iPackingCharge;
+                        TotalDealerCharges = TotalDealerCharges + dPackingCharge;
                     }
                     TotalDealerCharges = TotalDealerCharges + Convert.ToDecimal(li.DealerFreight);
 

@@ -224,7 +224,7 @@ namespace ZALDETIA.CommonLibrary.ABTesting
             // created. A caller-supplied reader stays open.
             if (!CalledFromParent)
             {
-                ((BinaryReader)reader).Close();
+                reader.Close();
             }
         }
         #endregion Protected Methods

@@ -10,7 +10,7 @@ namespace ZALDETIA.CommonLibrary.Invoicing
 	{
 		private Guid	m_gInvoiceID;
 		private Guid	m_gLineItemID;
-		private int		m_sWorkOrderID;
+		private int		m_iWorkOrderID;
 		private float	m_fQuantity;
 		private float	m_fUnitPrice;
 		private string	m_sDescription;
@@ -24,7 +24,7 @@ namespace ZALDETIA.CommonLibrary.Invoicing
 		{
 			m_gInvoiceID	= Guid.Empty;
 			m_gLineItemID	= Guid.Empty;
-			m_sWorkOrderID	= 0;
+			m_iWorkOrderID	= 0;
 			m_fQuantity		= 0.0f;
 			m_fUnitPrice	= 0.0f;
 			m_sDescription	= "";
@@ -43,8 +43,8 @@ namespace ZALDETIA.CommonLibrary.Invoicing
 		}
 		public int WorkOrderID
 		{
-			get { return	m_sWorkOrderID;   }
-			set	{ m_sWorkOrderID	= value;	}
+			get { return	m_iWorkOrderID;   }
+			set	{ m_iWorkOrderID	= value;	}
 		}
 		public InvoiceItemTypes ItemType
 		{

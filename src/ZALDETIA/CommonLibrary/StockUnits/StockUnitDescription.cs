@@ -100,14 +100,14 @@ namespace ZALDETIA.CommonLibrary.StockUnits
             // The version is written in optimized form, and the fields after it as plain
             // BinaryWriter primitives. The reader mirrors this exactly.
             writer.WriteOptimized(m_iBinarySerializeVersion);
-            ((BinaryWriter)writer).Write(SKUID);
-            ((BinaryWriter)writer).Write(Version);
-            ((BinaryWriter)writer).Write(SKUNumber);
-            ((BinaryWriter)writer).Write(OverrideDescription);
-            ((BinaryWriter)writer).Write(BrandID);
-            ((BinaryWriter)writer).Write(LineNumber);
-            ((BinaryWriter)writer).Write(BrandName);
-            ((BinaryWriter)writer).Write(IntegrationID);
+            writer.Write(SKUID);
+            writer.Write(Version);
+            writer.Write(SKUNumber);
+            writer.Write(OverrideDescription);
+            writer.Write(BrandID);
+            writer.Write(LineNumber);
+            writer.Write(BrandName);
+            writer.Write(IntegrationID);
             return SerializationWriter.ReturnData(writer, CalledFromParent);
         }
 
@@ -116,19 +116,19 @@ namespace ZALDETIA.CommonLibrary.StockUnits
             // A mismatch throws before any field is read, so the object is left unchanged.
             if (reader.ReadOptimizedInt16() != m_iBinarySerializeVersion)
                 throw new Exception("Version mismatch - verify that client & server have same DLL versions");
-            SKUID = ((BinaryReader)reader).ReadInt32();
-            Version = ((BinaryReader)reader).ReadInt32();
-            SKUNumber = ((BinaryReader)reader).ReadString();
-            // The casts still reach SerializationWriter/Reader's string overrides, which carry a
+            SKUID = reader.ReadInt32();
+            Version = reader.ReadInt32();
+            SKUNumber = reader.ReadString();
+            // Strings go through SerializationWriter/Reader's string overrides, which carry a
             // null flag, so a null OverrideDescription round-trips here as it does through XML.
-            OverrideDescription = ((BinaryReader)reader).ReadString();
-            BrandID = ((BinaryReader)reader).ReadInt32();
-            LineNumber = ((BinaryReader)reader).ReadInt32();
-            BrandName = ((BinaryReader)reader).ReadString();
-            IntegrationID = ((BinaryReader)reader).ReadString();
+            OverrideDescription = reader.ReadString();
+            BrandID = reader.ReadInt32();
+            LineNumber = reader.ReadInt32();
+            BrandName = reader.ReadString();
+            IntegrationID = reader.ReadString();
             // A nested call leaves the reader open for the parent to keep reading.
             if (!CalledFromParent)
-                ((BinaryReader)reader).Close();
+                reader.Close();
         }
         public override string ToString()
         {

@@ -303,7 +303,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
                 {
                     // The text is read as ANSI because the declared import binds the ANSI entry
                     // point by default.
-                    strRetVal = Marshal.PtrToStringAnsi((IntPtr)ppBuffer);
+                    strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
             }
             finally
@@ -332,7 +332,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
                 // Same pattern as GetTSClientDir. It returns "" if the query fails.
                 if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROWorkingDirectory, out ppBuffer, out pBytesReturned))
                 {
-                    strRetVal = Marshal.PtrToStringAnsi((IntPtr)ppBuffer);
+                    strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
             }
             finally
@@ -361,7 +361,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
                 // This name is the session's logon user. On failure the method returns "".
                 if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROUserName, out ppBuffer, out pBytesReturned))
                 {
-                    strRetVal = Marshal.PtrToStringAnsi((IntPtr)ppBuffer);
+                    strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
             }
             finally
@@ -390,7 +390,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
                 // server enumeration.
                 if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMERODomainName, out ppBuffer, out pBytesReturned))
                 {
-                    strRetVal = Marshal.PtrToStringAnsi((IntPtr)ppBuffer);
+                    strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
             }
             finally
@@ -459,7 +459,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
                 // The product id is read as a string, the same way as the other text queries.
                 if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROClientProductId, out ppBuffer, out pBytesReturned))
                 {
-                    strRetVal = Marshal.PtrToStringAnsi((IntPtr)ppBuffer);
+                    strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
             }
             finally
@@ -487,7 +487,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
                 // On success this is the client machine name.
                 if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROClientName, out ppBuffer, out pBytesReturned))
                 {
-                    strRetVal = Marshal.PtrToStringAnsi((IntPtr)ppBuffer);
+                    strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
             }
             finally
@@ -507,7 +507,6 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
         {
             IntPtr ppBuffer = IntPtr.Zero;
             uint pBytesReturned = 0;
-            StringBuilder sbRetVal = new StringBuilder();
             FENMERO_CLIENT_DISPLAY displayInfo = new FENMERO_CLIENT_DISPLAY();
             Type structType = typeof(FENMERO_CLIENT_DISPLAY);
 
@@ -518,7 +517,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
                 {
                     // PtrToStructure copies the data into a managed value before the buffer is
                     // freed.
-                    displayInfo = (FENMERO_CLIENT_DISPLAY)Marshal.PtrToStructure((IntPtr)ppBuffer, structType);
+                    displayInfo = (FENMERO_CLIENT_DISPLAY)Marshal.PtrToStructure(ppBuffer, structType);
                 }
             }
             finally
@@ -642,7 +641,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
                 // The directory string is appended once when any bytes are returned.
                 if (pBytesReturned > 0)
                 {
-                    sbRetVal.Append(Marshal.PtrToStringAnsi((IntPtr)ppBuffer) + "\n");
+                    sbRetVal.Append(Marshal.PtrToStringAnsi(ppBuffer) + "\n");
                 }
             }
 

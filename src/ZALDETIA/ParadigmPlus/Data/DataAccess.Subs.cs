@@ -88,7 +88,7 @@ namespace ZALDETIA.ParadigmPlus.Data {
             WindowSetImagesList wsimLoaded = new WindowSetImagesList();
             Client = Client == null ? new ClientInfo() : Client;
 
-            object obj123;
+            object fieldValue;
             bool bUsePgDates = AppConfig != null &&
                                AppConfig.UseProductGroupDates &&
                                LinkedObjectsForProductGroupStatic.LinkedObjectFilterTypeIsUsed(LinkedObjectsForProductGroupsFlags.Windowsets, UsedProductGroupObjectFilterTypes);
@@ -167,14 +167,14 @@ namespace ZALDETIA.ParadigmPlus.Data {
 
                                     if (LoadIcon)
                                     {
-                                        obj123 = sqlReader["Icon"];
-                                        if (obj123 != System.DBNull.Value)
-                                            wsiLoaded.Image = new System.IO.MemoryStream((byte[])obj123);
+                                        fieldValue = sqlReader["Icon"];
+                                        if (fieldValue != System.DBNull.Value)
+                                            wsiLoaded.Image = new System.IO.MemoryStream((byte[])fieldValue);
                                     }
 
-                                    obj123 = sqlReader["fldOrder"];
-                                    if (obj123 != System.DBNull.Value)
-                                        wsiLoaded.Order = Convert.ToInt32(obj123);
+                                    fieldValue = sqlReader["fldOrder"];
+                                    if (fieldValue != System.DBNull.Value)
+                                        wsiLoaded.Order = Convert.ToInt32(fieldValue);
 
                                     //Check to see if this window set has an alt translation
                                     if (WSAltDescriptions[iWSImageID] != null) {
@@ -218,9 +218,9 @@ namespace ZALDETIA.ParadigmPlus.Data {
         /// </summary>
         internal static bool HideThisNode(ArrayList HiddenNodes, string NodeName)
         {
-            foreach (object obj123 in HiddenNodes)
+            foreach (object hiddenNode in HiddenNodes)
             {
-                if ((String)obj123 == NodeName)
+                if ((String)hiddenNode == NodeName)
                     return true;
             }
 

@@ -619,8 +619,7 @@ namespace ZALDETIA.ParadigmPlus.Data
     /// </summary>
     internal static void FillWindowProperties(AWindow window, IAppDataAccess dataAccess)
     {
-      // This is a hard cast. It throws if the object does not also implement IDataAccess.
-      window.DataAccess = (IDataAccess)dataAccess;
+      window.DataAccess = dataAccess;
       window.LibraryObject = (AVSALibrary)dataAccess.GetLibrary();
       window.ConfigNameValues = dataAccess.ConfigNameValues;
       window.UserSecurityXML = dataAccess.UserSecurityXML;
@@ -656,7 +655,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 
     internal static void FillGrilleAppProperties(AGrilleApp grilleapp, IAppDataAccess dataAccess)
     {
-      grilleapp.DataAccess = (IDataAccess)dataAccess;
+      grilleapp.DataAccess = dataAccess;
       grilleapp.LibraryObject = (AVSALibrary)dataAccess.GetLibrary();
       grilleapp.DebugMode = grilleapp.LibraryObject.DebugMode;
       grilleapp.RemoteMode = grilleapp.LibraryObject.RemoteMode;
@@ -671,7 +670,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 
     internal static void FillGrillePatternProperties(AGrillePattern grillepattern, IAppDataAccess dataAccess)
     {
-      grillepattern.DataAccess = (IDataAccess)dataAccess;
+      grillepattern.DataAccess = dataAccess;
       grillepattern.LibraryObject = (AVSALibrary)dataAccess.GetLibrary();
       grillepattern.DebugMode = grillepattern.LibraryObject.DebugMode;
       grillepattern.RemoteMode = grillepattern.LibraryObject.RemoteMode;

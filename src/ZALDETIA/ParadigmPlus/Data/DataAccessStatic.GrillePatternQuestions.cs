@@ -147,9 +147,9 @@ namespace ZALDETIA.ParadigmPlus.Data
                         oQuestion.UOMConversion = Convert.ToBoolean(Convert.ToInt32(oReader["uomConversion"]));
                         oQuestion.DisplayName = Translate(oReader["DisplayName"].ToString(), TranslationTables.GrillePatternQuestion, oQuestion.QuestionID.ToString(), "DisplayName", EnableTranslator, Translator);
 
-                        // Zero is the starting filter type when neither product-group level
+                        // NotFiltered is the starting filter type when neither product-group level
                         // applies.
-                        FilteringTypes ThisFilterType = (FilteringTypes)0;
+                        FilteringTypes ThisFilterType = FilteringTypes.NotFiltered;
                         oQuestion.ActiveProductGroup = null;
                         if (bUsePGQ)
                         {
@@ -582,7 +582,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                             // answer within the pattern's question is checked first, and the
                             // answer on its own is checked only when the first result is
                             // NotFiltered.
-                            FilteringTypes ThisFilterType = (FilteringTypes)0;
+                            FilteringTypes ThisFilterType = FilteringTypes.NotFiltered;
                             oAnswer.ActiveProductGroup = null;
                             if (bUsePGA)
                             {

@@ -333,7 +333,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                                 // Each option gets its own clone of the question carrying its
                                 // MullOptionID, so product group data and answers can differ per
                                 // option. The original stays in myQuestionDictionary for lookups.
-                                ExtensibleMullQuestion NewQuestion = (ExtensibleMullQuestion)OriginalQuestion.Clone();
+                                ExtensibleMullQuestion NewQuestion = OriginalQuestion.Clone();
                                 NewQuestion.MullOptionID = MullID;
                                 //add the questionid to the list of questions that the mull uses.
                                 ((List<int>)mull.MullOptionToQuestions[MullID]).Add(QuestionID);

@@ -269,7 +269,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         {
             //This logic gets the preferences list for the WindowSet level questions..List should be a list of preferences for all WindowSets, WE apply them Windowset by Windowset
             //as we pass them..
-            clsPreferencesList oPrefs = (clsPreferencesList) preferences.GetByHeaderName("WindowSet Dimension");
+            clsPreferencesList oPrefs = preferences.GetByHeaderName("WindowSet Dimension");
 
             Answer oA = null;
             string sAV = null;
@@ -477,7 +477,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         {
             // This list holds preferences for every window set; each dimension is matched by its
             // display name, trimmed and compared case-insensitively.
-            clsPreferencesList oPrefs = (clsPreferencesList) preferences.GetByHeaderName("WindowSet Dimension");
+            clsPreferencesList oPrefs = preferences.GetByHeaderName("WindowSet Dimension");
             if ((oPrefs != null) && (oPrefs.Count > 0))
             {
                 //Now that all Windows Sets "Questions" (not DLL questions since those will apply on Window Change 
@@ -521,7 +521,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                             
             // The same header is fetched again; window set dimensions are only processed when that
             // header is present, while windows under this group are always visited.
-            oPrefs = (clsPreferencesList)preferences.GetByHeaderName("WindowSet Dimension");
+            oPrefs = preferences.GetByHeaderName("WindowSet Dimension");
             if (preferences != null)
             {
                 Answer oPrefAnswerTemp = null;

@@ -20,10 +20,10 @@ namespace ZALDETIA.ParadigmPlus.Data
         internal static List<WindowSetFilter> LoadFilteredWindowSets(IDbConnection connection, DataProviderType? providerType)
         {
             List<WindowSetFilter> list = new List<WindowSetFilter>();
-            string text2 = !providerType.HasValue ? " with (NOLOCK)" : string.Empty;
+            string noLock = !providerType.HasValue ? " with (NOLOCK)" : string.Empty;
             using (IDbCommand command = connection.CreateCommand())
             {
-                command.CommandText = "Select pfws.ProductFilterID, pf.PKClientGroupingID, pfws.WindowSetID From ProductFiltersToWindowSets pfws " + text2 + " inner join ProductFilters pf" + text2 + " on pfws.ProductFilterID = pf.ID";
+                command.CommandText = "Select pfws.ProductFilterID, pf.PKClientGroupingID, pfws.WindowSetID From ProductFiltersToWindowSets pfws " + noLock + " inner join ProductFilters pf" + noLock + " on pfws.ProductFilterID = pf.ID";
                 using (IDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
@@ -55,7 +55,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                                                           CentralizedProductFilterRuleSet cpfRuleSets, bool RemoteMode,
                                                           FENMEROObjectCache cache, DataAccessCacheTimeToLiveSettings cacheSettings)
         {
-            object obj3;
+            object fieldValue;
             TreeNodeList list = new TreeNodeList();
             if (Client == null)
             {
@@ -66,22 +66,22 @@ namespace ZALDETIA.ParadigmPlus.Data
             try
             {
                 command.CommandType = CommandType.Text;
-                bool flag = LocalDataProviderType.HasValue && (LocalDataProviderType.Value == DataProviderType.SqlCe);
-                bool flag2 = true;
-                bool flag3 = SchemaVersion >= DBSchemaVersions.Seven;
-                if (!flag3)
+                bool isSqlCe = LocalDataProviderType.HasValue && (LocalDataProviderType.Value == DataProviderType.SqlCe);
+                bool tagColumnExists = true;
+                bool isSchemaSevenOrLater = SchemaVersion >= DBSchemaVersions.Seven;
+                if (!isSchemaSevenOrLater)
                 {
-                    string str = "SELECT ";
-                    if (!flag)
+                    string query = "SELECT ";
+                    if (!isSqlCe)
                     {
-                        str += "TOP 1 ";
+                        query += "TOP 1 ";
                     }
-                    str += "Tag FROM Tree";
-                    if (flag)
+                    query += "Tag FROM Tree";
+                    if (isSqlCe)
                     {
-                        str += " LIMIT 1";
+                        query += " LIMIT 1";
                     }
-                    command.CommandText = str;
+                    command.CommandText = query;
                     try
                     {
                         // Test to see if the Tag column exists
@@ -90,10 +90,10 @@ namespace ZALDETIA.ParadigmPlus.Data
                     catch
                     {
                         // if there is an exception, the Tag column doesn't exist in this database
-                        flag2 = false;
+                        tagColumnExists = false;
                     }
                 }
-                bool useHiddenLabels = flag2 && (hiddenTreeLabels.Count > 0);
+                bool useHiddenLabels = tagColumnExists && (hiddenTreeLabels.Count > 0);
                 StringBuilder builder = new StringBuilder();
                 builder.Append("SELECT ID,Parent");
                 if (useHiddenLabels)
@@ -119,7 +119,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                     builder.Append("))");
                 }
                 // To filter out the windowsets which are not allowed for the token based configurator (i.e which are not under the token database token allow folder)).
-                if (flag3 && AppConfig != null && AppConfig.UseTokenFiltering)
+                if (isSchemaSevenOrLater && AppConfig != null && AppConfig.UseTokenFiltering)
                 {
                     if (TokenID > 0)
                     {
@@ -157,10 +157,10 @@ namespace ZALDETIA.ParadigmPlus.Data
                             }
                             if (useHiddenLabels)
                             {
-                                obj3 = reader["Tag"];
-                                if (obj3 != DBNull.Value)
+                                fieldValue = reader["Tag"];
+                                if (fieldValue != DBNull.Value)
                                 {
-                                    string item = obj3.ToString();
+                                    string item = fieldValue.ToString();
                                     if (!string.IsNullOrEmpty(item) && HideThisTagNode(hiddenTreeLabels, item))
                                     {
                                         continue;
@@ -173,33 +173,33 @@ namespace ZALDETIA.ParadigmPlus.Data
                 }
 
                 // Now that all nodes are in the dictionary - construe the parent hierarchy for the public tree nodes
-                List<int> list2 = new List<int>();
-                foreach (int num5 in dictionary.Keys)
+                List<int> nodeIds = new List<int>();
+                foreach (int nodeId in dictionary.Keys)
                 {
-                    list2.Add(num5);
+                    nodeIds.Add(nodeId);
                 }
-                foreach (int num6 in list2)
+                foreach (int nodeId in nodeIds)
                 {
-                    TreeNodeWithParent withParent = dictionary[num6];
+                    TreeNodeWithParent withParent = dictionary[nodeId];
                     NormalTreeNode treeNode = withParent.TreeNode;
                     int parentId = withParent.ParentID;
                     if (parentId != 0)
                     {
-                        if (dictionary.TryGetValue(parentId, out TreeNodeWithParent withParent2))
+                        if (dictionary.TryGetValue(parentId, out TreeNodeWithParent parentEntry))
                         {
-                            NormalTreeNode node3 = withParent2.TreeNode;
-                            treeNode.Parent = (TreeNode)node3;
-                            if (node3.Children == null)
+                            NormalTreeNode parentNode = parentEntry.TreeNode;
+                            treeNode.Parent = parentNode;
+                            if (parentNode.Children == null)
                             {
-                                node3.Children = new ArrayList();
+                                parentNode.Children = new ArrayList();
                             }
-                            node3.Children.Add(treeNode);
+                            parentNode.Children.Add(treeNode);
                             continue;
                         }
                         RemoveTreeNodeAndChildren(treeNode, dictionary);
                         continue;
                     }
-                    list.Add((TreeNode)treeNode);
+                    list.Add(treeNode);
                 }
 
                 if (list.Count > 0)
@@ -210,7 +210,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 
                     if (lFilteredWindowsCache == null)
                     {
-                        lFilteredWindowsCache = GetFilteredWindowsets(Connection, LocalDataProviderType, Client, SchemaVersion, cache, cacheSettings, cpfRuleSets, list2.ToArray());
+                        lFilteredWindowsCache = GetFilteredWindowsets(Connection, LocalDataProviderType, Client, SchemaVersion, cache, cacheSettings, cpfRuleSets, nodeIds.ToArray());
                     }
                     if (lFilteredWindowsCache.Count > 0)
                     {
@@ -225,20 +225,20 @@ namespace ZALDETIA.ParadigmPlus.Data
 
                 if (list.Count > 0)
                 {
-                    bool flag5 = SchemaVersion >= DBSchemaVersions.ThrTy;
-                    bool flag6 = SchemaVersion >= DBSchemaVersions.FouTy;
-                    bool flag7 = !LocalDataProviderType.HasValue && (SchemaVersion >= DBSchemaVersions.TwetyThree);
+                    bool hasImageLocation = SchemaVersion >= DBSchemaVersions.ThrTy;
+                    bool hasQuestionName = SchemaVersion >= DBSchemaVersions.FouTy;
+                    bool hasInfoText = !LocalDataProviderType.HasValue && (SchemaVersion >= DBSchemaVersions.TwetyThree);
                     builder = new StringBuilder();
                     builder.Append("SELECT ID,Name,TreeOrder,Icon");
-                    if (flag7)
+                    if (hasInfoText)
                     {
                         builder.Append(",ShortInfo,LongInfo");
                     }
-                    if (flag5)
+                    if (hasImageLocation)
                     {
                         builder.Append(",ImageLocation");
                     }
-                    if (flag6)
+                    if (hasQuestionName)
                     {
                         builder.Append(",QuestionName");
                     }
@@ -248,81 +248,81 @@ namespace ZALDETIA.ParadigmPlus.Data
                         builder.Append(AddInfoLinksSelect("tree", "_Child"));
                     }
                     builder.Append(" FROM Tree WHERE ID IN (");
-                    bool flag8 = false;
-                    foreach (int num9 in dictionary.Keys)
+                    bool idAppended = false;
+                    foreach (int nodeId in dictionary.Keys)
                     {
-                        if (flag8)
+                        if (idAppended)
                         {
                             builder.Append(",");
                         }
                         else
                         {
-                            flag8 = true;
+                            idAppended = true;
                         }
-                        builder.Append(num9.ToString());
+                        builder.Append(nodeId.ToString());
                     }
                     builder.Append(")");
                     command.CommandText = builder.ToString();
-                    using (IDataReader reader2 = command.ExecuteReader())
+                    using (IDataReader reader = command.ExecuteReader())
                     {
-                        while (reader2.Read())
+                        while (reader.Read())
                         {
-                            int treeNodeId = Convert.ToInt32(reader2["ID"]);
+                            int treeNodeId = Convert.ToInt32(reader["ID"]);
                             string idString = treeNodeId.ToString();
-                            string str5 = reader2["Name"].ToString();
-                            NormalTreeNode node5 = dictionary[treeNodeId].TreeNode;
-                            node5.BrandID = BrandID;
-                            obj3 = TreeNodeAltDescriptions[treeNodeId];
-                            node5.DisplayName = (obj3 != null) ? obj3.ToString() : Translate(str5, TranslationTables.TreeTable, idString, "Name", EnableTranslator, Translator);
-                            obj3 = reader2["Icon"];
-                            if (obj3 != DBNull.Value)
+                            string name = reader["Name"].ToString();
+                            NormalTreeNode node = dictionary[treeNodeId].TreeNode;
+                            node.BrandID = BrandID;
+                            fieldValue = TreeNodeAltDescriptions[treeNodeId];
+                            node.DisplayName = (fieldValue != null) ? fieldValue.ToString() : Translate(name, TranslationTables.TreeTable, idString, "Name", EnableTranslator, Translator);
+                            fieldValue = reader["Icon"];
+                            if (fieldValue != DBNull.Value)
                             {
-                                node5.TreeIcon = new Bitmap(new MemoryStream((byte[])obj3));
+                                node.TreeIcon = new Bitmap(new MemoryStream((byte[])fieldValue));
                             }
-                            obj3 = reader2["TreeOrder"];
-                            if (obj3 != DBNull.Value)
+                            fieldValue = reader["TreeOrder"];
+                            if (fieldValue != DBNull.Value)
                             {
-                                node5.Order = Convert.ToInt32(obj3);
+                                node.Order = Convert.ToInt32(fieldValue);
                             }
-                            if (flag7)
+                            if (hasInfoText)
                             {
-                                obj3 = reader2["ShortInfo"];
-                                if (obj3 != DBNull.Value)
+                                fieldValue = reader["ShortInfo"];
+                                if (fieldValue != DBNull.Value)
                                 {
-                                    node5.ShortInfo = obj3.ToString();
+                                    node.ShortInfo = fieldValue.ToString();
                                 }
-                                obj3 = reader2["LongInfo"];
-                                if (obj3 != DBNull.Value)
+                                fieldValue = reader["LongInfo"];
+                                if (fieldValue != DBNull.Value)
                                 {
-                                    node5.LongInfo = obj3.ToString();
-                                }
-                            }
-                            if (flag5)
-                            {
-                                obj3 = reader2["ImageLocation"];
-                                if (obj3 != DBNull.Value)
-                                {
-                                    node5.ImageRelativePath = obj3.ToString();
+                                    node.LongInfo = fieldValue.ToString();
                                 }
                             }
-                            if (flag6)
+                            if (hasImageLocation)
                             {
-                                obj3 = reader2["QuestionName"];
-                                if (obj3 != DBNull.Value)
+                                fieldValue = reader["ImageLocation"];
+                                if (fieldValue != DBNull.Value)
                                 {
-                                    var questionName = obj3.ToString();
+                                    node.ImageRelativePath = fieldValue.ToString();
+                                }
+                            }
+                            if (hasQuestionName)
+                            {
+                                fieldValue = reader["QuestionName"];
+                                if (fieldValue != DBNull.Value)
+                                {
+                                    var questionName = fieldValue.ToString();
                                     if (SchemaVersion >= DBSchemaVersions.FrtyNine)
                                     {
                                         questionName = Translate(questionName, TranslationTables.TreeTable, idString, "QuestionName", EnableTranslator, Translator);
                                     }
 
-                                    node5.QuestionName = questionName;
+                                    node.QuestionName = questionName;
                                 }
 
                                 if (SchemaVersion >= DBSchemaVersions.SixtySix)
                                 {
-                                    AddInfoLinks("Tree", node5.QuestionInfoLink, reader2, TranslationTables.TreeTable, treeNodeId.ToString(), EnableTranslator, Translator);
-                                    AddInfoLinks("Tree", node5.AnswerInfoLink, reader2, "_Child", TranslationTables.TreeTable, treeNodeId.ToString(), EnableTranslator, Translator);
+                                    AddInfoLinks("Tree", node.QuestionInfoLink, reader, TranslationTables.TreeTable, treeNodeId.ToString(), EnableTranslator, Translator);
+                                    AddInfoLinks("Tree", node.AnswerInfoLink, reader, "_Child", TranslationTables.TreeTable, treeNodeId.ToString(), EnableTranslator, Translator);
                                 }
                             }
                         }
@@ -330,9 +330,9 @@ namespace ZALDETIA.ParadigmPlus.Data
                 }
                 TreeNodeComparer comparer = new TreeNodeComparer();
                 list.Sort(comparer);
-                foreach (TreeNode node7 in list)
+                foreach (TreeNode node in list)
                 {
-                    SortTreeChildren((NormalTreeNode)node7, comparer);
+                    SortTreeChildren((NormalTreeNode)node, comparer);
                 }
                 string @restrictWSIDs = null;
                 if (RestrictToWindowSetIDs != null)
@@ -341,9 +341,9 @@ namespace ZALDETIA.ParadigmPlus.Data
                 }
                 if (LoadWindowsetsIntoTree)
                 {
-                    foreach (TreeNode node8 in list)
+                    foreach (TreeNode node in list)
                     {
-                        AddWindowSets((NormalTreeNode)node8, @restrictWSIDs, AppConfig, UsedProductGroupObjectFilterTypes,
+                        AddWindowSets((NormalTreeNode)node, @restrictWSIDs, AppConfig, UsedProductGroupObjectFilterTypes,
                                       BrandID, ProductGroupHelper, ProductGroups, Client, BusinessSegmentCode, SecurityXML,
                                       LocalDataProviderType, Connection, WSAltDescriptions, EnableTranslator,
                                       Translator, SchemaVersion, ref lFilteredWindowsCache, cpfRuleSets, cache, cacheSettings);
@@ -411,8 +411,8 @@ namespace ZALDETIA.ParadigmPlus.Data
 
         internal static void GetQuickCodeTreeNodes(IDbConnection Connection, DataProviderType? LocalDataProviderType, List<int> IncludedTreeIDs)
         {
-            int num4;
-            int num6;
+            int fullyConfiguredParentId;
+            int quickCodeParentId;
 
             if (IncludedTreeIDs == null)
             {
@@ -422,15 +422,15 @@ namespace ZALDETIA.ParadigmPlus.Data
             string noLock = !LocalDataProviderType.HasValue ? " with (NOLOCK)" : string.Empty;
             using (IDbCommand command = Connection.CreateCommand())
             {
-                string str2 = "SELECT FCQC.TreeID, T.Parent FROM FullyConfiguredQuickCodes FCQC {0} INNER JOIN Tree T {0} ON FCQC.TreeID = T.ID WHERE T.PARENT IS NOT NULL";
-                str2 = string.Format(str2, noLock);
-                command.CommandText = str2;
+                string query = "SELECT FCQC.TreeID, T.Parent FROM FullyConfiguredQuickCodes FCQC {0} INNER JOIN Tree T {0} ON FCQC.TreeID = T.ID WHERE T.PARENT IS NOT NULL";
+                query = string.Format(query, noLock);
+                command.CommandText = query;
                 using (IDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
                     {
-                        num4 = int.Parse(reader["Parent"].ToString());
-                        if ((num4 == 0) || IncludedTreeIDs.Contains(num4))
+                        fullyConfiguredParentId = int.Parse(reader["Parent"].ToString());
+                        if ((fullyConfiguredParentId == 0) || IncludedTreeIDs.Contains(fullyConfiguredParentId))
                         {
                             int item = int.Parse(reader["TreeID"].ToString());
 
@@ -442,17 +442,17 @@ namespace ZALDETIA.ParadigmPlus.Data
                     }
 
                 }
-                str2 = "SELECT QC.TreeID, T.Parent FROM QuickCode QC {0} INNER JOIN Tree T {0} ON QC.TreeID = T.ID WHERE T.PARENT IS NOT NULL";
-                str2 = string.Format(str2, noLock);
-                command.CommandText = str2;
-                using (IDataReader reader2 = command.ExecuteReader())
+                query = "SELECT QC.TreeID, T.Parent FROM QuickCode QC {0} INNER JOIN Tree T {0} ON QC.TreeID = T.ID WHERE T.PARENT IS NOT NULL";
+                query = string.Format(query, noLock);
+                command.CommandText = query;
+                using (IDataReader reader = command.ExecuteReader())
                 {
-                    while (reader2.Read())
+                    while (reader.Read())
                     {
-                        num6 = int.Parse(reader2["Parent"].ToString());
-                        if ((num6 == 0) || IncludedTreeIDs.Contains(num6))
+                        quickCodeParentId = int.Parse(reader["Parent"].ToString());
+                        if ((quickCodeParentId == 0) || IncludedTreeIDs.Contains(quickCodeParentId))
                         {
-                            int item = int.Parse(reader2["TreeID"].ToString());
+                            int item = int.Parse(reader["TreeID"].ToString());
 
                             if (!IncludedTreeIDs.Contains(item))
                             {
@@ -470,9 +470,9 @@ namespace ZALDETIA.ParadigmPlus.Data
             Dictionary<int, FilteringTypes> dictionary = new Dictionary<int, FilteringTypes>();
             ProductGroupKey pgKey = new ProductGroupKey();
             FilteringTypes allowedOption = FilteringTypes.NA;
-            bool flag = cpfRuleSets != null && cpfRuleSets.Count > 0 && LinkedObjectsForProductGroupStatic.LinkedObjectFilterTypeIsUsed(LinkedObjectsForProductGroupsFlags.WindowSeries, cpfRuleSets.UsedFilterTypes);
-            bool flag2 = cpfRuleSets != null && cpfRuleSets.Count > 0 && LinkedObjectsForProductGroupStatic.LinkedObjectFilterTypeIsUsed(LinkedObjectsForProductGroupsFlags.Windowset, cpfRuleSets.UsedFilterTypes);
-            if (flag || flag2)
+            bool filterSeries = cpfRuleSets != null && cpfRuleSets.Count > 0 && LinkedObjectsForProductGroupStatic.LinkedObjectFilterTypeIsUsed(LinkedObjectsForProductGroupsFlags.WindowSeries, cpfRuleSets.UsedFilterTypes);
+            bool filterWindowsets = cpfRuleSets != null && cpfRuleSets.Count > 0 && LinkedObjectsForProductGroupStatic.LinkedObjectFilterTypeIsUsed(LinkedObjectsForProductGroupsFlags.Windowset, cpfRuleSets.UsedFilterTypes);
+            if (filterSeries || filterWindowsets)
             {
                 if (cpfRuleSets.FilterRulesHash.Count == 0)
                 {
@@ -520,7 +520,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 
 
 
-                if (flag)//If series nodes needs filter
+                if (filterSeries)//If series nodes needs filter
                 {
                     var seriesItemsList = windowSetSeriesList.Distinct(new WindowSetSeriesComparer()).Select(windowSetSeries => new { seriesID = windowSetSeries.SeriesID }).ToList();
 
@@ -538,7 +538,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                         }
                     }
                 }
-                if (flag2)
+                if (filterWindowsets)
                 {
                     //Have to filter out windowset nodes
                     foreach (WindowSetSeries windowSeries in windowSetSeriesList)
@@ -560,13 +560,13 @@ namespace ZALDETIA.ParadigmPlus.Data
         {
             using (IDbCommand command = Connection.CreateCommand())
             {
-                string str = "SELECT Icon FROM WindowSets ";
+                string query = "SELECT Icon FROM WindowSets ";
                 if (RemoteMode)
                 {
-                    str += "WITH (NOLOCK) ";
+                    query += "WITH (NOLOCK) ";
                 }
-                str += "WHERE WindowSetID = @WindowSetID";
-                command.CommandText = str;
+                query += "WHERE WindowSetID = @WindowSetID";
+                command.CommandText = query;
                 IDbDataParameter parameter = command.CreateParameter();
                 parameter.ParameterName = "@WindowSetID";
                 parameter.Value = WSID;
@@ -580,22 +580,22 @@ namespace ZALDETIA.ParadigmPlus.Data
             TreeNodeList list = new TreeNodeList();
             if (schemaVersion >= DBSchemaVersions.SixtySix)
             {
-                object obj2;
-                string str = "SELECT CategoryID, DisplayName, ImageLocation FROM RetailProductCategories ";
+                object fieldValue;
+                string query = "SELECT CategoryID, DisplayName, ImageLocation FROM RetailProductCategories ";
                 if (remoteMode)
                 {
-                    str += "WITH (NOLOCK) ";
+                    query += "WITH (NOLOCK) ";
                 }
-                str += "order by ";
+                query += "order by ";
                 if (schemaVersion >= DBSchemaVersions.Ninety)
                 {
-                    str += " -DisplayOrder DESC,";
+                    query += " -DisplayOrder DESC,";
                 }
-                str += " DisplayName ASC";
+                query += " DisplayName ASC";
 
                 using (IDbCommand command = connection.CreateCommand())
                 {
-                    command.CommandText = str;
+                    command.CommandText = query;
                     command.CommandType = CommandType.Text;
                     using (IDataReader reader = command.ExecuteReader())
                     {
@@ -605,18 +605,18 @@ namespace ZALDETIA.ParadigmPlus.Data
                             {
                                 ID = Convert.ToInt32(reader["CategoryID"])
                             };
-                            obj2 = reader["DisplayName"];
-                            if (obj2 != DBNull.Value)
+                            fieldValue = reader["DisplayName"];
+                            if (fieldValue != DBNull.Value)
                             {
                                 node.DisplayName = Translate(reader["DisplayName"].ToString(), TranslationTables.ConfiguratorShared, node.ID.ToString(), "DisplayName", enableTranslator, translator);
                             }
-                            obj2 = reader["ImageLocation"];
-                            if (obj2 != DBNull.Value)
+                            fieldValue = reader["ImageLocation"];
+                            if (fieldValue != DBNull.Value)
                             {
                                 node.ImageRelativePath = Translate(reader["ImageLocation"].ToString(), TranslationTables.ConfiguratorShared, node.ID.ToString(), "ImageLocation", enableTranslator, translator);
                                 if (!File.Exists(Path.Combine(configuratorImagesPath, node.ImageRelativePath)))
                                 {
-                                    node.ImageRelativePath = obj2.ToString();
+                                    node.ImageRelativePath = fieldValue.ToString();
                                 }
                             }
                             node.NodeType = TreeNodeType.Category;
@@ -635,21 +635,21 @@ namespace ZALDETIA.ParadigmPlus.Data
             if (schemaVersion >= DBSchemaVersions.SixtySix)
             {
                 // Get all mappings between product categories and window-set nodes
-                string str = "SELECT WindowSets.TreeID, WindowSets.WindowSetID, WindowSetsToRetailProductCategories.CategoryID FROM WindowSets ";
+                string query = "SELECT WindowSets.TreeID, WindowSets.WindowSetID, WindowSetsToRetailProductCategories.CategoryID FROM WindowSets ";
                 if (remoteMode)
                 {
-                    str += "WITH (NOLOCK) ";
+                    query += "WITH (NOLOCK) ";
                 }
-                str += "INNER JOIN WindowSetsToRetailProductCategories ";
+                query += "INNER JOIN WindowSetsToRetailProductCategories ";
                 if (remoteMode)
                 {
-                    str += "WITH (NOLOCK) ";
+                    query += "WITH (NOLOCK) ";
                 }
-                str += "ON WindowSets.WindowSetID = WindowSetsToRetailProductCategories.WindowSetID ";
+                query += "ON WindowSets.WindowSetID = WindowSetsToRetailProductCategories.WindowSetID ";
 
                 using (IDbCommand command = connection.CreateCommand())
                 {
-                    command.CommandText = str;
+                    command.CommandText = query;
                     command.CommandType = CommandType.Text;
                     using (IDataReader reader = command.ExecuteReader())
                     {

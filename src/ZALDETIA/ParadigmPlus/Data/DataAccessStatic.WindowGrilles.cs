@@ -474,7 +474,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                         else
                         {
                             // Instantiate the grille pattern, but do not allocate the child objects (to save memory).
-                            oGrillePattern = (AGrillePattern)CreateGrillePatternFromDataReader(GPI, DataReader, bDoNotCacheComponents, DataAccess, EnableTranslator, Translator, SchemaVersion);
+                            oGrillePattern = CreateGrillePatternFromDataReader(GPI, DataReader, bDoNotCacheComponents, DataAccess, EnableTranslator, Translator, SchemaVersion);
                             if (entry != null)
                             {
                                 LogPKCacheHitOrMiss(PKDLLTypes.GrillePattern, GPI.ToString(), false, oGrillePattern, AppConfig, DataAccess.CreatingPKCache, DataAccess.CurrentBrandID, PKDataCache.PKCacheUsedExclusions);

@@ -37,7 +37,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         public object GetFieldForTable(string FieldName, string TableName,
             string FilterField, string Criteria)
         {
-            object sRetval = null;
+            object oRetval = null;
             string sQuery = "select ";
             // Only one row is fetched; SQL Server Compact uses TOP and SQLite uses LIMIT. Other
             // providers get no row limit, and the first row read is used.
@@ -61,17 +61,17 @@ namespace ZALDETIA.ParadigmPlus.Data
 
                         if (dr.Read())
                         {
-                            sRetval = dr[FieldName];
+                            oRetval = dr[FieldName];
                         }
                     }                    
                 }
                 catch
                 {
-                    sRetval = null;
+                    oRetval = null;
                 }
             }
 
-            return sRetval;
+            return oRetval;
         }
 
         #region GetNFRCValues

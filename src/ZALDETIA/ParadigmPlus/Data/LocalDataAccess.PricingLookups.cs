@@ -81,8 +81,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                 Result = this.LookupDimAttrShared<float>(TableName, GroupID, Width, Height, out returnCode, roundFirst, String.Empty, true, ref IsLimitation);
                 if (Result.Length > 0)
                 {
-                    char[] chars = new char[Result.Length];
-                    chars = Result.ToCharArray();
+                    char[] chars = Result.ToCharArray();
                     // Characters between '[' and ']' are dropped and only the text outside the
                     // brackets is kept. Brackets are not nested, and a ']' with no opening '[' is
                     // simply skipped.

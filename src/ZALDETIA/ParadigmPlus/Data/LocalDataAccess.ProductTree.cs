@@ -770,7 +770,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             if (alInclusionQueries.Count == 0)
                 return (null);
             else if (alInclusionQueries.Count == 1)
-                return ((string)alInclusionQueries[0]);
+                return (alInclusionQueries[0]);
             else
             {
                 /**
@@ -785,7 +785,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 				 *	(append to the left, extend to the right, and keep the base table name the same, incrementing s by 1 each time)
 				**/
                 string sOutermostDerivedTableRowName = "t0";  // e.g. t0.WSID
-                System.Text.StringBuilder sbOnExpression = new System.Text.StringBuilder("(" + ((string)alInclusionQueries[0]) + ") AS " + sOutermostDerivedTableRowName);
+                System.Text.StringBuilder sbOnExpression = new System.Text.StringBuilder("(" + alInclusionQueries[0] + ") AS " + sOutermostDerivedTableRowName);
                 for (int i = 1; i < alInclusionQueries.Count; i++)
                 {
                     // Each extra join wraps everything built so far in a new opening paren, closed
@@ -795,7 +795,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                     sbOnExpression.Insert(0, '(');  // put the last join expression in a new method call delimited by parens
                     string sCurrentDerivedTableRowName = "inc" + i;
                     sbOnExpression.Append(" INNER JOIN (");
-                    sbOnExpression.Append((string)alInclusionQueries[i]);
+                    sbOnExpression.Append(alInclusionQueries[i]);
                     sbOnExpression.Append(") AS ");
                     sbOnExpression.Append(sCurrentDerivedTableRowName);
                     sbOnExpression.Append(" ON ");

@@ -544,7 +544,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                             }
                         }
 
-                        ((ZALDETIAArrayList3)oRoom.RoomQuestions).Add(q);
+                        oRoom.RoomQuestions.Add(q);
                     }
                 }
             }

@@ -548,7 +548,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                                                 // The bitmap is created over the stream, which stays
                                                 // referenced and open for as long as the image is in
                                                 // use.
-                                                cp.Image = (Image)new Bitmap(m);
+                                                cp.Image = new Bitmap(m);
                                             }
                                         }
                                     }

@@ -22,52 +22,52 @@ namespace ZALDETIA.ParadigmPlus.Data
             {
                 // Must stay paired with the EndDebugTrace call at the end of the method.
                 DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetAllWindowStandards");
-                DataSet houston;
+                DataSet dataSet;
                 StandardList list = new StandardList();
-                Standard blah;
-                double holder;
+                Standard standard;
+                double dimension;
                 using (DbCommand command = DBFactory.GetCommand(m_ProviderType, CmdString, pplusConn))
                 {
                     command.CommandType = CommandType.Text; 
                     using (DbDataAdapter adapter =  DBFactory.GetDataAdapter(m_ProviderType, command))
                     {
-                        houston = new DataSet ();
-                        adapter.Fill(houston);  
+                        dataSet = new DataSet ();
+                        adapter.Fill(dataSet);  
                         // An empty result returns an empty list, never null.
-                        if (houston.Tables[0].Rows.Count > 0)
+                        if (dataSet.Tables[0].Rows.Count > 0)
                         {
-                            foreach (DataRow blah1 in houston.Tables[0].Rows)
+                            foreach (DataRow row in dataSet.Tables[0].Rows)
                             {
-                                blah = new Standard ();
+                                standard = new Standard ();
                                 // The double is narrowed to float, so 1200.5 stays exact, while
                                 // values needing more than about seven significant digits are
                                 // rounded.
-                                holder = Convert.ToDouble(blah1["height"]);
-                                blah.Height = (float)holder;
-                                holder = Convert.ToDouble(blah1["Width"]);
-                                blah.Width = (float)holder;
-                                blah.ID = new Guid (blah1["StandardID"].ToString());
-                                blah.Name = (string)blah1["Name"];
-                                blah.HashCode = Convert.ToInt32 (blah1["HashValue"]);
+                                dimension = Convert.ToDouble(row["height"]);
+                                standard.Height = (float)dimension;
+                                dimension = Convert.ToDouble(row["Width"]);
+                                standard.Width = (float)dimension;
+                                standard.ID = new Guid (row["StandardID"].ToString());
+                                standard.Name = (string)row["Name"];
+                                standard.HashCode = Convert.ToInt32 (row["HashValue"]);
 			        			try 
 			        			{
                                     // GroupID is parsed before the visibility column is read. If
                                     // it is missing or not a Guid, the catch runs,
                                     // VisibleInConfigurator is never checked, and the standard
                                     // becomes visible.
-                                    blah.GroupID = new Guid(blah1["GroupID"].ToString()); 
+                                    standard.GroupID = new Guid(row["GroupID"].ToString()); 
 			        				// A NULL in VisibleInConfigurator leaves Visible as the
 			        				// Standard constructor set it. Only the value 1 means visible;
 			        				// 0 or 2 give false.
-			        				if (blah1["VisibleInConfigurator"] != DBNull.Value)
+			        				if (row["VisibleInConfigurator"] != DBNull.Value)
 			        				{
-			        					if (Convert.ToInt32(blah1["VisibleInConfigurator"]) == 1)
+			        					if (Convert.ToInt32(row["VisibleInConfigurator"]) == 1)
 			        					{
-			        						blah.Visible = true; 
+			        						standard.Visible = true; 
 			        					}
 			        					else 
 			        					{
-			        						blah.Visible = false;
+			        						standard.Visible = false;
 			        					}
 			        				}
 			        			}
@@ -76,9 +76,9 @@ namespace ZALDETIA.ParadigmPlus.Data
 			        				// Any failure while reading GroupID or the visibility value
 			        				// makes the standard visible rather than dropping it from the
 			        				// list.
-			        				blah.Visible = true;
+			        				standard.Visible = true;
 			        			}
-                                list.Add (blah);     
+                                list.Add (standard);     
                             }															           
                         }
 
@@ -257,7 +257,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             {
                 DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetWindowSetStandard"); 
                 string cmdstring;
-                DataSet houston;
+                DataSet dataSet;
                 string string_to_be_returned = "";
                 cmdstring = "select xml from windowsetstandards where standardid = '" + StandardID.ToString () + "'";
                 using (DbCommand command = DBFactory.GetCommand(m_ProviderType, cmdstring, pplusConn))
@@ -265,13 +265,13 @@ namespace ZALDETIA.ParadigmPlus.Data
                     command.CommandType = CommandType.Text; 
                     using (DbDataAdapter adapter =  DBFactory.GetDataAdapter(m_ProviderType, command))
                     {
-                        houston = new DataSet ();
-                        adapter.Fill(houston);  
-                        if (houston.Tables[0].Rows.Count > 0)
+                        dataSet = new DataSet ();
+                        adapter.Fill(dataSet);  
+                        if (dataSet.Tables[0].Rows.Count > 0)
                         {
                             // Only the first row is used. A NULL xml value makes the cast throw
                             // instead of returning the empty default.
-                            string_to_be_returned = (string)houston.Tables[0].Rows[0][0];                                                          
+                            string_to_be_returned = (string)dataSet.Tables[0].Rows[0][0];                                                          
                         }
                     }
                 }
@@ -305,7 +305,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             {
                 DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetWindowSetStandard2Class"); 
                 string cmdstring;
-                DataSet houston;
+                DataSet dataSet;
                 Standard standard_to_be_returned = null;
 	            // This reads the windowsetstandards2 table, whose hash column is hashcode, not
 	            // hashvalue.
@@ -315,24 +315,24 @@ namespace ZALDETIA.ParadigmPlus.Data
                     command.CommandType = CommandType.Text; 
                     using (DbDataAdapter adapter =  DBFactory.GetDataAdapter(m_ProviderType, command))
                     {
-                        houston = new DataSet ();
-                        adapter.Fill(houston);  
-                        if (houston.Tables[0].Rows.Count > 0)
+                        dataSet = new DataSet ();
+                        adapter.Fill(dataSet);  
+                        if (dataSet.Tables[0].Rows.Count > 0)
                         {
                             // If more than one row shares the ID, the last row read wins. When
                             // none match, null is returned.
-                            foreach (DataRow thedata in houston.Tables[0].Rows)
+                            foreach (DataRow row in dataSet.Tables[0].Rows)
                             {
                                 standard_to_be_returned = new Standard ();
-                                var holder1 = Convert.ToDouble(thedata["height"]);
-                                standard_to_be_returned.Height = Convert.ToSingle(holder1);
-                                holder1 = Convert.ToDouble(thedata["Width"]);
-                                standard_to_be_returned.Width = Convert.ToSingle(holder1);
-                                standard_to_be_returned.ID = new Guid (thedata["StandardID"].ToString());
-                                standard_to_be_returned.Name = (string)thedata["Name"];
+                                var dimension = Convert.ToDouble(row["height"]);
+                                standard_to_be_returned.Height = Convert.ToSingle(dimension);
+                                dimension = Convert.ToDouble(row["Width"]);
+                                standard_to_be_returned.Width = Convert.ToSingle(dimension);
+                                standard_to_be_returned.ID = new Guid (row["StandardID"].ToString());
+                                standard_to_be_returned.Name = (string)row["Name"];
                                 standard_to_be_returned.standardType = StandardTypes.WindowSet2;
-                                standard_to_be_returned.HashCode = Convert.ToInt32 (thedata["HashCode"]);
-                                standard_to_be_returned.NumberWide = Convert.ToInt32 (thedata["NumberWide"]);                  
+                                standard_to_be_returned.HashCode = Convert.ToInt32 (row["HashCode"]);
+                                standard_to_be_returned.NumberWide = Convert.ToInt32 (row["NumberWide"]);                  
                                 // Standards loaded by ID are always marked visible. There is no
                                 // visibility column in this query.
                                 standard_to_be_returned.Visible = true;
@@ -357,7 +357,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             lock (m_oLocker)
             {
 	            DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetWindowSetStandardClass"); 
-                DataSet houston;
+                DataSet dataSet;
                 Standard standard_to_be_returned = null;
                 // This reads the windowsetstandards table, whose hash column is hashvalue. The
                 // result is typed as WindowSet, not WindowSet2.
@@ -369,24 +369,24 @@ namespace ZALDETIA.ParadigmPlus.Data
                     command.CommandType = CommandType.Text; 
                     using (DbDataAdapter adapter =  DBFactory.GetDataAdapter(m_ProviderType, command))
                     {
-                        houston = new DataSet ();
-                        adapter.Fill(houston);  
-                        if (houston.Tables[0].Rows.Count > 0)
+                        dataSet = new DataSet ();
+                        adapter.Fill(dataSet);  
+                        if (dataSet.Tables[0].Rows.Count > 0)
                         {
                             // If more than one row shares the ID, the last row read wins. When
                             // none match, null is returned.
-                            foreach (DataRow thedata in houston.Tables[0].Rows)
+                            foreach (DataRow row in dataSet.Tables[0].Rows)
                             {
                                 standard_to_be_returned = new Standard ();
-                                var holder1 = Convert.ToDouble(thedata["height"]);
-                                standard_to_be_returned.Height = Convert.ToSingle(holder1);
-                                holder1 = Convert.ToDouble(thedata["Width"]);
-                                standard_to_be_returned.Width = Convert.ToSingle(holder1);             
-                                standard_to_be_returned.ID = new Guid (thedata["StandardID"].ToString());
-                                standard_to_be_returned.Name = (string)thedata["Name"];
+                                var dimension = Convert.ToDouble(row["height"]);
+                                standard_to_be_returned.Height = Convert.ToSingle(dimension);
+                                dimension = Convert.ToDouble(row["Width"]);
+                                standard_to_be_returned.Width = Convert.ToSingle(dimension);             
+                                standard_to_be_returned.ID = new Guid (row["StandardID"].ToString());
+                                standard_to_be_returned.Name = (string)row["Name"];
                                 standard_to_be_returned.standardType = StandardTypes.WindowSet;
-                                standard_to_be_returned.HashCode = Convert.ToInt32 (thedata["hashvalue"]);                                
-                                standard_to_be_returned.NumberWide = Convert.ToInt32 (thedata["NumberWide"]);
+                                standard_to_be_returned.HashCode = Convert.ToInt32 (row["hashvalue"]);                                
+                                standard_to_be_returned.NumberWide = Convert.ToInt32 (row["NumberWide"]);
                                 standard_to_be_returned.Visible = true;
                             }
                         }
@@ -410,27 +410,27 @@ namespace ZALDETIA.ParadigmPlus.Data
             lock (m_oLocker)
             {
 	            DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetWindowStandardGroupID"); 
-                DataSet houston;
-                Guid string_to_be_returned = Guid.Empty;
+                DataSet dataSet;
+                Guid groupID_to_be_returned = Guid.Empty;
 	            string cmdstring = "select GroupID from windowstandards where standardid = '" + StandardID.ToString () + "'";
                 using (DbCommand command = DBFactory.GetCommand(m_ProviderType, cmdstring, pplusConn))
                 {
                     command.CommandType = CommandType.Text; 
                     using (DbDataAdapter adapter =  DBFactory.GetDataAdapter(m_ProviderType, command))
                     {
-                        houston = new DataSet ();
-                        adapter.Fill(houston);
-                        if (houston.Tables[0].Rows.Count > 0)
+                        dataSet = new DataSet ();
+                        adapter.Fill(dataSet);
+                        if (dataSet.Tables[0].Rows.Count > 0)
                         {                      
                             // A NULL GroupID turns into an empty string, and new Guid then throws
                             // a FormatException. Guid.Empty is returned only when there is no row
                             // at all.
-                            string_to_be_returned = new Guid (houston.Tables[0].Rows[0][0].ToString());                         
+                            groupID_to_be_returned = new Guid (dataSet.Tables[0].Rows[0][0].ToString());                         
                         }
                     }
                 }
 	           	 DataAccessTraceHelper.EndDebugTrace(m_oAppConfig);
-                return string_to_be_returned;
+                return groupID_to_be_returned;
             }
 		}
 
@@ -446,7 +446,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             lock (m_oLocker)
             {
 	            DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetWindowStandard"); 
-                DataSet houston;
+                DataSet dataSet;
                 string string_to_be_returned = "";
                 string cmdstring = "select xml from windowstandards where standardid = '" + StandardID.ToString () + "'";
                 using (DbCommand command = DBFactory.GetCommand(m_ProviderType, cmdstring, pplusConn))
@@ -454,13 +454,13 @@ namespace ZALDETIA.ParadigmPlus.Data
                     command.CommandType = CommandType.Text; 
                     using (DbDataAdapter adapter =  DBFactory.GetDataAdapter(m_ProviderType, command))
                     {
-                        houston = new DataSet ();
-                        adapter.Fill(houston);  
-                        if (houston.Tables[0].Rows.Count > 0)
+                        dataSet = new DataSet ();
+                        adapter.Fill(dataSet);  
+                        if (dataSet.Tables[0].Rows.Count > 0)
                         {
                             // Only the first row is used. A NULL xml value makes the cast throw.
                             // When no row matches, the empty string is returned.
-                            string_to_be_returned = (string)houston.Tables[0].Rows[0][0];
+                            string_to_be_returned = (string)dataSet.Tables[0].Rows[0][0];
                         }
                     }
                 }
@@ -474,8 +474,8 @@ namespace ZALDETIA.ParadigmPlus.Data
             lock (m_oLocker)
             {
 	            DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetWindowsetStandardWSID"); 
-                DataSet houston;
-                int string_to_be_returned = 0;
+                DataSet dataSet;
+                int wsid_to_be_returned = 0;
                 // The Guid is concatenated in its default hyphenated form. 0 comes back when no
                 // row matches. A NULL WSID makes Convert.ToInt32 throw.
                 string cmdstring = "select WSID from WindowSetStandards where StandardID = '" + StandardID + "'";
@@ -484,16 +484,16 @@ namespace ZALDETIA.ParadigmPlus.Data
                     command.CommandType = CommandType.Text; 
                     using (DbDataAdapter adapter =  DBFactory.GetDataAdapter(m_ProviderType, command))
                     {
-                        houston = new DataSet ();
-                        adapter.Fill(houston);  
-                        if (houston.Tables[0].Rows.Count > 0)
+                        dataSet = new DataSet ();
+                        adapter.Fill(dataSet);  
+                        if (dataSet.Tables[0].Rows.Count > 0)
                         {
-                            string_to_be_returned = Convert.ToInt32(houston.Tables[0].Rows[0][0]);
+                            wsid_to_be_returned = Convert.ToInt32(dataSet.Tables[0].Rows[0][0]);
                         }
                     }
                 }
                 DataAccessTraceHelper.EndDebugTrace(m_oAppConfig);
-                return string_to_be_returned;
+                return wsid_to_be_returned;
             }
         }
 
@@ -502,8 +502,8 @@ namespace ZALDETIA.ParadigmPlus.Data
             lock (m_oLocker)
             {
     			DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetStandardWSID"); 
-                DataSet houston;
-                int string_to_be_returned = 0;
+                DataSet dataSet;
+                int wsid_to_be_returned = 0;
                 // Same as GetWindowsetStandardWSID, but reads the WindowStandards table. 0 means
                 // no matching row.
                 string cmdstring = "select WSID from WindowStandards where StandardID = '" + StandardID + "'";
@@ -512,16 +512,16 @@ namespace ZALDETIA.ParadigmPlus.Data
                     command.CommandType = CommandType.Text; 
                     using (DbDataAdapter adapter =  DBFactory.GetDataAdapter(m_ProviderType, command))
                     {
-                        houston = new DataSet ();
-                        adapter.Fill(houston);  
-                        if (houston.Tables[0].Rows.Count > 0)
+                        dataSet = new DataSet ();
+                        adapter.Fill(dataSet);  
+                        if (dataSet.Tables[0].Rows.Count > 0)
                         {
-                            string_to_be_returned = Convert.ToInt32(houston.Tables[0].Rows[0][0]);
+                            wsid_to_be_returned = Convert.ToInt32(dataSet.Tables[0].Rows[0][0]);
                         }
                     }
                 }
                 DataAccessTraceHelper.EndDebugTrace(m_oAppConfig);
-                return string_to_be_returned;
+                return wsid_to_be_returned;
             }
         }
         
@@ -576,10 +576,10 @@ namespace ZALDETIA.ParadigmPlus.Data
                 LoadExtensibleMullOptions(mull, WSID, type, bUseProductGroups, oProductGroupKey);
             }
             DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "LoadMullAnswers"); 
-            DataSet houston;
-            MullAnswer blah;
+            DataSet dataSet;
+            MullAnswer mullAnswer;
             AnswerList answers;
-            double piccolo;
+            double mullValue;
             string cmdstring = "SELECT mullvalues.* FROM ";
             // SqlClient gets the flat join form. Every other provider gets the parenthesized
             // nested form. Both select the same mull values for a window set.
@@ -600,15 +600,15 @@ namespace ZALDETIA.ParadigmPlus.Data
                 command.CommandType = CommandType.Text; 
                 using (DbDataAdapter adapter =  DBFactory.GetDataAdapter(m_ProviderType, command))
                 {
-                    houston = new DataSet ();
-                    adapter.Fill(houston);  
+                    dataSet = new DataSet ();
+                    adapter.Fill(dataSet);  
                     // With no matching rows, mull.Answers is left exactly as it was. It is not
                     // cleared.
-                    if (houston.Tables[0].Rows.Count > 0)
+                    if (dataSet.Tables[0].Rows.Count > 0)
                     {
                         // Vertical mulls use the RulesMull link. Every other orientation uses
                         // HorizontalMullRules.
-                        var type1 = type == MullOrientations.Vertical?LinkedObjectsForProductGroups.RulesMull:LinkedObjectsForProductGroups.HorizontalMullRules;
+                        var linkType = type == MullOrientations.Vertical?LinkedObjectsForProductGroups.RulesMull:LinkedObjectsForProductGroups.HorizontalMullRules;
                         // Product-group filtering applies only when the caller asks for it and the
                         // RulesNumber filter type is in use.
                         bool useProductGroupBased = bUseProductGroups && LinkedObjectsForProductGroupStatic.LinkedObjectFilterTypeIsUsed(LinkedObjectsForProductGroupsFlags.RulesNumber, UsedProductGroupObjectFilterTypes);
@@ -648,32 +648,32 @@ namespace ZALDETIA.ParadigmPlus.Data
 
                         answers = new AnswerList ();
                         FilteringTypes newValue;
-                        foreach (DataRow blah1 in houston.Tables[0].Rows)
+                        foreach (DataRow row in dataSet.Tables[0].Rows)
                         {
-                            blah = new MullAnswer ();
-                            blah.ID = new Guid (blah1["MullID"].ToString());
+                            mullAnswer = new MullAnswer ();
+                            mullAnswer.ID = new Guid (row["MullID"].ToString());
                             // The display name is translated through the MullsE table, keyed by
                             // the mull ID and the field name.
-                            blah.DisplayName = DataAccessStatic.Translate(blah1["DisplayName"].ToString(), TranslationTables.MullsE, blah.ID.ToString(), "DisplayName", m_bEnableTranslator, m_oTranslator);
-                            piccolo = Convert.ToDouble(blah1["MullValue"]);
-                            blah.FloatValue = (float)piccolo;
+                            mullAnswer.DisplayName = DataAccessStatic.Translate(row["DisplayName"].ToString(), TranslationTables.MullsE, mullAnswer.ID.ToString(), "DisplayName", m_bEnableTranslator, m_oTranslator);
+                            mullValue = Convert.ToDouble(row["MullValue"]);
+                            mullAnswer.FloatValue = (float)mullValue;
                             //Set default, then try to figure out something more fitting for the active object, based
                             //on the current innermost level.
                             newValue = FilteringTypes.ShowActive;
-                            blah.ActiveProductGroup = null;
+                            mullAnswer.ActiveProductGroup = null;
                             if (useProductGroupBased)
                             {
                                 // oProductGroupKey is one object shared by all rows and by every
                                 // level below. Each level must call SetData before it evaluates,
                                 // or it would read the previous row's or level's data.
-                                oProductGroupKey.SetData(LinkedObjectsForProductGroups.Part, blah.ID);
-                                newValue = m_oProductGroupHelper.GetObjectFilterType(ProductGroups, oProductGroupKey, m_gClientID, m_sBizSegmentCode, blah);
+                                oProductGroupKey.SetData(LinkedObjectsForProductGroups.Part, mullAnswer.ID);
+                                newValue = m_oProductGroupHelper.GetObjectFilterType(ProductGroups, oProductGroupKey, m_gClientID, m_sBizSegmentCode, mullAnswer);
                             }
                             //Set the window-set level rules, after product group levels (third one).
                             if (useWindowSetBased && newValue == FilteringTypes.ShowActive)
                             {
-                                oProductGroupKey.SetData(type1, WSID, blah.ID);
-                                newValue = m_oProductGroupHelper.GetObjectFilterType(ProductGroups, oProductGroupKey, m_gClientID, m_sBizSegmentCode, blah);
+                                oProductGroupKey.SetData(linkType, WSID, mullAnswer.ID);
+                                newValue = m_oProductGroupHelper.GetObjectFilterType(ProductGroups, oProductGroupKey, m_gClientID, m_sBizSegmentCode, mullAnswer);
                             }
                             //Centralized rule methods for windowset and mulls, to overwrite whatever came before
                             if (useSetRuleDrivenFiltering) {
@@ -689,32 +689,32 @@ namespace ZALDETIA.ParadigmPlus.Data
                             // mull back.
                             if((newValue == FilteringTypes.ShowActive || newValue == FilteringTypes.ActiveForProductGroupLevel) && usedInMullRuleDrivenFiltering) {
                                 var rule = type == MullOrientations.Vertical?LinkedObjectsForProductGroups.MullVerticalLookup:LinkedObjectsForProductGroups.MullHorizontalLookup;
-                                oProductGroupKey.SetData(rule, null, blah.ID);
+                                oProductGroupKey.SetData(rule, null, mullAnswer.ID);
                                 newValue = ruleSet.DetermineObjectRuleFilterType(oProductGroupKey);
                             }
-                            blah.FilterType = newValue;
+                            mullAnswer.FilterType = newValue;
                             // Any nonzero integer counts as visible: 2 gives true and 0 gives
                             // false. This differs from GetAllWindowStandards, where only 1 means
                             // visible. A NULL in Visible makes Convert.ToInt32 throw, which is not
                             // caught here.
-                            blah.Visible = Convert.ToBoolean(Convert.ToInt32(blah1["Visible"]));
+                            mullAnswer.Visible = Convert.ToBoolean(Convert.ToInt32(row["Visible"]));
                             try
                             {
                                 // A NULL MullType, a missing column or a non-numeric value all
                                 // fall back to MullTypes.None. An integer with no matching enum
                                 // member, such as 99, is still cast and kept as (MullTypes)99.
-                                if (blah1.IsNull("MullType"))
+                                if (row.IsNull("MullType"))
                                 {
-                                    blah.mullType = MullTypes.None;
+                                    mullAnswer.mullType = MullTypes.None;
                                 }
                                 else
                                 {
-                                    blah.mullType = (MullTypes)Convert.ToInt32(blah1["MullType"]);
+                                    mullAnswer.mullType = (MullTypes)Convert.ToInt32(row["MullType"]);
                                 }
                             }
                             catch
                             {
-                                blah.mullType = MullTypes.None;
+                                mullAnswer.mullType = MullTypes.None;
                             }
                             try
                             {
@@ -722,38 +722,38 @@ namespace ZALDETIA.ParadigmPlus.Data
                                 // and is treated like NULL. Either way the translated DisplayName
                                 // set above is used, so DisplayName must be assigned before this
                                 // block.
-                                if (blah1["BackendName"] != DBNull.Value)
+                                if (row["BackendName"] != DBNull.Value)
                                 {
-                                    blah.BackendName = (string)blah1["BackendName"];
-                                    if (blah.BackendName.Trim().Length == 0) blah.BackendName = blah.DisplayName;//Force verify Backend name  - USE latest displayname
+                                    mullAnswer.BackendName = (string)row["BackendName"];
+                                    if (mullAnswer.BackendName.Trim().Length == 0) mullAnswer.BackendName = mullAnswer.DisplayName;//Force verify Backend name  - USE latest displayname
                                 }
                                 else
                                 {
-                                    blah.BackendName = blah.DisplayName;//Force verify Backend name  - USE latest displayname
+                                    mullAnswer.BackendName = mullAnswer.DisplayName;//Force verify Backend name  - USE latest displayname
                                 }
 
                             }
                             catch
                             {
-                                blah.BackendName = blah.DisplayName;//Force verify Backend name  - USE latest displayname
+                                mullAnswer.BackendName = mullAnswer.DisplayName;//Force verify Backend name  - USE latest displayname
                             }
                             // HelpImage and HelpDescription are read only on schema v4_2_2 or
                             // later. On older schemas both keep the values the new MullAnswer
                             // starts with.
                             if ((int)m_eCurrentSchemaVersion >= (int)DBSchemaVersions.v4_2_2)
                             {
-                                if (blah1["HelpImage"] != DBNull.Value)
+                                if (row["HelpImage"] != DBNull.Value)
                                 {
-                                    blah.HelpImage = (string)blah1["HelpImage"];
+                                    mullAnswer.HelpImage = (string)row["HelpImage"];
                                 }
-                                if (blah1["HelpDescription"] != DBNull.Value)
+                                if (row["HelpDescription"] != DBNull.Value)
                                 {
 
-                                    blah.HelpDescription = DataAccessStatic.Translate(blah1["HelpDescription"].ToString(), TranslationTables.MullsE, blah.ID.ToString(), "HelpDescription", m_bEnableTranslator, m_oTranslator);
+                                    mullAnswer.HelpDescription = DataAccessStatic.Translate(row["HelpDescription"].ToString(), TranslationTables.MullsE, mullAnswer.ID.ToString(), "HelpDescription", m_bEnableTranslator, m_oTranslator);
                                 }
                             }
 
-                            answers.Add (blah);
+                            answers.Add (mullAnswer);
                         }
                         // The whole list is replaced on the mull, in mullorder order. Answers from
                         // any earlier load are dropped.

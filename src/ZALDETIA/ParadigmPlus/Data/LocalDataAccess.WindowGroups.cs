@@ -519,8 +519,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             {
                 DataAccessTraceHelper.AddDebugTrace(m_oAppConfig, m_cTracePrefix, "GetMullWindowGroup");
                 bool bFoundInPKCache = false;
-                AMullWindowGroup oMWG = null;
-                oMWG = (AMullWindowGroup)GetMullWindowGroupObject();
+                AMullWindowGroup oMWG = (AMullWindowGroup)GetMullWindowGroupObject();
                 // WrapID is set here and again below. Both assignments use the same argument.
                 oMWG.WrapID = WrapID;
                 oMWG.DataAccess = this;

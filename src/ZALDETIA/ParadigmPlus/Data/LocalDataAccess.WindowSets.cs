@@ -26,7 +26,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             {
                 using (var reader = cmd.ExecuteReader())
                     while (reader.Read())
-                        DimList.Add((Dimension)LoadDimensionReader(reader, TranslationTables.WSG_Dimensions, false));
+                        DimList.Add(LoadDimensionReader(reader, TranslationTables.WSG_Dimensions, false));
             }
             DataAccessStatic.LoadDimensionAnswers(1, DimList, TranslationTables.WSG_Dimensions_Answers, false, pplusConn,
                 m_eCurrentSchemaVersion, m_bEnableTranslator, m_oTranslator);
@@ -590,7 +590,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             List<int> treeIds = new List<int>(8);
 
             int cur = leafTreeID;
-            while (cur > (int)0)
+            while (cur > 0)
             {
                 treeIds.Add(cur);
                 cur = GetTreeParentID(cur, ref tokenID);
@@ -598,7 +598,7 @@ namespace ZALDETIA.ParadigmPlus.Data
             // With no token anywhere in the chain, or on a schema older than Schema_4, the caller
             // gets zero.
             if (!tokenID.HasValue)
-                tokenID = (int)0;
+                tokenID = 0;
             TokenID = tokenID.Value;
             return treeIds.ToArray();
         }

@@ -922,8 +922,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         /// </summary>
         public override string ToString()
         {
-            string strTemp = "";
-            return strTemp;
+            return "";
         }
 
         #region IEquatable<NFRC> Members

@@ -99,8 +99,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                 {
                     allWindowGroups = BuildNFRCGroupList(rowData.Keys, rowData.Keys.Count);
 
-                    List<NFRCGroup2> matchedGroups = new List<NFRCGroup2>(rowData.Keys.Count);
-                    matchedGroups = rowData.Keys
+                    List<NFRCGroup2> matchedGroups = rowData.Keys
                        .Join(allWindowGroups,
                            groupID => groupID,
                            nfrcGroup => nfrcGroup.GroupID,
@@ -374,7 +373,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                         currentGroup.GroupID = currentGroupID;
                         outputList.Add(currentGroup);
                     }
-                    ((List<NFRCQandA2>)currentGroup.QandAs).Add(NFRCQandA2.Create(dataReader.GetString(1), dataReader.GetString(2), dataReader.GetString(3)));
+                    currentGroup.QandAs.Add(NFRCQandA2.Create(dataReader.GetString(1), dataReader.GetString(2), dataReader.GetString(3)));
                 }
             }
         }
@@ -453,14 +452,13 @@ namespace ZALDETIA.ParadigmPlus.Data
                 return null;
             }
             ItemMasterExtract myItemMasterExtract = null;
-            StringBuilder strSQL = null;
-            strSQL = new StringBuilder();
+            StringBuilder strSQL = new StringBuilder();
             SqlCommand myCommand;
-            using (SqlConnection strDataBase = this.GetSQLConnection())
+            using (SqlConnection conn = this.GetSQLConnection())
             {
                 if (this.m_eCurrentSchemaVersion >= DBSchemaVersions.Version44)
                 {
-                    myCommand = new SqlCommand("GetItemMasterExtract", strDataBase);
+                    myCommand = new SqlCommand("GetItemMasterExtract", conn);
                     myCommand.CommandType = CommandType.StoredProcedure;
                     SqlParameter oParameter = new SqlParameter("@Code", SqlDbType.VarChar, 100);
                     oParameter.Value = SQLHelper.MakeSQLStatementSafeQuotesAllowed(Code);
@@ -473,7 +471,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                     strSQL.AppendLine("FROM ItemMasterExtracts AS IME WITH (NOLOCK)");
                     strSQL.AppendLine("INNER JOIN ItemGroupExtracts AS IGE WITH (NOLOCK) ON IME.GroupID = IGE.GroupID");
                     strSQL.Append("WHERE IME.Code = @Code");
-                    myCommand = new SqlCommand(strSQL.ToString(), strDataBase);
+                    myCommand = new SqlCommand(strSQL.ToString(), conn);
                     myCommand.Parameters.AddWithValue("@Code", SQLHelper.MakeSQLStatementSafeQuotesAllowed(Code));
                 }
                 using (SqlDataReader oReader = myCommand.ExecuteReader())

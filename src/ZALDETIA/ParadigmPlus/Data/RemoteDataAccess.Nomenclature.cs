@@ -496,13 +496,11 @@ namespace ZALDETIA.ParadigmPlus.Data
 
         public bool GetMeasurementType(out ManufacturerMeasurementTypes ReturnMeasurementType)
         {
-            bool bRetVal = false;
             // The out value starts as Undefined and stays that way when no setting row is found;
             // the return value reports whether a row was read.
             ReturnMeasurementType = ManufacturerMeasurementTypes.Undefined;
 
-            bRetVal = LoadMeasurementType(ref ReturnMeasurementType);
-            return bRetVal;
+            return LoadMeasurementType(ref ReturnMeasurementType);
         }
 
         public bool LoadMeasurementType(ref ManufacturerMeasurementTypes TargetMeasurementType)

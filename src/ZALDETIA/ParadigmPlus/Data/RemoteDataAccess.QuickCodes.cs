@@ -903,7 +903,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         private ZALDETIAArrayList3 GetAllWindowStandards(int WID, SqlConnection pplusConn)
         {
             string sSql;
-            List<SqlParameter> dbParameters = new List<SqlParameter>();
+            List<SqlParameter> dbParameters;
             SqlParameter wID;
             CommandType type;
             if(m_eCurrentSchemaVersion >= DBSchemaVersions.v08Z_v3024)
@@ -916,7 +916,6 @@ namespace ZALDETIA.ParadigmPlus.Data
                 sSql = "SELECT * FROM WindowStandards WITH (NOLOCK) WHERE WindowStandards.WID = @WindowID ORDER BY WindowStandards.Name";
                 type = CommandType.Text;
             }
-            // This replaces the list created in the declaration, which was never used.
             dbParameters = new List<SqlParameter>();
             wID = new SqlParameter("@WindowID", SqlDbType.Int);
             wID.Value = WID;

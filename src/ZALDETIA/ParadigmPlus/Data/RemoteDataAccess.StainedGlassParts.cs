@@ -260,15 +260,13 @@ namespace ZALDETIA.ParadigmPlus.Data
 		[Obsolete]
 		public ArrayList LoadFavorite(int ID)
 		{
-			ArrayList Favorites = new ArrayList(1);
-			return Favorites;
+			return new ArrayList(1);
 		}
 
 		[Obsolete]
 		public ArrayList FindAllFavorite()
 		{
-			ArrayList Favorites = new ArrayList();
-			return Favorites;
+			return new ArrayList();
 		}
 
 		/// <summary>
@@ -631,9 +629,9 @@ namespace ZALDETIA.ParadigmPlus.Data
 										// The stream is not disposed because a Bitmap built from a
 										// stream needs that stream open for the Bitmap's lifetime.
 										MemoryStream ms = new MemoryStream(b, true);
-										ms.Write(b, 0, (int)b.Length);
+										ms.Write(b, 0, b.Length);
 										ms.Position = 0;
-										pC.Image = (Image)new Bitmap(ms);
+										pC.Image = new Bitmap(ms);
 									}
 								}
 								catch{}

@@ -90,7 +90,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                                     oGroup.GrilleAppQuestions.Add(oGAQuestion);
                                     iID = oGAQuestion.ID;
                                 }
-                                ((StandardGrilleQuestion)oGAQuestion).Questions.Add((Guid)r["QuestionID"]);
+                                oGAQuestion.Questions.Add((Guid)r["QuestionID"]);
                             }
                         }
 
@@ -112,7 +112,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                                     oGroup.GrillePatternQuestions.Add(oGPQuestion);
                                     iID = oGPQuestion.ID;
                                 }
-                                ((StandardGrilleQuestion)oGPQuestion).Questions.Add((Guid)r["QuestionID"]);
+                                oGPQuestion.Questions.Add((Guid)r["QuestionID"]);
                             }
                         }
                     }

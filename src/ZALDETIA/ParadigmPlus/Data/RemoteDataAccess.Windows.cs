@@ -177,7 +177,7 @@ namespace ZALDETIA.ParadigmPlus.Data {
 				// cache entry with the current MRU number so the least-recently-used eviction keeps
 				// it.
 				if (this.CreatingPKCache == false && oPKCache != null && oPKCache.WindowCacheClass.ContainsKey(WID)) {
-					oWindow = (AWindow)oPKCache.WindowCacheClass[WID].Window.Clone(false, this);
+					oWindow = oPKCache.WindowCacheClass[WID].Window.Clone(false, this);
 					if (this.CreatingPKCache == false) {
 						oPKCache.WindowCacheClass[WID].MRUNumber = m_oPKDataCache.CurrentWindowMRUNumber;
 						DataAccessStatic.LogPKCacheHitOrMiss(PKDLLTypes.AWindow, WID.ToString(), true, oWindow, m_oAppConfig, this.CreatingPKCache,
@@ -386,7 +386,7 @@ namespace ZALDETIA.ParadigmPlus.Data {
 				}else{
 					// A hit in the local cache is cloned, so callers never hold the cached
 					// instance, and its properties are filled for this access object.
-					oWindow = (AWindow) oWindow.Clone(false, this);
+					oWindow = oWindow.Clone(false, this);
 					DataAccessStatic.FillWindowProperties(oWindow, this);
 				}// end of if( oWindow == null )
 
@@ -437,7 +437,7 @@ namespace ZALDETIA.ParadigmPlus.Data {
 					oWindow = (AWindow)oWindow.Clone();
 					DataAccessStatic.FillWindowProperties(oWindow, this);
 				} else {
-					oWindow = (AWindow)oWindow.Clone(false, this);
+					oWindow = oWindow.Clone(false, this);
 					DataAccessStatic.FillWindowProperties(oWindow, this);
 				}
 

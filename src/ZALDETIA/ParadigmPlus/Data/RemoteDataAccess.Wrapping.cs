@@ -650,7 +650,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 			// shares it.
 			if (!CreatingPKCache && pkCache != null && pkCache.PKLibraryCacheClass.ContainsKeyPair(ID, ClassName))
 			{
-				pKLibraryObject =  (AVSAPKLibrary)((PKLibraryCacheInfoList)pkCache.PKLibraryCacheClass[ID])[ClassName].PKLibrary;
+				pKLibraryObject =  (AVSAPKLibrary)pkCache.PKLibraryCacheClass[ID][ClassName].PKLibrary;
 				DataAccessStatic.LogPKCacheHitOrMiss(
 							  PKDLLTypes.PKLibrary,
 							  ID + @"/" + ClassName,
@@ -685,7 +685,7 @@ namespace ZALDETIA.ParadigmPlus.Data
 						pkCache.PKLibraryCacheClass.Add(ID, new PKLibraryCacheInfoList(null));
                     }
 
-					((PKLibraryCacheInfoList)pkCache.PKLibraryCacheClass[ID])
+					pkCache.PKLibraryCacheClass[ID]
 						.Add(ClassName, new PKLibraryCacheInfo(pKLibraryObject, null, -1, ID, ClassName, m_iCurrentBrandID));
 
 					DataAccessStatic.LogPKCacheClassAdd(PKDLLTypes.PKLibrary, ID + @"/" + ClassName, pKLibraryObject, m_oAppConfig, m_iCurrentBrandID, -1);

@@ -532,14 +532,14 @@ namespace ZALDETIA.ParadigmPlus.Data
                         // other integer column type.
                         CommonLibrary.QuestionTypes questionType = (CommonLibrary.QuestionTypes) (int) reader["Q_Type"];
                         string answerName = null;
-                        if (reader["A_DisplayName"] != (object) System.DBNull.Value)
+                        if (reader["A_DisplayName"] != System.DBNull.Value)
                         {
                             answerName = (string) reader["A_DisplayName"];
                         }
                         // double.MinValue marks a NULL A_Value. The unboxing below only succeeds
                         // for a SQL float column, which is read as a double.
                         double answerValue = double.MinValue;
-                        if (reader["A_Value"] != (object)System.DBNull.Value)
+                        if (reader["A_Value"] != System.DBNull.Value)
                         {
                             answerValue = (double) reader["A_Value"];
                         }
