@@ -41,7 +41,7 @@ namespace ZALDETIA.ParadigmPlus
         public object paradigmPerformanceList { get; set; }
         public object PropertyBag { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
-        public abstract void InitDatabaseObjects(object p0);
+        public abstract void InitDatabaseObjects(object WID);
         public abstract object Clone();
         public abstract AGrilleApp Clone(ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess);
 

@@ -35,7 +35,7 @@ namespace ZALDETIA.ParadigmPlus
         public object paradigmPerformanceList { get; set; }
         public object PropertyBag { get; set; }
         public ParadigmPlusAppConfig ParadigmPlusAppConfig { get; set; }
-        public abstract void InitDatabaseObjects(object p0);
+        public abstract void InitDatabaseObjects(object WID);
         public abstract object Clone();
         public abstract void ApplyLayout();
         public abstract AGrillePattern Clone(ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess);

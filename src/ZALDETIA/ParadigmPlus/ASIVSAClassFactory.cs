@@ -93,7 +93,7 @@ namespace ZALDETIA.ParadigmPlus
 
         public object GetObject(string ClassName, int BrandID, out Exception Error)
         {
-            object oObject = GetObject(ClassName, (object)BrandID);
+            object oObject = GetObject(ClassName, BrandID);
             Error = oObject == null ? new ArgumentException("No PK library in " + PKLocation + " makes " + ClassName) : null;
             return oObject;
         }

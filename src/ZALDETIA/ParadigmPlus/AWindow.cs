@@ -63,16 +63,16 @@ namespace ZALDETIA.ParadigmPlus
         public StandardList Standards { get; set; }
         public GrilleQuestionGroup GrilleQuestionGroup { get; set; }
         public abstract void DrawMe();
-        public abstract void TrackQuestionChange(object p0, object p1, object p2);
-        public abstract bool SetGrilleQuestionToAnswer(Question Question, string AnswerName, bool p2, bool p3, AnsweredBy AnsweredBy);
+        public abstract void TrackQuestionChange(object Question, object Value, object AnsweredBy);
+        public abstract bool SetGrilleQuestionToAnswer(Question Question, string AnswerName, bool IsGrilleApp, bool EnforceVisibility, AnsweredBy AnsweredBy);
         public abstract void InitDatabaseObjects();
-        public abstract Answer GetCallSizeAnswer(MeasurementTypes p0, object p1);
+        public abstract Answer GetCallSizeAnswer(MeasurementTypes MeasurementType, object AnswerBackendName);
         public abstract void InitializeWindow();
         public abstract void TrackQuestionChange();
         public abstract object Clone();
         public abstract AWindow Clone(bool p0, object DataAccess);
         public abstract void InitializeWindowAfterLoad();
-        public abstract void LoadFromTemplates(object p0);
+        public abstract void LoadFromTemplates(object Templates);
         public System.Guid BackendID { get; set; }
         public List<Glass> glass { get; set; }
         public string SubUnitDisplayName { get; set; }

@@ -110,16 +110,16 @@ namespace ZALDETIA.ParadigmPlus
         public abstract void LoadGrillesTruncations(bool p0);
 
         /// <summary>PK library logic: the limitations the group's answers break.</summary>
-        public abstract System.Collections.ArrayList CalcAllLimitations(bool p0, bool p1, bool p2, bool p3);
+        public abstract System.Collections.ArrayList CalcAllLimitations(bool ShowLimitations, bool p1, bool p2, bool p3);
 
-        public System.Collections.ArrayList CalcAllLimitations(bool p0, bool p1)
+        public System.Collections.ArrayList CalcAllLimitations(bool ShowLimitations, bool p1)
         {
-            return CalcAllLimitations(p0, p1, false, false);
+            return CalcAllLimitations(ShowLimitations, p1, false, false);
         }
 
-        public System.Collections.ArrayList CalcAllLimitations(bool p0, bool p1, bool p2)
+        public System.Collections.ArrayList CalcAllLimitations(bool ShowLimitations, bool p1, bool p2)
         {
-            return CalcAllLimitations(p0, p1, p2, false);
+            return CalcAllLimitations(ShowLimitations, p1, p2, false);
         }
 
         /// <summary>Empties the group of its units and dimensions.</summary>

@@ -224,7 +224,7 @@ namespace ZALDETIA.ParadigmPlus
                 if (LI.ConfiguratorType == ConfiguratorTypes.Standard && LI.Number != 0 && LI.SpecialOrderUnit)
                 {
                     this.AddTab(LI, null);
-                    if (this.m_oPPAppConfig.SetSpecialOrderCommentsOnLineItemChildLines && ((List<clsLineItem>)LI.LineItems).Count > 0)
+                    if (this.m_oPPAppConfig.SetSpecialOrderCommentsOnLineItemChildLines && LI.LineItems.Count > 0)
                     {
                         this.Initialize(LI);
                     }
@@ -248,7 +248,7 @@ namespace ZALDETIA.ParadigmPlus
                 if (LI.ConfiguratorType == ConfiguratorTypes.Standard && LI.Number != 0 && LI.SpecialOrderUnit)
                 {
                     this.AddTab(LI, parentLineItem);
-                    if (this.m_oPPAppConfig.SetSpecialOrderCommentsOnLineItemChildLines && ((List<clsLineItem>)LI.LineItems).Count > 0)
+                    if (this.m_oPPAppConfig.SetSpecialOrderCommentsOnLineItemChildLines && LI.LineItems.Count > 0)
                     {
                         this.Initialize(LI);
                     }

@@ -10,10 +10,10 @@ namespace ZALDETIA.ParadigmPlus
     /// <summary>Creates the PK library objects.</summary>
     public interface IASIClassFactory
     {
-        object GetObject(string p0, string p1, object p2, int p3);
-        object GetObject(string p0, string p1, object p2);
-        object GetObject(string p0, object p1);
-        AWindowGroup GetObject(string p0, object p1, out object p2);
+        object GetObject(string ClassName, string Key, object MonikerAndDll, int BrandID);
+        object GetObject(string ClassName, string Key, object MonikerAndDll);
+        object GetObject(string ClassName, object BrandID);
+        AWindowGroup GetObject(string ClassName, object BrandID, out object Error);
         object GetObject(string ClassName, int BrandID, out Exception Error);
     }
 }

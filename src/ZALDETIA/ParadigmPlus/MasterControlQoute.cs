@@ -269,7 +269,7 @@ namespace ZALDETIA.ParadigmPlus
             }
             else
             {
-                this.wpfLineItemControl.LineItemContainer.SelectLineItemMaster((clsLineItemMaster)null);
+                this.wpfLineItemControl.LineItemContainer.SelectLineItemMaster(null);
             }
             this.UpdateToolbarButtons();
         }
@@ -299,7 +299,7 @@ namespace ZALDETIA.ParadigmPlus
 
             // Only the first child line item decides whether the master is a CustomInternal line.
             // Editing such a line needs the CustomLineItem permission.
-            if ((oLineItemMaster.LineItems.Count > 0) && ((clsLineItem)oLineItemMaster.LineItems[0]).ConfiguratorType == ConfiguratorTypes.CustomInternal
+            if ((oLineItemMaster.LineItems.Count > 0) && oLineItemMaster.LineItems[0].ConfiguratorType == ConfiguratorTypes.CustomInternal
                 && !this.userObject.ValidateSecurity("CustomLineItem"))
             {
                 ZALDETIA.CommonLibrary.ZALDETIABox.Show(Strings.PermissionDenied, BraberenQuoteControlsResources.Strings.Error);
@@ -380,7 +380,7 @@ namespace ZALDETIA.ParadigmPlus
                             m_oQuote.EditLineItemMaster(oLineItemMaster);
 
                             this.wpfLineItemControl.LineItemContainer.RefreshLineItemMaster(lineItemMasterID);
-                            switch ((QuoteStatus)m_oQuote.Status)
+                            switch (m_oQuote.Status)
                             {
                                 case QuoteStatus.IsQuote:
                                 case QuoteStatus.InProcess:

@@ -11,7 +11,7 @@ namespace ZALDETIA.ParadigmPlus
     {
         public override object Clone()
         {
-            return (object)MemberwiseClone();
+            return MemberwiseClone();
         }
 
         public override AParametric Clone(object LibraryObject)

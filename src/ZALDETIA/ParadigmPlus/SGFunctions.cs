@@ -1051,7 +1051,7 @@ namespace ZALDETIA.ParadigmPlus
                 DrawArc oSingleArc = oSortedPrimes[0] as DrawArc;
                 if (oSingleArc != null)
                 {
-                    oSortedPrimes[0] = (ADrawItems)DrawArc.GenerateFromAbsoluteStartEndAngles(oSingleArc.CenterX, oSingleArc.CenterY, oSingleArc.Radius, 360, 0, true, oSingleArc.LineWidth, oSingleArc.LineColor, oSingleArc.LineStyle);
+                    oSortedPrimes[0] = DrawArc.GenerateFromAbsoluteStartEndAngles(oSingleArc.CenterX, oSingleArc.CenterY, oSingleArc.Radius, 360, 0, true, oSingleArc.LineWidth, oSingleArc.LineColor, oSingleArc.LineStyle);
                 }
             }
 

@@ -13,11 +13,11 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
-        public override void TrackQuestionChange(object p0, object p1, object p2)
+        public override void TrackQuestionChange(object Question, object Value, object AnsweredBy)
         {
         }
 
-        public override bool SetGrilleQuestionToAnswer(Question Question, string AnswerName, bool p2, bool p3, AnsweredBy AnsweredBy)
+        public override bool SetGrilleQuestionToAnswer(Question Question, string AnswerName, bool IsGrilleApp, bool EnforceVisibility, AnsweredBy AnsweredBy)
         {
             return default(bool);
         }
@@ -26,7 +26,7 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
-        public override Answer GetCallSizeAnswer(MeasurementTypes p0, object p1)
+        public override Answer GetCallSizeAnswer(MeasurementTypes MeasurementType, object AnswerBackendName)
         {
             return default(Answer);
         }
@@ -41,7 +41,7 @@ namespace ZALDETIA.ParadigmPlus
 
         public override object Clone()
         {
-            return (object)MemberwiseClone();
+            return MemberwiseClone();
         }
 
         public override AWindow Clone(bool p0, object DataAccess)
@@ -53,7 +53,7 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
-        public override void LoadFromTemplates(object p0)
+        public override void LoadFromTemplates(object Templates)
         {
         }
     }

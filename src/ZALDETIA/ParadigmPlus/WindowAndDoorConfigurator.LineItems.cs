@@ -254,7 +254,7 @@ namespace ZALDETIA.ParadigmPlus
                 // Handle index out of bounds exception
                 if (i < lom.LineItems.Count)
                 {
-                    clsLineItem iLineItem = (clsLineItem) lom.LineItems[i];
+                    clsLineItem iLineItem = lom.LineItems[i];
                     attrib.Value = iLineItem.LineItemID.ToString();
 
                 }
@@ -420,9 +420,6 @@ namespace ZALDETIA.ParadigmPlus
         /// <returns></returns>
         public System.Collections.ArrayList GetPrimeContainersFromUnitConfig(string UnitConfiguration, int DrawSection)
         {
-            /* Variables for returns */
-            System.Collections.ArrayList returnVal = new System.Collections.ArrayList();
-
             /* Instantiate the convertor object */
             ZALDETIA.ParadigmPlus.BusinessLogic.Convertor cnv = GetConvertor();
 

@@ -668,7 +668,7 @@ namespace ZALDETIA.ParadigmPlus
 
 			var convertWgParams = new ConvertLIMToWGParams
 				{
-					DataAccess = (IDataAccess)oDA,
+					DataAccess = oDA,
 					ScreensRequired = bScreensRequired,
 					ParentConfiguratorType = this.ParentConfiguratorType,
 					UpdateTheWorld = true

@@ -50,7 +50,7 @@ namespace ZALDETIA.ParadigmPlus
         {
         }
 
-        public override System.Collections.ArrayList CalcAllLimitations(bool p0, bool p1, bool p2, bool p3)
+        public override System.Collections.ArrayList CalcAllLimitations(bool ShowLimitations, bool p1, bool p2, bool p3)
         {
             return new System.Collections.ArrayList();
         }

@@ -39,7 +39,7 @@ namespace ZALDETIA.ParadigmPlus
 
         public override object Clone()
         {
-            return (object)MemberwiseClone();
+            return MemberwiseClone();
         }
 
         public override void InitializeWrap()

@@ -9,13 +9,13 @@ namespace ZALDETIA.ParadigmPlus
     [Serializable]
     public class clsGrilleApp : AGrilleApp
     {
-        public override void InitDatabaseObjects(object p0)
+        public override void InitDatabaseObjects(object WID)
         {
         }
 
         public override object Clone()
         {
-            return (object)MemberwiseClone();
+            return MemberwiseClone();
         }
 
         public override AGrilleApp Clone(ZALDETIA.ParadigmPlus.Data.IDataAccess DataAccess)

@@ -1212,7 +1212,7 @@ namespace ZALDETIA.Controls.LineItemControl
 						{
 							// A master row takes its configurator type from its first child. This
 							// branch runs only when there is at least one child.
-							var firstConfiguratorType = ((clsLineItem)LineItemMaster.LineItems[0]).ConfiguratorType;
+							var firstConfiguratorType = LineItemMaster.LineItems[0].ConfiguratorType;
 							if (firstConfiguratorType == ConfiguratorTypes.ADWConfigurator ||
 								firstConfiguratorType == ConfiguratorTypes.Catalog)
 							{
@@ -1429,8 +1429,7 @@ namespace ZALDETIA.Controls.LineItemControl
 					{
 						foreach (AppliedCustomerPromotion existingPromo in li.AppliedCustomerPromotions)
 						{
-							var promo = new AppliedCustomerPromotion();
-							promo = existingPromo.Copy();
+							var promo = existingPromo.Copy();
 							var promoKey = promo.DefaultDescription + "|" + promo.PromotionID + "|" + promo.StartDate.Ticks + "|" + promo.EndDate.Ticks;
 							if (confirmationList.ContainsKey(promoKey))
 							{
@@ -2457,7 +2456,7 @@ namespace ZALDETIA.Controls.LineItemControl
             // children never qualifies.
             if (oLIM.LineItems.Count > 0)
             {
-				var configType = ((clsLineItem) oLIM.LineItems[0]).ConfiguratorType;
+				var configType = oLIM.LineItems[0].ConfiguratorType;
 				if (configType == ConfiguratorTypes.ADWConfigurator ||
 					configType == ConfiguratorTypes.Generic ||
 					configType == ConfiguratorTypes.Custom ||
@@ -2506,7 +2505,7 @@ namespace ZALDETIA.Controls.LineItemControl
 			// If no catalog version is listed, version 1 is assumed.
 			int iPKVersion = 1;
 			if (oList != null && oList.ContainsKey(ConfiguratorTypes.Catalog))
-				iPKVersion = (int)oList[ConfiguratorTypes.Catalog];
+				iPKVersion = oList[ConfiguratorTypes.Catalog];
 
 			return iPKVersion;
 		}

@@ -164,24 +164,24 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                                 // The bounds are exclusive. If the grille group order is 50, this
                                 // stage covers groups 1 to 49, the after-grilles stage covers 51
                                 // and up, and group 50 itself is left to the grille stage.
-                                List<FindGlobalChangeTarget> foo1 = FindGlobalChangeTargets(windowGroup, gc, lineItemIDs, allLines, int.MinValue, grilleQuestionGroupOrder, ignoreVisibilityOfQandA, GlobalChangeQuestionStages.WindowBeforeGrilles);
-                                if (foo1 != null && foo1.Count > 0)
-                                    findChangeTargets.AddRange(foo1);
+                                List<FindGlobalChangeTarget> beforeGrillesTargets = FindGlobalChangeTargets(windowGroup, gc, lineItemIDs, allLines, int.MinValue, grilleQuestionGroupOrder, ignoreVisibilityOfQandA, GlobalChangeQuestionStages.WindowBeforeGrilles);
+                                if (beforeGrillesTargets != null && beforeGrillesTargets.Count > 0)
+                                    findChangeTargets.AddRange(beforeGrillesTargets);
                                 break;
                             case GlobalChangeStages.Grilles:
-                                List<FindGlobalChangeTarget> foo2 = FindGlobalChangeTargetsForGrilles(windowGroup, gc, lineItemIDs, allLines, grilleQuestionGroupOrder, ignoreVisibilityOfQandA, ref allGrilleAppQuestionDisplayNames, ref allGrillePatternQuestionDisplayNames);
-                                if (foo2 != null && foo2.Count > 0)
-                                    findChangeTargets.AddRange(foo2);
+                                List<FindGlobalChangeTarget> grilleTargets = FindGlobalChangeTargetsForGrilles(windowGroup, gc, lineItemIDs, allLines, grilleQuestionGroupOrder, ignoreVisibilityOfQandA, ref allGrilleAppQuestionDisplayNames, ref allGrillePatternQuestionDisplayNames);
+                                if (grilleTargets != null && grilleTargets.Count > 0)
+                                    findChangeTargets.AddRange(grilleTargets);
                                 break;
                             case GlobalChangeStages.WindowQuestionsAfterGrilles:
-                                List<FindGlobalChangeTarget> foo3 = FindGlobalChangeTargets(windowGroup, gc, lineItemIDs, allLines, grilleQuestionGroupOrder, int.MaxValue, ignoreVisibilityOfQandA, GlobalChangeQuestionStages.WindowAfterGrilles);
-                                if (foo3 != null && foo3.Count > 0)
-                                    findChangeTargets.AddRange(foo3);
+                                List<FindGlobalChangeTarget> afterGrillesTargets = FindGlobalChangeTargets(windowGroup, gc, lineItemIDs, allLines, grilleQuestionGroupOrder, int.MaxValue, ignoreVisibilityOfQandA, GlobalChangeQuestionStages.WindowAfterGrilles);
+                                if (afterGrillesTargets != null && afterGrillesTargets.Count > 0)
+                                    findChangeTargets.AddRange(afterGrillesTargets);
                                 break;
                             case GlobalChangeStages.Wrapping:
-                                List<FindGlobalChangeTarget> foo4 = FindGlobalChangeTargetsForWrapping(windowGroup, gc, lineItemIDs, allLines, ignoreVisibilityOfQandA);
-                                if (foo4 != null && foo4.Count > 0)
-                                    findChangeTargets.AddRange(foo4);
+                                List<FindGlobalChangeTarget> wrappingTargets = FindGlobalChangeTargetsForWrapping(windowGroup, gc, lineItemIDs, allLines, ignoreVisibilityOfQandA);
+                                if (wrappingTargets != null && wrappingTargets.Count > 0)
+                                    findChangeTargets.AddRange(wrappingTargets);
                                 break;
                         }
                     }
@@ -1131,7 +1131,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 bool maintainLine = false;
 
                 Dictionary<int, HashSet<int>> restrictedWindowSets = ItemBusinessLogic.GetRestrictToWindowSetsPerNomenclature
-                    (new MultiBrandDataAccess((IAppDataAccess)ConfiguredWindowGroup.DataAccess), AssessmentWindowGroup, false);
+                    (new MultiBrandDataAccess(ConfiguredWindowGroup.DataAccess), AssessmentWindowGroup, false);
 
                 HashSet<int> windowSetsForConfiguredBrand = null;
                 if (restrictedWindowSets != null && restrictedWindowSets.TryGetValue

@@ -94,7 +94,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 return;
             }
 
-            IAppDataAccess brandDA = (IAppDataAccess)brandWG.DataAccess;
+            IAppDataAccess brandDA = brandWG.DataAccess;
             List<string> brandNomenclatures = brandDA.GetNomenclatureBackendNamesForWindowSet(brandWG.WindowSets[0].WSID);
             if (brandNomenclatures.Count == 0)
             {//NO nomeclatures mapped for current config, no need to load checking against each version
@@ -109,7 +109,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 if (versionID > 0)
                 {
                     AWindowGroup newWG = AddFormBusinessLogic.GetNewWindowGroupFromExistingGroup(nomenclatureDataAccess, brandWG);
-                    UpdateSpecificNomenclatureVersionWindowGroup(brandWG, newWG, addFormLogic, oV.WindowSetID, (int)versionID, true, out dctQAIndividual, oV.Role, null);
+                    UpdateSpecificNomenclatureVersionWindowGroup(brandWG, newWG, addFormLogic, oV.WindowSetID, versionID, true, out dctQAIndividual, oV.Role, null);
                     foreach (string key in dctQAIndividual.Keys)
                     {
                         // Keys combine the backend name and version ID, so the same question under
@@ -411,9 +411,9 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 return;
             }
 
-            IAppDataAccess brandDA = (IAppDataAccess)brandWG.DataAccess;
+            IAppDataAccess brandDA = brandWG.DataAccess;
 
-            IAppDataAccess nomenclatureDA = (IAppDataAccess)nomenclatureWG.DataAccess;
+            IAppDataAccess nomenclatureDA = nomenclatureWG.DataAccess;
 
             NomenclatureVersion oMatchingVersion = null;
 
@@ -501,7 +501,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             else
             {//Update the nomenclature window group
                 Dictionary<string, string[]> dctAnswersTemp;
-                return UpdateSpecificNomenclatureVersionWindowGroup(brandWG, nomenclatureWG, addFormLogic, iWindowSetID, (int)iVersionID, false, out dctAnswersTemp, role, windowsetIndex);
+                return UpdateSpecificNomenclatureVersionWindowGroup(brandWG, nomenclatureWG, addFormLogic, iWindowSetID, iVersionID, false, out dctAnswersTemp, role, windowsetIndex);
             }
         }
 
@@ -632,7 +632,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
 
             // Get mapping rules for the specific nomenclature answers
             Dictionary<QAPair, NomenclatureMappingRuleList> oSelectedAnswersToRules = GetSelectedAnswersToMappingRules(AssessmentUnit,
-                (IAppDataAccess)ConfiguredUnit.DataAccess, oNomenAnswers, NomenclatureRoles.Applied, NomenclatureQuestionClass.Applied);
+                ConfiguredUnit.DataAccess, oNomenAnswers, NomenclatureRoles.Applied, NomenclatureQuestionClass.Applied);
 
             if (oSelectedAnswersToRules != null)
             {
@@ -759,7 +759,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             // the clone is not registered twice.
             if (oClonedDataAccess.CurrentBrandID != ConfiguredUnit.DataAccess.CurrentBrandID)
             {
-                oLstDa.Add((IAppDataAccess)ConfiguredUnit.DataAccess);
+                oLstDa.Add(ConfiguredUnit.DataAccess);
             }
             AddFormBusinessLogic AFBL = new AddFormBusinessLogic(new MultiBrandDataAccess(oLstDa), null, true);
 
@@ -868,7 +868,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             //Get all nomenclature answers for the given assessment to which the assessment maps.  Get all mapping rules for the given assessment for the given answers.
             QAPairList answers = GetNomenclatureAnswers(assessment, NomenclatureRoles.Applied, NomenclatureQuestionClass.Applied);
 
-            Dictionary<QAPair, NomenclatureMappingRuleList> mapping = GetSelectedAnswersToMappingRules(assessment, (IAppDataAccess)configuration.DataAccess,
+            Dictionary<QAPair, NomenclatureMappingRuleList> mapping = GetSelectedAnswersToMappingRules(assessment, configuration.DataAccess,
                 answers, NomenclatureRoles.Applied, NomenclatureQuestionClass.Applied);
             if (mapping == null) return;//Fails to get mapping rules
 
@@ -1256,7 +1256,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
 
             // Get all the product selection brands for the current nomenclature version,
             // and add those which don't match the current brand to the filter dropdown
-            var version = ((IAppDataAccess)windowGroup.DataAccess).GetEffectiveNomenclatureVersion(windowGroup.WindowSets[0].WSID);
+            var version = windowGroup.DataAccess.GetEffectiveNomenclatureVersion(windowGroup.WindowSets[0].WSID);
             if (version != null)
             {
                 foreach (IAppDataAccess oBrandDA in AllDataAccess.ProductSelectionBrands)
@@ -1309,8 +1309,8 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         {
             dctQAMatchList = new Dictionary<string, string[]>();
 
-            IAppDataAccess brandDA = (IAppDataAccess)brandWG.DataAccess;
-            IAppDataAccess nomenclatureDA = (IAppDataAccess)nomenclatureWG.DataAccess;
+            IAppDataAccess brandDA = brandWG.DataAccess;
+            IAppDataAccess nomenclatureDA = nomenclatureWG.DataAccess;
             var changesMade = false;
 
             //Reset the nomenclature answers
@@ -1817,7 +1817,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             // set that, when applied, will apply 'Don't Care' to the answers in question.
             if (selectedNomenclatureAnswers.Count > 0)
             {
-                Dictionary<QAPair, NomenclatureMappingRuleList> selectedAnswersToRules = GetSelectedAnswersToMappingRules(nomenclatureWG, (IAppDataAccess)brandWG.DataAccess, selectedNomenclatureAnswers, role, inclusionNomenclatureQuestionClass);
+                Dictionary<QAPair, NomenclatureMappingRuleList> selectedAnswersToRules = GetSelectedAnswersToMappingRules(nomenclatureWG, brandWG.DataAccess, selectedNomenclatureAnswers, role, inclusionNomenclatureQuestionClass);
                 if (selectedAnswersToRules == null)
                 {
                     return (false);
@@ -2042,7 +2042,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             bool bResult = false;
             if (oLim.LimitationType == LimitationTypes.LayoutCorner)
             {
-                AWindowset oWS = oLim.ReferenceToSource as AWindowset;
+                AWindowset oWS = oLim.ReferenceToSource;
                 if (oWS != null && oWS.UpdateLayoutQuestionList.Count > 0)
                 {
                     bResult = true;
@@ -3254,23 +3254,23 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         /// MAPPING_RULE_IMPOSSIBLE if the window never can apply that answer.  Returns null if the question is not identified in the window group.</returns>
         private static MappingRuleStates? CheckNomenclatureRuleWindowAnswerState(QuestionGroupList questionGroups, QAPair answer)
         {
-            QuestionGroup trash1;
-            Question trash2;
-            Answer trash3;
-            if (answer.FindInList(questionGroups, out trash1, out trash2, out trash3))
+            QuestionGroup foundGroup;
+            Question foundQuestion;
+            Answer foundAnswer;
+            if (answer.FindInList(questionGroups, out foundGroup, out foundQuestion, out foundAnswer))
             {
                 // Hidden questions stay usable when common logic hid them. Otherwise a hidden
                 // question or a hidden answer makes the rule impossible.
-                if (!trash2.Visible && trash2.CommonLogicValue != CommonLogicValues.Hide)
+                if (!foundQuestion.Visible && foundQuestion.CommonLogicValue != CommonLogicValues.Hide)
                 {
                     return (MappingRuleStates.Impossible);
                 }
-                if (!trash3.Visible)
+                if (!foundAnswer.Visible)
                 {
                     return (MappingRuleStates.Impossible);
                 }
 
-                if (trash2.CurrentAnswer == trash3)
+                if (foundQuestion.CurrentAnswer == foundAnswer)
                 {
                     return (MappingRuleStates.Applied);
                 }
@@ -3311,7 +3311,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 return (null);
             }
 
-            NomenclatureVersion nomenclatureVersion = ((IAppDataAccess)nomenclatureWG.DataAccess).GetEffectiveNomenclatureVersion(nomenclatureWG.WindowSets[0].WSID);
+            NomenclatureVersion nomenclatureVersion = nomenclatureWG.DataAccess.GetEffectiveNomenclatureVersion(nomenclatureWG.WindowSets[0].WSID);
             if (nomenclatureVersion == null) return (null);
 
             var searchResults = new NomenclatureSearchResultList();
@@ -3468,7 +3468,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             requestedLayout = null;
             failedFeatureSearch = false;
 
-            var nomenclatureDA = (IAppDataAccess)newWindowSet.DataAccess;
+            var nomenclatureDA = newWindowSet.DataAccess;
             var mockFirstWindowGroup = nomenclatureWG;
 
             Boolean bDEC;
@@ -3551,7 +3551,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                 return (new Dictionary<QAPair, NomenclatureMappingRuleList>(0));
             }
 
-            var nomenclatureDA = (IAppDataAccess)nomenclatureWG.DataAccess;
+            var nomenclatureDA = nomenclatureWG.DataAccess;
             NomenclatureVersion nomenclatureVersion = nomenclatureDA.GetEffectiveNomenclatureVersion(nomenclatureWG.WindowSets[0].WSID);
             if (nomenclatureVersion == null) return (null);
             int nomenVersionID = brandDA.GetNomenclatureVersionID(nomenclatureVersion);

@@ -399,7 +399,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
                             sNode = string.Empty;
                         }
                     }
-                    else if (sNode.Equals("##NONE##")) // PD-316
+                    else if (sNode.Equals("##NONE##"))
                     {
                         sNode = string.Empty;
                     }
@@ -729,7 +729,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             {
                 AnswerTag newAnswerTag = new AnswerTag();
 
-                // PD-101 collection for infolink tool tip messages for windowsets
+                // collection for infolink tool tip messages for windowsets
                 newAnswerTag.AdditionalInfo += ((IInfoLinkEntity)nextImage).InfoLinkToolTipMessage;
 
                 newAnswerTag.ProductTreeImageKind = nextImage.Type;
@@ -785,7 +785,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
         /// <returns>list of question answer pair for layout questions.</returns>
         public static IEnumerable<QuestionInformation> GetLayoutQuestions(AWindowset windowset, bool omitNumberWide, bool productSelectionSectionIsLocked)
         {
-            // PD-1518: no layout questions allowed
+            // no layout questions allowed
             if (windowset.DataAccess.IsNomenclatureBrand)
             {
                 yield break;

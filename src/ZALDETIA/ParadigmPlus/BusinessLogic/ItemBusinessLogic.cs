@@ -220,7 +220,7 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             {
                 for (int i = 0; i < productTreesForNonNomenclatureBrands.Count; i++)
                 {
-                    TreeNodeList modifiedTree = this.FilterProductTree((ArrayList)productTreesForNonNomenclatureBrands[i].Item2.ToArrayList(), productTreesForNonNomenclatureBrands[i].Item1);
+                    TreeNodeList modifiedTree = this.FilterProductTree(productTreesForNonNomenclatureBrands[i].Item2.ToArrayList(), productTreesForNonNomenclatureBrands[i].Item1);
                     productTreesForNonNomenclatureBrands[i] = new Tuple<int, TreeNodeList>(productTreesForNonNomenclatureBrands[i].Item1, modifiedTree);
                 }
             }
@@ -2151,9 +2151,9 @@ namespace ZALDETIA.ParadigmPlus.BusinessLogic
             bool result = false;
             if (answerTag != null && answerTag.TreeNode is NormalTreeNode)
             {
-                if (((NormalTreeNode)answerTag.TreeNode).Tag != null)
+                if (answerTag.TreeNode.Tag != null)
                 {
-                    if (((NormalTreeNode)answerTag.TreeNode).Tag.GetType() == typeof(GpsRootNodeData))
+                    if (answerTag.TreeNode.Tag.GetType() == typeof(GpsRootNodeData))
                     {
                         result = true;
                     }

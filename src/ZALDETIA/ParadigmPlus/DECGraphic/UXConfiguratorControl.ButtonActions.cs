@@ -547,7 +547,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
                   // WideUnit always uses a width of 1. XWide takes its width from the previous
                   // windowset's NumberWide.
                   int wsNumWide = stackingLogicFlow == StackingTypes.WideUnit ? 
-                    1 : (int) previousWindowset.NumberWide;
+                    1 : previousWindowset.NumberWide;
                   AddFormBusinessLogic.DoMullXWide(WindowGroup,
                     previousWindowset,
                     wsNumWide,

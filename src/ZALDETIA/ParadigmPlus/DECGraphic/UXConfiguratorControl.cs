@@ -53,7 +53,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
                 RevertControlClickMode();
                 HandleSaveTextEntryWhenTryPerformAction(null);
 
-                SetupClearAnswersButton(new ClearAnswersButtonSetupParams(bClearAnswers, IsSubconfigurator, (bool)false, Context, Configuration.ReadOnly));
+                SetupClearAnswersButton(new ClearAnswersButtonSetupParams(bClearAnswers, IsSubconfigurator, false, Context, Configuration.ReadOnly));
 
                 TimedInfoOperation enumTimedInformation = 0;
                 DateTime StartTime = DateTime.Now;
@@ -422,7 +422,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
 
             foreach (var lay in windowset.LayoutQuestions)
             {
-                q = (Question)lay;
+                q = lay;
                 if (q.LayoutQuestionType == LayoutQuestionTypes.NumberWide)
                 {
                     return q;

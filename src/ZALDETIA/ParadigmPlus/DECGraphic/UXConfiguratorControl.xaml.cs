@@ -374,7 +374,6 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
         {
             var performanceOperation = ZALDETIA.CommonLibrary.PerformanceData.TimedInfoOperation.InitialProductSelection; // default value
 
-            // Fix for #81752.
             AnswerTag oAnswer = null;
             if (sourceAnswer != null)
                 oAnswer = sourceAnswer.AnswerTag;
@@ -444,7 +443,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic
                 oParams.AssessmentWindowGroup = this.AssessmentWindowGroup;
             }
 
-            // Cont200/UXPIG-828 - Restricted windowsets only apply to first product selection.
+            // Restricted windowsets only apply to first product selection.
             // last answer is responsible for setting window group restricted to windowsets
             oParams.RestrictToWindowsets = _restrictToWindowsetsForCurrentProductTree;
 

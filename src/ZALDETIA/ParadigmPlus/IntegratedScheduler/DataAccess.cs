@@ -509,7 +509,7 @@ namespace ZALDETIA.ParadigmPlus.IntegratedScheduler
 			// share the connection held here.
 			CommonLibrary.Quotation.clsQuotation oQ = new CommonLibrary.Quotation.clsQuotation(new CommonLibrary.Quotation.PersonalInfoTag());
 			IDataAccess.ARemoteDataAccessSQL oDA = new RemoteDataAccessSQL.RemoteDataAccessSQL();
-			oDA.Initialize(m_sBraberenConnString, (ApplicationConfiguration.ArchiveConfiguraton)null);
+			oDA.Initialize(m_sBraberenConnString, null);
 
 			// load header info
 			oQ.QuotationID = QuoteID;

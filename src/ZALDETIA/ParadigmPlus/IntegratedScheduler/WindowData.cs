@@ -307,7 +307,7 @@ namespace ZALDETIA.ParadigmPlus.IntegratedScheduler
 			// names feed one field (for example framewidth from Frame Width, Sill, Head and the
 			// radius cases), the last non-empty line in the BOM wins. Reordering the BOM changes
 			// the result.
-			foreach(BOMItem oSub in (ArrayList) oWO.BOM)
+			foreach(BOMItem oSub in oWO.BOM)
 			{
 				// The switch uses exact, case-sensitive matches on BOMName. A name with different
 				// spacing or case falls through to default and is only kept if it contains one of

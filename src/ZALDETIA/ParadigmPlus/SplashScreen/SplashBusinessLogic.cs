@@ -259,9 +259,7 @@ namespace ZALDETIA.ParadigmPlus.SplashScreen
 
             bool customDBUpdate = false;
 
-            var resetAutoloaderResult = AutoloaderAction.ThinClientSuccessfullyResetTo30;
-
-            resetAutoloaderResult = AutoloaderManager.CheckForUpdates(
+            var resetAutoloaderResult = AutoloaderManager.CheckForUpdates(
                 callback,
                 m_rootDirectory,
                 oUser.SessionCookie.SessionID,

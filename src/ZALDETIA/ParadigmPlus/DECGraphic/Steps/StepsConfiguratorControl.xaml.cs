@@ -362,7 +362,7 @@ namespace ZALDETIA.ParadigmPlus.DECGraphic.Steps
                                 {
                                     foreach (var mull in question.SourceMulls)
                                     {
-                                        if (((Mull)mull).MullID == selectedUnit)
+                                        if (mull.MullID == selectedUnit)
                                         {
                                             unitGeneratesQuestions = true;
                                             break;
