@@ -328,7 +328,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
                 sProjectUsed = sProjectName;
                 sQuoteUsed = sQuoteName;
                 // An empty client ID keeps the new quote form from running a client search.
-                gClientId = Guid.Empty; // 10775 prevents us from doing a search
+                gClientId = Guid.Empty;
             }
 
             dtBeforeUI = System.DateTime.MinValue;
@@ -591,7 +591,7 @@ namespace ZALDETIA.ParadigmPlus.ClientApplication
                     List<PreferenceGroup> prefGroups;
 
                     string qualifiedSecString = string.Empty;
-                    prefGroups = (List<PreferenceGroup>)PreferenceGroupHelper.LoadGroupLevelDataFromXml(xmlPK);
+                    prefGroups = PreferenceGroupHelper.LoadGroupLevelDataFromXml(xmlPK);
 
                     // No groups at all leaves groupsToUse null, which is passed unchanged to
                     // FilterMe.

@@ -502,7 +502,6 @@ namespace ZALDETIA.Autoloader
                 {
                     RunDelegateOnThreadedUI(ThreadHelper.oThreadedUI, ThreadHelper.oDSetFileName, oFile.FileName);
 
-                    // added req to fix bug 3775
                     bool bRequestedFromCache = oAutoloaderLib.CacheRole != CacheRoles.UpdateFromCacheOnly || oAutoloaderLib.UseSCCM;
                 
 
@@ -554,12 +553,12 @@ namespace ZALDETIA.Autoloader
                 // skips no brands.
                 List<int> brandsProcessedByPatchFiles = null;
 
-                // bug 2457 - parse brand versions for specific brands to skip - those processed via manual list
+                // parse brand versions for specific brands to skip - those processed via manual list
                 List<int> brandsProcessedByManualFiles = new List<int>();
 
                 if (oAutoloaderLib.UsePKPatchFiles && TryToGetPatchFiles)
                 {
-                    // bug 4177 - changed to not pass in updateRecord for getting manual PK files, since it needs
+                    // changed to not pass in updateRecord for getting manual PK files, since it needs
                     // to get appended, so it is logged later, when it is actually used - in addition, there can
                     // be multiple calls to GetChunkedNZippedManualPKFiles (with PatchFiles and without PatchFiles
                     // and this caused it to already be in the record and generate an exception
@@ -605,7 +604,7 @@ namespace ZALDETIA.Autoloader
                     }
                 }
 
-                // 2402 - moved before applying patch files since we need to know if data file downloads succeed when applying patch files
+                // moved before applying patch files since we need to know if data file downloads succeed when applying patch files
                 brandsProcessedByManualFiles.Clear();
 
                 GetChunkedNZippedManualPKFiles(ThreadHelper, TempDirectory, PKVersionToGet, false, BrandVersions, MissingBrands, updateRecord, 
@@ -655,15 +654,13 @@ namespace ZALDETIA.Autoloader
 
             foreach (BrandVersion oBrandVersion in filteredBrandVersions)
             {
-                FileStructList prospectiveFilelist = new FileStructList();
-
                 if (BrandsToSkip == null || !BrandsToSkip.Contains(oBrandVersion.BrandID))
                 {
-                    prospectiveFilelist = oBrandVersion.PkManualFiles;
+                    FileStructList prospectiveFilelist = oBrandVersion.PkManualFiles;
 
                     if (GetPatchFiles)
                     {
-                        // 3124 - cannot apply a new update unless we have the PK file it is going to update
+                        // cannot apply a new update unless we have the PK file it is going to update
                         if (oBrandVersion.BinaryDiffVersion > 0 && !oAutoloaderLib.IsPKExistForBrand(ConfiguratorPath, oBrandVersion, oBrandVersion.BinaryDiffVersion))
                         {
                             prospectiveFilelist = null;

@@ -145,7 +145,6 @@ namespace ZALDETIA.Autoloader
 
       foreach (string sFile in Directory.GetFiles(FolderPath))
       {
-        FileInfo oFileInfo = new FileInfo(sFile);
         // File.Delete fails on read-only files, so attributes are reset first.
         File.SetAttributes(sFile, FileAttributes.Normal);
         File.Delete(sFile);

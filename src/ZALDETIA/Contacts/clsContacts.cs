@@ -159,7 +159,7 @@ namespace ZALDETIA.Contacts
             // nothing.
             if (!oAO.User.Manufacturer && oAO.AppConfig.UseServerContacts && oAO.User.ValidateSecurity("UseServerContacts") && oAO.NetworkIsAvailable)
             {
-                ArrayList alContactsToSync = ((ArrayList)oDA.GetAllContactsForServerSync());
+                ArrayList alContactsToSync = oDA.GetAllContactsForServerSync();
                 foreach (ClientsStruct oCurClient in alContactsToSync)
                 {
                     DateTime dtTempDate = DateTime.MinValue;

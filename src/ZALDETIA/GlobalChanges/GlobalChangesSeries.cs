@@ -49,7 +49,7 @@ namespace ZALDETIA.GlobalChanges
                 m_lLines.Add(oLIM.LineItemMasterID);
                 string sText = "Line Number " + oLIM.NumberForDisplay;
                 if (oLIM.LineItems.Count > 0)
-                    sText += " - " + ((clsLineItem)oLIM.LineItems[0]).Description;
+                    sText += " - " + oLIM.LineItems[0].Description;
                 clbLines.Items.Add(sText, true);
             }
 

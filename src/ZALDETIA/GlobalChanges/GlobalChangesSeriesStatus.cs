@@ -749,7 +749,7 @@ namespace ZALDETIA.GlobalChanges
             // The description is taken from the first line item only. A master with no items shows
             // just its number.
             if (lIM.LineItems.Count > 0) {
-                desc = desc + " - " + ((Quotation_LineItem) lIM.LineItems[0]).Description;
+                desc = desc + " - " + lIM.LineItems[0].Description;
             }
 
             return desc;

@@ -102,10 +102,9 @@ namespace ZALDETIA.HelperClasses
                     comment = string.Empty;
                 }
 
-                // 250 matches MAX_COMMENT_LENGTH.
-                if (comment.Length > 250)
+                if (comment.Length > CreateAlternateOptionsBase.MAX_COMMENT_LENGTH)
                 {
-                    comment = comment.Substring(0, 250);
+                    comment = comment.Substring(0, CreateAlternateOptionsBase.MAX_COMMENT_LENGTH);
                 }
 
                 QuoteHelper.CreateQuoteRelationship(originalQuote, quote, comment);
@@ -200,7 +199,7 @@ namespace ZALDETIA.HelperClasses
             }
 
             // We don't want to delete the lines that will be copied
-            foreach (clsLineItemMaster lim in ((ArrayList)alternateQuote.LineItemMasters).ToArray())
+            foreach (clsLineItemMaster lim in alternateQuote.LineItemMasters.ToArray())
             {
                 if (!linesToKeep.Contains(lim.OriginalLineItemMasterID))
                 {

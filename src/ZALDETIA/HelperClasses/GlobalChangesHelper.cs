@@ -48,7 +48,7 @@ namespace ZALDETIA.HelperClasses
         {
             if (editedLIM.LineItems.Count != 0)
             {
-                var configuratorType = ((clsLineItem)editedLIM.LineItems[0]).ConfiguratorType;
+                var configuratorType = editedLIM.LineItems[0].ConfiguratorType;
                 if (configuratorType == ConfiguratorTypes.BlindSpecsData)
                 {
                     foreach (clsLineItemMaster lim in quote.LineItemMasters)
@@ -96,7 +96,7 @@ namespace ZALDETIA.HelperClasses
                 if (!lineItemMaster.HasManufacturerPriceLock() || CanEditPriceLockedLines(appObject))
                 {
                     var hasSpecialOrderUnit = lineItemMaster.HasSpecialOrderUnit();
-                    var isSpecialOrderApproved = ((clsLineItem)lineItemMaster.LineItems[0]).SpecialOrderApproval;
+                    var isSpecialOrderApproved = lineItemMaster.LineItems[0].SpecialOrderApproval;
                     var isQuoteManufacturerSpecialOrder = quote.Status == QuoteStatus.ManufacturerSpecialOrder;
                     // With no special order unit, the quote must not be a manufacturer special
                     // order. With one, the line must be unapproved, and a manufacturer special
@@ -286,16 +286,16 @@ namespace ZALDETIA.HelperClasses
                 {
                     if (DoSideEffects)
                     {
-                        bool bWasSuccessful2 = false;
+                        bool bAnyChangeSuccessful = false;
                         bool bNoLinesWereChangeableCommaExceptions = false;
                         bool bIsGlobalChangeApplicableDueToOtherVariablesCommaExceptions = false;
                         foreach (GlobalChangesResultInfo resultInfo in oResults)
                         {
-                            GlobalChangeResult result2 = resultInfo.ResultCode;
-                            switch (result2)
+                            GlobalChangeResult result = resultInfo.ResultCode;
+                            switch (result)
                             {
                                 case GlobalChangeResult.ChangeSuccessful:
-                                    bWasSuccessful2 = true;
+                                    bAnyChangeSuccessful = true;
                                     continue;
                                 case GlobalChangeResult.CanceledFromConfigurator:
                                     bNoLinesWereChangeableCommaExceptions = true;
@@ -312,7 +312,7 @@ namespace ZALDETIA.HelperClasses
                                     continue;
                             }
                         }
-                        if (bWasSuccessful2)
+                        if (bAnyChangeSuccessful)
                         {
                             if (!bNoLinesWereChangeableCommaExceptions && !bIsGlobalChangeApplicableDueToOtherVariablesCommaExceptions)
                             {

@@ -43,9 +43,7 @@ namespace ZALDETIA.HelperClasses
 
                 SetupChargeDataList dataList = CalculateNewQuantities(Quote, rules);
                 CalculateNewPrices(Quote, CustomerDiscount, AppObject, ProgrammingPoints, rules, dataList);
-                QuoteHeaderErrorList errorList = CheckForErrors(rules, dataList);
-
-                return errorList;
+                return CheckForErrors(rules, dataList);
             }
             else
             {
@@ -181,7 +179,7 @@ namespace ZALDETIA.HelperClasses
                 clsLineItemMaster lineItemMaster = quote.LineItemMasters[ii];
                 for (i = 0; i < lineItemMaster.LineItems.Count; i++)
                 {
-                    clsLineItem lineItem = (clsLineItem)lineItemMaster.LineItems[i];
+                    clsLineItem lineItem = lineItemMaster.LineItems[i];
                     // Only enabled parametric items count; every other item contributes nothing to
                     // any charge.
                     if ((lineItem.ConfiguratorType == ConfiguratorTypes.Parametric) && (lineItem.Canceled == CanceledStatus.False))
@@ -479,14 +477,14 @@ namespace ZALDETIA.HelperClasses
                                 // discount.
                                 if (rule.Discount == true)
                                 {
-                                    Pricing.UpdatePricing((IPriceFields)setupCharge, customerDiscount, appObject.AppConfig.DiscountUserEnteredParts);
+                                    Pricing.UpdatePricing(setupCharge, customerDiscount, appObject.AppConfig.DiscountUserEnteredParts);
                                 }
                                 else
                                 {
-                                    Pricing.UpdatePricing((IPriceFields)setupCharge, -1, appObject.AppConfig.DiscountUserEnteredParts);
+                                    Pricing.UpdatePricing(setupCharge, -1, appObject.AppConfig.DiscountUserEnteredParts);
                                 }
 
-                                Pricing.UpdateMargin((IPriceFields)setupCharge, quote.CustomerPriceItems,
+                                Pricing.UpdateMargin(setupCharge, quote.CustomerPriceItems,
                                     userHasTwoStepUserSecurity, userHasTwoStepUserSecurity, quote.MarkupType, quote.QuoteType, appObject.AppConfig.UseCustomerListPrice,
                                     true, false, false, null, null, false, UserContexts.BusinessLogicLayer, -1, appObject.AppConfig.CopyDealerPriceToCustomerPriceForManualLines, quote.TwoStepCompanyMarkupPriceType, quote.TwoStepCompanyDiscounts, null);
                             }
@@ -555,14 +553,14 @@ namespace ZALDETIA.HelperClasses
                             quote.SetupCharges.Add(setupCharge);
                             if (rule.Discount == true)
                             {
-                                Pricing.UpdatePricing((IPriceFields)setupCharge, customerDiscount, appObject.AppConfig.DiscountUserEnteredParts);
+                                Pricing.UpdatePricing(setupCharge, customerDiscount, appObject.AppConfig.DiscountUserEnteredParts);
                             }
                             else
                             {
-                                Pricing.UpdatePricing((IPriceFields)setupCharge, -1, appObject.AppConfig.DiscountUserEnteredParts);
+                                Pricing.UpdatePricing(setupCharge, -1, appObject.AppConfig.DiscountUserEnteredParts);
                             }
 
-                            Pricing.UpdateMargin((IPriceFields)setupCharge, quote.CustomerPriceItems, userHasTwoStepUserSecurity, userHasTwoStepUserSecurity, quote.MarkupType,
+                            Pricing.UpdateMargin(setupCharge, quote.CustomerPriceItems, userHasTwoStepUserSecurity, userHasTwoStepUserSecurity, quote.MarkupType,
                                 quote.QuoteType, appObject.AppConfig.UseCustomerListPrice, true, false, false, null, null, false, UserContexts.BusinessLogicLayer, -1, appObject.AppConfig.CopyDealerPriceToCustomerPriceForManualLines, quote.TwoStepCompanyMarkupPriceType, quote.TwoStepCompanyDiscounts, null);
                         }
                     }

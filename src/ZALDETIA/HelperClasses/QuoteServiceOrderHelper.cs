@@ -59,10 +59,10 @@ namespace ZALDETIA.HelperClasses
             // context, so a user's own charge line wins over another user's.
             for (int lineIndex = 0; lineIndex < parameters.LineItemMaster.LineItems.Count; lineIndex++)
             {
-                clsLineItem curLine = (clsLineItem)parameters.LineItemMaster.LineItems[lineIndex];
+                clsLineItem curLine = parameters.LineItemMaster.LineItems[lineIndex];
                 if (curLine.ConfiguratorType == ConfiguratorTypes.OtherCharge)
                 {
-                    serviceLine = (clsLineItem)parameters.LineItemMaster.LineItems[lineIndex];
+                    serviceLine = parameters.LineItemMaster.LineItems[lineIndex];
                     if (curLine.UserContext == parameters.AppObject.User.UserContext)
                     {
                         break;
@@ -128,7 +128,7 @@ namespace ZALDETIA.HelperClasses
                 clsLineItemMaster curServiceLineItemMaster = ChildQuote.LineItemMasters[lineItemMasterIndex];
                 for (int lineItemIndex = 0; lineItemIndex < curServiceLineItemMaster.LineItems.Count; lineItemIndex++)
                 {
-                    clsLineItem curServiceLineItem = (clsLineItem)curServiceLineItemMaster.LineItems[lineItemIndex];
+                    clsLineItem curServiceLineItem = curServiceLineItemMaster.LineItems[lineItemIndex];
 
                     // We only need to do this if the warranties for this line item have been set.
                     // In theory there should be a warranty for all lines.   But we are going to play
@@ -267,7 +267,7 @@ namespace ZALDETIA.HelperClasses
                 {
                     // After zero-quantity lines are dropped, the master takes the quantity of its
                     // first remaining line.
-                    lim.Quantity = ((clsLineItem)lim.LineItems[0]).Quantity;
+                    lim.Quantity = lim.LineItems[0].Quantity;
 
                     clsLineItem serviceLI = null;
                     // The service line for this master, keyed by LineItemMasterID, is added back
@@ -329,7 +329,7 @@ namespace ZALDETIA.HelperClasses
                 {
                     // Masters whose first line is a Template line, and masters with no lines, keep
                     // their stop type.
-                    if ((curLIM.LineItems.Count >= 1) && ((clsLineItem)curLIM.LineItems[0]).ConfiguratorType != ConfiguratorTypes.Template)
+                    if ((curLIM.LineItems.Count >= 1) && curLIM.LineItems[0].ConfiguratorType != ConfiguratorTypes.Template)
                     {
                         curLIM.StopType = StopTypeEnum.stSubstitution;
                     }

@@ -183,7 +183,7 @@ namespace ZALDETIA.HelperClasses
 
             for (var x = 0; x < oNote.NotificationList.Count; x++)
             {
-                CompleteNotification(oQuote, (Notification)oNote.NotificationList[x], ref alTasks);
+                CompleteNotification(oQuote, oNote.NotificationList[x], ref alTasks);
             }
 
             // This runs after the nested notes are applied, so it clears the notes that targeted
@@ -661,7 +661,7 @@ namespace ZALDETIA.HelperClasses
                     // or LATE.
                     foreach (QuoteWFLink parentLink in quoteTask.ParentLinks)
                     {
-                        var oTask = (QuoteTask)parentLink.ParentTask;
+                        var oTask = parentLink.ParentTask;
 
                         if (oTask.Status == QuoteTaskStatuses.NOT_READY ||
                             oTask.Status == QuoteTaskStatuses.READY ||
@@ -906,11 +906,9 @@ namespace ZALDETIA.HelperClasses
             var isSuccessful = false;
 
             var quoteWFInfo = quote.QuoteWFInfo;
-            var customProcessWF = new Workflow();
-
             var specialOrderLines = FindSpecialOrderLinesThatNeedEngineering(appObject, quote);
 
-            customProcessWF = GetCustomProcessWF(appObject);
+            var customProcessWF = GetCustomProcessWF(appObject);
             if (customProcessWF.WorkflowID > 0 &&
                     specialOrderLines.Count > 0)
             {
@@ -1469,7 +1467,6 @@ namespace ZALDETIA.HelperClasses
             var success = false;
             message = string.Empty;
             var quote = new clsQuotation();
-            var customWorkflow = new Workflow();
 
             if (currentQuote == null)
             {
@@ -1488,7 +1485,7 @@ namespace ZALDETIA.HelperClasses
                 if (alSpecialOrderLines.Count > 0)
                 {
 
-                    customWorkflow = GetCustomProcessWF(appObject);
+                    var customWorkflow = GetCustomProcessWF(appObject);
                     if (customWorkflow.WorkflowID == 0)
                     {
                         message = Strings.ErrorCouldNotFindCustomProcessWorkflow;
@@ -1566,13 +1563,13 @@ namespace ZALDETIA.HelperClasses
 
             // With a null task the method is called from a cancellation, and only the
             // engineeringComplete test applies.
-            var isCompletingTask2 = task != null && task != startEngineeringTask;
+            var isCompletingTask = task != null && task != startEngineeringTask;
             var isStartEngTaskStarted = startEngineeringTask != null &&
                                         (startEngineeringTask.Status == QuoteTaskStatuses.READY ||
                                          startEngineeringTask.Status == QuoteTaskStatuses.LATE);
 
 
-            if ((isStartEngTaskStarted && isCompletingTask2 &&
+            if ((isStartEngTaskStarted && isCompletingTask &&
                 (engineeringComplete ||
                  (task.Type != TaskTypes.COMPLETE_PREREQUISITE_ITEMS &&
                     !StartEngineeringTask(quote, startEngineeringTask, out message, currentQuote, appObject)))) ||

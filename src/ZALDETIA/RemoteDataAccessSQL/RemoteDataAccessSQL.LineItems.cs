@@ -870,7 +870,7 @@ namespace ZALDETIA.RemoteDataAccessSQL
             int checkDigit,
             SqlConnection pplusConn)
         {
-            var data = false;
+            var exists = false;
 
             var command = new SqlCommand("UnitHashAttributeXMLExists", pplusConn);
             command.CommandTimeout = CommandTimeOut;
@@ -878,17 +878,17 @@ namespace ZALDETIA.RemoteDataAccessSQL
             command.Parameters.AddWithValue("@CheckSum", checkDigit);
             command.Parameters.AddWithValue("@HashCode", hashCode);
 
-            var data2 = command.ExecuteReader();
+            var reader = command.ExecuteReader();
 
             // Any row returned counts as existing. The values in the row are never read.
-            if (data2.Read())
+            if (reader.Read())
             {
-                data = true;
+                exists = true;
             }
 
-            data2.Close();
+            reader.Close();
 
-            return data;
+            return exists;
         }
         #endregion
 

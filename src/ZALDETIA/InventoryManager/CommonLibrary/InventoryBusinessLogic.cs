@@ -174,13 +174,13 @@ namespace ZALDETIA.InventoryManager.CommonLibrary
 	                    null,
 	                    null,
 	                    oAppObject.User.UserID,
-	                    (string)null,
+	                    null,
                         InventoryTransactionDocType.Quote,
                         TransactionSources.Quote,
 	                    conn,
 	                    null, //PurcOrderPartRecID
 	                    internalRequisitionID,
-	                    (UpdateSubLocationInfo)null);
+	                    null);
 
 	            }
 	            
