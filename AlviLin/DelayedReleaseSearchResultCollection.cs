@@ -44,9 +44,9 @@ namespace AlviLin
         /// Only the service type is required. Every other criterion starts null, which leaves that
         /// filter unset.
         /// </summary>
-        public DelayedReleaseSearchParameters(ServiceTypeSetting SetupChargeType)
+        public DelayedReleaseSearchParameters(ServiceTypeSetting serviceType)
         {
-            ServiceType = SetupChargeType;
+            ServiceType = serviceType;
             ClientID = null;
             Address = null;
             City = null;

@@ -881,7 +881,7 @@ namespace NorlaNex
                 iGCol column = (iGCol)row.Tag;
                 setting.Name = row.Cells[0].Text;
                 setting.Enabled = (bool)row.Cells[1].Value;
-                setting.Order = (int)column.Order;
+                setting.Order = column.Order;
                 setting.CheckConsistency = (bool)row.Cells[2].Value;
                 if(row.Cells[2].Enabled == iGBool.False)
                 {
@@ -1000,7 +1000,7 @@ namespace NorlaNex
         /// </summary>
         private void CheckAllAttributesSignedOff()
         {
-            bool blnAllVisible = true;
+            bool blnAllSignedOff = true;
             // A null value counts as unticked. With no attribute columns there are no checkboxes
             // and Accept is enabled.
             foreach (iGCell cell in this.iGridAttributes.Rows[0].Cells)
@@ -1009,12 +1009,12 @@ namespace NorlaNex
                 {
                     if (cell.Value == null || !(bool)cell.Value)
                     {
-                        blnAllVisible = false;
+                        blnAllSignedOff = false;
                         break;
                     }
                 }
             }
-            btnContinue.Enabled = blnAllVisible;
+            btnContinue.Enabled = blnAllSignedOff;
         }
 
         private void btnExport_Click(object sender, System.EventArgs e)
@@ -1333,7 +1333,7 @@ namespace NorlaNex
                 // There, a value-add row matches "3-2", a level-0 row matches the bare "3", and
                 // deeper rows match a three-digit padded item number anywhere under the first
                 // item.
-                if (!(oLineItemMaster.ConfiguratorID == m_gWindowAndDoorConfiguratorID && oLineItemMaster.LineItems.Count > 0 && ((clsLineItem)oLineItemMaster.LineItems[0]).Number == 0))
+                if (!(oLineItemMaster.ConfiguratorID == m_gWindowAndDoorConfiguratorID && oLineItemMaster.LineItems.Count > 0 && oLineItemMaster.LineItems[0].Number == 0))
                 {
                     foreach (clsLineItem oItem in oLineItemMaster)
                     {
@@ -1351,7 +1351,7 @@ namespace NorlaNex
                     {
                         if (dr.Level == 0)
                         {
-                            HasValueAddRow(dr, (clsLineItem)oLineItemMaster.LineItems[0], oLineItemMaster.NumberForDisplay, ref bValueAdd);
+                            HasValueAddRow(dr, oLineItemMaster.LineItems[0], oLineItemMaster.NumberForDisplay, ref bValueAdd);
                         }
                     }
                     if (bValueAdd)
@@ -1370,7 +1370,7 @@ namespace NorlaNex
                         else
                         {
                             bool bExists = false;
-                            RowExistsInLI(dr, (clsLineItem)oLineItemMaster.LineItems[0], ref bExists);
+                            RowExistsInLI(dr, oLineItemMaster.LineItems[0], ref bExists);
                             if (bExists)
                             {
                                 m_iAttributeDisplayRowIndex = j;

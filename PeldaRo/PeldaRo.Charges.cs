@@ -618,7 +618,7 @@ namespace PeldaRo
         private ZALDETIA.CommonLibrary.ShippingZone GetShippingZone(ZALDETIA.CommonLibrary.Quotation.clsQuotation quote,clsApplicationObject appObject)
         {
             // The local lookup returns null when no zone has this ID.
-            ZALDETIA.CommonLibrary.ShippingZone shippingZone = new ZALDETIA.CommonLibrary.ShippingZone();
+            ZALDETIA.CommonLibrary.ShippingZone shippingZone;
             if (appObject.User.Manufacturer)
                 shippingZone = appObject.RemoteDataAccessSQL.GetShippingZone(quote.ShippingZoneID);
             else

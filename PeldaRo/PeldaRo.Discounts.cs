@@ -858,7 +858,7 @@ namespace PeldaRo
 
         private Dictionary<string, float> GetDiscount(clsApplicationObject appObject, clsQuotation quote)
         {
-            Dictionary<string, float> discounts = new Dictionary<string, float>();
+            Dictionary<string, float> discounts;
             string integrationKey = appObject.DataAccess.GetClientIntegrationID(quote.ClientID);
 
             // Discounts are cached per integration ID for the life of this object, so later

@@ -39,7 +39,7 @@ namespace PeldaRo
    public partial class PeldaRo : AProgrammingPoints
    {
       /// <summary>
-      /// ZALDETIA-1163819 Custom filter client's shipping branches when binding shipping branch control
+      /// Custom filter client's shipping branches when binding shipping branch control
       /// </summary>
       /// <param name="param"></param>
       /// <returns></returns>
@@ -147,8 +147,7 @@ namespace PeldaRo
 
       public override string CustomIntegrationButtonCaption(clsApplicationObject AppObject, clsQuotation Quote)
       {
-         string ret = VALDENORCustomConfiguration.SKUButtonLabel;
-         return ret;
+         return VALDENORCustomConfiguration.SKUButtonLabel;
       }
 
       public override string CustomIntegrationButtonToolTip(clsApplicationObject AppObject, clsQuotation Quote)
@@ -182,7 +181,7 @@ namespace PeldaRo
       }
 
       /// <summary>
-      /// ZALDETIA-1170029 SKE setup charges lost while opening quote from SKC Quote Manager
+      /// SKE setup charges lost while opening quote from SKC Quote Manager
       /// </summary>
       /// <param name="Param"></param>
       /// <returns></returns>
@@ -627,8 +626,8 @@ namespace PeldaRo
             {
                // Slots 5 to 7 are cleared first, so values no longer present in the extra data do
                // not linger on the line.
-               oLineItem.ExtraFields[5] = string.Empty;
-               oLineItem.ExtraFields[6] = string.Empty;
+               oLineItem.ExtraFields[enumLineItemExtraFields.PackagedScreenQuantity] = string.Empty;
+               oLineItem.ExtraFields[enumLineItemExtraFields.HandleQuantity] = string.Empty;
                oLineItem.ExtraFields[7] = string.Empty;
 
                if (oLineItem.ExtraDataClass != null && oLineItem.ExtraDataClass.ExtraFields != null && oLineItem.ExtraDataClass.ExtraFields.Count > 0)
@@ -639,10 +638,10 @@ namespace PeldaRo
                      switch (oExtraField.Name.ToLower())
                      {
                         case PackagedScreenCountName:
-                           oLineItem.ExtraFields[5] = oExtraField.Value;
+                           oLineItem.ExtraFields[enumLineItemExtraFields.PackagedScreenQuantity] = oExtraField.Value;
                            break;
                         case HandlesSetupChargeCountName:
-                           oLineItem.ExtraFields[6] = oExtraField.Value;
+                           oLineItem.ExtraFields[enumLineItemExtraFields.HandleQuantity] = oExtraField.Value;
                            break;
 
                         case FIELD_LOCKOUT_FREIGHT_CHARGE_NAME:

@@ -83,11 +83,11 @@ namespace PeldaRo
             {
                 if (lineItems.Count > 0)
                 {
-                    bool contMessagesMarkedReviewed = false;
+                    bool bHasFatalErrors = false;
 
 
                     System.Windows.Forms.DialogResult result = this.RunUpdatePK(appObject, quote, lineItems,
-                                                                                                        true, true, false, true, false, false, true, false, false, System.Globalization.CultureInfo.InvariantCulture.LCID, UpdateLocations.None, LineItemsOutOfDateReason.GenericUpdate, false, out contMessagesMarkedReviewed, true,
+                                                                                                        true, true, false, true, false, false, true, false, false, System.Globalization.CultureInfo.InvariantCulture.LCID, UpdateLocations.None, LineItemsOutOfDateReason.GenericUpdate, false, out bHasFatalErrors, true,
                                                                                                         false, false, 0, null);
 
                     // If equal to OK, then order can continue, otherwise let the user change things.

@@ -162,7 +162,7 @@ namespace PeldaRo
                 return false;
             }
 
-            // VF-204101, VF-204102 Calculate when ordering
+            // Calculate when ordering
             this.CalculateLockoutCharge(Quote, appObject);
 
             // Validate if Order below cost
@@ -176,7 +176,7 @@ namespace PeldaRo
                 oMessageBox = new FENMEROMessageBox();
 
                 oMessageBox.FormIcon = appObject.AppConfig.ApplicationIconActual;
-                oMessageBox.Icon = (StandardMessageBoxIcons)StandardMessageBoxIcons.Warning;
+                oMessageBox.Icon = StandardMessageBoxIcons.Warning;
                 oMessageBox.Caption = "Order Verification";
                 oMessageBox.Text = "The total customer price on the quote is less than the total cost.";
 
@@ -194,21 +194,21 @@ namespace PeldaRo
                 }
                 else if ((appObject.User.Manufacturer) || (!(appObject.User.Manufacturer) && !appObject.User.ValidateSecurity("VALDENOR_CannotOrderBelowCost")))
                 {
-                    FENMEROMessageBoxButton oButton_1 = new FENMEROMessageBoxButton();
-                    oButton_1.IsCancelButton = false;
-                    oButton_1.Text = "Order";
-                    oButton_1.Value = "Order";
-                    oMessageBox.AddButton(oButton_1);
+                    FENMEROMessageBoxButton oOrderButton = new FENMEROMessageBoxButton();
+                    oOrderButton.IsCancelButton = false;
+                    oOrderButton.Text = "Order";
+                    oOrderButton.Value = "Order";
+                    oMessageBox.AddButton(oOrderButton);
 
-                    FENMEROMessageBoxButton oButton_2 = new FENMEROMessageBoxButton();
-                    oButton_2.IsCancelButton = false;
-                    oButton_2.Text = "Cancel";
-                    oButton_2.Value = "Cancel";
-                    oMessageBox.AddButton(oButton_2);
+                    FENMEROMessageBoxButton oCancelButton = new FENMEROMessageBoxButton();
+                    oCancelButton.IsCancelButton = false;
+                    oCancelButton.Text = "Cancel";
+                    oCancelButton.Value = "Cancel";
+                    oMessageBox.AddButton(oCancelButton);
 
                     // The result is compared by button value, so only pressing "Order" lets the
                     // process continue; closing the box counts as cancel.
-                    if (oMessageBox.Show() != oButton_1.Value)
+                    if (oMessageBox.Show() != oOrderButton.Value)
                     {
                         return false;
                     }
@@ -216,7 +216,7 @@ namespace PeldaRo
                 #endregion
             }
 
-            // VF-204666 Validate LineItemMaster quantity
+            // Validate LineItemMaster quantity
             if (!this.ValidateLineItemMasterQuantity(param.Quote, param.AppObject))
             {
                 return false;
@@ -225,7 +225,7 @@ namespace PeldaRo
             // Note warnings are informational only and never stop the order.
             this.DisplayNoteWarningMessage(param.Quote.Notes, param.AppObject);
 
-            #region VF-204260 - Enhancements
+            #region Enhancements
             // Discount
             if (!CheckDiscount(param.Quote, param.AppObject))
             {
@@ -233,7 +233,7 @@ namespace PeldaRo
             }
             #endregion
 
-            //VF-204675 Update Cancel status from backup
+            //Update Cancel status from backup
             UpdateCancelStatus(param.Quote);
 
             // The cancel status is restored only after every validation has passed, so a cancelled
@@ -249,7 +249,7 @@ namespace PeldaRo
         {
             QuoteHeaderErrorList oMessages = new QuoteHeaderErrorList();
 
-            // VF-204666 Validate LineItemMaster quantity
+            // Validate LineItemMaster quantity
             foreach (clsLineItemMaster lineItemMaster in quote.LineItemMasters)
             {
                 if (!VALDENORCustomConfiguration.BrandsDisableOrderIncrement.Contains(lineItemMaster.BrandID))
@@ -258,7 +258,7 @@ namespace PeldaRo
                     {
                         // Only the first line item's SKU info is read, and it is taken as the
                         // increment for the whole master.
-                        clsLineItem lineItem = lineItemMaster.LineItems[0] as clsLineItem;
+                        clsLineItem lineItem = lineItemMaster.LineItems[0];
                         if (lineItem.ExtraDataClass.ExtraFields["SKUInfo"] != null)
                         {
                             int orderIncrement = VALDENORShared.RetrieveSKULineExtraField(lineItem.ExtraDataClass.ExtraFields["SKUInfo"].Value).OrderIncrement;
@@ -597,7 +597,7 @@ namespace PeldaRo
                     if (param.ClientID != Guid.Empty)
                     {
                         // Get buisness segment code from client's extra field
-                        string busSegCode = this.GetClientExtraField(param.AppObject, 6, param.ClientID);
+                        string busSegCode = this.GetClientExtraField(param.AppObject, (int)enumClientExtraFields.BusinessSegment, param.ClientID);
                         ComboBox s = (ComboBox)BusinessSegmentControl;
                         if (s.Items.Count > 0)
                         {
@@ -747,13 +747,12 @@ namespace PeldaRo
                 results.RefreshLines = true;
             }
 
-            // VF-204279
             if (param.StartingTab == QuoteTabs.Header && UpdatePKForQuoteHeaderChange(param.Quote, param.AppObject))
             {
                 results.RefreshLines = true;
             }
 
-            #region VF-204710 - Inability To Access Film Characteristics
+            #region Inability To Access Film Characteristics
             //Inform the users that lead time is not updated when app object's web service is not available
             if (!param.AppObject.NetworkIsAvailable && param.Quote.LineItemMasters.Count > 0 && param.DestinationTab == QuoteTabs.Header && param.Quote.GetSpecialHeaderData("LeadTimeWarning") == "yes")
             {
@@ -774,7 +773,7 @@ namespace PeldaRo
             // when the call is skipped.
             param.Quote.OnSetQuoteDirty(true, param.Quote);
 
-            #region VF-204710 - Inability To Access Film Characteristics
+            #region Inability To Access Film Characteristics
             //Call web API to calculate lead time
 
             if (param.AppObject.NetworkIsAvailable)
@@ -804,7 +803,7 @@ namespace PeldaRo
         public override AfterCreateQuoteFromTemplateResults AfterCreateQuoteFromTemplate(AfterCreateQuoteFromTemplateParam param)
         {
             AfterCreateQuoteFromTemplateResults results = base.AfterCreateQuoteFromTemplate(param);
-            // VF-204712 Update incomplete custom info after create new quote from template which called from lot size prompt window
+            // Update incomplete custom info after create new quote from template which called from lot size prompt window
             results.SkipUpdatePK = false;
 
             return results;

@@ -229,17 +229,17 @@ namespace PeldaRo
 				// The tax values are parsed with the invariant culture so stored decimals read the
 				// same under any user locale.
 				IFormatProvider provider = CultureInfo.InvariantCulture;
-				XmlNode xmlNode = xmlDocument.SelectSingleNode("QuoteHeaderXML/QuoteHeaderData/QuoteHeader/tax3");
-				if (xmlNode != null)
+				XmlNode tax3Node = xmlDocument.SelectSingleNode("QuoteHeaderXML/QuoteHeaderData/QuoteHeader/tax3");
+				if (tax3Node != null)
 				{
-					XmlNode namedItem = xmlNode.Attributes.GetNamedItem("Value");
-					oQuote.Tax3 = Convert.ToDouble(namedItem.Value, provider);
+					XmlNode tax3Value = tax3Node.Attributes.GetNamedItem("Value");
+					oQuote.Tax3 = Convert.ToDouble(tax3Value.Value, provider);
 				}
-				XmlNode xmlNode2 = xmlDocument.SelectSingleNode("QuoteHeaderXML/QuoteHeaderData/QuoteHeader/tax4");
-				if (xmlNode2 != null)
+				XmlNode tax4Node = xmlDocument.SelectSingleNode("QuoteHeaderXML/QuoteHeaderData/QuoteHeader/tax4");
+				if (tax4Node != null)
 				{
-					XmlNode namedItem2 = xmlNode2.Attributes.GetNamedItem("Value");
-					oQuote.Tax4 = Convert.ToDouble(namedItem2.Value, provider);
+					XmlNode tax4Value = tax4Node.Attributes.GetNamedItem("Value");
+					oQuote.Tax4 = Convert.ToDouble(tax4Value.Value, provider);
 				}
 			}
 			CalculateAdditionalLineSetupCharges(oAppObject, oQuote, null, null, null);
@@ -281,10 +281,10 @@ namespace PeldaRo
 			{
 				return;
 			}
-			ComboBox comboBox = param.Fields["comboShippingZone"] as ComboBox;
-			ComboBox comboBox2 = param.Fields["comboBranch"] as ComboBox;
-			ComboBox comboBox3 = param.Fields["comboBusinessSegment"] as ComboBox;
-			ComboBox comboBox4 = param.Fields["comboSalesPerson"] as ComboBox;
+			ComboBox comboShippingZone = param.Fields["comboShippingZone"] as ComboBox;
+			ComboBox comboBranch = param.Fields["comboBranch"] as ComboBox;
+			ComboBox comboBusinessSegment = param.Fields["comboBusinessSegment"] as ComboBox;
+			ComboBox comboSalesPerson = param.Fields["comboSalesPerson"] as ComboBox;
 			m_LeadTimeTextBox = (param.Fields["txtLeadTime"] as TextBox);
 			DatePicker datePicker = param.Fields["dtShipDate"] as DatePicker;
 			// Offline, every day of the week is added to the excluded days before the lead-time
@@ -300,14 +300,14 @@ namespace PeldaRo
 				datePicker.ExcludedDays.ExcludedDaysoftheWeek.Add(DayOfWeek.Saturday);
 			}
 			UpdateShipDateRestrictions(param.AppObject, param.Quote, datePicker.ExcludedDays);
-			SalesRep salesRep = comboBox4.SelectedItem as SalesRep;
+			SalesRep salesRep = comboSalesPerson.SelectedItem as SalesRep;
 			Guid salesRepId = salesRep?.SalesRepID ?? Guid.Empty;
 			Guid defaultShippingZoneID = Guid.Empty;
 			// The branch must be filled first, because its default zone and selected branch feed
 			// the zone list below.
-			UpdateShippingBranchControl(param.AppObject, param.Quote, comboBox2, salesRepId, out defaultShippingZoneID);
-			UpdateBusinessSegmentControl(param.AppObject, param.Quote, comboBox3, salesRepId);
-			UpdateShippingZoneControl(param.AppObject, param.Quote, comboBox2, comboBox, defaultShippingZoneID);
+			UpdateShippingBranchControl(param.AppObject, param.Quote, comboBranch, salesRepId, out defaultShippingZoneID);
+			UpdateBusinessSegmentControl(param.AppObject, param.Quote, comboBusinessSegment, salesRepId);
+			UpdateShippingZoneControl(param.AppObject, param.Quote, comboBranch, comboShippingZone, defaultShippingZoneID);
 		}
 
 		public override void AfterSetShipDateRestrictions(AfterSetShipDateRestrictionsParameters param)
@@ -369,10 +369,10 @@ namespace PeldaRo
 			if (appObject.AppConfig.ShipDateRestrictionOnLeadTimes)
 			{
 				excludedDates.MinDate = DateTime.Today;
-				bool flag = false;
+				bool leadTimesComplete = false;
 				if (quote.LeadTimesComplete())
 				{
-					flag = true;
+					leadTimesComplete = true;
 					int quoteLeadTime = CalculateQuoteLeadTime(appObject, quote, excludedDates);
 					DateTime minValue = DateTime.Today.AddDays(quoteLeadTime);
 					if (quote.ChildType == ChildQuoteTypes.BusinessOnly || quote.IsAlternateQuote)
@@ -389,7 +389,7 @@ namespace PeldaRo
 						return;
 					}
 				}
-				if (!flag)
+				if (!leadTimesComplete)
 				{
 					quote.ShipDateLocked = true;
 				}
@@ -404,7 +404,7 @@ namespace PeldaRo
 		/// </summary>
 		private int CalculateQuoteLeadTime(clsApplicationObject appObject, clsQuotation quote, ExcludedDates ExcludedDays)
 		{
-			int num = 0;
+			int leadTimeDays = 0;
 			SortedList<int, List<Guid>> sortedList = new SortedList<int, List<Guid>>();
 			foreach (clsLineItemMaster lineItemMaster in quote.LineItemMasters)
 			{
@@ -414,7 +414,7 @@ namespace PeldaRo
 			{
 				// SortedList keeps its keys ascending, so the last key is the longest lead time.
 				int key = sortedList.Keys[sortedList.Count - 1];
-				num = GetLeadTimeWithExcudedDays(key, DateTime.Today, ExcludedDays);
+				leadTimeDays = GetLeadTimeWithExcudedDays(key, DateTime.Today, ExcludedDays);
 				LeadTimeVariable leadTimeVariable = null;
 				if (appObject.User.Manufacturer)
 				{
@@ -428,69 +428,69 @@ namespace PeldaRo
 				}
 				if (leadTimeVariable != null)
 				{
-					num += GetLeadTimeWithExcudedDays(leadTimeVariable.DaysToBranch, DateTime.Today.AddDays(num), ExcludedDays);
-					// This is the weekday of the last counted day, because day 1 of num falls on
-					// today.
-					DayOfWeek dayOfWeek = DateTime.Today.AddDays(num - 1).DayOfWeek;
-					List<DayOfWeek> list = new List<DayOfWeek>();
+					leadTimeDays += GetLeadTimeWithExcudedDays(leadTimeVariable.DaysToBranch, DateTime.Today.AddDays(leadTimeDays), ExcludedDays);
+					// This is the weekday of the last counted day, because day 1 of leadTimeDays
+					// falls on today.
+					DayOfWeek dayOfWeek = DateTime.Today.AddDays(leadTimeDays - 1).DayOfWeek;
+					List<DayOfWeek> deliveryDays = new List<DayOfWeek>();
 					if (leadTimeVariable.Sunday)
 					{
-						list.Add(DayOfWeek.Sunday);
+						deliveryDays.Add(DayOfWeek.Sunday);
 					}
 					if (leadTimeVariable.Monday)
 					{
-						list.Add(DayOfWeek.Monday);
+						deliveryDays.Add(DayOfWeek.Monday);
 					}
 					if (leadTimeVariable.Tuesday)
 					{
-						list.Add(DayOfWeek.Tuesday);
+						deliveryDays.Add(DayOfWeek.Tuesday);
 					}
 					if (leadTimeVariable.Wednesday)
 					{
-						list.Add(DayOfWeek.Wednesday);
+						deliveryDays.Add(DayOfWeek.Wednesday);
 					}
 					if (leadTimeVariable.Thursday)
 					{
-						list.Add(DayOfWeek.Thursday);
+						deliveryDays.Add(DayOfWeek.Thursday);
 					}
 					if (leadTimeVariable.Friday)
 					{
-						list.Add(DayOfWeek.Friday);
+						deliveryDays.Add(DayOfWeek.Friday);
 					}
 					if (leadTimeVariable.Saturday)
 					{
-						list.Add(DayOfWeek.Saturday);
+						deliveryDays.Add(DayOfWeek.Saturday);
 					}
-					List<int> list2 = new List<int>();
-					// When the zone allows no weekday at all, list2 stays empty and no
+					List<int> waitDays = new List<int>();
+					// When the zone allows no weekday at all, waitDays stays empty and no
 					// delivery-day wait is added.
-					if (!list.Contains(dayOfWeek))
+					if (!deliveryDays.Contains(dayOfWeek))
 					{
-						foreach (DayOfWeek item in list)
+						foreach (DayOfWeek item in deliveryDays)
 						{
 							if (item > dayOfWeek)
 							{
 								// Example: the last day is Wednesday and Friday is allowed, so the
 								// wait is 2. If only Monday is allowed, the wait is 7 - (3 - 1) =
 								// 5. The smallest wait is used.
-								list2.Add(item - dayOfWeek);
+								waitDays.Add(item - dayOfWeek);
 							}
 							else
 							{
-								list2.Add(7 - (dayOfWeek - item));
+								waitDays.Add(7 - (dayOfWeek - item));
 							}
 						}
 					}
-					if (list2.Count > 0)
+					if (waitDays.Count > 0)
 					{
-						num += list2.Min();
+						leadTimeDays += waitDays.Min();
 					}
 					// DaysToSite is reduced by one, which fits with the day arriving at the branch
 					// being counted as the first day toward the site.
-					num += GetLeadTimeWithExcudedDays(leadTimeVariable.DaysToSite - 1, DateTime.Today.AddDays(num), ExcludedDays);
+					leadTimeDays += GetLeadTimeWithExcudedDays(leadTimeVariable.DaysToSite - 1, DateTime.Today.AddDays(leadTimeDays), ExcludedDays);
 				}
 			}
-			return num;
+			return leadTimeDays;
 		}
 
 		/// <summary>
@@ -528,16 +528,16 @@ namespace PeldaRo
 			DateTime result = DateTime.MinValue;
 			if (quote.ParentQuotes != null && quote.ParentQuotes.Count > 0)
 			{
-				clsQuotation clsQuotation = new clsQuotation();
-				clsQuotation.QuotationID = ((QuoteRelationShip)quote.ParentQuotes[0]).ParentID;
-				appObject.DataAccess.LoadQuoteWithoutLineInformation(ref clsQuotation);
-				if (quote.IsAlternateQuote && clsQuotation.Status == QuoteStatus.Ordered)
+				clsQuotation parentQuote = new clsQuotation();
+				parentQuote.QuotationID = ((QuoteRelationShip)quote.ParentQuotes[0]).ParentID;
+				appObject.DataAccess.LoadQuoteWithoutLineInformation(ref parentQuote);
+				if (quote.IsAlternateQuote && parentQuote.Status == QuoteStatus.Ordered)
 				{
-					result = clsQuotation.ShipDate;
+					result = parentQuote.ShipDate;
 				}
 				else if (quote.ChildType == ChildQuoteTypes.BusinessOnly)
 				{
-					result = clsQuotation.ShipDate;
+					result = parentQuote.ShipDate;
 				}
 			}
 			return result;
@@ -552,28 +552,28 @@ namespace PeldaRo
 		/// </summary>
 		private int GetLeadTimeWithExcudedDays(int leadTime, DateTime startDate, ExcludedDates excludedDays)
 		{
-			int num = 0;
+			int skippedDays = 0;
 			for (int i = 0; i < leadTime; i++)
 			{
-				// num holds the days skipped so far, so each later day is checked after the
-				// earlier gaps.
-				DateTime item = startDate.AddDays(i + num);
-				if (excludedDays.Contains(item))
+				// skippedDays holds the days skipped so far, so each later day is checked after
+				// the earlier gaps.
+				DateTime day = startDate.AddDays(i + skippedDays);
+				if (excludedDays.Contains(day))
 				{
-					int num2 = 1;
+					int runLength = 1;
 					while (true)
 					{
-						DateTime item2 = item.AddDays(num2);
-						if (!excludedDays.Contains(item2))
+						DateTime nextDay = day.AddDays(runLength);
+						if (!excludedDays.Contains(nextDay))
 						{
 							break;
 						}
-						num2++;
+						runLength++;
 					}
-					num += num2;
+					skippedDays += runLength;
 				}
 			}
-			return leadTime + num;
+			return leadTime + skippedDays;
 		}
 
 		/// <summary>
@@ -610,30 +610,30 @@ namespace PeldaRo
 			m_oShippingZoneControl = comboShippingZone;
 			if (comboBranch.SelectedItem != null)
 			{
-				bool flag = false;
+				bool isNewQuote = false;
 				// The flag is set by AfterNewQuote and by copies to another client, and
 				// AfterDisplayQuote clears it.
 				if (m_dNewQuoteFlag.ContainsKey(oQuote.QuotationID))
 				{
-					flag = true;
+					isNewQuote = true;
 				}
 				LocalDataAccess localDataAccess = new LocalDataAccess();
 				RemoteDataAccess remoteDataAccess = new RemoteDataAccess();
 				localDataAccess.StandardLocalDataAccess = appObject.LocalDataAccess;
 				string branchID = ((ShippingBranch)comboBranch.SelectedItem).ID.ToString();
-				List<ShippingZone> list = (!appObject.User.Manufacturer) 
+				List<ShippingZone> shippingZones = (!appObject.User.Manufacturer) 
 					? localDataAccess.GetShippingZones(appObject.AppConfig, branchID) 
 					: remoteDataAccess.GetShippingZones(appObject.AppConfig.SQLServerConnectionString, branchID);
-				bool flag2 = appObject.User.ValidateSecurity("VALDENOR_CanEnterNonStandardShipZone");
+				bool canEnterNonStandardZone = appObject.User.ValidateSecurity("VALDENOR_CanEnterNonStandardShipZone");
 				string quoteHeaderFieldValue = GetQuoteHeaderFieldValue(oQuote.QuoteHeader.QuoteHeaderXML, "shippingzone");
 				ShippingZone shippingZone = null;
-				foreach (ShippingZone item in list)
+				foreach (ShippingZone item in shippingZones)
 				{
-					if (!flag2 && item.Name.ToLower() == "non-standard")
+					if (!canEnterNonStandardZone && item.Name.ToLower() == "non-standard")
 					{
 						continue;
 					}
-					if ((!flag && !string.IsNullOrEmpty(quoteHeaderFieldValue) && item.Name.ToString().ToLower() == quoteHeaderFieldValue.ToLower()) || (flag && defaultShippingZoneID != Guid.Empty && item.ShippingZoneID == defaultShippingZoneID))
+					if ((!isNewQuote && !string.IsNullOrEmpty(quoteHeaderFieldValue) && item.Name.ToString().ToLower() == quoteHeaderFieldValue.ToLower()) || (isNewQuote && defaultShippingZoneID != Guid.Empty && item.ShippingZoneID == defaultShippingZoneID))
 					{
 						shippingZone = item;
 					}

@@ -118,9 +118,7 @@ namespace PeldaRo
 
         public override string GetLineItemControlDescription(LineItemControlDescriptionParam oParam)
         {
-            string strDescription = string.Empty;
-
-            strDescription = base.GetLineItemControlDescription(oParam);
+            string strDescription = base.GetLineItemControlDescription(oParam);
 
             if (oParam.DisplayType == LineItemDisplayType.Combined)
             {
@@ -421,10 +419,10 @@ namespace PeldaRo
                     {
                         foreach (clsLineItem oLI in oLIM.LineItems)
                         {
-                            // A single line with manufacturing status 0 or 1 anywhere in the
-                            // parent quote blocks the whole return. The message is shown once, and
-                            // both loops stop.
-                            if (oLI.ManufacturingStatus == 0 || oLI.ManufacturingStatus == 1)
+                            // A single line with manufacturing status New or Planned anywhere in
+                            // the parent quote blocks the whole return. The message is shown once,
+                            // and both loops stop.
+                            if (oLI.ManufacturingStatus == ManufacturingStatus.New || oLI.ManufacturingStatus == ManufacturingStatus.Planned)
                             {
                                 ZALDETIABox.Show(Strings.UnableToCreateAReturn, Strings.Returns, MessageBoxButtons.OK);
                                 bResult = false;

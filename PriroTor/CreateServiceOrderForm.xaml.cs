@@ -472,8 +472,8 @@ namespace PriroTor
 
             createServiceOrderInfo.ChildQuote.ResetLineItemMasterNumber();
 
-            var gooba = createServiceOrderInfo.ChildQuote;
-            foreach (clsLineItemMaster oLIM in gooba)
+            var childServiceQuote = createServiceOrderInfo.ChildQuote;
+            foreach (clsLineItemMaster oLIM in childServiceQuote)
             {
                 foreach (clsLineItem oLI in oLIM.LineItems)
                 {
@@ -493,7 +493,7 @@ namespace PriroTor
                 lineItemMasterIDs.AddRange(
                     (((System.Collections.ArrayList)childQuote.LineItemMasters).ToArray()).Select(
                     x => ((clsLineItemMaster)x).LineItemMasterID).ToList());
-                var updateLinesLogicOrder = new UpdateLineItemsLogic(gooba,
+                var updateLinesLogicOrder = new UpdateLineItemsLogic(childServiceQuote,
                     m_oAppObject, m_oAppObject.DataAccess, m_oProgrammingPoints,
                     false,
                     false, false, bCheckForExistingPK, !bCheckForExistingPK, false, lineItemMasterIDs);
@@ -503,7 +503,7 @@ namespace PriroTor
 
                 if (updateLinesLogicOrder.Success)
                 {
-                    createServiceOrderInfo.ChildQuote = gooba;
+                    createServiceOrderInfo.ChildQuote = childServiceQuote;
                     // For lines that have been set to have no actual PK, clear out the prices
                     foreach (clsLineItemMaster lim in createServiceOrderInfo.ChildQuote.LineItemMasters)
                     {

@@ -95,7 +95,7 @@ namespace PriroTor
                 {
                     this.Cursor = Cursors.Wait;
                     var quoteIds = this.valdenorSearchControl.SelectedQuoteIDs;
-                    List<DelayedReleaseSearchResult> unlockedQuotes = new List<DelayedReleaseSearchResult>();
+                    List<DelayedReleaseSearchResult> unlockedQuotes;
 
                     // Copy the selection before locking so quotes that fail to lock can be
                     // removed. Only the quotes left in this list are unlocked on Back, Cancel,

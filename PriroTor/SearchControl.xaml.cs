@@ -62,9 +62,7 @@ namespace PriroTor
                 Style oStyle = new Style(typeof(TextBox));
                 oStyle.Setters.Add(new Setter(TextBox.MaxLengthProperty,
                                                  m_oAppObject.AppConfig.QuoteNoteConfigs[0].MaxCharactersForGeneralNotes));
-                // This hardcodes 7 instead of using NotesDisplayIndex, so both must be kept in
-                // step with the Notes column position.
-                System.Windows.Controls.DataGridTextColumn notesColumn = (System.Windows.Controls.DataGridTextColumn)dgResults.ColumnFromDisplayIndex(7);
+                System.Windows.Controls.DataGridTextColumn notesColumn = (System.Windows.Controls.DataGridTextColumn)dgResults.ColumnFromDisplayIndex(NotesDisplayIndex);
                 notesColumn.EditingElementStyle = oStyle;
             }
 
@@ -213,7 +211,7 @@ namespace PriroTor
             {
                 Cursor = Cursors.Wait;
 
-                DelayedReleaseSearchResultCollection results = new DelayedReleaseSearchResultCollection();
+                DelayedReleaseSearchResultCollection results;
 
                 ServiceTypeSetting oServiceType = (ServiceTypeSetting)cbServiceType.SelectedValue;
                 
@@ -345,9 +343,7 @@ namespace PriroTor
 
         private void LoadClientsForUser()
         {
-            NameGUIDList lstrClients = null;
-            
-            lstrClients = this.m_oAppObject.RemoteDataAccessSQL.GetClientsForUser(this.m_oAppObject.User.UserID, this.m_oAppObject.User.Manufacturer, false);
+            NameGUIDList lstrClients = this.m_oAppObject.RemoteDataAccessSQL.GetClientsForUser(this.m_oAppObject.User.UserID, this.m_oAppObject.User.Manufacturer, false);
 
             if (lstrClients != null)
             {
@@ -455,8 +451,7 @@ namespace PriroTor
                         if (oResult.ServiceCommunities.Count <= 0)
                         {
                             //Grab the list of Service Communities available for the selected quotes
-                            List<ServiceCommunity> oServiceCommunities = new List<ServiceCommunity>();
-                            oServiceCommunities = RemoteDataAccess.GetServiceCommunities(m_oAppObject.AppConfig.SQLServerConnectionString, oResult.QuoteID);
+                            List<ServiceCommunity> oServiceCommunities = RemoteDataAccess.GetServiceCommunities(m_oAppObject.AppConfig.SQLServerConnectionString, oResult.QuoteID);
                             oResult.ServiceCommunities = oServiceCommunities; 
                         }
                     }

@@ -535,7 +535,7 @@ namespace TelreRex
                         while (reader.Read())
                         {
                             string keyPriceGroup = reader["PriceGroup"].ToString();
-                            float value = (float)System.Convert.ToSingle(reader["DiscountValue"].ToString());
+                            float value = System.Convert.ToSingle(reader["DiscountValue"].ToString());
                             // Add throws if a price group appears twice for the same client. Each
                             // value is parsed from text with the current culture.
                             dictDiscounts.Add(keyPriceGroup, value);

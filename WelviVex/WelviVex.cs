@@ -64,11 +64,10 @@ namespace ZALDETIA.ParadigmPlus
                 }
                 else
                 {
-                    var usersIds = new List<Guid>();
                     var repIDs = new List<Guid>();
 
                     repIDs.Add(salesRepId);
-                    usersIds = m_oAppObject.LocalDataAccess.GetUserIDsForSalesPeople(repIDs);
+                    var usersIds = m_oAppObject.LocalDataAccess.GetUserIDsForSalesPeople(repIDs);
 
                     // Only the first user ID returned for the rep is used; an empty result leaves
                     // salesRepUserID empty.

@@ -494,10 +494,10 @@ namespace ZALDETIA.BaseQuoteHeaderCustomControl
             string sErrorMessage = string.Empty;
 
             bool bValidation = true;
-            PropertyInfo[] p1InfoArray = m_oCustomHeaderConfiguration.GetType().GetProperties();
-            foreach (PropertyInfo p1Info in p1InfoArray)
+            PropertyInfo[] propertyInfos = m_oCustomHeaderConfiguration.GetType().GetProperties();
+            foreach (PropertyInfo propertyInfo in propertyInfos)
             {
-                VALDENORCustomQuoteHeaderField field = p1Info.GetValue(m_oCustomHeaderConfiguration, null) as VALDENORCustomQuoteHeaderField;
+                VALDENORCustomQuoteHeaderField field = propertyInfo.GetValue(m_oCustomHeaderConfiguration, null) as VALDENORCustomQuoteHeaderField;
                 if (field != null)
                 {
                     if (!ValidateRequiredFieldOnSave(field, out sErrorMessage))
@@ -910,7 +910,7 @@ namespace ZALDETIA.BaseQuoteHeaderCustomControl
 
             if (m_oAppObject != null && m_oQuote != null && m_oQuote.ShippingZoneID != Guid.Empty)
             {
-                ShippingZone oShippingZone = new ShippingZone();
+                ShippingZone oShippingZone;
                 if (m_oAppObject.User.Manufacturer)
                 {
                     oShippingZone = m_oAppObject.RemoteDataAccessSQL.GetShippingZone(m_oQuote.ShippingZoneID);

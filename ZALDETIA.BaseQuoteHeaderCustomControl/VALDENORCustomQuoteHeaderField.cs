@@ -18,36 +18,36 @@ namespace ZALDETIA.BaseQuoteHeaderCustomControl
 		}
 		internal static VALDENORCustomQuoteHeaderField GetField(ApplicationConfiguration.BaseQuoteHeaderField standardSettings, VALDENORCustomQuoteHeaderField customSettings, string internalName, bool alwaysReadOnly, string defaultName)
 		{
-			VALDENORCustomQuoteHeaderField config2;
+			VALDENORCustomQuoteHeaderField fieldConfig;
 
 			if (standardSettings == null)
 			{
 				// Without standard settings the field gets order 0 and is visible to all users.
-				config2 = new VALDENORCustomQuoteHeaderField(internalName, 0);
-				config2.Name = defaultName;
-				config2.Visible = true;
-				config2.VisibleToAllUsers = true;
-				config2.ReadOnly = alwaysReadOnly;
+				fieldConfig = new VALDENORCustomQuoteHeaderField(internalName, 0);
+				fieldConfig.Name = defaultName;
+				fieldConfig.Visible = true;
+				fieldConfig.VisibleToAllUsers = true;
+				fieldConfig.ReadOnly = alwaysReadOnly;
 			}
 			else
 			{
-				config2 = new VALDENORCustomQuoteHeaderField(standardSettings);
+				fieldConfig = new VALDENORCustomQuoteHeaderField(standardSettings);
 				if (alwaysReadOnly)
 				{
-					config2.ReadOnly = true;
-					config2.ReadOnlyExternal = true;
+					fieldConfig.ReadOnly = true;
+					fieldConfig.ReadOnlyExternal = true;
                     // A forced read-only field keeps no override edit security from the standard
                     // settings.
-                    config2.OverrideEditSecurity = "";
+                    fieldConfig.OverrideEditSecurity = "";
 				}
 			}
 			// Custom settings supply only RequiredOnSaveSecurity; without them it stays empty from
 			// Init.
 			if (customSettings != null)
 			{
-				config2.RequiredOnSaveSecurity = customSettings.RequiredOnSaveSecurity;
+				fieldConfig.RequiredOnSaveSecurity = customSettings.RequiredOnSaveSecurity;
 			}
-			return config2;
+			return fieldConfig;
 		}
 	}
 }

@@ -264,7 +264,7 @@ namespace PeldaRo.SKUQuickOrderEntry
             // masters are not shown here.
             foreach (clsLineItemMaster LIM in m_oQuote.LineItemMasters)
             {
-                clsLineItem lineItem = (clsLineItem)LIM.LineItems[0];
+                clsLineItem lineItem = LIM.LineItems[0];
                 // If it has the SKUNumber in ExtraFields or Attribute then it's a SKU
                 // otherwise skip it.
                 if (!string.IsNullOrEmpty(lineItem.ExtraFields[10].ToString()) ||
@@ -320,10 +320,9 @@ namespace PeldaRo.SKUQuickOrderEntry
         {
             if (e.ColIndex == SKUColumnIndex)
             {
-                string sCurrentValue = string.Empty;
                 // The typed character is not yet in TextBox.Text, so it is appended to form the
                 // prefix being filtered.
-                sCurrentValue = SKUGrid.TextBox.Text + e.Char.ToString();
+                string sCurrentValue = SKUGrid.TextBox.Text + e.Char.ToString();
                 SearchSKUNumber(sCurrentValue);
             }
         }
@@ -403,9 +402,9 @@ namespace PeldaRo.SKUQuickOrderEntry
                     VALDENORShared.SetSKUEntryExtraFields(oCallConfigParams.LineItemMaster);
                     // If the configurator left the SKU number empty, the grid's SKU cell supplies
                     // it, so LoadSKUData still reads the line as a SKU.
-                    if (string.IsNullOrEmpty(((clsLineItem)oCallConfigParams.LineItemMaster.LineItems[0]).ExtraFields[10].ToString()))
+                    if (string.IsNullOrEmpty(oCallConfigParams.LineItemMaster.LineItems[0].ExtraFields[10].ToString()))
                     {
-                        ((clsLineItem)oCallConfigParams.LineItemMaster.LineItems[0]).ExtraFields[10] = SKUGrid.CurCell.Row.Cells[ColKeySKUNumber].Value.ToString();
+                        oCallConfigParams.LineItemMaster.LineItems[0].ExtraFields[10] = SKUGrid.CurCell.Row.Cells[ColKeySKUNumber].Value.ToString();
                     }
 
                     //Pass false because there is no need to clone the line as it was already cloned in the customer extra folder.
@@ -558,7 +557,7 @@ namespace PeldaRo.SKUQuickOrderEntry
                     // The chosen number is written to ExtraFields[10] so the line is read as that
                     // SKU.
                     clsLineItemMaster LIM = NewLineItemMasterFromSKUNumber(oSKU.SKUNumber);
-                    (LIM.LineItems[0] as clsLineItem).ExtraFields[10] = oSKU.SKUNumber;
+                    LIM.LineItems[0].ExtraFields[10] = oSKU.SKUNumber;
 
                     SKUEntry oSKUEntry = ConvertLineItemToSKUEntry(LIM, false);
 
@@ -1061,9 +1060,9 @@ namespace PeldaRo.SKUQuickOrderEntry
                         clsLineItemMaster oNewLIM = globalChangesParams.LIM;
 
                         VALDENORShared.SetSKUEntryExtraFields(oNewLIM);
-                        if (string.IsNullOrEmpty(((clsLineItem)oNewLIM.LineItems[0]).ExtraFields[10].ToString()))
+                        if (string.IsNullOrEmpty(oNewLIM.LineItems[0].ExtraFields[10].ToString()))
                         {
-                            ((clsLineItem)oNewLIM.LineItems[0]).ExtraFields[10] = SKUGrid.CurCell.Row.Cells[ColKeySKUNumber].Value.ToString();
+                            oNewLIM.LineItems[0].ExtraFields[10] = SKUGrid.CurCell.Row.Cells[ColKeySKUNumber].Value.ToString();
                         }
                         skuData = ConvertLineItemToSKUEntry(oNewLIM, false);
 
@@ -1131,7 +1130,7 @@ namespace PeldaRo.SKUQuickOrderEntry
                 SKUEntry oSKUEntry = curRow.Tag as SKUEntry;
                 //No need to call database if the SKU didn't change
                 if (oSKUEntry != null && oSKUEntry.SKUInfo.SKUNumber == curRow.Cells[ColKeySKUNumber].Value.ToString()
-                    && oSKUEntry.LIM != null && ((clsLineItem)oSKUEntry.LIM.LineItems[0]).ExtraFields[10].ToString() 
+                    && oSKUEntry.LIM != null && oSKUEntry.LIM.LineItems[0].ExtraFields[10].ToString() 
                     == oSKUEntry.SKUInfo.SKUNumber)
                 {
                     return;
@@ -1143,16 +1142,16 @@ namespace PeldaRo.SKUQuickOrderEntry
 
                 //If the user typed a new SKU number different from the one retrieved in the OldLIM, we need to delete the LIM so cloned lines won't show up in the Quote Pad.
                 //Create a new instance of SKUEntry and assign the LIM to it so it can be added later to the delete list.
-                if (oSKUEntry.LIM != null && ((clsLineItem)oSKUEntry.LIM.LineItems[0]).ExtraFields[10].ToString() != oSKUEntry.SKUInfo.SKUNumber)
+                if (oSKUEntry.LIM != null && oSKUEntry.LIM.LineItems[0].ExtraFields[10].ToString() != oSKUEntry.SKUInfo.SKUNumber)
                 {
                     SKUEntry entry = new SKUEntry();
                     entry.LIM = oSKUEntry.LIM;
                     m_oDeletedSKUEntries.Add(entry);
                 }
 
-                if (string.IsNullOrEmpty(((clsLineItem)newLIM.LineItems[0]).ExtraFields[10].ToString()))
+                if (string.IsNullOrEmpty(newLIM.LineItems[0].ExtraFields[10].ToString()))
                 {
-                    ((clsLineItem)newLIM.LineItems[0]).ExtraFields[10] = curRow.Cells[ColKeySKUNumber].Value.ToString();
+                    newLIM.LineItems[0].ExtraFields[10] = curRow.Cells[ColKeySKUNumber].Value.ToString();
                 }
 
                 //Pass false because there is no need to clone the line as it was already cloned in the customer extra folder.
@@ -1261,7 +1260,7 @@ namespace PeldaRo.SKUQuickOrderEntry
             }
             // The SKU number comes from ExtraFields[10] first, then from the 'skunumber' extra
             // field. With neither, it stays at the SKUEntry default.
-            clsLineItem LI = (clsLineItem)lim.LineItems[0];
+            clsLineItem LI = lim.LineItems[0];
 
             // Check for the SKU Number, which become the part number
             if(!string.IsNullOrEmpty((LI.ExtraFields[10]).ToString()))

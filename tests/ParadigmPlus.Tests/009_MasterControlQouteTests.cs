@@ -127,7 +127,7 @@ namespace ParadigmPlus.Tests
             po.Grid.Rows[0].Cells[LineItemControlPO.ColReorder].Value = true;
 
             Assert.Equal(first.LineItemMasterID, updatedMaster);
-            Assert.Equal(((clsLineItem)first.LineItems[0]).LineItemID, updatedLine);
+            Assert.Equal(first.LineItems[0].LineItemID, updatedLine);
             Assert.Equal(1, reorders);
             Assert.False(heavy);
         }

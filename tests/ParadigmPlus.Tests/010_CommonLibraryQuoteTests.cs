@@ -504,7 +504,7 @@ namespace ParadigmPlus.Tests
             quote.QuoteNumber = "Q-17";
             quote.Status = QuoteStatus.Order;
             quote.TotalCustomerPrice = 215.5;
-            var master = (clsLineItemMaster)quote.LineItemMasters[0];
+            var master = quote.LineItemMasters[0];
             master.Number = 3;
             master.UnitConfiguration = "<Unit/>";
 
@@ -516,7 +516,7 @@ namespace ParadigmPlus.Tests
             Assert.Null(copy.ProjectName);
             Assert.Equal(QuoteStatus.Order, copy.Status);
             Assert.Equal(215.5, copy.TotalCustomerPrice);
-            var copyMaster = (clsLineItemMaster)copy.LineItemMasters[0];
+            var copyMaster = copy.LineItemMasters[0];
             Assert.Equal(master.LineItemMasterID, copyMaster.LineItemMasterID);
             Assert.Equal(3, copyMaster.Number);
             Assert.Equal("<Unit/>", copyMaster.UnitConfiguration);

@@ -100,7 +100,7 @@ namespace ParadigmPlus.Tests
             AWindowGroup oGroup = (AWindowGroup)oFactory.GetObject("windowgroup", (object)1);
             AWindowset oSet = (AWindowset)oFactory.GetObject("windowset", "7", null, 1);
             oGroup.WindowSets.Add(oSet);
-            Question oColor = (Question)oSet.Windows[0].QuestionGroups[0].Questions[0];
+            Question oColor = oSet.Windows[0].QuestionGroups[0].Questions[0];
             oColor.CurrentAnswer = oColor.Answers[2];
             oSet.Dimensions[0].Value = 36;
             oGroup.Quantity = 3;
@@ -137,7 +137,7 @@ namespace ParadigmPlus.Tests
             AWindowGroup oGroup = (AWindowGroup)oFactory.GetObject("windowgroup", (object)1);
             AWindowset oSet = (AWindowset)oFactory.GetObject("windowset", "7", null, 1);
             oGroup.WindowSets.Add(oSet);
-            Question oColor = (Question)oSet.Windows[0].QuestionGroups[0].Questions[0];
+            Question oColor = oSet.Windows[0].QuestionGroups[0].Questions[0];
             oColor.CurrentAnswer = oColor.Answers[2];
             oSet.Dimensions[0].Value = 36;
             oGroup.Quantity = 2;

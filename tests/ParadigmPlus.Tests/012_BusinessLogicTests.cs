@@ -30,7 +30,7 @@ namespace ParadigmPlus.Tests
             AWindowGroup oGroup = NewGroupWithSampleWindowset(out oSet);
             AWindow oWindow = oSet.Windows[0];
             QuestionGroup oOptions = oWindow.QuestionGroups[0];
-            Question oColor = (Question)oOptions.Questions[0];
+            Question oColor = oOptions.Questions[0];
             oColor.CurrentAnswer = oColor.Answers[1];
             QuestionInformation oInfo = new QuestionInformation
             {
@@ -67,7 +67,7 @@ namespace ParadigmPlus.Tests
             {
                 AWindowset oSet;
                 AWindowGroup oGroup = NewGroupWithSampleWindowset(out oSet);
-                ((Question)oSet.Windows[0].QuestionGroups[0].Questions[0]).CurrentAnswer = ((Question)oSet.Windows[0].QuestionGroups[0].Questions[0]).Answers[2];
+                oSet.Windows[0].QuestionGroups[0].Questions[0].CurrentAnswer = oSet.Windows[0].QuestionGroups[0].Questions[0].Answers[2];
                 oGroup = new Convertor(true, null, true).ConvertConfigToWG(oGroup.GetSerialization(), new ConvertLIMToWGParams { DataAccess = oCatalogue.DataAccess, UpdateTheWorld = true });
                 PreferenceGroupList lPreferenceGroups = new PreferenceGroupList { new PreferenceGroup { BrandID = 0, GroupName = "Sample", BackendName = "##NONE##" } };
                 clsPrefHeader oHeader = new clsPrefHeader { Name = "Options" };
@@ -138,7 +138,7 @@ namespace ParadigmPlus.Tests
             {
                 AWindowset oSet;
                 AWindowGroup oNomenclature = NewGroupWithSampleWindowset(out oSet);
-                Question oColor = (Question)oSet.Windows[0].QuestionGroups[0].Questions[0];
+                Question oColor = oSet.Windows[0].QuestionGroups[0].Questions[0];
                 oColor.CurrentAnswer = oColor.Answers[2];
                 oSet.Windows[0].QuestionGroups[0].Questions.RemoveAt(1);
                 using (ZALDETIA.ParadigmPlus.Data.LocalDataAccess oNomenclatureData = OpenNomenclatureBrand(oCatalogue, oColor))
@@ -163,12 +163,12 @@ namespace ParadigmPlus.Tests
                 // the assessment (nomenclature brand 1) asks for Bronze; the configured unit is brand 0's window set 7
                 AWindowset oSet, oConfiguredSet;
                 AWindowGroup oAssessment = NewGroupWithSampleWindowset(out oSet);
-                Question oColor = (Question)oSet.Windows[0].QuestionGroups[0].Questions[0];
+                Question oColor = oSet.Windows[0].QuestionGroups[0].Questions[0];
                 oColor.CurrentAnswer = oColor.Answers[2];
                 AWindowGroup oConfigured = NewGroupWithSampleWindowset(out oConfiguredSet);
                 oConfigured.DataAccess = oCatalogue.DataAccess;
-                Question oConfiguredColor = (Question)oConfiguredSet.Windows[0].QuestionGroups[0].Questions[0];
-                Question oGlass = (Question)oSet.Windows[0].QuestionGroups[0].Questions[1];
+                Question oConfiguredColor = oConfiguredSet.Windows[0].QuestionGroups[0].Questions[0];
+                Question oGlass = oSet.Windows[0].QuestionGroups[0].Questions[1];
                 Question oLayout = new Question("Layout", ZALDETIA.ParadigmPlus.QuestionTypes.List, true, true, true) { QuestionID = System.Guid.NewGuid() };
                 oLayout.Answers.Add(new Answer("Two wide", true, 0) { ID = System.Guid.NewGuid() });
                 // brand 0's mapping rules of version 11: the nomenclature's Bronze (rule 1) and Tan (rule 2) each from the unit's
@@ -256,7 +256,7 @@ namespace ParadigmPlus.Tests
             BusinessLogicGlobalChanges.ApplyGlobalChangesToWindowQuestions(oGroup, lChanges, new List<System.Guid>(), true, true, true, ref bSuccess, ref bChanged,
                 lResults, false, int.MinValue, int.MaxValue, null, false, ref oConfigured);
 
-            Question oColor = (Question)oSet.Windows[0].QuestionGroups[0].Questions[0];
+            Question oColor = oSet.Windows[0].QuestionGroups[0].Questions[0];
             Assert.True(bSuccess);
             Assert.True(bChanged);
             Assert.Equal("Bronze", oColor.CurrentAnswer.DisplayName);
@@ -294,7 +294,7 @@ namespace ParadigmPlus.Tests
             AWindowGroup oGroup = NewGroupWithSampleWindowset(out oFirst);
             AWindowset oSecond = (AWindowset)new SamplePK.SampleClassFactory().GetObject("windowset", "7", null, 1);
             oGroup.WindowSets.Add(oSecond);
-            Question oColor = (Question)oFirst.Windows[0].QuestionGroups[0].Questions[0];
+            Question oColor = oFirst.Windows[0].QuestionGroups[0].Questions[0];
             oSecond.Windows[0].QuestionGroups[0].Questions.RemoveAt(0);
             NomenclatureMappingRule oRule = new NomenclatureMappingRule { WindowAnswers = new QAPairList { new QAPair(oColor.QuestionID, oColor.Answers[2].ID) } };
 

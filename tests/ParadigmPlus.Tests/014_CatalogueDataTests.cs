@@ -221,8 +221,8 @@ namespace ParadigmPlus.Tests
             QuestionList questions = m_oData.GetEntryDoorQuestions(EntryDoorQuestionCategories.MainGlass, true);
 
             Assert.Single(questions);
-            Assert.Equal("Glass", ((Question)questions[0]).DisplayName);
-            Assert.Equal(new[] { answerID }, ((Question)questions[0]).Answers.Select(a => a.ID).ToArray());
+            Assert.Equal("Glass", questions[0].DisplayName);
+            Assert.Equal(new[] { answerID }, questions[0].Answers.Select(a => a.ID).ToArray());
         }
 
         // Question 10 and its answer belong to mull option 1; option 2 has an answer link to it but not the question.

@@ -395,8 +395,8 @@ namespace ParadigmPlus.Tests
             quote.Tax3 = 0.07;
             GlobalChangesHelper.AfterRunGlobalChanges(quote, new List<Guid> { lim.LineItemMasterID }, false, false, 10, appObject, points);
 
-            Assert.Equal(90, ((clsLineItem)lim.LineItems[0]).DealerPrice);
-            Assert.Equal(0.07, ((clsLineItem)lim.LineItems[0]).DealerTax1);
+            Assert.Equal(90, lim.LineItems[0].DealerPrice);
+            Assert.Equal(0.07, lim.LineItems[0].DealerTax1);
             Assert.Equal(1, lim.Number);
         }
 
@@ -538,9 +538,9 @@ namespace ParadigmPlus.Tests
             clsQuotation quote = Quote(100);
             clsLineItemMaster oldLIM = quote.LineItemMasters[0];
             clsLineItemMaster newLIM = oldLIM.SmartClone(1, false);
-            ((clsLineItem)newLIM.LineItems[0]).ListPrice = 120;
-            ((clsLineItem)oldLIM.LineItems[0]).CustomerExtendedPrice = 300;
-            ((clsLineItem)newLIM.LineItems[0]).CustomerExtendedPrice = 360;
+            newLIM.LineItems[0].ListPrice = 120;
+            oldLIM.LineItems[0].CustomerExtendedPrice = 300;
+            newLIM.LineItems[0].CustomerExtendedPrice = 360;
 
             List<UpdatePKChange> changes = UpdateLineItemsShared.GetPricingChanges(appObject, quote, oldLIM, newLIM, new List<int>(), null);
 

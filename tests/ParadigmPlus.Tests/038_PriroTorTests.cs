@@ -24,7 +24,7 @@ namespace ParadigmPlus.Tests
             public bool ApplyGlobalChangesSeries(ref string Params)
             {
                 GlobalChangesSeriesParameters parameters = new GlobalChangesSeriesParameters(Params);
-                ((clsLineItem)parameters.LIM.LineItems[0]).Description = parameters.UseLatestPK ? "latest PK" : "own PK";
+                parameters.LIM.LineItems[0].Description = parameters.UseLatestPK ? "latest PK" : "own PK";
                 Params = parameters.GetSerialization();
                 return true;
             }
@@ -67,7 +67,7 @@ namespace ParadigmPlus.Tests
         {
             clsQuotation parent = new clsQuotation { QuoteNumber = "Q-17", Status = QuoteStatus.Ordered };
             clsLineItemMaster lim = Line(Guid.Empty, ConfiguratorTypes.VP);
-            clsLineItem li = (clsLineItem)lim.LineItems[0];
+            clsLineItem li = lim.LineItems[0];
             li.SpecialOrderUnit = true;
             li.SpecialOrderApproval = true;
             parent.LineItemMasters.Add(lim);
@@ -79,7 +79,7 @@ namespace ParadigmPlus.Tests
             Assert.Equal(ChildQuoteTypes.ServiceOrder, child.ChildType);
             Assert.Equal(string.Empty, child.QuoteNumber);
             Assert.Equal(QuoteStatus.Quote, child.Status);
-            clsLineItem childLine = (clsLineItem)child.LineItemMasters[0].LineItems[0];
+            clsLineItem childLine = child.LineItemMasters[0].LineItems[0];
             Assert.Equal(lim.LineItemMasterID, child.LineItemMasters[0].SourceLineItemMaster);
             Assert.Equal(li.LineItemID, childLine.SourceLineItem);
             Assert.NotEqual(li.LineItemID, childLine.LineItemID);
@@ -99,10 +99,10 @@ namespace ParadigmPlus.Tests
             quote.LineItemMasters.Add(lim);
 
             Assert.True(Update(appObject, quote, false, lim.LineItemMasterID).Success);
-            Assert.Equal("own PK", ((clsLineItem)quote.GetLineItemMaster(lim.LineItemMasterID).LineItems[0]).Description);
+            Assert.Equal("own PK", quote.GetLineItemMaster(lim.LineItemMasterID).LineItems[0].Description);
 
             Assert.True(Update(appObject, quote, true, lim.LineItemMasterID).Success);
-            Assert.Equal("latest PK", ((clsLineItem)quote.GetLineItemMaster(lim.LineItemMasterID).LineItems[0]).Description);
+            Assert.Equal("latest PK", quote.GetLineItemMaster(lim.LineItemMasterID).LineItems[0].Description);
         }
 
         [Fact]
@@ -118,7 +118,7 @@ namespace ParadigmPlus.Tests
             Assert.True(Update(appObject, quote, true, service.LineItemMasterID, Guid.NewGuid()).Success);
             Assert.False(Update(appObject, quote, true, service.LineItemMasterID, product.LineItemMasterID).Success);
             Assert.False(Update(appObject, quote, false, product.LineItemMasterID).Success);
-            Assert.Equal("casement", ((clsLineItem)quote.GetLineItemMaster(product.LineItemMasterID).LineItems[0]).Description);
+            Assert.Equal("casement", quote.GetLineItemMaster(product.LineItemMasterID).LineItems[0].Description);
         }
     }
 }

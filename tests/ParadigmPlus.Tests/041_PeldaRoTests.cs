@@ -111,7 +111,7 @@ namespace ParadigmPlus.Tests
             clsApplicationObject app = Program();
             AProgrammingPoints points = Load(app);
             clsQuotation quote = Quote("<ShipToJobsite>No</ShipToJobsite>", Tuple.Create("SKU-100", 2f, 1));
-            clsLineItem line = (clsLineItem)quote.LineItemMasters[0].LineItems[0];
+            clsLineItem line = quote.LineItemMasters[0].LineItems[0];
             line.CustomerPrice = double.NaN;
 
             quote.IsNewQuote = true;
@@ -232,7 +232,7 @@ namespace ParadigmPlus.Tests
 
             Assert.Equal(new object[] { "SKU-100", "SKU-200" }, shown);
             Assert.Equal(DirtyStatus.FullUpdate, data.QuoteDirtyStatus);
-            Assert.Equal(new[] { "SKU-100" }, quote.LineItemMasters.Cast<clsLineItemMaster>().Select(m => ((clsLineItem)m.LineItems[0]).ExtraFields[10].ToString()).ToArray());
+            Assert.Equal(new[] { "SKU-100" }, quote.LineItemMasters.Cast<clsLineItemMaster>().Select(m => m.LineItems[0].ExtraFields[10].ToString()).ToArray());
         }
 
         [Fact]
@@ -270,7 +270,7 @@ namespace ParadigmPlus.Tests
             Assert.Equal(CanLineBeCanceled.Yes, points.LineCanBeCanceled(new LineCancellationInputParams(app, new clsQuotation(), lim, CanLineBeCanceled.Yes)));
             app.User.SecurityXML = "<Security><VALDENOR_CannotCancelAfterManufacturingRelease>1</VALDENOR_CannotCancelAfterManufacturingRelease></Security>";
             Assert.Equal(CanLineBeCanceled.No, points.LineCanBeCanceled(new LineCancellationInputParams(app, new clsQuotation(), lim, CanLineBeCanceled.Yes)));
-            ((clsLineItem)lim.LineItems[0]).ExpectedReleaseToManufacturingDate = DateTime.Today;
+            lim.LineItems[0].ExpectedReleaseToManufacturingDate = DateTime.Today;
             Assert.Equal(CanLineBeCanceled.Yes, points.LineCanBeCanceled(new LineCancellationInputParams(app, new clsQuotation(), lim, CanLineBeCanceled.Yes)));
         }
 

@@ -24,7 +24,7 @@ namespace ParadigmPlus.Tests
             {
                 GlobalChangesSeriesParameters parameters = new GlobalChangesSeriesParameters(Params);
                 Changes.Add(parameters.Change);
-                clsLineItem item = (clsLineItem)parameters.LIM.LineItems[0];
+                clsLineItem item = parameters.LIM.LineItems[0];
                 item.Description = parameters.Change + " " + item.Description.Split(' ')[1];
                 parameters.ResultXml = ResultXml;
                 Params = parameters.GetSerialization();
@@ -70,8 +70,8 @@ namespace ParadigmPlus.Tests
                 Assert.Equal(new[] { second.LineItemMasterID }, form.AffectedLineItemMasters);
             }
             Assert.Equal(new[] { "S400" }, configurator.Changes);
-            Assert.Equal("S400 slider", ((clsLineItem)quote.GetLineItemMaster(second.LineItemMasterID).LineItems[0]).Description);
-            Assert.Equal("S200 casement", ((clsLineItem)quote.GetLineItemMaster(first.LineItemMasterID).LineItems[0]).Description);
+            Assert.Equal("S400 slider", quote.GetLineItemMaster(second.LineItemMasterID).LineItems[0].Description);
+            Assert.Equal("S200 casement", quote.GetLineItemMaster(first.LineItemMasterID).LineItems[0].Description);
         }
 
         [Fact]
