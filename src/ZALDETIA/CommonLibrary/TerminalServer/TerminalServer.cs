@@ -8,8 +8,8 @@ using System;
 namespace ZALDETIA.CommonLibrary.TerminalServer
 {
     /// <summary>
-    /// Static helpers over the wtsapi32 and kernel32 calls. Every buffer filled by a FENMEROQuery call
-    /// is released with FENMEROFreeMemory in a finally block, so an exception while reading it still
+    /// Static helpers over the wtsapi32 and kernel32 calls. Every buffer filled by a WTSQuery call
+    /// is released with WTSFreeMemory in a finally block, so an exception while reading it still
     /// frees it.
     /// </summary>
     public static class TerminalServer
@@ -19,20 +19,20 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
         /// This is never passed to the queries below. They pass IntPtr.Zero as the server handle
         /// instead.
         /// </summary>
-        public const int FENMERO_CURRENT_SERVER_HANDLE = -1;
+        public const int WTS_CURRENT_SERVER_HANDLE = -1;
 
         /// <summary>
-        /// These three values are matched against the Int32 read from a FENMEROClientProtocolType
+        /// These three values are matched against the Int32 read from a WTSClientProtocolType
         /// buffer. Any other value leaves the protocol string empty.
         /// </summary>
-        public const int FENMERO_PROTOCOL_TYPE_CONSOLE = 0;
-        public const int FENMERO_PROTOCOL_TYPE_ICA = 1;
-        public const int FENMERO_PROTOCOL_TYPE_RDP = 2;
+        public const int WTS_PROTOCOL_TYPE_CONSOLE = 0;
+        public const int WTS_PROTOCOL_TYPE_ICA = 1;
+        public const int WTS_PROTOCOL_TYPE_RDP = 2;
 
         /// <summary>
         /// Passed as the session id to get the caller's own session without knowing its number.
         /// </summary>
-        public const int FENMERO_CURRENT_SESSION = -1;
+        public const int WTS_CURRENT_SESSION = -1;
 
         // Operating system product type values
         public const int VER_NT_WORKSTATION = 1;
@@ -57,42 +57,42 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
 
         #region WinAPI
         /// <summary>
-        /// The memory returned by the FENMERO query and enumerate calls must go back through this
+        /// The memory returned by the WTS query and enumerate calls must go back through this
         /// function, never through Marshal.FreeHGlobal.
         /// </summary>
         [DllImport("wtsapi32.dll")]
-        public static extern void FENMEROFreeMemory(System.IntPtr ppBuffer);
+        public static extern void WTSFreeMemory(System.IntPtr ppBuffer);
 
         /// <summary>
         /// On success ppBuffer points at native memory that the caller must free. pBytesReturned is
         /// the size of that buffer in bytes.
         /// </summary>
         [DllImport("wtsapi32.dll")]
-        public static extern bool FENMEROQuerySessionInformation(System.IntPtr hServer, int sessionId, FENMEROInfoClass fenmeroInfoClass, out System.IntPtr ppBuffer, out uint pBytesReturned);
+        public static extern bool WTSQuerySessionInformation(System.IntPtr hServer, int sessionId, WTSInfoClass wtsInfoClass, out System.IntPtr ppBuffer, out uint pBytesReturned);
 
         // API Declarations
 
         [DllImport("wtsapi32.dll")]
-        public static extern bool FENMEROEnumerateSessions(System.IntPtr hServer, int reserved, int vesrion, out System.IntPtr ppBuffer, out uint pBytesReturned);
+        public static extern bool WTSEnumerateSessions(System.IntPtr hServer, int reserved, int vesrion, out System.IntPtr ppBuffer, out uint pBytesReturned);
 
         /// <summary>
         /// pServerName and pUserName are passed as raw pointers, so the callers build them with
         /// Marshal.StringToBSTR.
         /// </summary>
         [DllImport("wtsapi32.dll")]
-        public static extern bool FENMEROQueryUserConfig(System.IntPtr pServerName, System.IntPtr pUserName, FENMERO_CONFIG_CLASS fenmeroInfoClass, out System.IntPtr ppBuffer, out uint pBytesReturned);
+        public static extern bool WTSQueryUserConfig(System.IntPtr pServerName, System.IntPtr pUserName, WTS_CONFIG_CLASS wtsInfoClass, out System.IntPtr ppBuffer, out uint pBytesReturned);
 
         /// <summary>
-        /// pCount is the number of FENMERO_SERVER_INFO records in the returned array, not a byte count.
+        /// pCount is the number of WTS_SERVER_INFO records in the returned array, not a byte count.
         /// </summary>
         [DllImport("wtsapi32.dll")]
-        public static extern bool FENMEROEnumerateServers(System.IntPtr pDomainName, uint Reserved, uint Version, out System.IntPtr ppServerInfo, out uint pCount);
+        public static extern bool WTSEnumerateServers(System.IntPtr pDomainName, uint Reserved, uint Version, out System.IntPtr ppServerInfo, out uint pCount);
 
         /// <summary>
         /// Declared but not called anywhere in this class.
         /// </summary>
         [DllImport("kernel32.dll")]
-        private static extern int FENMEROGetActiveConsoleSessionId();
+        private static extern int WTSGetActiveConsoleSessionId();
 
         /// <summary>
         /// dwOSVersionInfoSize must be set to the struct size before the call, or the call fails.
@@ -271,7 +271,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             }
 
             // We use GetSystemMetrics - it is the https://msdn.microsoft.com/en-us/library/windows/desktop/ms724385(v=vs.85).aspx
-            const int SM_REMOTESESSION = 0x1000; // This system metric is used in a Terminal Services environment. If the calling process is associated with a Terminal Services client session, the return value is nonzero. If the calling process is associated with the Terminal Services console session, the return value is 0.Windows Server 2003 and Windows XP:  The console session is not necessarily the physical console - see FENMEROGetActiveConsoleSessionId for more information
+            const int SM_REMOTESESSION = 0x1000; // This system metric is used in a Terminal Services environment. If the calling process is associated with a Terminal Services client session, the return value is nonzero. If the calling process is associated with the Terminal Services console session, the return value is 0.Windows Server 2003 and Windows XP:  The console session is not necessarily the physical console - see WTSGetActiveConsoleSessionId for more information
             // Reached only on a server OS with the terminal suite bit set and none of the
             // exclusions hit. Any nonzero metric counts as remote.
             return UIHelper.GetSystemMetrics(SM_REMOTESESSION) != 0;
@@ -299,7 +299,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             {
                 // IntPtr.Zero as the server handle targets the local server. On failure the result
                 // stays as the empty string.
-                if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROClientDirectory, out ppBuffer, out pBytesReturned))
+                if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSClientDirectory, out ppBuffer, out pBytesReturned))
                 {
                     // The text is read as ANSI because the declared import binds the ANSI entry
                     // point by default.
@@ -309,7 +309,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             finally
             {
                 // Free memory even when there is an error
-                FENMEROFreeMemory(ppBuffer);
+                WTSFreeMemory(ppBuffer);
             }
 
             // Callers cannot tell a failed query from an empty directory, since both give "".
@@ -330,7 +330,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             try
             {
                 // Same pattern as GetTSClientDir. It returns "" if the query fails.
-                if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROWorkingDirectory, out ppBuffer, out pBytesReturned))
+                if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSWorkingDirectory, out ppBuffer, out pBytesReturned))
                 {
                     strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
@@ -338,7 +338,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             finally
             {
                 // Free memory even when there is an error
-                FENMEROFreeMemory(ppBuffer);
+                WTSFreeMemory(ppBuffer);
             }
 
             return strRetVal;
@@ -359,7 +359,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             try
             {
                 // This name is the session's logon user. On failure the method returns "".
-                if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROUserName, out ppBuffer, out pBytesReturned))
+                if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSUserName, out ppBuffer, out pBytesReturned))
                 {
                     strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
@@ -367,7 +367,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             finally
             {
                 // Free memory even when there is an error
-                FENMEROFreeMemory(ppBuffer);
+                WTSFreeMemory(ppBuffer);
             }
 
             return strRetVal;
@@ -388,7 +388,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             {
                 // Returns "" on failure, and GetCurrentSessionInfo then passes that on to the
                 // server enumeration.
-                if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMERODomainName, out ppBuffer, out pBytesReturned))
+                if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSDomainName, out ppBuffer, out pBytesReturned))
                 {
                     strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
@@ -396,7 +396,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             finally
             {
                 // Free memory even when there is an error
-                FENMEROFreeMemory(ppBuffer);
+                WTSFreeMemory(ppBuffer);
             }
 
             return strRetVal;
@@ -416,19 +416,19 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
 
             try
             {
-                if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROClientProtocolType, out ppBuffer, out pBytesReturned))
+                if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSClientProtocolType, out ppBuffer, out pBytesReturned))
                 {
                     // The buffer holds a single integer. Values other than 0, 1 and 2 leave the
                     // result "".
                     switch (Marshal.ReadInt32(ppBuffer))
                     {
-                        case FENMERO_PROTOCOL_TYPE_CONSOLE:
+                        case WTS_PROTOCOL_TYPE_CONSOLE:
                             strRetVal = "Console";
                             break;
-                        case FENMERO_PROTOCOL_TYPE_ICA:
+                        case WTS_PROTOCOL_TYPE_ICA:
                             strRetVal = "ICA";
                             break;
-                        case FENMERO_PROTOCOL_TYPE_RDP:
+                        case WTS_PROTOCOL_TYPE_RDP:
                             strRetVal = "RDP";
                             break;
                     }
@@ -437,7 +437,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             finally
             {
                 // Free memory even when there is an error
-                FENMEROFreeMemory(ppBuffer);
+                WTSFreeMemory(ppBuffer);
             }
 
             return strRetVal;
@@ -457,7 +457,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             try
             {
                 // The product id is read as a string, the same way as the other text queries.
-                if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROClientProductId, out ppBuffer, out pBytesReturned))
+                if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSClientProductId, out ppBuffer, out pBytesReturned))
                 {
                     strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
@@ -465,7 +465,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             finally
             {
                 // Free memory even when there is an error
-                FENMEROFreeMemory(ppBuffer);
+                WTSFreeMemory(ppBuffer);
             }
 
             return strRetVal;
@@ -485,7 +485,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             try
             {
                 // On success this is the client machine name.
-                if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROClientName, out ppBuffer, out pBytesReturned))
+                if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSClientName, out ppBuffer, out pBytesReturned))
                 {
                     strRetVal = Marshal.PtrToStringAnsi(ppBuffer);
                 }
@@ -493,7 +493,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             finally
             {
                 // Free memory even when there is an error
-                FENMEROFreeMemory(ppBuffer);
+                WTSFreeMemory(ppBuffer);
             }
 
             return strRetVal;
@@ -503,27 +503,27 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
         /// </summary>
         /// <param name="sessionID">Session ID</param>
         /// <returns>String containing client display</returns>
-        public static FENMERO_CLIENT_DISPLAY GetTSClientDisplay(int sessionID)
+        public static WTS_CLIENT_DISPLAY GetTSClientDisplay(int sessionID)
         {
             IntPtr ppBuffer = IntPtr.Zero;
             uint pBytesReturned = 0;
-            FENMERO_CLIENT_DISPLAY displayInfo = new FENMERO_CLIENT_DISPLAY();
-            Type structType = typeof(FENMERO_CLIENT_DISPLAY);
+            WTS_CLIENT_DISPLAY displayInfo = new WTS_CLIENT_DISPLAY();
+            Type structType = typeof(WTS_CLIENT_DISPLAY);
 
             try
             {
                 // On failure the default struct, with all fields zero, is returned.
-                if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROClientDisplay, out ppBuffer, out pBytesReturned))
+                if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSClientDisplay, out ppBuffer, out pBytesReturned))
                 {
                     // PtrToStructure copies the data into a managed value before the buffer is
                     // freed.
-                    displayInfo = (FENMERO_CLIENT_DISPLAY)Marshal.PtrToStructure(ppBuffer, structType);
+                    displayInfo = (WTS_CLIENT_DISPLAY)Marshal.PtrToStructure(ppBuffer, structType);
                 }
             }
             finally
             {
                 // Free memory even when there is an error
-                FENMEROFreeMemory(ppBuffer);
+                WTSFreeMemory(ppBuffer);
             }
 
             return displayInfo;
@@ -538,7 +538,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             IntPtr ppBuffer = IntPtr.Zero;
             uint pBytesReturned = 0;
             StringBuilder sbRetVal = new StringBuilder();
-            FENMERO_CLIENT_ADDRESS clientAddress = new FENMERO_CLIENT_ADDRESS();
+            WTS_CLIENT_ADDRESS clientAddress = new WTS_CLIENT_ADDRESS();
             Type byteType = typeof(byte);
             Type intType = typeof(UInt32);
             int byteSize = Marshal.SizeOf(byteType);
@@ -548,7 +548,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
 
             try
             {
-                if (FENMEROQuerySessionInformation(IntPtr.Zero, sessionID, FENMEROInfoClass.FENMEROClientAddress, out ppBuffer, out pBytesReturned))
+                if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSClientAddress, out ppBuffer, out pBytesReturned))
                 {
                     // The array gets pBytesReturned - 1 bytes copied from the start of the buffer,
                     // so the first 4 bytes are the AddressFamily value and not address bytes.
@@ -574,7 +574,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             finally
             {
                 // Free memory even when there is an error
-                FENMEROFreeMemory(ppBuffer);
+                WTSFreeMemory(ppBuffer);
             }
             return sbRetVal.ToString();
 
@@ -594,10 +594,10 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             StringBuilder sbRetVal = new StringBuilder();
 
             // Version must be 1 and Reserved 0 for this call.
-            if (FENMEROEnumerateServers(psw, 0, 1, out ppServerInfo, out retPwstrCount))
+            if (WTSEnumerateServers(psw, 0, 1, out ppServerInfo, out retPwstrCount))
             {
-                FENMERO_SERVER_INFO[] serverInfo = new FENMERO_SERVER_INFO[retPwstrCount];
-                Type structType = typeof(FENMERO_SERVER_INFO);
+                WTS_SERVER_INFO[] serverInfo = new WTS_SERVER_INFO[retPwstrCount];
+                Type structType = typeof(WTS_SERVER_INFO);
                 int iStructSize = Marshal.SizeOf(structType);
                 int icount = (int)retPwstrCount;
                 // The records are walked by raw address, stepping by the marshalled struct size.
@@ -606,7 +606,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
 
                 for (int i = 0; i <= icount - 1; i++)
                 {
-                    serverInfo[i] = (FENMERO_SERVER_INFO)Marshal.PtrToStructure((IntPtr)ptrVal, structType);
+                    serverInfo[i] = (WTS_SERVER_INFO)Marshal.PtrToStructure((IntPtr)ptrVal, structType);
                     ptrVal += iStructSize;
                     // Each server name is followed by "\n", so several servers give "a\nb\n".
                     sbRetVal.Append(serverInfo[i].pServerName.ToString() + "\n");
@@ -636,7 +636,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
 
             // GetCurrentSessionInfo passes the first name from the server list as ServerName, and
             // that string goes to the native call.
-            if (FENMEROQueryUserConfig(psw, pUserName, FENMERO_CONFIG_CLASS.FENMEROUserConfigTerminalServerHomeDir, out ppBuffer, out pBytesReturned))
+            if (WTSQueryUserConfig(psw, pUserName, WTS_CONFIG_CLASS.WTSUserConfigTerminalServerHomeDir, out ppBuffer, out pBytesReturned))
             {
                 // The directory string is appended once when any bytes are returned.
                 if (pBytesReturned > 0)
@@ -665,7 +665,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             {
                 // The bool result is ignored. A failed query is noticed only if ReadInt32 on a
                 // zero pointer throws.
-                FENMEROQuerySessionInformation(IntPtr.Zero, FENMERO_CURRENT_SESSION, FENMEROInfoClass.FENMEROSessionId, out ppCurrentSessionID, out pCurrentSessionBytes);
+                WTSQuerySessionInformation(IntPtr.Zero, WTS_CURRENT_SESSION, WTSInfoClass.WTSSessionId, out ppCurrentSessionID, out pCurrentSessionBytes);
                 currentSessionID = Marshal.ReadInt32(ppCurrentSessionID);
             }
             catch
@@ -676,7 +676,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             finally
             {
                 // This runs even on the early return null path, since finally always executes.
-                FENMEROFreeMemory(ppCurrentSessionID);
+                WTSFreeMemory(ppCurrentSessionID);
                 ppCurrentSessionID = IntPtr.Zero;
             }
 
@@ -688,10 +688,10 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
 
             // The result is ignored. On failure pCount stays 0, so the loop does nothing and the
             // method returns null.
-            FENMEROEnumerateSessions(IntPtr.Zero, 0, 1, out ppSessionInfo, out pCount);
+            WTSEnumerateSessions(IntPtr.Zero, 0, 1, out ppSessionInfo, out pCount);
 
-            FENMERO_SESSION_INFO[] sessionInfo = new FENMERO_SESSION_INFO[pCount];
-            Type structType = typeof(FENMERO_SESSION_INFO);
+            WTS_SESSION_INFO[] sessionInfo = new WTS_SESSION_INFO[pCount];
+            Type structType = typeof(WTS_SESSION_INFO);
             int iStructSize = Marshal.SizeOf(structType);
             int count = (int)pCount;
             long ptrVal = ppSessionInfo.ToInt64();
@@ -701,7 +701,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             // entry for the State read below.
             while (i < count && !foundSessionInfo)
             {
-                sessionInfo[i] = (FENMERO_SESSION_INFO)Marshal.PtrToStructure((IntPtr)ptrVal, structType);
+                sessionInfo[i] = (WTS_SESSION_INFO)Marshal.PtrToStructure((IntPtr)ptrVal, structType);
                 ptrVal += iStructSize;
 
                 if (sessionInfo[i].sessionID == currentSessionID)
@@ -717,7 +717,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             //Must have found it, it WAS the current session! This branch is just for the compiler warning...
             if (!foundSessionInfo)
             {
-                // Returning here skips FENMEROFreeMemory(ppSessionInfo).
+                // Returning here skips WTSFreeMemory(ppSessionInfo).
                 return null;
             }
 
@@ -740,7 +740,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             returnValue.WorkingDir = GetTSWorkingDir(currentSessionID);
 
             // The array buffer is freed only after sessionInfo has been copied out of it.
-            FENMEROFreeMemory(ppSessionInfo);
+            WTSFreeMemory(ppSessionInfo);
 
 
 
@@ -766,7 +766,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
         public string DomainName;
         public string ProtocolType;
         public string ClientProductID;
-        public FENMERO_CLIENT_DISPLAY ClientDisplay;
+        public WTS_CLIENT_DISPLAY ClientDisplay;
         public string ClientAddress;
         public string ClientDir;
         public string HomeDir;
@@ -828,7 +828,7 @@ namespace ZALDETIA.CommonLibrary.TerminalServer
             this.ProtocolType = "";
             this.ClientProductID = "";
             // The display struct is reset to its default, because a struct cannot be set to "".
-            this.ClientDisplay = new FENMERO_CLIENT_DISPLAY();
+            this.ClientDisplay = new WTS_CLIENT_DISPLAY();
             this.ClientAddress = "";
             this.ClientDir = "";
             this.HomeDir = "";

@@ -1,9 +1,9 @@
 namespace ZALDETIA.CommonLibrary.TerminalServer
 {
     /// <summary>
-    /// A session's connection state in FENMERO_SESSION_INFO (the wtsapi32 numbering).
+    /// A session's connection state in WTS_SESSION_INFO (the wtsapi32 numbering).
     /// </summary>
-    public enum FENMEROConnectState
+    public enum WTSConnectState
     {
         Active,
         Connected,

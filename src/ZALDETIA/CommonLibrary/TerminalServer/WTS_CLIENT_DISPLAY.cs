@@ -3,10 +3,10 @@ using System.Runtime.InteropServices;
 namespace ZALDETIA.CommonLibrary.TerminalServer
 {
     /// <summary>
-    /// The client's display as FENMEROQuerySessionInformation(FENMEROClientDisplay) returns it.
+    /// The client's display as WTSQuerySessionInformation(WTSClientDisplay) returns it.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
-    public struct FENMERO_CLIENT_DISPLAY
+    public struct WTS_CLIENT_DISPLAY
     {
         public int HorizontalResolution;
         public int VerticalResolution;
