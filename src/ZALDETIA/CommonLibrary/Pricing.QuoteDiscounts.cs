@@ -317,17 +317,21 @@ namespace ZALDETIA.CommonLibrary
 
                                 if (qd.IncludeCharges)
                                 {
-                                    // The charge discounts below are assigned, not added. Each one
-                                    // holds the value from the last dealer-level discount that
-                                    // includes charges.
+                                    // The charge discounts below are summed over every dealer-level
+                                    // discount that includes charges.
                                     lineitemDiscountTotal.DealerPriceDiscountForChargeCalculation = lineitemDiscountTotal.DealerPriceDiscountForChargeCalculation + TotalItemDiscount;
-                                    lineitemDiscountTotal.DealerHandlingChargeDiscount = Convert.ToDecimal(li.DealerHandling) * (percentage / 100);
-                                    lineitemDiscountTotal.DealerMiscChargeDiscount = Convert.ToDecimal(li.DealerMisc) * (percentage / 100);
-                                    lineitemDiscountTotal.DealerShippingChargeDiscount = Convert.ToDecimal(li.DealerFreight) * (percentage / 100);
+                                    decimal handlingDiscount = Convert.ToDecimal(li.DealerHandling) * (percentage / 100);
+                                    decimal miscDiscount = Convert.ToDecimal(li.DealerMisc) * (percentage / 100);
+                                    decimal shippingDiscount = Convert.ToDecimal(li.DealerFreight) * (percentage / 100);
+                                    lineitemDiscountTotal.DealerHandlingChargeDiscount = lineitemDiscountTotal.DealerHandlingChargeDiscount + handlingDiscount;
+                                    lineitemDiscountTotal.DealerMiscChargeDiscount = lineitemDiscountTotal.DealerMiscChargeDiscount + miscDiscount;
+                                    lineitemDiscountTotal.DealerShippingChargeDiscount = lineitemDiscountTotal.DealerShippingChargeDiscount + shippingDiscount;
+                                    decimal packingDiscount = 0;
 
                                     if (li.PackingCharge > 0)
                                     {
-                                        lineitemDiscountTotal.DealerPackingChargeDiscount = Convert.ToDecimal(li.PackingCharge) * (percentage / 100);
+                                        packingDiscount = Convert.ToDecimal(li.PackingCharge) * (percentage / 100);
+                                        lineitemDiscountTotal.DealerPackingChargeDiscount = lineitemDiscountTotal.DealerPackingChargeDiscount + packingDiscount;
                                     }
                                     else
                                     {
@@ -339,13 +343,13 @@ namespace ZALDETIA.CommonLibrary
                                     //if we use a percentage here we will end up compounding the percentage on
                                     //top of itself which leads to incorrect percentages and totals
                                     qd.CalculatedDiscountTotalWithCharges = qd.CalculatedDiscountTotalWithCharges
-                                                                + lineitemDiscountTotal.DealerHandlingChargeDiscount;
+                                                                + handlingDiscount;
 
                                     qd.CalculatedDiscountTotalWithCharges = qd.CalculatedDiscountTotalWithCharges
-                                                                + lineitemDiscountTotal.DealerMiscChargeDiscount;
+                                                                + miscDiscount;
 
                                     qd.CalculatedDiscountTotalWithCharges = qd.CalculatedDiscountTotalWithCharges
-                                                                + lineitemDiscountTotal.DealerShippingChargeDiscount;
+                                                                + shippingDiscount;
 
                                     // Packing is scaled by quantity only under the same flag that
                                     // made quantity part of the packing total. This keeps the
@@ -353,13 +357,13 @@ namespace ZALDETIA.CommonLibrary
                                     if (PricingParams.PackingChargeIncludeQuantity)
                                     {
                                         qd.CalculatedDiscountTotalWithCharges = qd.CalculatedDiscountTotalWithCharges
-                                                                    + (lineitemDiscountTotal.DealerPackingChargeDiscount
+                                                                    + (packingDiscount
                                                                         * Convert.ToDecimal(li.Quantity));
                                     }
                                     else
                                     {
                                         qd.CalculatedDiscountTotalWithCharges = qd.CalculatedDiscountTotalWithCharges
-                                                                    + lineitemDiscountTotal.DealerPackingChargeDiscount;
+                                                                    + packingDiscount;
                                     }
 
                                     if (EnablePriceTotalsTrace)
@@ -441,9 +445,12 @@ namespace ZALDETIA.CommonLibrary
                                 {
                                     lineitemDiscountTotal.CustomerPriceDiscountForChargeCalculation = lineitemDiscountTotal.CustomerPriceDiscountForChargeCalculation + TotalItemDiscount;
                                     // Flat freight and labor amounts are per unit. Their discounts
-                                    // are scaled by quantity when added to the total with charges.
-                                    lineitemDiscountTotal.CustomerFreightAmountDiscount = Convert.ToDecimal(li.FreightCharge) * (percentage2 / 100);
-                                    lineitemDiscountTotal.CustomerLaborAmountDiscount = Convert.ToDecimal(li.LaborBucketAmt) * (percentage2 / 100);
+                                    // are summed over every customer-level discount that includes
+                                    // charges, and scaled by quantity when added to the total with charges.
+                                    decimal freightAmountDiscount = Convert.ToDecimal(li.FreightCharge) * (percentage2 / 100);
+                                    decimal laborAmountDiscount = Convert.ToDecimal(li.LaborBucketAmt) * (percentage2 / 100);
+                                    lineitemDiscountTotal.CustomerFreightAmountDiscount = lineitemDiscountTotal.CustomerFreightAmountDiscount + freightAmountDiscount;
+                                    lineitemDiscountTotal.CustomerLaborAmountDiscount = lineitemDiscountTotal.CustomerLaborAmountDiscount + laborAmountDiscount;
 
                                     //Totals with Charges - This is also used to calculate summary setup charges later, we calc these
                                     //seperatly as we have used an amount based on charges (see clsQuote)
@@ -462,10 +469,10 @@ namespace ZALDETIA.CommonLibrary
                                                                                 + CustomerLabourPercentDiscount;
 
                                     qd.CalculatedDiscountTotalWithCharges = qd.CalculatedDiscountTotalWithCharges
-                                                                                + (lineitemDiscountTotal.CustomerFreightAmountDiscount * Convert.ToDecimal(li.Quantity));
+                                                                                + (freightAmountDiscount * Convert.ToDecimal(li.Quantity));
 
                                     qd.CalculatedDiscountTotalWithCharges = qd.CalculatedDiscountTotalWithCharges
-                                                                                + (lineitemDiscountTotal.CustomerLaborAmountDiscount * Convert.ToDecimal(li.Quantity));
+                                                                                + (laborAmountDiscount * Convert.ToDecimal(li.Quantity));
 
                                     if (EnablePriceTotalsTrace)
                                     {
@@ -570,9 +577,8 @@ namespace ZALDETIA.CommonLibrary
                                     percentage = qd.CalculatedPercentageFromFixedValue;
                                 }
 
-                                // Unlike line items, no quantity factor is applied to setup charge
-                                // discounts in the quote discount totals. The item-level totals
-                                // below do multiply by the stored setup charge quantity.
+                                // As for line items, this per-unit discount is multiplied by the
+                                // setup charge quantity in the quote discount totals.
                                 TotalItemDiscount = Convert.ToDecimal(sc.CustomerPrice) * (percentage / 100);
 
                                 if (EnablePriceTotalsTrace)
@@ -584,13 +590,15 @@ namespace ZALDETIA.CommonLibrary
 
                                 setupChargeDiscountTotal.CustomerPriceDiscount = setupChargeDiscountTotal.CustomerPriceDiscount
                                                                                     + TotalItemDiscount;
-                                qd.CalculatedDiscountTotal += TotalItemDiscount;
-                                qd.CalculatedDiscountTotalWithCharges += TotalItemDiscount;
+                                qd.CalculatedDiscountTotal += TotalItemDiscount * Convert.ToDecimal(sc.Quantity);
+                                qd.CalculatedDiscountTotalWithCharges += TotalItemDiscount * Convert.ToDecimal(sc.Quantity);
                                 if (qd.IncludeCharges)
                                 {
                                     setupChargeDiscountTotal.CustomerPriceDiscountForChargeCalculation = setupChargeDiscountTotal.CustomerPriceDiscountForChargeCalculation + TotalItemDiscount;
-                                    setupChargeDiscountTotal.CustomerFreightAmountDiscount = Convert.ToDecimal(sc.FreightCharge) * (percentage / 100);
-                                    setupChargeDiscountTotal.CustomerLaborAmountDiscount = Convert.ToDecimal(sc.LaborBucketAmt) * (percentage / 100);
+                                    decimal freightAmountDiscount = Convert.ToDecimal(sc.FreightCharge) * (percentage / 100);
+                                    decimal laborAmountDiscount = Convert.ToDecimal(sc.LaborBucketAmt) * (percentage / 100);
+                                    setupChargeDiscountTotal.CustomerFreightAmountDiscount = setupChargeDiscountTotal.CustomerFreightAmountDiscount + freightAmountDiscount;
+                                    setupChargeDiscountTotal.CustomerLaborAmountDiscount = setupChargeDiscountTotal.CustomerLaborAmountDiscount + laborAmountDiscount;
 
                                     //Totals with Charges - This is also used to calculate summary setup charges later, we calc these
                                     //seperatly as we have used an amount based on charges (see clsQuote)
@@ -600,10 +608,10 @@ namespace ZALDETIA.CommonLibrary
                                     decimal CustomerLabourPercentDiscount = Convert.ToDecimal(Convert.ToDecimal(sc.LaborBucketPct * sc.CustomerPrice)
                                                         - Convert.ToDecimal(sc.LaborBucketPct) * (Convert.ToDecimal(sc.CustomerPrice) - TotalItemDiscount));
 
-                                    qd.CalculatedDiscountTotalWithCharges += CustomerFreightPercentDiscount;
-                                    qd.CalculatedDiscountTotalWithCharges += CustomerLabourPercentDiscount;
-                                    qd.CalculatedDiscountTotalWithCharges += setupChargeDiscountTotal.CustomerFreightAmountDiscount;
-                                    qd.CalculatedDiscountTotalWithCharges += setupChargeDiscountTotal.CustomerLaborAmountDiscount;
+                                    qd.CalculatedDiscountTotalWithCharges += CustomerFreightPercentDiscount * Convert.ToDecimal(sc.Quantity);
+                                    qd.CalculatedDiscountTotalWithCharges += CustomerLabourPercentDiscount * Convert.ToDecimal(sc.Quantity);
+                                    qd.CalculatedDiscountTotalWithCharges += freightAmountDiscount * Convert.ToDecimal(sc.Quantity);
+                                    qd.CalculatedDiscountTotalWithCharges += laborAmountDiscount * Convert.ToDecimal(sc.Quantity);
                                     if (EnablePriceTotalsTrace)
                                     {
                                         WritePriceTrace("CustomerPriceDiscountForChargeCalculation : "
@@ -645,20 +653,23 @@ namespace ZALDETIA.CommonLibrary
 
                                 setupChargeDiscountTotal.DealerPriceDiscount = setupChargeDiscountTotal.DealerPriceDiscount
                                                                                     + TotalItemDiscount;
-                                qd.CalculatedDiscountTotal += TotalItemDiscount;
-                                qd.CalculatedDiscountTotalWithCharges += TotalItemDiscount;
+                                qd.CalculatedDiscountTotal += TotalItemDiscount * Convert.ToDecimal(sc.Quantity);
+                                qd.CalculatedDiscountTotalWithCharges += TotalItemDiscount * Convert.ToDecimal(sc.Quantity);
                                 if (qd.IncludeCharges)
                                 {
                                     setupChargeDiscountTotal.DealerPriceDiscountForChargeCalculation = setupChargeDiscountTotal.DealerPriceDiscountForChargeCalculation + TotalItemDiscount;
                                     // Packing is not part of setup charge discounts. Only
                                     // handling, misc and freight are discounted.
-                                    setupChargeDiscountTotal.DealerHandlingChargeDiscount = Convert.ToDecimal(sc.DealerHandling) * (percentage / 100);
-                                    setupChargeDiscountTotal.DealerMiscChargeDiscount = Convert.ToDecimal(sc.DealerMisc) * (percentage / 100);
-                                    setupChargeDiscountTotal.DealerShippingChargeDiscount = Convert.ToDecimal(sc.DealerFreight) * (percentage / 100);
+                                    decimal handlingDiscount = Convert.ToDecimal(sc.DealerHandling) * (percentage / 100);
+                                    decimal miscDiscount = Convert.ToDecimal(sc.DealerMisc) * (percentage / 100);
+                                    decimal shippingDiscount = Convert.ToDecimal(sc.DealerFreight) * (percentage / 100);
+                                    setupChargeDiscountTotal.DealerHandlingChargeDiscount = setupChargeDiscountTotal.DealerHandlingChargeDiscount + handlingDiscount;
+                                    setupChargeDiscountTotal.DealerMiscChargeDiscount = setupChargeDiscountTotal.DealerMiscChargeDiscount + miscDiscount;
+                                    setupChargeDiscountTotal.DealerShippingChargeDiscount = setupChargeDiscountTotal.DealerShippingChargeDiscount + shippingDiscount;
 
-                                    qd.CalculatedDiscountTotalWithCharges += setupChargeDiscountTotal.DealerHandlingChargeDiscount;
-                                    qd.CalculatedDiscountTotalWithCharges += setupChargeDiscountTotal.DealerMiscChargeDiscount;
-                                    qd.CalculatedDiscountTotalWithCharges += setupChargeDiscountTotal.DealerShippingChargeDiscount;
+                                    qd.CalculatedDiscountTotalWithCharges += handlingDiscount;
+                                    qd.CalculatedDiscountTotalWithCharges += miscDiscount;
+                                    qd.CalculatedDiscountTotalWithCharges += shippingDiscount;
 
                                     if (EnablePriceTotalsTrace)
                                     {

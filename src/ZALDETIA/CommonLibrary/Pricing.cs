@@ -443,8 +443,11 @@ namespace ZALDETIA.CommonLibrary
                     if (Pricing.AbortPricingTotals())
                     { return totals; }
 
-                    totals.CustomerTax1 += installCharges.TotalCustSalesTax1(li, true);
-                    totals.CustomerTax2 += installCharges.TotalCustSalesTax2(li, true);
+                    if (!pricingParams.UseTwoStepPrice)
+                    {
+                        totals.CustomerTax1 += installCharges.TotalCustSalesTax1(li, true);
+                        totals.CustomerTax2 += installCharges.TotalCustSalesTax2(li, true);
+                    }
 
                     if (includeInInsuranceTotal && !insurancePricingOptions.ExcludeInstallationCharges && !insurancePricingOptions.ExcludeCustomerTaxes)
                         totals.CustomerInsuranceTotal += installSalesTax;
