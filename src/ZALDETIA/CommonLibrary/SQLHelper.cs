@@ -422,7 +422,7 @@ namespace ZALDETIA.CommonLibrary
             {
                 case DataProviderType.SqlServer:
                     // Uses the ODBC GUID escape form for SQL Server; unlisted providers get null.
-                    return "{guid {" + Guid.ToString() + "}}";
+                    return "{guid '" + Guid.ToString() + "'}";
                 case DataProviderType.Sqlite:
                 case DataProviderType.SqlServerCe:
                 case DataProviderType.MsftAccess:

@@ -30,24 +30,24 @@ namespace ZALDETIA.ParadigmPlus.Data
         [Obsolete("Use LookupQAFilteringTable to get the table data in rows instead of columns")]
         public List<List<string>> LookupFilteringTable(int GroupID)
         {
-            // Results kept here have no expiry and last as long as this instance, unlike the
-            // RunCachedLookup results.
-            if (m_QuestionFilteringLookupTable == null)
-                m_QuestionFilteringLookupTable = new Dictionary<int, List<List<string>>>();
-
-            List<List<string>> theList;
-            if (!m_QuestionFilteringLookupTable.TryGetValue(GroupID, out theList))
+            lock (this.m_oLocker)
             {
-                lock (this.m_oLocker)
+                // Results kept here have no expiry and last as long as this instance, unlike the
+                // RunCachedLookup results.
+                if (m_QuestionFilteringLookupTable == null)
+                    m_QuestionFilteringLookupTable = new Dictionary<int, List<List<string>>>();
+
+                List<List<string>> theList;
+                if (!m_QuestionFilteringLookupTable.TryGetValue(GroupID, out theList))
                 {
                     // The legacy query returns the table by columns. LookupQAFilteringTable
                     // returns it by rows.
                     theList = DataAccessStatic.LookupQAFilteringTableLegacy(this.pplusConn, GroupID, this.CurrentSchemaVersion, m_oCache, m_oCacheSettings);
                     this.m_QuestionFilteringLookupTable.Add(GroupID, theList);
                 }
-            }
 
-            return theList;
+                return theList;
+            }
         }
 
         /// <summary>

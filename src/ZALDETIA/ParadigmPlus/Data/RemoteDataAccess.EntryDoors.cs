@@ -129,8 +129,8 @@ namespace ZALDETIA.ParadigmPlus.Data
 
         /// <summary>
         /// Finds the main glass question for the window's entry door group and caches it per window
-        /// ID and group. Window is cast without a null check, so every path here needs a non-null
-        /// AWindow.
+        /// ID and group. A null window gives an empty window ID and group 0; the Host path throws
+        /// without a window.
         /// </summary>
         public Question GetEntryDoorMainGlassQuestion(object Window, bool LoadAnswers)
         {

@@ -71,20 +71,19 @@ namespace ZALDETIA.ParadigmPlus.Data
 		[Obsolete("Use LookupQAFilteringTable to get the table data in rows instead of columns")]
 		public List<List<string>> LookupFilteringTable(int GroupID)
 		{
-			// This per-instance dictionary is filled lazily and never expires, unlike the TTL
-			// cache used by LookupQAFilteringTable.
-			if (m_QuestionFilteringLookupTable == null)
+			lock (m_sLocker)
 			{
-				m_QuestionFilteringLookupTable = new Dictionary<int, List<List<string>>>();
-			}
+				// This per-instance dictionary is filled lazily and never expires, unlike the TTL
+				// cache used by LookupQAFilteringTable.
+				if (m_QuestionFilteringLookupTable == null)
+				{
+					m_QuestionFilteringLookupTable = new Dictionary<int, List<List<string>>>();
+				}
 
-			List<List<string>> value = null;
+				List<List<string>> value = null;
 
-			// The check runs outside the lock. Two threads that both miss would both query, and
-			// the second Add would throw on the duplicate key.
-			if (!m_QuestionFilteringLookupTable.TryGetValue(GroupID, out value))
-			{
-				lock (m_sLocker)
+				// The check runs inside the lock, so two threads that both ask for a group query it once.
+				if (!m_QuestionFilteringLookupTable.TryGetValue(GroupID, out value))
 				{
 					using (var connection = GetSQLConnection())
 					{
@@ -92,8 +91,8 @@ namespace ZALDETIA.ParadigmPlus.Data
 						m_QuestionFilteringLookupTable.Add(GroupID, value);
 					}
 				}
+				return value;
 			}
-			return value;
 		}
 
 		public string[][] LookupQAFilteringTable(int groupId)

@@ -757,7 +757,7 @@ namespace ZALDETIA.ParadigmPlus.Data
         }
 
         /// <summary>
-        /// Sends the same parameters as the two-argument overload and returns the same result.
+        /// Uses the same procedure as the two-argument overload, narrowed by location code.
         /// </summary>
         public string GetItemMasterPartNextSize(string GroupName, double StartingSize, string LocationCode)
         {
@@ -771,6 +771,7 @@ namespace ZALDETIA.ParadigmPlus.Data
                         System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(("GetItemMasterPartNextSize"), conn);
                         CreateParams(cmd, "@GroupName", System.Data.SqlDbType.VarChar, GroupName);
                         CreateParams(cmd, "@StartingSize", System.Data.SqlDbType.Float, StartingSize);
+                        CreateParams(cmd, "@LocationCode", System.Data.SqlDbType.VarChar, LocationCode);
                         cmd.CommandType = System.Data.CommandType.StoredProcedure;
                         cmd.CommandTimeout = this.m_oAppConfig.CommandTimeOut;
                         using (System.Data.SqlClient.SqlDataReader reader = cmd.ExecuteReader())

@@ -388,7 +388,12 @@ namespace ZALDETIA.PartsConfigurator.Data
             // The join to PartsToClients happens only when a client is given. A part listed for
             // several clients can then appear once for each matching row.
             if (clientID != null && clientID != Guid.Empty)
+            {
                 sQueryFrom += "LEFT OUTER JOIN PartsToClients ON Parts.ID = PartsToClients.PartID ";
+                // Stock is 1 when the client has a stock-type row for the part, as in ExtendedSearch.
+                sPartQuery += ", ISNULL((SELECT TOP 1 1 FROM PartsToClients PTC WHERE PTC.ClientID = @ClientID AND " +
+                    "(PTC.PartType IS NULL OR PTC.PartType != @NonStockPartType) AND PTC.PartID = Parts.ID ),0) AS Stock ";
+            }
 
             // The PK brand column is joined only when a brand or token filter may need it. The
             // reader below checks the same flag before it reads PKBrandID.
@@ -544,11 +549,11 @@ namespace ZALDETIA.PartsConfigurator.Data
                                     oPart.DiscountCodeName = Convert.ToString(reader["DiscountCodeName"]);
                                 if (reader["IntegrationID"] != DBNull.Value)
                                     oPart.IntegrationID = Convert.ToString(reader["IntegrationID"]);
-                                // Any part returned with a client filter is marked as a stock
-                                // part, even when non-stock rows were included.
+                                // With a client filter, the part is a stock part only when the
+                                // client stocks it; non-stock and master-client parts are not.
                                 if (clientID != null && clientID != Guid.Empty)
                                 {
-                                    oPart.PartType = PartType.StockPart;
+                                    oPart.PartType = Convert.ToInt32(reader["Stock"]) == 1 ? PartType.StockPart : PartType.NonStockPart;
                                 }
                                 if (bGetPKBrandID)
                                 {
