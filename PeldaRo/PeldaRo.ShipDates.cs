@@ -215,9 +215,9 @@ namespace PeldaRo
 		public override bool AfterQuoteOpen(clsQuotation oQuote, clsApplicationObject oAppObject)
 		{
 			bool result = base.AfterQuoteOpen(oQuote, oAppObject);
-			// A quote that is neither ordered nor locked out and is flagged yellow opens read-only
+			// A quote that is neither ordered nor locked out and has expired opens read-only
 			// with a message.
-			if (result && oQuote.Status != QuoteStatus.Ordered && oQuote.Status != QuoteStatus.Lockout && GetQuoteExpiration(oQuote) == QuoteExpirationFlag.Yellow)
+			if (result && oQuote.Status != QuoteStatus.Ordered && oQuote.Status != QuoteStatus.Lockout && GetQuoteExpiration(oQuote) == QuoteExpirationFlag.Expired)
 			{
 				oQuote.ReadOnly = true;
 				MessageBox.Show(Strings.QuoteExpirationMessage, "Quote Open");

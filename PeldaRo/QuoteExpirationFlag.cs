@@ -6,7 +6,6 @@ namespace PeldaRo
     {
         Unspecified,
         ExpireSoon,
-        Expired,
-        Yellow
+        Expired
     }
 }

@@ -120,11 +120,11 @@ namespace ZALDETIA.UpdatePK
                     //Account for this when looking at their creators translation.
                     if (quote.QuoteType == QuoteTypes.TwoStep)
                     {
-                        // For a two-step quote viewed by a user without two-step rights, every
-                        // price type that reaches this point shows the two-step totals in place of
-                        // its own totals. The 0.001 test above has already been made on the type's
-                        // own totals.
-                        if (!isTwoStepUser)
+                        // For a two-step quote viewed by a user without two-step rights, the
+                        // customer price shows the two-step totals in place of its own totals, as
+                        // the line-item list does. The 0.001 test above has already been made on
+                        // the customer price's own totals.
+                        if (!isTwoStepUser && priceType == UpdatePKBusinessLogic.PriceType.CustomerPrice)
                         {
                             oldLastSavedQuoteValue = oldPrices[UpdatePKBusinessLogic.PriceType.TwoStepPrice];
                             newPriceQuoteValue = newPrices[UpdatePKBusinessLogic.PriceType.TwoStepPrice];
