@@ -303,8 +303,8 @@ namespace AlviLin
         }
 
         /// <summary>
-        /// Element names cannot contain spaces, so these comparisons match only node names that
-        /// include spaces exactly as written here.
+        /// Reads the ReleaseQty, AvailableQty and UnitsToActivate column names, matched without
+        /// regard to case.
         /// </summary>
         private static void DelayedReleaseColumnNameNode(XmlNode columnNode)
         {
@@ -312,15 +312,15 @@ namespace AlviLin
             {
                 if (node != null)
                 {
-                    if (node.Name.ToUpper().Equals("RELEASE QTY"))
+                    if (node.Name.ToUpper().Equals("RELEASEQTY"))
                     {
                         ReleaseQty = node.InnerText;
                     }
-                    if (node.Name.ToUpper().Equals("AVAILABLE QTY"))
+                    if (node.Name.ToUpper().Equals("AVAILABLEQTY"))
                     {
                         AvailableQty = node.InnerText;
                     }
-                    if (node.Name.ToUpper().Equals("UNITS TO ACTIVATE"))
+                    if (node.Name.ToUpper().Equals("UNITSTOACTIVATE"))
                     {
                         UnitsToActivate = node.InnerText;
                     }

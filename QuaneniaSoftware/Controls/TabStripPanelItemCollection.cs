@@ -194,10 +194,24 @@ namespace QuaneniaSoftware.Controls
 		{
 			// Runs before the element leaves the list, so handlers still see it. If the selected
 			// item is removed, selection moves forward first, which hides its bound control. When
-			// it is the last item, the selection stays.
+			// it is the last item, OnRemoveComplete moves the selection to the new last tab.
 			owner.OnItemRemoving(EventArgs.Empty);
 			if (index == owner.selectedIndex)
 				owner.SelectNext(false);
+		}
+		#endregion
+
+		#region OnRemoveComplete
+		/// <summary>
+		/// Keeps the selected index on the same tab after a removal, or on the new last tab when
+		/// the selected last tab was removed; -1 when the list is empty.
+		/// </summary>
+		/// <param name="index">The zero-based index at which value was found. </param>
+		/// <param name="value">The value of the element removed from the <see cref="CollectionBase"/> instance. </param>
+		protected override void OnRemoveComplete(int index, Object value)
+		{
+			if ((index < owner.selectedIndex) || (owner.selectedIndex >= this.Count))
+				owner.selectedIndex--;
 		}
 		#endregion
 	}

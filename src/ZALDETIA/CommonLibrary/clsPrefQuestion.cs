@@ -303,7 +303,8 @@ namespace ZALDETIA.CommonLibrary
             if (Node != null)
             {
                 // The client and date settings are assigned to the fields directly, not through
-                // the setters, so visibility is checked only once, after all children are read.
+                // the setters, so the saved Visible flag is kept and the getter applies the
+                // product-group check.
                 m_gClientID = SetClientID;
                 m_UseProductGroupDates = SetUseProductGroupDates;
                 // Any earlier overrides are discarded before reading.
@@ -403,9 +404,6 @@ namespace ZALDETIA.CommonLibrary
                         }
                     }
                 }
-                // Runs once all product groups and client settings are in place, so the saved
-                // Visible flag is combined with the current product-group result.
-                RecomputeVisible();
             }
         }
         #endregion

@@ -321,8 +321,8 @@ namespace ZALDETIA.DealerIntegration.Framework
         #region readonly Data properties
         /// <summary>
         /// Each get unpacks the stored bytes into a new MemoryStream. When there is no data, or it
-        /// unpacks to nothing, the stream is empty. When data is written, the position is left at
-        /// the end of that data.
+        /// unpacks to nothing, the stream is empty. When data is written, the position is set back
+        /// to its start.
         /// </summary>
         public Stream SerializedDrawingPrimes
         {
@@ -336,6 +336,7 @@ namespace ZALDETIA.DealerIntegration.Framework
                     if (byteTemp != null && byteTemp.Length != 0)
                     {
                         retVal.Write(byteTemp, 0, byteTemp.Length);
+                        retVal.Position = 0;
                     }
                 }
                 return retVal;

@@ -79,9 +79,8 @@ namespace ZALDETIA.DealerIntegration.Framework
 
         /// <summary>
         /// Returns null when there is no compressed data. When data is present it returns a new
-        /// stream on every read. The stream is left positioned at its end after the write, so
-        /// callers must seek to 0 before reading. If decompression gives nothing, the stream is
-        /// empty.
+        /// stream on every read, positioned at its start. If decompression gives nothing, the
+        /// stream is empty.
         /// </summary>
         public Stream SerializedDrawingPrimes
         {
@@ -97,6 +96,7 @@ namespace ZALDETIA.DealerIntegration.Framework
                     if (Decompressed != null && Decompressed.Length > 0)
                     {
                         m_MemoryStream.Write(Decompressed, 0, Decompressed.Length);
+                        m_MemoryStream.Position = 0;
                     }
                 }
                 return m_MemoryStream;
