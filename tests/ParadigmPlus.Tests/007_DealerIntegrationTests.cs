@@ -59,6 +59,14 @@ namespace ParadigmPlus.Tests
 
             Assert.Equal(xml, master.UnitConfigXML);
             Assert.Equal(3, master.SerializedDrawingPrimes.Length);
+            Assert.Equal(1, master.SerializedDrawingPrimes.ReadByte());
+        }
+
+        [Fact]
+        public void LineItemDrawingPrimes_StreamIsReadFromItsStart()
+        {
+            var item = new StandardLineItem { SerializedDrawingPrimesNative = Zip(("primes.bin", new byte[] { 1, 2, 3 })) };
+            Assert.Equal(1, item.SerializedDrawingPrimes.ReadByte());
         }
 
         [Fact]

@@ -275,6 +275,7 @@ namespace ParadigmPlus.Tests
             Assert.Equal("(Name LIKE 'a%' OR Name LIKE 'a% %' OR Name LIKE '% a%' OR Name LIKE '% a% %')",
                 SQLHelper.MakeSQLStatementForFullTextWildCardSearch("a*", "Name"));
             Assert.Equal("'" + Guid.Empty + "'", SQLHelper.GetGuidSyntax(DataProviderType.Sqlite, Guid.Empty));
+            Assert.Equal("{guid '" + Guid.Empty + "'}", SQLHelper.GetGuidSyntax(DataProviderType.SqlServer, Guid.Empty));
         }
         #endregion
     }

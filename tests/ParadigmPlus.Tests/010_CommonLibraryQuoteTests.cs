@@ -130,6 +130,55 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void EveryQuoteDiscountReachesTheOtherCharges()
+        {
+            var line = Line(1, 1000, 600);
+            line.FreightCharge = 10;
+            line.DealerHandling = 100;
+            var quote = Quote(line);
+            quote.QuoteDiscounts.Add(new QuoteDiscount { PriceLevel = QuoteDiscountPriceLevel.Customer, ValueType = QuoteDiscountValueType.FixedPercentage, Value = 10, IncludeCharges = true });
+            quote.QuoteDiscounts.Add(new QuoteDiscount { PriceLevel = QuoteDiscountPriceLevel.Customer, ValueType = QuoteDiscountValueType.FixedPercentage, Value = 10, IncludeCharges = true });
+            quote.QuoteDiscounts.Add(new QuoteDiscount { PriceLevel = QuoteDiscountPriceLevel.Dealer, ValueType = QuoteDiscountValueType.FixedPercentage, Value = 10, IncludeCharges = true });
+            quote.QuoteDiscounts.Add(new QuoteDiscount { PriceLevel = QuoteDiscountPriceLevel.Dealer, ValueType = QuoteDiscountValueType.FixedPercentage, Value = 10, IncludeCharges = true });
+
+            QuotePricingTotals totals = Pricing.GetQuoteTotals(quote, new QuotePricingParams());
+
+            // two 10% discounts on a freight of 10 (customer) and a handling charge of 100 (dealer)
+            Assert.Equal(8, totals.CustomerTotalFreightCharge, 6);
+            Assert.Equal(80, totals.DealerTotalHandlingCharge, 6);
+        }
+
+        [Fact]
+        public void SetupChargeDiscountCountsItsQuantity()
+        {
+            var quote = Quote(Line(1, 100, 60));
+            quote.SetupCharges.Add(new SetupCharge { CustomerPrice = 50, DealerPrice = 30, Quantity = 2 });
+            quote.QuoteDiscounts.Add(new QuoteDiscount { PriceLevel = QuoteDiscountPriceLevel.Customer, ValueType = QuoteDiscountValueType.FixedAmount, Value = 20, IncludeSetupCharges = true });
+
+            QuotePricingTotals totals = Pricing.GetQuoteTotals(quote, new QuotePricingParams());
+
+            // 20 over 100 + 2 x 50 is 10%: 10 on the line and 2 x 5 on the setup charge
+            Assert.Equal(20m, quote.QuoteDiscounts[0].CalculatedDiscountTotal);
+            Assert.Equal(20m, totals.QuoteDiscountTotals.TotalCustomerDiscountWithCharges);
+            Assert.Equal(20m, totals.QuoteDiscountTotals.TotalCustomerDiscount);
+        }
+
+        [Fact]
+        public void TwoStepCustomerTaxLeavesOutTheInstallationCharges()
+        {
+            var line = Line(1, 1000, 600);
+            line.TwoStepPrice = 800;
+            line.InstallationCharges.Add(new Charge { CustomerExtendedPrice = 100, DealerExtendedPrice = 50, Taxable = true });
+            var quote = Quote(line);
+
+            QuotePricingTotals totals = Pricing.GetQuoteTotals(quote, new QuotePricingParams { UseTwoStepPrice = true });
+
+            // 5% of the two-step price of 800; the install charges are not in the two-step customer total
+            Assert.Equal(0, totals.CustomerTotalInstallCharge, 6);
+            Assert.Equal(40, totals.CustomerTotalSalesTax, 6);
+        }
+
+        [Fact]
         public void PercentageInsuranceIsChargedOnTheGrandTotal()
         {
             var quote = Quote(Line(1, 1000, 600));
@@ -277,6 +326,25 @@ namespace ParadigmPlus.Tests
             answers = forB[0].Headers[0].Questions[0].Answers;
             Assert.Equal("White", answers[0].ToString());
             Assert.True(answers[1].Visible);
+        }
+
+        [Fact]
+        public void QuestionHiddenOnlyByProductGroupDatesIsSavedVisible()
+        {
+            var question = new clsPrefQuestion { Name = "Grille" };
+            question.ProductGroups.Add(new clsProductGroup { ID = 8, Name = "Old", EndDate = new DateTime(2000, 1, 1) });
+            var header = new clsPrefHeader { Name = "Glass" };
+            header.AddQuestion(question);
+            var group = new PreferenceGroup { GroupName = "Defaults" };
+            group.Headers.Add(header);
+
+            var forA = new PreferenceGroupList();
+            forA.LoadSerialization(new PreferenceGroupList { group }.GetSerialization(), ClientA, true);
+            Assert.False(forA[0].Headers[0].Questions[0].Visible);
+
+            var saved = new PreferenceGroupList();
+            saved.LoadSerialization(forA.GetSerialization());
+            Assert.True(saved[0].Headers[0].Questions[0].Visible);
         }
 
         #endregion

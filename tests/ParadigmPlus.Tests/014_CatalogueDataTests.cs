@@ -292,6 +292,37 @@ namespace ParadigmPlus.Tests
             Assert.Empty(m_oData.GetNomenclatureBackendNamesForWindowSet(3));
         }
 
+        // Two threads ask for the same uncached group while the catalogue lock is held elsewhere.
+        [Fact]
+        public void FilteringTableOfAGroupAskedForByTwoThreadsAtOnceIsReadForBoth()
+        {
+            Execute("CREATE TABLE Attributes (GroupID INTEGER, Attr1 TEXT, Attr2 TEXT, Attr3 TEXT, AttrValue TEXT);",
+                "INSERT INTO Attributes VALUES (5, 'White', '', '', '10');");
+            Open();
+            Exception error = null;
+            System.Threading.Thread[] threads = new System.Threading.Thread[2];
+
+            lock (m_oData.m_sLocker)
+            {
+                for (int i = 0; i < threads.Length; i++)
+                {
+#pragma warning disable CS0618 // Type or member is obsolete
+                    threads[i] = new System.Threading.Thread(() => { try { m_oData.LookupFilteringTable(5); } catch (Exception ex) { error = ex; } });
+#pragma warning restore CS0618 // Type or member is obsolete
+                    threads[i].Start();
+                }
+                while (threads.Any(t => (t.ThreadState & (System.Threading.ThreadState.WaitSleepJoin | System.Threading.ThreadState.Stopped)) == 0))
+                    System.Threading.Thread.Sleep(10);
+            }
+            foreach (System.Threading.Thread t in threads)
+                t.Join();
+
+            Assert.Null(error);
+#pragma warning disable CS0618 // Type or member is obsolete
+            Assert.Equal(new[] { "White" }, m_oData.LookupFilteringTable(5)[0].ToArray());
+#pragma warning restore CS0618 // Type or member is obsolete
+        }
+
         [Fact]
         public void PreferencesAreKeptPerBrand()
         {

@@ -554,6 +554,25 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void UpdateToLatestPKOnATwoStepQuoteShowsAUserWithoutTwoStepRightsTheListPricesOwnTotals()
+        {
+            clsApplicationObject appObject = AppObject();
+            clsQuotation quote = Quote(100);
+            quote.QuoteType = QuoteTypes.TwoStep;
+            clsLineItemMaster oldLIM = quote.LineItemMasters[0];
+            clsLineItemMaster newLIM = oldLIM.SmartClone(1, false);
+            oldLIM.LineItems[0].TwoStepPrice = 80;
+            newLIM.LineItems[0].TwoStepPrice = 90;
+            newLIM.LineItems[0].ListPrice = 120;
+
+            List<UpdatePKChange> changes = UpdateLineItemsShared.GetPricingChanges(appObject, quote, oldLIM, newLIM, new List<int>(), null);
+
+            UpdatePKChange list = changes.Find(c => c.PriceType == PriceType.ListPrice);
+            Assert.Equal(new[] { 100.0.ToString("c"), 120.0.ToString("c") }, new[] { list.OldValue, list.NewValue });
+            Assert.Equal(90.0.ToString("c"), changes.Find(c => c.PriceType == PriceType.TwoStepPrice).NewValue);
+        }
+
+        [Fact]
         public void ConfiguratorSuggestionsAreHandedOnAsACopyAndGlobalChangesNeedTheSetting()
         {
             clsApplicationObject appObject = AppObject();

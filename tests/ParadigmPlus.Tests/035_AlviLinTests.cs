@@ -45,6 +45,18 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void CustomConfigurationReadsDelayedReleaseColumnNames()
+        {
+            VALDENORCustomConfiguration.LoadConfiguration(Xml(
+                "<Custom><DelayedReleaseColumnNames><ReleaseQty>To Release</ReleaseQty><AvailableQty>On Hand</AvailableQty>" +
+                "<UnitsToActivate>Units</UnitsToActivate></DelayedReleaseColumnNames></Custom>"));
+
+            Assert.Equal("To Release", VALDENORCustomConfiguration.ReleaseQty);
+            Assert.Equal("On Hand", VALDENORCustomConfiguration.AvailableQty);
+            Assert.Equal("Units", VALDENORCustomConfiguration.UnitsToActivate);
+        }
+
+        [Fact]
         public void HeaderXmlFieldsAreReadFromTheirSections()
         {
             string header = "<QuoteHeaderXML><QuoteHeaderData><QuoteHeader><salespersonID Value=\"42\" />" +

@@ -153,6 +153,37 @@ namespace ParadigmPlus.Tests
         }
 
         [Fact]
+        public void AnExpiredQuoteOpensReadOnlyWithTheExpirationMessageAndAStillValidOneOpensAsItIs()
+        {
+            clsApplicationObject app = Program();
+            AProgrammingPoints points = Load(app);
+            clsQuotation expired = Quote(""), valid = Quote("");
+            expired.CreationDate = DateTime.Today.AddDays(-40);
+            valid.CreationDate = DateTime.Today.AddDays(-25);
+            string caption = null;
+            int? previous = AlviLin.VALDENORCustomConfiguration.QuoteExpiration;
+            AlviLin.VALDENORCustomConfiguration.QuoteExpiration = 30;
+            try
+            {
+                using (Timer timer = new Timer { Interval = 50 })
+                {
+                    timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList().ForEach(f => { caption = f.Text; f.Close(); });
+                    timer.Start();
+                    Assert.True(points.AfterQuoteOpen(valid, app));
+                    Assert.True(points.AfterQuoteOpen(expired, app));
+                }
+            }
+            finally
+            {
+                AlviLin.VALDENORCustomConfiguration.QuoteExpiration = previous;
+            }
+
+            Assert.False(valid.ReadOnly);
+            Assert.True(expired.ReadOnly);
+            Assert.Equal("Quote Open", caption);
+        }
+
+        [Fact]
         public void AFoundQuoteCarriesTheBrandsTheFilterAllowsWhichTurnOnTheSkuButton()
         {
             clsApplicationObject app = Program();
